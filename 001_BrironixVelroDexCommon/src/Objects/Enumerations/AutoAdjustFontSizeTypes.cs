@@ -1,0 +1,14 @@
+namespace Brironix.VelroDex.Common.Objects.Enumerations
+{
+    /// <summary>
+    /// Default is zero.
+    /// </summary>
+    public enum AutoAdjustFontSizeTypes
+    {
+        Default,
+        Micro,
+        Small,
+        Phone,
+        Tablet
+    }
+}

@@ -1,0 +1,14 @@
+namespace Brironix.VelroDex.Common.Objects.Enumerations
+{
+    /// <summary>
+    /// Steps of taking a picture, from preview to taken.
+    /// </summary>
+    public enum CameraState
+    {
+        Preview,
+        WaitingLock,
+        WaitingPrecapture,
+        WaitingNonPrecapture,
+        PictureTaken
+    }
+}

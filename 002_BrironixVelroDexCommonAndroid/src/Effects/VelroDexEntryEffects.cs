@@ -1,0 +1,39 @@
+using System.ComponentModel;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Brironix.VelroDex.Common.UI.Effects;
+using AView = Android.Views.View;
+using AApplication = Android.App.Application;
+using Xamarin.Forms.Platform.Android;
+using input = Android.Provider.UserDictionary.Words;
+
+namespace Brironix.VelroDex.Common.Android.Effects
+{
+    /// <summary>
+    /// Attaches nothing and only passes property changes to the base class, so the native control
+    /// is left unchanged.
+    /// </summary>
+    public class VelroDexEntryEffects : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+
+        }
+
+        protected override void OnDetached()
+        {
+
+        }
+
+        protected override void OnElementPropertyChanged(PropertyChangedEventArgs args)
+        {
+            base.OnElementPropertyChanged(args);
+
+            
+        }
+
+
+
+    }
+}

@@ -1,0 +1,12 @@
+using Android.Views;
+
+namespace Brironix.VelroDex.Common.Android.Interfaces
+{
+    /// <summary>
+    /// Exposes the Android view behind a control; TNativeView must derive from View.
+    /// </summary>
+    public interface IVelroDexNativeControl<TNativeView> : IVelroDexNativeControl where TNativeView : View
+    {
+        TNativeView NativeControl { get; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Brironix.LumberTrack.Common.Enums
+{
+    // Enum that indicates the different application types avaiables.
+    public enum ApplicationType
+    {
+        // Tally Options
+        Tally,
+
+        // Picking Options
+        Picking,
+
+        // FiberTrack
+        FiberTrack
+    }
+}

@@ -1,0 +1,12 @@
+namespace Brironix.LumberTrack.Common.Enums
+{
+    // Available options for Tally By .
+    public enum TallyBy
+    {
+        // By Pieces
+        ByPieces,
+
+        // By Volume
+        ByVolume
+    }
+}

@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Color = Xamarin.Forms.Color;
+using View = Android.Views.View;
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    /// <summary>
+    /// A plain FrameRenderer, built with the shared Forms context.
+    /// </summary>
+    public class EntryRendererCateg : FrameRenderer
+    {
+        public EntryRendererCateg() : base(Xamarin.Forms.Forms.Context)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Brironix.LumberTrack.Common.UI.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Grantland.Widget;
+
+
+
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    /// <summary>
+    /// Label whose text size shrinks to fit its bounds through AutofitHelper.
+    /// </summary>
+    public class  HHAutoFitLabelRenderer : LabelRenderer
+    {
+        public HHAutoFitLabelRenderer() : base(Forms.Context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+
+           // Must run after base.OnElementChanged so Control already exists.
+           Grantland.Widget.AutofitHelper.Create(this.Control);
+          
+        }
+    }
+}

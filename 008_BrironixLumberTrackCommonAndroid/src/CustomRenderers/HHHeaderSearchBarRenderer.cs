@@ -1,0 +1,25 @@
+using Android.Content;
+using Android.Util;
+using Android.Widget;
+
+using Xamarin.Forms.Platform.Android;
+using Xamarin.Forms;
+using AView = Android.Views.View;
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    /// <summary>
+    /// Adds nothing beyond ViewRenderer apart from building it with the shared Forms context.
+    /// </summary>
+    public class HHHeaderSearchBarRenderer : ViewRenderer
+    {
+        public HHHeaderSearchBarRenderer() : base(Xamarin.Forms.Forms.Context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<View> e)
+        {
+            base.OnElementChanged(e);
+        }
+    }
+}

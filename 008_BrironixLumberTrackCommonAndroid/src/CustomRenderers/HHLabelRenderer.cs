@@ -1,0 +1,77 @@
+using System;
+using Com.Vision.Utilitieslib.UiUtils;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using LView = Xamarin.Forms.Label;
+using UXFView = Xamarin.Forms.View;
+using Xamarin.Forms.Internals;
+using Android.Graphics.Drawables;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Android.Graphics.Drawables.Shapes;
+using Android.Graphics;
+using Brironix.LumberTrack.Common.UI.Utils;
+using AndroidColor = Android.Graphics.Color;
+using AView = Android.Views.View;
+using Android.Content;
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    public class HHLabelRenderer : LabelRenderer
+    {
+        public const double MAX_FONT_SIZE = 50.0;
+
+        private Xamarin.Forms.Color CurrentColorFrame;
+
+        public HHLabelRenderer() : base(Xamarin.Forms.Forms.Context)
+        {
+        }
+
+        /// <summary>
+        /// Focused and Unfocused both go to OnFocused, which tells them apart by IsFocused.
+        /// </summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<LView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.OldElement != null)
+            {
+                ((LView)Element).Focused -= OnFocused;
+                ((LView)Element).Unfocused -= OnFocused;
+                Control.Click -= OnClicked;
+            }
+
+            if (e.NewElement != null)
+            {
+                ((LView)Element).Focused += OnFocused;
+                ((LView)Element).Unfocused += OnFocused;
+                Control.Click += OnClicked;
+            }
+        }
+
+
+        /// <summary>
+        /// Forwards a native click to HHLabel.SendClick. The element must be an HHLabel.
+        /// </summary>
+        private void OnClicked(object sender, EventArgs e)
+        {
+            (Element as HHLabel).SendClick();
+        }
+
+        /// <summary>
+        /// The background in place at focus is saved and put back on blur. Any color set while the
+        /// label is focused is replaced on blur.
+        /// </summary>
+        private void OnFocused(object sender, FocusEventArgs e)
+        {
+            if (e.IsFocused)
+            {
+                
+                CurrentColorFrame = ((LView)Element).BackgroundColor;
+                ((LView)Element).BackgroundColor = Xamarin.Forms.Color.FromHex("#c4c6c7");
+            }
+            else
+            {
+                ((LView)Element).BackgroundColor = CurrentColorFrame;
+            } 
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Com.Vision.Utilitieslib.UiUtils;
+using Brironix.LumberTrack.Common.Android.Util;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    public class MasterDetailCustomRenderer : MasterDetailRenderer
+    {
+        public MasterDetailCustomRenderer(Context context) : base(context)
+        {
+            this.SetExplicitFocusable(false);
+            // BeforeDescendants gives this container focus before any of its children are offered
+            // it.
+            DescendantFocusability = DescendantFocusability.BeforeDescendants;
+        }
+    }
+}

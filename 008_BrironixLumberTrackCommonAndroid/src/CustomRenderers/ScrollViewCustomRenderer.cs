@@ -1,0 +1,26 @@
+using Android.Runtime;
+using Android.Views;
+using Brironix.LumberTrack.Common.Android.Util;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Brironix.LumberTrack.Common.Android.CustomRenderers
+{
+    /// <summary>
+    /// Scroll view that takes itself out of keyboard focus so hardware keys skip the scroll
+    /// container.
+    /// </summary>
+    public class ScrollViewCustomRenderer : ScrollViewRenderer
+    {
+        public ScrollViewCustomRenderer() : base(Forms.Context)
+        {
+        }
+
+        protected override void OnElementChanged(VisualElementChangedEventArgs e)
+        {
+            base.OnElementChanged(e);
+            this.SetExplicitFocusable(false);
+        }
+    }
+}

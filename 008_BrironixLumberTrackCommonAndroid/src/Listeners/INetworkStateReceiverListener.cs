@@ -1,0 +1,8 @@
+namespace Brironix.LumberTrack.Common.Android.Listeners
+{
+    public interface INetworkStateReceiverListener
+    {
+        void onNetworkAvailable();
+        void onNetworkUnavailable();
+    }
+}

@@ -1,0 +1,11 @@
+namespace Brironix.LumberTrack.Common.UI.Interfaces
+{
+    /// <summary>
+    /// Page orientation for reports.
+    /// </summary>
+    public enum PageOrientation
+    {
+        Portrait,
+        Landscape
+    }
+}

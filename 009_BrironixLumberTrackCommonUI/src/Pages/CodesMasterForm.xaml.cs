@@ -1,0 +1,679 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
+using Brironix.LumberTrack.Common.Beans;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Interfaces;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Keyboard = Brironix.LumberTrack.Common.UI.Enums.Keyboard;
+namespace Brironix.LumberTrack.Common.UI.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CodesMasterForm : HHContentPage
+    {
+        private object codesMaster;
+        private double heightNew;
+        private double heightRead;
+        private double heightEdit;
+
+        private HHFlyerLayout fly;
+
+        protected override IList<View> FakeFocuserContent
+        {
+            get
+            {
+                // Focus targets are the children of the expanded row's grid, in their layout
+                // order. With no row expanded there are no targets.
+                var bindingContext = grdGrid.ExpandedCell;
+                if ( bindingContext == null )
+                {
+                    return null;
+                }
+                return (bindingContext.DynamicContent as Grid).Children.ToList();
+            }
+        }
+
+        public CodesMasterForm(object codesMaster)
+        {
+            this.codesMaster = codesMaster;
+            InitializeComponent();
+            ((MenuItem)ToolbarItems.FirstOrDefault()).Command = new Command(async () => {
+                await PerformKeyAction( Keyboard.Kbd_SF7 );
+            });
+
+            fly = this.FindByName<HHFlyerLayout>("flyer");
+
+            //Header prefix picker
+            var headers = DependencyService.Get<IDependencyCodesMasterActions>().LoadDefault( this.GetCodesMaster<object>() );
+            var defaultValue = DependencyService.Get<IDependencyCodesMasterActions>().GetDefault("PREFIX");
+            foreach ( string s in headers )
+            {
+                cboHeaders.Items.Add( s );
+            }
+            // The picker starts on the saved default prefix; when that value is not among the
+            // headers, no entry is selected.
+            cboHeaders.SelectedIndex = cboHeaders.Items.IndexOf( defaultValue);
+            this.FindByName<HHPicker>( "cboHeaders" ).SelectedIndexChanged += CodesMasterForm_SelectedIndexChanged;
+            this.FindByName<HHListView>( "grdGrid" ).ItemTapped += CodesMasterForm_ItemTapped;
+
+            this.FindByName<HHFlyerLayout>( "flyer" ).CancelClicked += FlyerLayout_CancelClicked;
+            this.FindByName<HHFlyerLayout>( "flyer" ).OkClicked += FlyerLayout_OkClicked;
+
+            LayoutChanged += CodesMasterForm_LayoutChanged;
+
+            grdGrid.ExpansionTriggered += ExpansionTriggered;
+
+            grdGrid.OnCollapsedCell += GrdGrid_OnCollapsedCell;
+
+            grdGrid.OnExpandedCell += GrdGrid_OnExpandedCell;
+
+            cboHeaders.Focused += CboHeaders_Focused;
+        }
+
+        private void CboHeaders_Focused(object sender, FocusEventArgs e)
+        {
+            if ( e.IsFocused )
+            {
+                // Focusing the prefix picker closes any expanded row, so the list and the footer
+                // do not keep showing a row from the previous prefix.
+                grdGrid.CloseExpandedCells();
+            }
+        }
+
+        private void GrdGrid_OnExpandedCell(object sender, object bindingContext)
+        {
+            if ( bindingContext == null )
+            {
+                return;
+            }
+            UpdateFooter(bindingContext);
+            this.FindByName<HHListView>("grdGrid").ScrollTo(bindingContext, ScrollToPosition.Start, false);
+        }
+
+        private void GrdGrid_OnCollapsedCell(object sender, object e)
+        {
+            if ( grdGrid.ExpandedCell == null )
+            {
+                UpdateFooter(null);
+            }
+        }
+
+        private void ExpansionTriggered(object sender, object bindingContext)
+        {
+            if ( bindingContext == null )
+            {
+                return;
+            }
+            UpdateFooter(bindingContext);
+            this.FindByName<HHListView>("grdGrid").ScrollTo(bindingContext, ScrollToPosition.Start, false);
+        }
+
+        protected override void OnAppearing()
+        {
+            WeakReference fy = new WeakReference(this.FindByName<HHFlyerLayout>("flyer"));
+
+            var fly = fy.Target as HHFlyerLayout;
+
+            // The three heights are measured by switching the flyer through each mode in turn and
+            // reading its size, so they must be taken before anything else changes the mode.
+            // ReadOnly is set last, which leaves the flyer in ReadOnly when the page appears.
+            fly.Mode = HHFlyerLayout.ViewMode.New;
+            this.heightNew = fly.Height + fly.ButtonsHeight;
+
+            fly.Mode = HHFlyerLayout.ViewMode.Edit;
+            this.heightEdit = fly.Height + fly.ButtonsHeight;
+
+            fly.Mode = HHFlyerLayout.ViewMode.ReadOnly;
+            this.heightRead = fly.Height;
+
+            base.OnAppearing();
+
+            // The footer starts collapsed, with no row selected, before the list data is loaded.
+            UpdateFooterAsync(null);
+
+            // The data source is loaded off the calling thread so the page can appear before the
+            // query returns.
+            Task.Run(async () =>
+            {
+				// Set the datasource for the list view.
+				((ItemsView<Cell>)this.FindByName<HHListView>("grdGrid")).ItemsSource
+				            = DependencyService.Get<IDependencyCodesMasterActions>().DataRefresh(
+					this.GetCodesMaster<object>(), CurrentHeaderID);
+
+				this.FindByName<HHListView>("grdGrid").UIRefresh();
+			});
+        }
+
+        protected override void SubscribeFocuserIndex()
+        {
+            SubscribeFocuserIndex(() =>
+            {
+                if ( grdGrid.HasAnExpandedCell )
+                {
+                    // Focus index 0 is the Edit button and index 1 the Trash button inside the
+                    // expanded row; the return means that, while a row is expanded, no other focus
+                    // handling runs.
+                    if ( FocuserIndex == 0 /* EDIT */)
+                    {
+                        EditButtonClicked(this.FakeFocuserContent[ FocuserIndex ], null);
+                    }
+                    if ( FocuserIndex == 1 /* TRASH */)
+                    {
+						TrashButtonClicked(this.FakeFocuserContent[ FocuserIndex ], null);
+                    }
+                    return;
+                }
+            } );
+        }
+
+        private async void CodesMasterForm_LayoutChanged(object sender, EventArgs e)
+        {
+            // A zero ratio means the screen size is not known yet, so sizing is skipped until a
+            // later layout pass.
+            if ( HHPrismApp.RatioHeight == 0 )
+            {
+                return;
+            }
+            ( MainGrid.FindByName<StackLayout>("StackLayoutDynamic") as StackLayout ).HeightRequest = HHPrismApp.RatioHeight
+                                                                                           - MainGrid2.Height
+                                                                                           - MainGrid2.Padding.Bottom;
+            pickerLayout.HeightRequest = 25;
+
+            // Yielding once lets the new HeightRequest values apply before the list adjusts to the
+            // orientation.
+            await Task.Delay( 0 );
+
+            grdGrid.OrientationChanged(this.Orientation);
+        }
+
+        /// <summary>
+        /// Refreshes the list view.
+        /// </summary>
+        private void RefreshList()
+        {
+            ( this.FindByName<HHListView>("grdGrid") as ItemsView<Cell> ).ItemsSource =
+                DependencyService.Get<IDependencyCodesMasterActions>()
+                    .DataRefresh(codesMaster, CurrentHeaderID);
+
+            this.FindByName<HHListView>("grdGrid").UIRefresh();
+        }
+
+        private async Task Add()
+        {
+            object items = DependencyService.Get<IDependencyCodesMasterActions>().CreateDataBean( codesMaster );
+
+            Type type = this.codesMaster.GetType();
+
+            // Every property of the new bean is blanked first: int properties become -1 and all
+            // others null, so the form opens empty.
+            foreach ( var prop in items.GetType().GetRuntimeProperties() )
+            {
+                if ( prop.PropertyType == typeof(int) )
+                {
+                    prop.SetValue( items, -1 );
+                }
+                else
+                {
+                    prop.SetValue( items, null );
+                }
+            }
+
+            string prefixField = ((CodesMasterBean)codesMaster).PrefixField;
+
+            // The prefix property is then set to the selected header, so a new code always belongs
+            // to the prefix shown in the picker.
+            items.GetType().GetRuntimeProperties().FirstOrDefault( v => v.Name == prefixField ).SetValue( items, CurrentHeaderID );
+
+            // The handler that saves is found by name on the codes-master object and invoked on
+            // the value of its field "header". The second argument is true for a save and false
+            // for a delete.
+            var selectedMethod = (type.GetRuntimeMethods()).First( p => p.Name == "CodesMasterForm_MenuSelected" );
+
+            FlyerLayout layout = new FlyerLayout();
+
+            await UpdateFooterAsync(null);
+
+            FlyerLayout.Add( layout );
+
+            fly.Orientation = layout.Orientation;
+
+            Task.Run( () =>
+            {
+                // Controls are built only when the page has none yet; after that the existing set
+                // is reused for every form.
+                if ( this.Controls.Count < 1 )
+                {
+                    layout.Controls = this.CreateControls1( items, MainGrid2 );
+                }
+                WeakReference stack = new WeakReference( fly.FindByName<StackLayout>( "StackLayoutDynamic" ) );
+                // Children of the flyer's stack may only be changed on the main thread, so the
+                // rebuild is marshalled back to it.
+                Device.BeginInvokeOnMainThread( () =>
+                {
+                    var stackLayout = stack.Target as StackLayout;
+                    stackLayout.Children.Clear();
+                    foreach ( var buildControl in Controls )
+                    {
+                        stackLayout.Children.Add( buildControl );
+                    }
+                } );
+            } );
+
+            fly.Mode = HHFlyerLayout.ViewMode.New;
+
+            fly.BindingContext = items;
+
+            fly.Show();
+
+            if ( layout.Orientation == StackOrientation.Vertical )
+            {
+                this.FindByName<HHListView>( "grdGrid" ).ScrollTo( items, ScrollToPosition.Start, false );
+            }
+
+            UpdateFooterAsync( items );
+
+            // The handler is added on every Add and never removed, so each further open of the
+            // form adds one more handler to SelectedClick.
+            fly.SelectedClick += ( sender, o ) =>
+            {
+                selectedMethod.Invoke( 
+                    type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ), 
+                    new object[] { items, true } );
+
+                fly.BackgroundColor = Color.White;
+
+                RefreshList();
+            };
+        }
+
+        private  void FlyerLayout_OkClicked(object sender, EventArgs e)
+        {
+            fly.Hide();
+            
+            // The field is fetched again after Hide so that the checks that follow use the flyer
+            // the page currently names "flyer".
+            fly = this.FindByName<HHFlyerLayout>("flyer");
+
+            // When this flyer is the last one open, the footer is sized at once for the row still
+            // expanded, or collapsed if there is none. Otherwise resizing waits until the flyer
+            // has finished hiding.
+            if ( fly.IsLast )
+            {
+                if ( grdGrid.ExpandedCell != null )
+                {
+                    this.UpdateFooterAsync( grdGrid.ExpandedCell.BindingContext );
+                }
+                else
+                {
+                    this.UpdateFooterAsync(null);
+                }
+            }
+            else
+            {
+                fly.AfterHidden += ( o, args ) =>
+                {
+                    this.UpdateFooter(fly.BindingContext);
+                };
+            }
+        }
+
+        private  void FlyerLayout_CancelClicked(object sender, EventArgs e)
+        {
+            fly.Hide();
+
+            fly = this.FindByName<HHFlyerLayout>("flyer");
+
+            if ( fly.IsLast )
+            {
+                if ( grdGrid.ExpandedCell != null )
+                {
+                     this.UpdateFooterAsync( grdGrid.ExpandedCell.BindingContext );
+                }
+                else
+                {
+                    this.UpdateFooterAsync(null);
+                }
+            }
+            else
+            {
+                fly.AfterHidden += ( o, args ) =>
+                {
+                    this.UpdateFooter(fly.BindingContext);
+                };
+            }
+        }
+
+        private  void EditButtonClicked(object sender, EventArgs e)
+        {
+            var grid2 = new WeakReference(sender as HHCellContainer);
+            var grid3 = grid2.Target as HHCellContainer;
+            var selectedItem = grid3.BindingContext;
+
+            var type = codesMaster.GetType();
+
+            var selectedMethod = type.GetRuntimeMethods().FirstOrDefault(p => p.Name == "CodesMasterForm_MenuSelected");
+
+            FlyerLayout layout = new FlyerLayout();
+
+            UpdateFooterAsync( selectedItem );
+
+            FlyerLayout.Add( layout );
+
+            if ( fly?.Orientation != null )
+            {
+                layout.Orientation = fly.Orientation;
+            }
+
+            Task.Run( () =>
+            {
+                if ( this.Controls.Count < 1 )
+                {
+                    layout.Controls = this.CreateControls1( selectedItem, MainGrid2 );
+                }
+                WeakReference stack = new WeakReference( fly.FindByName<StackLayout>( "StackLayoutDynamic" ) );
+                Device.BeginInvokeOnMainThread( () =>
+                {
+                    var stackLayout = stack.Target as StackLayout;
+                    stackLayout.Children.Clear();
+                    foreach ( var buildControl in Controls )
+                    {
+                        stackLayout.Children.Add( buildControl );
+                    }
+                } );
+            } );
+
+            fly.Mode = HHFlyerLayout.ViewMode.Edit;
+
+            fly.BindingContext = selectedItem;
+
+            fly.Show();
+
+            fly.SelectedClick += (o, args) =>
+            {
+                var layout1 = layout;
+
+                layout1.Dump();
+
+                var bean = selectedMethod.Invoke(
+                    type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ),
+                    new[] {selectedItem, true});
+
+                // A null result from the save handler is treated as a failed save. The loop that
+                // follows moves each control carrying binding errors between Controls and
+                // InputControls, so those fields are the ones shown again.
+                var isNew = bean == null;
+
+                if ( isNew )
+                {
+                    // When Controls is empty the count is taken from InputControls, yet Controls
+                    // is still indexed inside the loop.
+                    var count = layout1.Controls.Count > 0
+                        ? layout1.Controls.Count
+                        : layout1.InputControls.Count;
+
+                    for ( var i = 0; i < count; i++ )
+                    {
+                        var itemView = layout1.InputControls.ElementAt( i );
+                        var prototypeView = layout1.Controls[ i ];
+
+                        var binding1 = prototypeView.GetType().GetRuntimeProperty("BindingErrors").GetValue(prototypeView) as List<string>;
+
+                        if ( binding1 == null )
+                        {
+                            continue;
+                        }
+
+                        layout1.InputControls.Remove( itemView );
+
+                        layout1.InputControls.Add( prototypeView );
+
+                        layout1.Controls.Remove( prototypeView );
+
+                        layout1.Controls.Add( itemView );
+                    }
+                }
+
+                RefreshList();
+
+                fly.Hide();
+
+                fly = this.FindByName<HHFlyerLayout>("flyer");
+
+                fly.Mode = HHFlyerLayout.ViewMode.Edit;
+
+                if ( fly.IsLast )
+                {
+                    // After a save the footer is sized again for the edited row, using the
+                    // overload that takes a second argument.
+                    UpdateFooter( selectedItem, true );
+                }
+                else
+                {
+                    fly.AfterHidden += ( o1, args1 ) =>
+                    {
+                        this.UpdateFooter( fly.BindingContext, true );
+                    };
+                }
+            };
+        }
+
+        private void TrashButtonClicked(object sender, EventArgs e)
+        {
+            // Delete works on the row that is expanded, not on the button that was pressed; with
+            // no row expanded it stops before asking for confirmation.
+            var selectedItem = grdGrid.ExpandedCell?.BindingContext;
+
+            var type = codesMaster.GetType();
+
+            var selectedMethod = type.GetRuntimeMethods()
+                .FirstOrDefault(p => p.Name == "CodesMasterForm_MenuSelected");
+
+            grdGrid.ExpandCellByBindingContext(selectedItem);
+
+            if ( selectedItem == null )
+            {
+                return;
+            }
+
+            UpdateFooter(selectedItem);
+
+            DisplayAlert("Confirm", "Would you like to delete the current item? ", "Yes", "No")
+                .ContinueWith(obj =>
+                {
+                    if ( obj.Result )
+                    {
+                        selectedMethod.Invoke(
+                            type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ),
+                            new[] { selectedItem, false } );
+
+                        this.grdGrid.ExpandedCell = null;
+
+                        // The list is hidden while its source is replaced and shown again
+                        // afterwards.
+                        this.grdGrid.IsVisible = false;
+
+                        (( ItemsView<Cell> ) grdGrid).ItemsSource = DependencyService.Get<IDependencyCodesMasterActions>()
+                            .DataRefresh( codesMaster, CurrentHeaderID );
+
+                        ShakeFooter();
+
+                        grdGrid.IsVisible = true;
+
+                        grdGrid.UIRefresh();
+                    }
+                    else
+                    {
+                        grdGrid.UIRefresh();
+                    }
+                } );
+        }
+
+        private Task<ObservableCollection<string>> InitPicker()
+        {
+            return Task.Run(() =>
+            {
+                var headers = DependencyService.Get<IDependencyCodesMasterActions>().LoadDefault(this.GetCodesMaster<object>());
+
+                var defaultValue = DependencyService.Get<IDependencyCodesMasterActions>().GetDefault("PREFIX");
+
+                return headers;
+            });
+        }
+
+        private Task<string> GetDefault()
+        {
+            return Task.Run(() =>
+            {
+                return DependencyService.Get<IDependencyCodesMasterActions>().GetDefault("PREFIX");
+            });
+        }
+
+        private Task<ObservableCollection<object>> DataRefresh(object codes, string prefix)
+        {
+            return Task.Run( () =>
+            {
+                return DependencyService.Get<IDependencyCodesMasterActions>().DataRefresh(codes, prefix);
+            } );
+        }
+
+        private bool UpdateFooter(object bindingContext)
+        {
+            WeakReference gridRef = new WeakReference( this.FindByName<HHListView>( "grdGrid" ) );
+            WeakReference flyerRef = new WeakReference( this.FindByName<HHFlyerLayout>( "flyer" ) );
+            WeakReference gridLand = new WeakReference( MainGrid );
+            WeakReference stackRef = new WeakReference( this.FindByName<StackLayout>( "content" ) );
+
+            var grid = gridRef.Target as HHListView;
+            var flyer = flyerRef.Target as HHFlyerLayout;
+            var grid2 = gridLand.Target as StackLayout;
+            var stack = stackRef.Target as StackLayout;
+
+            // Footer height comes from the flyer's current mode; New and Edit include the button
+            // strip, ReadOnly does not. With a flyer 120 high and 40 of buttons, New or Edit give
+            // 160 and ReadOnly gives 120.
+            var diff = flyer.Mode == HHFlyerLayout.ViewMode.New
+                ? heightNew
+                : flyer.Mode == HHFlyerLayout.ViewMode.Edit
+                    ? heightEdit
+                    : heightRead;
+            // In New mode the flyer is always left unbound here, so a blank add form never shows
+            // the previously expanded row.
+            flyer.BindingContext = flyer.Mode == HHFlyerLayout.ViewMode.New ? null : bindingContext;
+            // The footer is opened when a row is expanded and has a context, or whenever the flyer
+            // is in New mode; every other case collapses it.
+            if ( grid.HasAnExpandedCell && bindingContext != null || flyer.Mode == HHFlyerLayout.ViewMode.New )
+            {
+                flyer.HeightRequest = diff;
+
+                // The list area takes whatever height the content stack has left after the footer,
+                // so the two together fill the stack.
+                grid2.HeightRequest = stack.Height - diff;
+            }
+            else
+            {
+                flyer.HeightRequest = 0;
+
+                // When collapsing with no context, an extra 800 is added so the list grows past
+                // any remaining space; with a context only the footer height is given back.
+                grid2.HeightRequest = grid2.Height + diff + (bindingContext == null? 800 : 0);
+            }
+
+            return true;
+        }
+
+        private Task<bool> UpdateFooterAsync(object bindingContext)
+        {
+            return Task.Run( () => UpdateFooter( bindingContext ) );
+        }
+
+        private Task<bool> ShakeFooter()
+        {
+            return Task.Run( () =>
+            {
+                WeakReference flyerRef = new WeakReference( this.FindByName<HHFlyerLayout>( "flyer" ) );
+                var flyer = flyerRef.Target as HHFlyerLayout;
+
+                var bounds = flyer.Bounds;
+                // A flyer in Edit or ReadOnly mode is nudged sideways and moved back to draw the
+                // eye. A flyer in New mode is instead slid upward by its own height plus its
+                // buttons.
+                bool shouldShake = flyer.Mode != HHFlyerLayout.ViewMode.New;
+                Device.BeginInvokeOnMainThread( () =>
+                {
+                    //shake visibles
+                    if ( shouldShake )
+                    {
+                        flyer
+                            .TranslateTo(bounds.Width, 0, 50)
+                            .ContinueWith(async (obj) =>
+                            {
+                                await Task.Delay(100);
+
+                                await flyer.TranslateTo(bounds.X, bounds.Y, 50);
+                            });
+                    } // Hide it forcing the user to see it
+                    else
+                    {
+                        flyer.TranslateTo(0, -flyer.HeightRequest - flyer.ButtonsHeight, 1)
+                            .ContinueWith((obj) => {
+                                flyer.BatchCommit();
+                                flyer.ForceLayout();
+                            });
+                    }
+                } );
+                return shouldShake;
+            } );
+            
+        }
+
+        private async void CodesMasterForm_ItemTapped(object sender, ItemTappedEventArgs e)
+        {
+            grdGrid.CloseExpandedCells();
+        }
+
+        private async void CodesMasterForm_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            // The one-millisecond delay defers the reload until the picker's change event has
+            // finished.
+            await Task.Delay(1);
+
+            WeakReference gridPointer = new WeakReference( this.FindByName<HHListView>( "grdGrid" ) );
+
+            var grid = gridPointer.Target as HHListView;
+
+            // The footer is shaken before the list is reloaded for the newly chosen prefix.
+            ShakeFooter();
+
+            grid.ItemsSource = DependencyService.Get<IDependencyCodesMasterActions>().DataRefresh(
+                this.GetCodesMaster<object>(),
+                CurrentHeaderID );
+
+            grid.UIRefresh();
+        }
+
+        public void SetCodesMaster<T>(T codesMaster)
+        {
+            this.codesMaster = codesMaster;
+        }
+
+        public T GetCodesMaster<T>()
+        {
+            return (T)codesMaster;
+        }
+
+        public string CurrentHeaderID
+        {
+            get
+            {
+                // Reads the picker's text at the current index, so the picker must hold a
+                // selection; when the saved default prefix is not among the loaded headers,
+                // IndexOf returns -1 and this indexer is reached with -1.
+                return cboHeaders.Items[cboHeaders.SelectedIndex];
+            }
+        }
+    }
+}

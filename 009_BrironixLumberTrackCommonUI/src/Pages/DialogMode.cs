@@ -1,0 +1,11 @@
+namespace Brironix.LumberTrack.Common.UI.Pages
+{
+    /// <summary>
+    /// The modes a dialog can be shown in.
+    /// </summary>
+    public enum DialogMode
+    {
+        Alert,
+        Header
+    }
+}

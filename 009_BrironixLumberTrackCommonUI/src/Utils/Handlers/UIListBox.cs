@@ -1,0 +1,24 @@
+using System;
+using Xamarin.Forms;
+
+namespace Brironix.LumberTrack.Common.UI.Utils.Handlers
+{
+    /// <summary>
+    /// Static holder for list box focus handlers; the private constructor blocks instances.
+    /// </summary>
+    public class UIListBox
+    {
+        private UIListBox()
+        {
+        }
+
+        public static void GotFocus(object sender, EventArgs e)
+        {
+        }
+
+        public static void LostFocus(object sender, EventArgs e)
+        {
+           
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Brironix.LumberTrack.Picking.ViewModel
+{
+    /// <summary>
+    /// OrderHeader is the default value, as the first member.
+    /// </summary>
+    public enum EditNoteType
+    {
+        OrderHeader,
+        OrderItem
+    }
+}

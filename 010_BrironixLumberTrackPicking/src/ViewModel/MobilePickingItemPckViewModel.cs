@@ -1,0 +1,134 @@
+using Brironix.LumberTrack.Common.Interfaces;
+using Brironix.LumberTrack.Picking.Model;
+using System;
+using System.Threading.Tasks;
+
+namespace Brironix.LumberTrack.Picking.ViewModel
+{
+    /// <summary>
+    /// Wraps the pick, substitute and unpick calls and exposes the first error message or the
+    /// resulting shipment number.
+    /// </summary>
+    public class MobilePickingItemPckViewModel
+    {
+        ISession session;
+
+        MobilePickingItemPickingViewModel pck;
+        MobilePickingItemSubstitutionViewModel sub;
+        MobilePickingItemDeleteViewModel del;
+        public string shpNumber { get; set; }
+        public string Title { get; set; }
+        public bool Errors { get; set; }
+        public string ErrorMessage { get; set; }
+        public async Task Fill(string postData)
+        {
+            await pck.Request(postData);
+            // Unlike the constructor, this assumes errors and MobilePickingItem are non-null after
+            // the request.
+            if (pck.RootMobilePickingItem.errors.Count > 0)
+            {
+                Errors = true;
+                ErrorMessage = pck.RootMobilePickingItem.errors[0]._errorMsg;
+            }
+            else
+            {
+                Errors = false;
+                ErrorMessage = "";
+                shpNumber = pck.RootMobilePickingItem.MobilePickingItem.shpNum.ToString();
+            }
+        }
+        public MobilePickingItemPckViewModel(MobilePickingItemPickingViewModel mobilePickingItemPickingViewModel)
+        {
+            this.pck = mobilePickingItemPickingViewModel;
+            
+            // Null-safe checks, so a missing errors list counts as no error and a missing item
+            // gives an empty shipment number.
+            if (this.pck.RootMobilePickingItem.errors?.Count > 0)
+            {
+                Errors = true;
+                ErrorMessage = this.pck.RootMobilePickingItem.errors[0]._errorMsg;
+            }
+            else
+            {
+                Errors = false;
+                ErrorMessage = "";
+                this.shpNumber = this.pck.RootMobilePickingItem.MobilePickingItem?.shpNum.ToString() ?? "";
+            }
+        }
+
+        /// <summary>
+        /// The pick request is always built from postData, even when the option selects
+        /// substitution or unpicking.
+        /// </summary>
+        public MobilePickingItemPckViewModel(string postData, FunctionOptions option,string shpnum,string tagnum) : this(new MobilePickingItemPickingViewModel(postData))
+        {
+            App app = (App)Xamarin.Forms.Application.Current;
+            session = app.Session;
+            Brironix.LumberTrack.Picking.Model.JSON.RootSaveObjects.Error error = new Model.JSON.RootSaveObjects.Error();
+
+            switch (option)
+            {
+                case FunctionOptions.Picking:
+                    Title = "Enter the tag to be picked";
+                    break;
+                case FunctionOptions.Substitution:
+                    Title = "Enter the tag to be substituted";
+                    sub = new MobilePickingItemSubstitutionViewModel(postData);
+                    // On success Errors keeps its value from the chained constructor, and
+                    // shpNumber is replaced by the substitution's shipment number.
+                    if (sub.RootMobilePickingItemSubst.errors.Count > 0)
+                    {
+                        Errors = true;
+                        ErrorMessage = sub.RootMobilePickingItemSubst.errors[0]._errorMsg;
+                    }
+                    else
+                    {
+                        this.shpNumber = sub.RootMobilePickingItemSubst.MobilePickingItemSubstitute.shpNum.ToString();
+                    }
+                    break;
+                // Any option that isn't picking or substitution falls through to unpick.
+                case FunctionOptions.Unpicking:
+                default:
+                    Title = "Enter the tag to be unpicked";
+                    del = new MobilePickingItemDeleteViewModel(shpnum,tagnum);
+                    // A successful unpick leaves shpNumber and Errors as the pick step set them.
+                    if (del.RootMobilePickingItem.errors.Count > 0)
+                    {
+                        Errors = true;
+                        ErrorMessage = del.RootMobilePickingItem.errors[0]._errorMsg;
+                    }
+                    break;
+            }
+        }
+
+        internal void Substitute(string postData)
+        {
+            Title = "Enter the tag to be substituted";
+            sub = new MobilePickingItemSubstitutionViewModel(postData);
+            // A success does not clear Errors or ErrorMessage, so an earlier failure stays
+            // reported.
+            if (sub.RootMobilePickingItemSubst.errors.Count > 0)
+            {
+                Errors = true;
+                ErrorMessage = sub.RootMobilePickingItemSubst.errors[0]._errorMsg;
+            }
+            else
+            {
+                this.shpNumber = sub.RootMobilePickingItemSubst.MobilePickingItemSubstitute.shpNum.ToString();
+            }
+
+        }
+
+        internal void Unpick(string shpnum,string tagnum)
+        {
+            Title = "Enter the tag to be unpicked";
+            del = new MobilePickingItemDeleteViewModel(shpnum,tagnum);
+            // Only failure is recorded; earlier error state is left unchanged on success.
+            if (del.RootMobilePickingItem.errors.Count > 0)
+            {
+                Errors = true;
+                ErrorMessage = del.RootMobilePickingItem.errors[0]._errorMsg;
+            }
+        }
+    }
+}

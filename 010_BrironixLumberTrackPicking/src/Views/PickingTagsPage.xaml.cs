@@ -1,0 +1,20 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Brironix.LumberTrack.Interfaces.PickingService;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Controls.Events;
+
+namespace Brironix.LumberTrack.Picking.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class PickingTagsPage : HHStatusBarContentPage
+	{
+		public PickingTagsPage(object model)
+		{
+			InitializeComponent();		
+			// The model must expose Title and TagsList; Xamarin.Forms bindings on missing
+			// properties fail silently rather than throwing.
+			BindingContext = model;
+		}
+	}
+}

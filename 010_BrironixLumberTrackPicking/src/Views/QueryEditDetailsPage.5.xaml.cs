@@ -1,0 +1,12 @@
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brironix.LumberTrack.Picking.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class QueryEditDetailsPage : HHStatusBarContentPage
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Picking.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Brironix.LumberTrack.Picking.Views
+{
+    public partial class QueryEditDetailsPage : HHStatusBarContentPage
+    {
+    }
+}

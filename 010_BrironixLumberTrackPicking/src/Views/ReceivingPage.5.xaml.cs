@@ -1,0 +1,10 @@
+using Brironix.LumberTrack.Common.UI.Controls;
+using Xamarin.Forms.Xaml;
+
+namespace Brironix.LumberTrack.Picking.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ReceivingPage : HHStatusBarContentPage
+    {
+    }
+}

@@ -1,0 +1,13 @@
+#pragma warning disable 1591
+
+namespace Brironix.LumberTrack.Picking.Android {
+	
+	
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.0.99")]
+	public partial class Resource {
+        static Resource()
+        {
+            global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+        }
+    }
+}
