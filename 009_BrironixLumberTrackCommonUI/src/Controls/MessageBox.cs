@@ -1,7 +1,6 @@
 using System;
 using Brironix.LumberTrack.Common.Enums;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.UI.ViewModels;
 using Brironix.LumberTrack.Common.UI.Utils;
 using Xamarin.Forms;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using RequestPermissions;
 using System.Collections.ObjectModel;
 
 namespace Brironix.LumberTrack.Common.UI.Interfaces

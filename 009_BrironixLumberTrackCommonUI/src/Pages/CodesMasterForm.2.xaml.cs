@@ -1,6 +1,4 @@
-using Brironix.LumberTrack.Common.DTO;
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Common.UI.Extensions;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Utils;
 using System;

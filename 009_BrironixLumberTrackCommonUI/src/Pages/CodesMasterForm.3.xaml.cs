@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using Xamarin.Forms;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.Properties;
 using System.Threading.Tasks;
 
 namespace Brironix.LumberTrack.Common.UI.Pages

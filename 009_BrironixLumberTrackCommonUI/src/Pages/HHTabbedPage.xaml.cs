@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.ViewModels;
 using Xamarin.Forms;
 
 namespace Brironix.LumberTrack.Common.UI.Pages

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.JSON.Product;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
 
 namespace Brironix.LumberTrack.Picking.Model

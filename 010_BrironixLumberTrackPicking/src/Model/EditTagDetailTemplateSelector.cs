@@ -3,14 +3,9 @@ using Xamarin.Forms;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.JSON.Product;
-using Brironix.LumberTrack.Picking.Model.JSON.ResultTag;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
-using Brironix.LumberTrack.Picking.Model.JSON.WorkOrderDetail;
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Picking.Model.JSON.Routing;
 using Brironix.LumberTrack.Common;
-using Brironix.LumberTrack.Picking.Model.JSON.UserDefault.PostResult;
 using Brironix.LumberTrack.Picking.Model.JSON.TagsEdit;
 
 namespace Brironix.LumberTrack.Picking.Model

@@ -3,19 +3,8 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Brironix.LumberTrack.Common.Exceptions;
 using System.Collections.ObjectModel;
-using Brironix.LumberTrack.Picking.Model.JSON.Product;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.JSON.Location;
-using Brironix.LumberTrack.Picking.Model.JSON.Batch;
-using Brironix.LumberTrack.Picking.Model.JSON.Routing;
-using Brironix.LumberTrack.Picking.Model.JSON.WorkOrderDetail;
-using Brironix.LumberTrack.Picking.Model.JSON.SelectProduct;
-using Brironix.LumberTrack.Picking.Model.JSON.Location.PostResult;
-using Brironix.LumberTrack.Picking.Model.JSON.Container;
-using Brironix.LumberTrack.Picking.Model.JSON.ResultTag;
 using Brironix.LumberTrack.Picking.Model.JSON.TagsEdit;
-using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetail;
-using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails.PostModels;
 
 namespace Brironix.LumberTrack.Picking.Model
 {

@@ -3,10 +3,10 @@ using System;
 namespace Brironix.LumberTrack.Picking.Model
 {
     /// <summary>
-    /// Properties carry the service address; the base comes from the running app at attribute
+    /// View model classes (and properties) carry the service address; the base comes from the running app at attribute
     /// creation.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public class UrlAttribute : Attribute
     {
         #region Constructors

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common.Interfaces;
 using Xamarin.Forms;
-using Brironix.LumberTrack.Picking.Properties;
 using System.Linq;
 using System.Collections.ObjectModel;
 

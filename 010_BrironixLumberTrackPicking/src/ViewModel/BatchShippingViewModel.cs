@@ -2,7 +2,6 @@ using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI.Objects;
-using Brironix.LumberTrack.Picking.Properties;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

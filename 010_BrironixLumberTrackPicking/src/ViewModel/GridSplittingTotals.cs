@@ -1,12 +1,9 @@
-using Brironix.LumberTrack.Picking.Resources;
 using System.Linq;
 using Brironix.LumberTrack.Picking.Model.JSON.TagSplit.WithDetail;
 
 using System;
 
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Resources.Settings;
-using Brironix.LumberTrack.Picking.View;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

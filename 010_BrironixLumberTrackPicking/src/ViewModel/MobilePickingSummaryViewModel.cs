@@ -3,8 +3,6 @@ using Brironix.LumberTrack.Common.Utils;
 using System;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Common.Utils.DataHelper;
-using Brironix.LumberTrack.Common.Utils.ORM.Standard.Dynamic;
 using Brironix.LumberTrack.Picking.Model.JSON.MobilePickingSummary;
 using System.ComponentModel;
 using Newtonsoft.Json;

@@ -1,15 +1,12 @@
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.View.Pages;
 using Brironix.LumberTrack.Picking.Model.JSON.ShipmentStatus;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.ShipmentStatus;
 using Brironix.LumberTrack.Picking.Model.JSON.ShipmentStatus.CheckCompleteSalesOrder;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Brironix.LumberTrack.Common.Utils.DataHelper;
-using Brironix.LumberTrack.Common.Utils.ORM.Standard.Dynamic;
 using Newtonsoft.Json;
 using System.ComponentModel;
 using System.Linq;

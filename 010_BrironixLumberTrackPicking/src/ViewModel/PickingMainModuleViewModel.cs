@@ -1,8 +1,6 @@
 using Brironix.LumberTrack.Common.UI.Objects;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.Model.JSON.Order;
-using Brironix.LumberTrack.Picking.View;
 using Xamarin.Forms;
 
 namespace Brironix.LumberTrack.Picking.ViewModel

@@ -1,7 +1,5 @@
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Common.Helpers;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.UI.Helpers;
 using Brironix.LumberTrack.Common.UI.Objects;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;

@@ -1,7 +1,6 @@
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.View.Pages;
 using Brironix.LumberTrack.Picking.Model.JSON.ShipmentStatus;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.ShipmentStatus;
 using System;
@@ -10,8 +9,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
-using Brironix.LumberTrack.Common.Utils.DataHelper;
-using Brironix.LumberTrack.Common.Utils.ORM.Standard.Dynamic;
 using Newtonsoft.Json;
 using Brironix.LumberTrack.Picking.Model.JSON.ShipmentStatus.CheckCompleteSalesOrder;
 

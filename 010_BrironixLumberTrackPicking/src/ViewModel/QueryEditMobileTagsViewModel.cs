@@ -1,14 +1,10 @@
-using Brironix.LumberTrack.Common.Models.Authentication.LoginUser;
 using Brironix.LumberTrack.Common.Utils;
-using Brironix.LumberTrack.Picking.View;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Common.UI.Utils;
-using Brironix.LumberTrack.Picking.View.Dialogs;
 using Newtonsoft.Json;
 using System;
 using Xamarin.Forms;
-using Brironix.LumberTrack.Common.Utils.EditMobileTags;
 using System.Collections.Generic;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.EditMobileTags;
 

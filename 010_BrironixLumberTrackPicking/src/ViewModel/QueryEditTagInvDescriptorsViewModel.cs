@@ -1,4 +1,3 @@
-using Brironix.LumberTrack.UI;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

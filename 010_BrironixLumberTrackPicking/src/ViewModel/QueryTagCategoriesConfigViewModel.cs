@@ -7,9 +7,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
     using Brironix.LumberTrack.Common;
     using Brironix.LumberTrack.Common.UI.Interfaces;
     using Brironix.LumberTrack.Common.UI.Objects;
-    using Brironix.LumberTrack.Common.UI.Services;
     using Brironix.LumberTrack.Picking.Model;
-    using Brironix.LumberTrack.Picking.ViewModel.Pages.MasterPages;
     using Xamarin.Forms;
     using Brironix.LumberTrack.Picking.Helper;
 

@@ -1,12 +1,10 @@
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.TagInfo;
-using Brironix.LumberTrack.Propertie.Providers;
 using Brironix.LumberTrack.Common.Utils;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using System.ComponentModel;
-using Brironix.LumberTrack.Resources.Settings;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

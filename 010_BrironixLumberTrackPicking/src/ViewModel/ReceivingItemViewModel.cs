@@ -9,7 +9,6 @@ using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.PurchaseOrders;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.PurshaseOrders;
-using Brironix.LumberTrack.Picking.UI;
 using Xamarin.Forms;
 
 namespace Brironix.LumberTrack.Picking.ViewModel

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Picking.Model.JSON.TruckInspection;
-using Brironix.LumberTrack.Picking.Model.JSON.TruckInspectionTemplate;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.TruckInspection;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;

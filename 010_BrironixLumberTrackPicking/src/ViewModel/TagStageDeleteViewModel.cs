@@ -1,11 +1,7 @@
 using Xamarin.Forms;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.JSON.Product;
-using Brironix.LumberTrack.Picking.Model.JSON.ResultTag;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
-using Brironix.LumberTrack.Picking.Model.JSON.WorkOrderDetail;
-using Brironix.LumberTrack.Picking.Model.JSON.PostData.TagsDelete.PostResult;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

@@ -1,7 +1,5 @@
-using Brironix.LumberTrack.Common.Abstract;
 using Brironix.LumberTrack.Picking.ViewModel;
 using System.Collections.Generic;
-using Brironix.LumberTrack.Picking.ViewModel.JSON;
 
 namespace Brironix.LumberTrack.Picking.Model.JSON
 {

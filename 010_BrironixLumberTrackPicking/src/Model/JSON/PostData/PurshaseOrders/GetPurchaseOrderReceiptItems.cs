@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Brironix.LumberTrack.Common.Model.JSON;
 using Brironix.LumberTrack.Picking.Model.JSON.RootAutoTag;
 
 namespace Brironix.LumberTrack.Picking.Model.JSON.PostData.PurshaseOrders

@@ -1,0 +1,17 @@
+using System;
+using Brironix.VelroDex.Common.Objects.Enumerations;
+using Xunit;
+
+namespace VelroDex.Delivery.Tests
+{
+    public class OrderStatusTests
+    {
+        [Fact]
+        public void EveryStatusNameReadsBackAsTheSameStatus()
+        {
+            foreach (OrderStatus status in Enum.GetValues(typeof(OrderStatus)))
+                Assert.Equal(status, status.Name().ToOrderStatus());
+            Assert.Throws<NotSupportedException>(() => "Open".ToOrderStatus());
+        }
+    }
+}
