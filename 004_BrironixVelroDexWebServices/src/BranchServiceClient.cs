@@ -25,7 +25,7 @@ namespace Brironix.VelroDex.WebServices
 
         public Task<IEnumerable<Branch>> GetBranches()
         {
-            return Task.Run(async () =>
+            return Task.Run<IEnumerable<Branch>>(async () =>
             {
                 var response = await GetAsync<IEnumerable<Branch>>(string.Empty);
                 

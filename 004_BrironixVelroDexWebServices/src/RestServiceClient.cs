@@ -1,3 +1,4 @@
+using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Newtonsoft.Json;
@@ -90,6 +91,14 @@ namespace Brironix.VelroDex.WebServices
             return this.HeadAsync(@delegate(queryString), shouldEncode: false);
         }
 
+        /// <summary>
+        /// HEAD on an action of the controller; a single-parameter action is encoded as one path segment.
+        /// </summary>
+        public Task<ServiceResponse<bool>> HeadAsync(string controllerAction, bool isSingleParameter, Dictionary<string, object> queryString = null)
+        {
+            return HeadAsync((isSingleParameter ? WebUtility.UrlEncode(controllerAction) : controllerAction) + (queryString == null ? string.Empty : AddQueryStringParameters(queryString)), shouldEncode: false);
+        }
+
         public Task<ServiceResponse<bool>> HeadAsync(string queryString = null, bool shouldEncode = true)
         {
             return HandleConnectionError(() => InvokeService<bool>("HEAD", shouldEncode ? WebUtility.UrlEncode(queryString) : queryString));
@@ -125,17 +134,29 @@ namespace Brironix.VelroDex.WebServices
         /// </summary>
         /// <typeparam name="TResponse">The expected data type of the result</typeparam>
         /// <param name="queryString">Url Lookup that defines this particular service call</param>
-        public Task<ServiceResponse<TResponse>> GetAsync<TResponse>(Dictionary<string, object> queryString, bool useLongRunningProcedureTimeout = false)
+        public Task<ServiceResponse<TResponse>> GetAsync<TResponse>(Dictionary<string, object> queryString, bool useLongRunningProcedureTimeout = false, bool suppressInformation = true)
         {
-            return GetAsync<TResponse>(this.AddQueryStringParameters(queryString), shouldEncode: false, useLongRunningProcedureTimeout: useLongRunningProcedureTimeout);
+            return GetAsync<TResponse>(this.AddQueryStringParameters(queryString), shouldEncode: false, useLongRunningProcedureTimeout: useLongRunningProcedureTimeout, suppressInformation: suppressInformation);
         }
 
-        public Task<ServiceResponse<TResponse>> GetAsync<TResponse>(IEnumerable<string> queryString, bool useLongRunningProcedureTimeout = false)
+        public Task<ServiceResponse<TResponse>> GetAsync<TResponse>(IEnumerable<string> queryString, bool useLongRunningProcedureTimeout = false, bool suppressInformation = true)
         {
-            return GetAsync<TResponse>(AddQueryStringParameters(queryString), shouldEncode: false, useLongRunningProcedureTimeout: useLongRunningProcedureTimeout);
+            return GetAsync<TResponse>(AddQueryStringParameters(queryString), shouldEncode: false, useLongRunningProcedureTimeout: useLongRunningProcedureTimeout, suppressInformation: suppressInformation);
         }
 
-        public Task<ServiceResponse<TResponse>> GetAsync<TResponse>(string queryString = null, bool shouldEncode = true, bool useLongRunningProcedureTimeout = false)
+        /// <summary>
+        /// With suppressInformation false, an error reply is also shown to the user as a message.
+        /// consumeWidthAwait false lets the reply continue on any thread instead of the caller's context.
+        /// </summary>
+        public async Task<ServiceResponse<TResponse>> GetAsync<TResponse>(string queryString = null, bool shouldEncode = true, bool useLongRunningProcedureTimeout = false, bool suppressInformation = true, bool consumeWidthAwait = true)
+        {
+            var response = await GetAsync<TResponse>(queryString, shouldEncode, useLongRunningProcedureTimeout).ConfigureAwait(consumeWidthAwait);
+            if (!suppressInformation && response.HasErrors)
+                DependencyService.Get<IDependencyMessage>()?.Show(response.StatusCodeMessage ?? response.Exception.Message, true, Common.Objects.Enumerations.ToastType.Error);
+            return response;
+        }
+
+        private Task<ServiceResponse<TResponse>> GetAsync<TResponse>(string queryString, bool shouldEncode, bool useLongRunningProcedureTimeout)
         {
             // useLongRunningProcedureTimeout swaps the configured Timeout for the application's
             // long-running timeout on this call only.

@@ -243,11 +243,11 @@ namespace Brironix.VelroDex.WebServices
         }
 
         /// <summary>
-        /// memberName is filled in by the compiler with the calling method's name. The first
+        /// methodName is filled in by the compiler with the calling method's name. The first
         /// runtime method of that name on the caller's type is the one whose WebTrackVersionCompat
         /// attributes are read.
         /// </summary>
-        public Task<TServiceResponse> HandleWebTrackCompatibility<TServiceResponse>(object caller, Func<TServiceResponse> @delegate, [CallerMemberName] string memberName = "") where TServiceResponse : IServiceResponse, new()
+        public Task<TServiceResponse> HandleWebTrackCompatibility<TServiceResponse>(object caller, Func<TServiceResponse> @delegate, [CallerMemberName] string methodName = "") where TServiceResponse : IServiceResponse, new()
         {
             TServiceResponse response = default(TServiceResponse);
             var ret_tcs = new TaskCompletionSource<TServiceResponse>();
@@ -257,10 +257,7 @@ namespace Brironix.VelroDex.WebServices
             {
                 // BeginInvoke followed straight away by EndInvoke blocks until the delegate
                 // finishes, so the returned task is already completed.
-                IAsyncResult result = @delegate.BeginInvoke(null, null);
-
-                
-                response = @delegate.EndInvoke(result);
+                response = @delegate();
 
                 if (response.HasErrors)
                     throw response.Exception;
@@ -271,7 +268,7 @@ namespace Brironix.VelroDex.WebServices
             {
                 if (exception is WebTrackCompatibilityException)
                 {
-                    var methodInfo = callerType.GetRuntimeMethods().Where(x => x.Name.Equals(memberName)).FirstOrDefault();
+                    var methodInfo = callerType.GetRuntimeMethods().Where(x => x.Name.Equals(methodName)).FirstOrDefault();
                     var attributes = methodInfo.GetCustomAttributes<WebTrackVersionCompatAttribute>();
 
                     if (!attributes.Any())

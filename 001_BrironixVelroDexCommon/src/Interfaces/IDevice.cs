@@ -18,7 +18,7 @@ namespace Brironix.VelroDex.Common.Interfaces
         /// <summary>
         /// Takes the Android platform configuration of an element.
         /// </summary>
-        bool IsAppCompat(IPlatformElementConfiguration<PlatformConfiguration.Android, Element> android);
+        bool IsAppCompat(IPlatformElementConfiguration<Xamarin.Forms.PlatformConfiguration.Android, Element> android);
 
         string GetIPAddress();
     }

@@ -14,7 +14,7 @@ namespace Brironix.VelroDex.Common.Objects
 
         public Func<bool, bool> Callback { get; private set; }
 
-        public VelroDexMobileCustomCondition(string customVersion, Func<ISession, ServiceResponse<bool>> serviceResponse, Func<bool, bool> callback)
+        public VelroDexMobileCustomCondition(string customVersion, Func<ISession, ServiceResponse<bool>> serviceResponse, Func<bool, bool> callback = null)
         {
             // The constructor rejects an unknown version, so every instance carries a version
             // listed in WebTrackCompatibilityVersions. Service and callback are not null checked.

@@ -4,6 +4,7 @@ namespace Brironix.VelroDex.WebServices.Interfaces
     using Common.Objects.Enumerations;
     using Common.Interfaces;
     using Brironix.VelroDex.Common.Objects;
+    using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
 
     /// <summary>
     /// Interface used to have an agnostic way to call confirmation funcions. Create an object of this interface having either the WCF or Rest implementation and use it.

@@ -8,7 +8,7 @@ namespace Brironix.VelroDex.WebServices.Interfaces
     /// <summary>
     /// Interface to manage the Product Barcodes DataSource. Create an object of this interface having either the WCF or Rest implementation and use it.
     /// </summary>
-    public interface IProductBarcodeService : IConfirmationDataManager, IServiceBase
+    public partial interface IProductBarcodeService : IConfirmationDataManager, IServiceBase
     {
         /// <summary>
         /// Asynchronous method to get the barcodes.

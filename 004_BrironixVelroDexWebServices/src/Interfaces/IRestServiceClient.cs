@@ -17,7 +17,7 @@ namespace Brironix.VelroDex.WebServices.Interfaces
         /// <param name="queryString">The query string.</param>
         /// <param name="useLongRunningProcedureTimeout">Authentication: If a timeout variation is needed because this service uses a long running procedure, value must be true.</param>
         /// <returns>The response.</returns>
-        Task<ServiceResponse<TResponse>> GetAsync<TResponse>(Dictionary<string, object> queryString, bool useLongRunningProcedureTimeout = false);
+        Task<ServiceResponse<TResponse>> GetAsync<TResponse>(Dictionary<string, object> queryString, bool useLongRunningProcedureTimeout = false, bool suppressInformation = true);
 
         /// <summary>
         /// Posts the asynchronous.

@@ -1,7 +1,6 @@
 using Brironix.VelroDex.Common.Extensions;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
-using Brironix.VelroDex.WebServices.Android.Common;
 using Brironix.VelroDex.WebServices.Interfaces;
 using System;
 using System.Threading.Tasks;

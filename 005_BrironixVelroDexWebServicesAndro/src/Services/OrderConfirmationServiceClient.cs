@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Extensions;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
-using Brironix.VelroDex.WebServices.Android.Common;
 using Brironix.VelroDex.WebServices.Interfaces;
 
 

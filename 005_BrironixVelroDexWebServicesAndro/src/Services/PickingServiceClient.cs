@@ -6,6 +6,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.WebServices.Interfaces;
 using Brironix.VelroDex.WebServices.Android.PickingService;
 using OrderHeader = Brironix.VelroDex.Common.Objects.OrderHeader;
+using Enumerations = Brironix.VelroDex.Common.Objects.Enumerations;
 using OrderLine = Brironix.VelroDex.Common.Objects.OrderLine;
 using OrderPickingHistory = Brironix.VelroDex.Common.Objects.OrderPickingHistory;
 using PickingDetail = Brironix.VelroDex.Common.Objects.PickingDetail;

@@ -10,6 +10,17 @@ namespace Brironix.LumberTrack.Common.Enums
         Picking,
 
         // FiberTrack
-        FiberTrack
+        FiberTrack,
+
+        // Other applications and devices the shared code tells apart
+        LumberTrack,
+        LT,
+        LumberTrackPicking,
+        LumberTrackTally,
+        MobileSawmill,
+        Plant,
+        Warehouse,
+        ScanForce,
+        Tablet
     }
 }

@@ -7,6 +7,9 @@ namespace Brironix.LumberTrack.Common.Enums
         ByPieces,
 
         // By Volume
-        ByVolume
+        ByVolume,
+
+        // By each piece
+        EACH
     }
 }

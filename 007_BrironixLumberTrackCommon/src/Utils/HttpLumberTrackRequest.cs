@@ -25,7 +25,7 @@ namespace Brironix.LumberTrack.Common.Utils
         }
 
 
-        public HttpLumberTrackRequest(Uri uri, bool validateError, string timeout = null) : base(uri, timeout)
+        public HttpLumberTrackRequest(Uri uri, bool validateError = true, string timeout = null) : base(uri, timeout)
         {
             this.validateError = validateError;
         }

@@ -13,8 +13,6 @@ using System.IO;
 using ModernHttpClient;
 using System.Net.Http.Headers;
 using System.Net.Http;
-using Brironix.LumberTrack.Common.OrderIssueReturn.Utilities;
-using Brironix.LumberTrack.Common.Services;
 using Xamarin.Forms;
 
 namespace Brironix.LumberTrack.Common.Utils

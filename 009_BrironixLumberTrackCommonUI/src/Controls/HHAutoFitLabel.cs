@@ -1,6 +1,5 @@
 using Brironix.LumberTrack.Common.UI.Utils;
 using Xamarin.Forms;
-using XLabs.Forms.Controls;
 
 namespace Brironix.LumberTrack.Common.UI.Controls
 {

@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using XLabs.Forms.Controls;
 
 namespace Brironix.LumberTrack.Common.UI.Controls
 {

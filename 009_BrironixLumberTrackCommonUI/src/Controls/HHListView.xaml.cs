@@ -276,7 +276,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             }
         }
 
-        public Task CreateItemSourceFromItems(Action beforeBinding, Action afterBinding)
+        public Task CreateItemSourceFromItems(System.Action beforeBinding, System.Action afterBinding)
         {
             // The three steps run in order on the main thread, each awaited before the next, so
             // beforeBinding sees the old ItemsSource and afterBinding sees Items already bound.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Common.UI.Controls
 {
-    [XamlFilePath("Controls\\HHScanViewBase.xaml")]
     public abstract partial class HHScanViewBase : StackLayout
     {
 	    public HHScanViewBase()

@@ -10,6 +10,6 @@ namespace Brironix.LumberTrack.Common.UI.Interfaces
     public interface IDependencyTallyBarcode: IDependencyBarcodeBase
     {
         Task<bool> ScanCode(Action sucess, Action failure, Action error, TallyBy tallyMode);
-        Task<bool> ParseScan(string scannedText, bool ignoreParseError, TallyBy tallyMode);
+        Task<bool> ParseScan(string scannedText, bool bTest, TallyBy tallyBy);
     }
 }

@@ -193,15 +193,6 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         /// <summary>
         /// Refreshes the list view.
         /// </summary>
-        private void RefreshList()
-        {
-            ( this.FindByName<HHListView>("grdGrid") as ItemsView<Cell> ).ItemsSource =
-                DependencyService.Get<IDependencyCodesMasterActions>()
-                    .DataRefresh(codesMaster, CurrentHeaderID);
-
-            this.FindByName<HHListView>("grdGrid").UIRefresh();
-        }
-
         private async Task Add()
         {
             object items = DependencyService.Get<IDependencyCodesMasterActions>().CreateDataBean( codesMaster );

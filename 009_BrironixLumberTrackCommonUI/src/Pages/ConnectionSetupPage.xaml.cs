@@ -31,9 +31,9 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                 string AppTitle = string.Empty;
 
                 // Any settings type other than picking or tally gets the fibre-tracking title.
-                if (vm.SettingsType == Enums.ApplicationType.LumberTrack)
+                if (vm.SettingsType == Common.Enums.ApplicationType.LumberTrack)
                     AppTitle = "LumberTrack Picking";
-                else if (vm.SettingsType == Enums.ApplicationType.Tally)
+                else if (vm.SettingsType == Common.Enums.ApplicationType.Tally)
                     AppTitle = "LumberTrack Tally";
                 else
                     AppTitle = "FiberTrack";

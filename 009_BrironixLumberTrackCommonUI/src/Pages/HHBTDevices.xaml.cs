@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Common.UI.Pages
 {
-    [XamlFilePath("Pages\\HHBTDevices.xaml")]
     public partial class HHBTDevices : HHContentPage
     {
         /// <summary>

@@ -204,7 +204,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
             // Binds ProcessingProperty to a property of the same name on the binding context,
             // two-way.
-            SetBinding(ProcessingProperty, ProcessingProperty.PropertyName, mode: BindingMode.TwoWay);
+            this.SetBinding(ProcessingProperty, ProcessingProperty.PropertyName, mode: BindingMode.TwoWay);
         }
         #endregion
 
@@ -506,7 +506,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             SubscribeFocuserIndex(null);
         }
 
-        protected virtual void SubscribeFocuserIndex(Action actionIndexTapped)
+        protected virtual void SubscribeFocuserIndex(System.Action actionIndexTapped)
         {
             if (actionIndexTapped != null)
             {
@@ -589,7 +589,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         /// A Header request while a dialog is open only swaps the header content, with no
         /// animation. IsDialogOpen is set only after the show animation ends.
         /// </summary>
-        public async Task PushDialogAsync(View dialogView, Action appearing = null, DialogMode dialogMode = DialogMode.Alert)
+        public async Task PushDialogAsync(View dialogView, System.Action appearing = null, DialogMode dialogMode = DialogMode.Alert)
         {
             var completion = new TaskCompletionSource<bool>();
             if (IsDialogOpen && dialogMode == DialogMode.Header)

@@ -18,6 +18,7 @@ namespace Brironix.LumberTrack.Common.UI.Utils
     public enum ColorScheme
     {
         Contrast,
-        Blue
+        Blue,
+        csHHLight
     }
 }

@@ -23,7 +23,7 @@ namespace Brironix.LumberTrack.Common.UI.Utils
         /// </summary>
         /// <param name="exception">The exception.</param>
         /// <returns></returns>
-        internal static string GetExceptionMessage(Exception exception)
+        internal static string GetExceptionMessage(this Exception exception)
         {
             string exceptionMessage = exception.Message;
 
@@ -35,7 +35,7 @@ namespace Brironix.LumberTrack.Common.UI.Utils
         /// <summary>
         /// Lower numbers mean wider screens.
         /// </summary>
-        public enum ScreenMagnitude { TABLET = 0, BIG = 1, REGULAR = 2, SMALL = 3 };
+        public enum ScreenMagnitude { TABLET = 0, BIG = 1, REGULAR = 2, SMALL = 3, MEDIUM = 4 };
 
         /// <summary>
         /// Classifies by physical width in inches: 7 and up is TABLET, 6 to 7 BIG, 4 to 6 REGULAR,
@@ -96,7 +96,7 @@ namespace Brironix.LumberTrack.Common.UI.Utils
         /// <summary>
         /// A null action is allowed and still completes the task.
         /// </summary>
-        public static Task InvokeOnMainThreadAndWait(Action method)
+        public static Task InvokeOnMainThreadAndWait(System.Action method)
         {
             return Task.Run(() =>
             {

@@ -1,8 +1,6 @@
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.TagPrinter;
-using Brironix.LumberTrack.Propertie.Providers;
-using Brironix.LumberTrack.Resources.Settings;
 using System;
 using System.Threading.Tasks;
 using System.ComponentModel;

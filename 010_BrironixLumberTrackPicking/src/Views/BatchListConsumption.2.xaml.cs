@@ -1,14 +1,7 @@
-using Brironix.LumberTrack.Common.Extensions;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.Models;
-using Brironix.LumberTrack.Common.Models.LumberTrack.Classes;
-using Brironix.LumberTrack.Common.Models.SubmitParameters;
-using Brironix.LumberTrack.Common.Models.SubmitParameters.Receiving;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Converters;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.ViewModels;
-using Brironix.LumberTrack.Picking.ViewModels;
 using Newtonsoft.Json;
 using System;
 using System.Linq;

@@ -1,8 +1,6 @@
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Common.UI.Attributes;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.Localization;
 using Brironix.LumberTrack.Picking.ViewModel;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.PluginInterfaces;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

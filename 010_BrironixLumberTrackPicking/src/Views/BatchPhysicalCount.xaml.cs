@@ -8,7 +8,6 @@ using Brironix.LumberTrack.Picking.Model;
 using Xamarin.Forms;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.Services;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.UI.Controls;

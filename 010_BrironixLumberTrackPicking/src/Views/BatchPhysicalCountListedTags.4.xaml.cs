@@ -7,7 +7,6 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Common.UI.Utils;
 using Brironix.LumberTrack.Common;
-using Brironix.Mobile.Controls;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.ViewModel;
 

@@ -7,9 +7,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common.UI;
-using Brironix.LumberTrack.Common.UI.Framework;
 using Brironix.LumberTrack.Common.UI.Pages;
-using Brironix.LumberTrack.Common.UI.Wrappers;
 using Utils = Brironix.LumberTrack.Common.UI.Utils;
 
 namespace Brironix.LumberTrack.Picking.Views

@@ -1,7 +1,6 @@
 using System;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Picking.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,7 +2,6 @@ using System.Linq;
 
 using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Picking.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Presenter.Modules.PickingMain;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
 

@@ -1,6 +1,5 @@
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.Services;
 using Brironix.LumberTrack.Picking.ViewModel;
 using System;
 using System.Collections.Generic;

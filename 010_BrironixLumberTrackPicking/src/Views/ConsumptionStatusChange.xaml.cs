@@ -2,12 +2,9 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Picking.Model.JSON.Feedbcak;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.Services;
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Common.UI.IScans;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

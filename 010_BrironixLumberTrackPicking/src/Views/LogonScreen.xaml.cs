@@ -10,7 +10,6 @@ using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Common.UI.Converters;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using System.Threading.Tasks;
-using Brironix.LumberTrack.Common.BOFuncs.HHObjects;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

@@ -1,5 +1,4 @@
 using Brironix.LumberTrack.Common.Enums;
-using Brironix.LumberTrack.Common.UI.Buttons;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Objects;
 using Brironix.LumberTrack.Common.UI.Pages;

@@ -1,7 +1,6 @@
 using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Converters;
-using Brironix.LumberTrack.Picking.JSONObj;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brironix.LumberTrack.Interfaces.PickingService;
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Common.UI.Controls.Events;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

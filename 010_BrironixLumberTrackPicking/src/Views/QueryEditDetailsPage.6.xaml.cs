@@ -1,5 +1,4 @@
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Picking.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -2,14 +2,9 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common;
-using Brironix.LumberTrack.Common.Data;
-using Brironix.LumberTrack.Common.Services;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.Logistics.Data;
-using Brironix.LumberTrack.Common.Services.LumberSite;
-using Brironix.LumberTrack.Common.UI.Controls.FilterView;
 
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;

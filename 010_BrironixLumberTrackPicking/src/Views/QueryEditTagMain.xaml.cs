@@ -4,14 +4,9 @@ namespace Brironix.LumberTrack.Picking.Views
 	using System.Linq;
 	using Xamarin.Forms;
 	using Xamarin.Forms.Xaml;
-	using Brironix.LumberTrack.Common.Service.Data.Lookup;
-	using Brironix.LumberTrack.Common.Data;
-	using Brironix.LumberTrack.Common.Logic;
 	using Brironix.LumberTrack.Common.UI.Controls;
 	using Brironix.LumberTrack.Common.UI;
-	using Brironix.LumberTrack.Common.UI.Common;
 	using Brironix.LumberTrack.Common.UI.Converters;
-	using Brironix.LumberTrack.Picking.ViewModels;
 	
 
 	[XamlCompilation(XamlCompilationOptions.Compile)]

@@ -7,7 +7,6 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model.JSON.TagSplit;
 using Brironix.LumberTrack.Picking.Model.JSON.TagSplit.WithDetail;
 using Brironix.LumberTrack.Picking.ViewModel;
-using Brironix.LumberTrack.Picking.Views.Inquiries;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

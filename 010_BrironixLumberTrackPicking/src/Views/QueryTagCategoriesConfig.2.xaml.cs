@@ -1,10 +1,8 @@
 using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Common.UI.Views;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Picking.Model.JSON.TagsEdit;
 using Brironix.LumberTrack.Picking.ViewModel;
-using Brironix.LumberTrack.Picking.WebServices;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -3,8 +3,6 @@ using System.Linq;
 using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Pages;
-using Brironix.LumberTrack.Common.UI.TabNotification;
-using Brironix.LumberTrack.Common.Utilities;
 using Brironix.LumberTrack.Picking.Model.JSON.RootSaveObjects;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;

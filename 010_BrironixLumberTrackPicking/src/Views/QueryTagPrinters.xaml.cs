@@ -3,7 +3,6 @@ using System.Linq;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.TagPrinter;
-using Brironix.LumberTrack.Picking.Model.JSON.WorkOrderMTN;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 
 namespace Brironix.VelroDex.Common.Objects.Enumerations
 {

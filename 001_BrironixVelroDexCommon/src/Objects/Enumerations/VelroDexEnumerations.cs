@@ -86,7 +86,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         /// the highest value must not assume the numbers are dense.
         /// </summary>
         [Description("External Document")]
-        ExternalDocument = 40001
+        ExternalDocument = 40001,
+        [Description("Branch")]
+        Branch = 40002
     }
 
     /// <summary>
@@ -98,7 +100,14 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         No = 0,
         YesExcludingUnpaidCashSales = 1,
         YesPromptOnUnpaidCashSales = 2,
-        YesIncludingAllCashSales = 3
+        YesIncludingAllCashSales = 3,
+        DisAllow = No,
+        NeverAllow = No,
+        NoChangeStatus = No,
+        Disabled = No,
+        MarkOrderToDelivered = YesExcludingUnpaidCashSales,
+        UpdateSalesOrderStatus = YesPromptOnUnpaidCashSales,
+        AllowDeliveryOfCashSalesNotFullyPaid = YesIncludingAllCashSales
     }
     public enum HorizontalIconAlignment
     {
@@ -176,6 +185,10 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         InQueue = 0,
         Arrived = 1,
         Departed = 2,
+        Pending = -3,
+        Planned = -2,
+        Completed = 3,
+        ArrivedCompleted = 4,
     }
 
     /// <summary>
@@ -433,7 +446,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         [Description("Add Cost Charge")]
         AddCostCharge = 170u,
         [Description("Overhead")]
-        Overhead = 180u
+        Overhead = 180u,
+        [Description("Time Based")]
+        TimeBased = 190u
     }
 
     
@@ -509,7 +524,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
     {
         No = 0,
         OneProductCountPerTicket = 1,
-        MultipleProductCountsPerTicket = 2
+        MultipleProductCountsPerTicket = 2,
+        None = No
     }
 
     /// <summary>

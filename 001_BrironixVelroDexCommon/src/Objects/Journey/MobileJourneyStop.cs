@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using Brironix.VelroDex.Common.Objects.Enumerations;
+using SQLite.Net.Attributes;
+
+namespace Brironix.VelroDex.Common.Objects
+{
+    /// <summary>
+    /// One stop of a journey: where it is, its documents and its planned and actual times.
+    /// </summary>
+    public class MobileJourneyStop
+    {
+        [PrimaryKey]
+        public int JourneyStopID { get; set; }
+        public int JourneyID { get; set; }
+        public int StopNumber { get; set; }
+        public int DBStopNumber { get; set; }
+        public int NewStopNumber { get; set; } = -1;
+        public int DisplayStopNumber => StopNumber;
+        public string Customer { get; set; }
+        public string Address { get; set; }
+        public string City { get; set; }
+        public double? Latitude { get; set; }
+        public double? Longitude { get; set; }
+        public int NoOfDocs { get; set; }
+        public int NoOfDrops { get; set; }
+        public int NoOfCollections { get; set; }
+        public int? DriveTime { get; set; }
+        public int? UnloadTime { get; set; }
+        public int? DelayTime { get; set; }
+        public DateTime? EstimatedArrivalTime { get; set; }
+        public DateTime? ActualArrivalTime { get; set; }
+        public DateTime? ActualDepartureTime { get; set; }
+        public bool ReturnToBranch { get; set; }
+        public bool IsReturnToBranchStop { get; set; }
+        public bool Send { get; set; } = true;
+
+        private MobileJourneyStopStatus? status;
+
+        /// <summary>
+        /// The status the server or database gave, else the one the stop's times tell.
+        /// </summary>
+        public MobileJourneyStopStatus Status
+        {
+            get => status ?? (ActualDepartureTime.HasValue ? MobileJourneyStopStatus.Completed : ActualArrivalTime.HasValue ? MobileJourneyStopStatus.Arrived : MobileJourneyStopStatus.Planned);
+            set => status = value;
+        }
+
+        [Ignore]
+        public string FormattedActualArrivalTime => ActualArrivalTime?.ToString("g") ?? string.Empty;
+
+        [Ignore]
+        public string FormattedActualDepartureTime => ActualDepartureTime?.ToString("g") ?? string.Empty;
+
+        [Ignore]
+        public IEnumerable<MobileJourneyStopTransaction> Transactions { get; set; }
+    }
+
+    public class MobileJourneyStopTransaction
+    {
+        [PrimaryKey]
+        public string PrimaryKey { get => $"{JourneyID}-{JourneyLineID}"; set { } }
+        public int JourneyID { get; set; }
+        public int JourneyLineID { get; set; }
+        public int JourneyStopID { get; set; }
+        public string TransactionType { get; set; }
+        public string ExternalTransactionTypeName { get; set; }
+        public string DocumentNumber { get; set; }
+        public bool IsEnabled { get; set; } = true;
+
+        [Ignore]
+        public IEnumerable<MobileJourneyTransactionProduct> Products { get; set; }
+    }
+
+    public class MobileJourneyProduct
+    {
+        [PrimaryKey]
+        public string Key { get => $"{JourneyLineID}-{LineNumber}"; set { } }
+        public int JourneyID { get; set; }
+        public int JourneyLineID { get; set; }
+        public int? DocumentType { get; set; }
+        public int DocumentNumber { get; set; }
+        public string ExternalDocumentNumber { get; set; }
+        public int LineNumber { get; set; }
+        public int Identifier { get; set; }
+        public string ProductCode { get; set; }
+        public string Description { get; set; }
+        public decimal Quantity { get; set; }
+        public string PerCode { get; set; }
+    }
+
+    public class MobileJourneyTransactionProduct
+    {
+        public int LineNumber { get; set; }
+        public string ProductCode { get; set; }
+        public string ProductName { get; set; }
+        public string Quantity { get; set; }
+        public string PerCode { get; set; }
+    }
+
+    /// <summary>
+    /// A note taken on a journey stop, kept until it is sent.
+    /// </summary>
+    public class MobileJourneyNote : MobileNote
+    {
+        public int JourneyID { get; set; }
+        public int JourneyStopID { get; set; }
+        public bool Sent { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Brironix.LumberTrack.Common.Interfaces
+{
+    // Marks a page whose content a platform renderer shows as a PDF.
+    public interface IContentPDF
+    {
+    }
+}

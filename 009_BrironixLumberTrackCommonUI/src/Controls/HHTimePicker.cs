@@ -1,0 +1,22 @@
+using System;
+using Xamarin.Forms;
+
+namespace Brironix.LumberTrack.Common.UI.Controls
+{
+    // Time picker in a frame; ShowDialog asks the platform to open the picker, as HHDatePicker does.
+    public class HHTimePicker : Frame
+    {
+        readonly TimePicker timePicker = new TimePicker();
+        public event EventHandler OnPickerDialog;
+
+        public HHTimePicker()
+        {
+            Content = timePicker;
+        }
+
+        public void ShowDialog()
+        {
+            OnPickerDialog?.Invoke(timePicker, null);
+        }
+    }
+}
