@@ -34,8 +34,8 @@ using View = Android.Views.View;
 using Button = Android.Widget.Button;
 using ListView = Android.Widget.ListView;
 using Color = Android.Graphics.Color;
+using Action = System.Action;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using AutoFitTextViewLibrary;
 using Brironix.LumberTrack.Common.Android.ViewControllers;
 
 namespace Brironix.LumberTrack.Common.Android
@@ -416,7 +416,7 @@ namespace Brironix.LumberTrack.Common.Android
                             //on up, send a message
                             if (e.Action == KeyEventActions.Up)
                             {
-                                MessagingCenter.Send<object, HHContentPage.FakeFocuserAction>(this.CurrentFocus, "FocuserIndexChangedEvent", keyCode == Keycode.DpadLeft ? HHContentPage.FakeFocuserAction.Left : HHContentPage.FakeFocuserAction.Right);
+                                MessagingCenter.Send<object, HHContentPage.FakeFocuserAction>(this.CurrentFocus, "FocuserIndexChangedEvent", keyCode == Keycode.DpadLeft ? HHContentPage.FakeFocuserAction.ToLeft : HHContentPage.FakeFocuserAction.ToRight);
                                 return false;
                             }
                         }

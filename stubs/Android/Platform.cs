@@ -74,8 +74,8 @@ namespace Xamarin.Forms.Platform.Android
             application = app ?? throw new ArgumentNullException(nameof(app));
             Application.SetCurrentApplication(app);
             SetContentView(PlatformRoot);
-            Platform.Attach(this, app);
             DeviceHost.RaiseLoaded(app);
+            Platform.Attach(this, app);
         }
         protected override void OnStart() { base.OnStart(); application?.SendStart(); }
         protected override void OnResume() { base.OnResume(); application?.SendResume(); }

@@ -6,6 +6,7 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Button), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.ButtonNativeRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

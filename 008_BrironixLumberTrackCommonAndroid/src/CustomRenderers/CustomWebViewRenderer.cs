@@ -5,6 +5,7 @@ using System.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.Utils.CustomWebView), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.CustomWebViewRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class CustomWebViewRenderer : WebViewRenderer

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Editor), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.EditorCustomRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class EditorCustomRenderer : EditorRenderer

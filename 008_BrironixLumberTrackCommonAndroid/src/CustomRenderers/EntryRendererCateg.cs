@@ -3,6 +3,7 @@ using Xamarin.Forms.Platform.Android;
 using Color = Xamarin.Forms.Color;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHIconEntryCateg), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.EntryRendererCateg))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

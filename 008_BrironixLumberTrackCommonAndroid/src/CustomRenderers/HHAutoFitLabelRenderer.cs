@@ -6,6 +6,7 @@ using Grantland.Widget;
 
 
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHAutoFitLabel), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHAutoFitLabelRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

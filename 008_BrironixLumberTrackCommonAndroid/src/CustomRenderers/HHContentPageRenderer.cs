@@ -4,10 +4,9 @@ using Brironix.LumberTrack.Common.UI.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AView = Android.Views.View;
-using Com.Vision.Utilitieslib.UiUtils;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.Platform.Android.Deserializers;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Pages.HHContentPage), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHContentPageRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class HHContentPageRenderer : PageRenderer

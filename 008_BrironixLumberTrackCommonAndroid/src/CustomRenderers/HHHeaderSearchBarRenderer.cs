@@ -6,6 +6,7 @@ using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHHeaderSearchBar), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHHeaderSearchBarRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

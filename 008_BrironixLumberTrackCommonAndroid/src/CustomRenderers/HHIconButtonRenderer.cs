@@ -10,8 +10,10 @@ using Java.IO;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Font = Android.Graphics.Font;
+using Command = Xamarin.Forms.Command;
 // ReSharper disable once NotAccessedField.Local
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHIconButton), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHIconButtonRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <inheritdoc />

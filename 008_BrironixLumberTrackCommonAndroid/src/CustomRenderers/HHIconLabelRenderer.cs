@@ -4,6 +4,7 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHIconLabel), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHIconLabelRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

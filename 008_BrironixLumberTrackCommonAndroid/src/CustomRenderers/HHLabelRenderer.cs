@@ -1,5 +1,4 @@
 using System;
-using Com.Vision.Utilitieslib.UiUtils;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using LView = Xamarin.Forms.Label;
@@ -14,6 +13,7 @@ using AndroidColor = Android.Graphics.Color;
 using AView = Android.Views.View;
 using Android.Content;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHLabel), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHLabelRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class HHLabelRenderer : LabelRenderer

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.Widget;
-using App17.Utils;
 using Brironix.LumberTrack.Common.Android.Util;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms;
@@ -12,6 +11,7 @@ using Xamarin.Forms.Platform.Android;
 using AlertDialog = Android.App.AlertDialog;
 using View = Xamarin.Forms.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHPicker), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHPickerRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
 	

@@ -9,6 +9,7 @@ using Java.Lang;
 using Exception = System.Exception;
 using String = System.String;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Pages.HHTabbedPage), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHTabbedPageRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHTimePicker), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHTimePickerRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

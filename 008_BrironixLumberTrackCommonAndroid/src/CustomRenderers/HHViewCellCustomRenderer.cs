@@ -14,6 +14,7 @@ using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.HHViewCell), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.HHViewCellCustomRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
 	/// <inheritdoc />

@@ -1,11 +1,11 @@
 using Android.App;
 using Android.Content;
 using Android.Views;
-using Com.Vision.Utilitieslib.UiUtils;
 using Brironix.LumberTrack.Common.Android.Util;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.MasterDetailPage), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.MasterDetailCustomRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class MasterDetailCustomRenderer : MasterDetailRenderer

@@ -14,6 +14,7 @@ using System.Drawing;
 using Android.Widget;
 using Android.Text;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.NativeDatePickerRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

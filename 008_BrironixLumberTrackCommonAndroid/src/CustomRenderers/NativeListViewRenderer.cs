@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ListView = Xamarin.Forms.ListView;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.NativeListViewRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -16,7 +16,7 @@ using Application = Xamarin.Forms.Application;
 using Color = Android.Graphics.Color;
 using NumberPicker = Android.Widget.NumberPicker;
 
-[assembly: ExportRenderer(typeof(Picker), typeof(NativePickerRenderer), new[] {typeof(VisualMarker.MaterialVisualMarker)})]
+[assembly: ExportRenderer(typeof(Picker), typeof(NativePickerRenderer), new[] {typeof(VisualMarker.MaterialVisual)})]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class NativePickerRenderer : PickerRenderer

@@ -5,13 +5,13 @@ using Android.Graphics;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using App17.Utils;
 using Brironix.LumberTrack.Common.Android.Listeners;
 using Brironix.LumberTrack.Common.Android.Util;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AlertDialog = Android.App.AlertDialog;
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.TimePicker), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.NativeTimePickerRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class NativeTimePickerRenderer : TimePickerRenderer

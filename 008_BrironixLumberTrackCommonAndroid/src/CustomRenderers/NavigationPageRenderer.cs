@@ -4,6 +4,7 @@ using Android.Views.InputMethods;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.NavigationPage), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.NavigationPageRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class NavigationPageRenderer : NavigationRenderer

@@ -15,6 +15,7 @@ using View = Android.Views.View;
 using aListView = Android.Widget.ListView;
 using ItemTappedEventArgs = Xamarin.Forms.ItemTappedEventArgs;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.LumberTrack.Common.UI.Controls.PickingList), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.PickingListRender))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

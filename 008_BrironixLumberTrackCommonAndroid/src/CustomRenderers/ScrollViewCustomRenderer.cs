@@ -5,6 +5,7 @@ using Brironix.LumberTrack.Common.UI.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ScrollView), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.ScrollViewCustomRenderer))]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -14,7 +14,7 @@ using Color = Android.Graphics.Color;
 using View = Android.Views.View;
 using NativeSearchView = Android.Widget.SearchView;
 
-[assembly:ExportRenderer(typeof(CustomSearchBar), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.SearchBarCustomRenderer), new[] { typeof(VisualMarker.MaterialVisualMarker) })]
+[assembly:ExportRenderer(typeof(CustomSearchBar), typeof(Brironix.LumberTrack.Common.Android.CustomRenderers.SearchBarCustomRenderer), new[] { typeof(VisualMarker.MaterialVisual) })]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
 

@@ -12,7 +12,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Point = System.Drawing.Point;
 
-[assembly: ExportRenderer(typeof(SignatureLayout), typeof(SignatureLayoutRenderer), new[] {typeof(VisualMarker.MaterialVisualMarker)})]
+[assembly: ExportRenderer(typeof(SignatureLayout), typeof(SignatureLayoutRenderer), new[] {typeof(VisualMarker.MaterialVisual)})]
 namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 {
     public class SignatureLayoutRenderer : ViewRenderer<BoxView, SignaturePadView>

@@ -91,7 +91,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
                 Task.Run(async () =>
                 {
                     await
-                        MessageBox.Show("Invalid password.", "Not authorized", MessageBoxButtons.Ok,
+                        MessageBox.Show("Invalid password.", "Not authorized", MessageBoxButtons.OK,
                             (Application.Current.MainPage));
                 });
                 

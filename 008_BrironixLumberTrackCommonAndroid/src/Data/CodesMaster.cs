@@ -4,6 +4,7 @@ using System.Data;
 using Xamarin.Forms;
 using Command = Brironix.LumberTrack.Common.UI.Utils.Command;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.Data.CodesMaster))]
 namespace Brironix.LumberTrack.Common.Android.Data
 {
     /// <summary>

@@ -12,6 +12,7 @@ using System.Data.Common;
 using System.Reflection;
 using System.Data.SqlClient;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.Data.LocalBase))]
 namespace Brironix.LumberTrack.Common.Android.Data
 {
 	/// <summary>

@@ -107,7 +107,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
                     MessageBox.Show(
                         "Error connecting to database.\n" + ex.Message +
                         "\nPlease make sure no other applications are currently accessing the database and try starting the application again." + "\n\n\"" +
-                        m_Configuration.DBFullPath + "\"", "Database Error", MessageBoxButtons.Ok,
+                        m_Configuration.DBFullPath + "\"", "Database Error", MessageBoxButtons.OK,
                         Application.Current.MainPage);
 #pragma warning restore 4014
 
@@ -187,7 +187,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
             {
                 LocalData.RollbackTransaction();
 #pragma warning disable 4014
-                MessageBox.Show(sqlError.Message, "Error creating Database", MessageBoxButtons.Ok,
+                MessageBox.Show(sqlError.Message, "Error creating Database", MessageBoxButtons.OK,
                     Application.Current.MainPage);
 #pragma warning restore 4014
             }
@@ -195,7 +195,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
             {
                 LocalData.RollbackTransaction();
 #pragma warning disable 4014
-                MessageBox.Show(ex.Message, "Error creating Database", MessageBoxButtons.Ok,
+                MessageBox.Show(ex.Message, "Error creating Database", MessageBoxButtons.OK,
                     Application.Current.MainPage);
 #pragma warning restore 4014
             }
@@ -300,7 +300,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
                 catch
                 {
 #pragma warning disable 4014
-                    MessageBox.Show(sqlStatement, "Error executing SQL", MessageBoxButtons.Ok,
+                    MessageBox.Show(sqlStatement, "Error executing SQL", MessageBoxButtons.OK,
                         Application.Current.MainPage);
 #pragma warning restore 4014
                     throw;

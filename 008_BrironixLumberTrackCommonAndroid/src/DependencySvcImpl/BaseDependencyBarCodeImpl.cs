@@ -53,7 +53,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         if (await MessageBox.Show(BARCODE_SCANNER_REQUIRED_MSG, BARCODE_SCANNER_REQUIRED_TITLE,
-                                                  MessageBoxButtons.OkCancel, Xamarin.Forms.Application.Current.MainPage))
+                                                  MessageBoxButtons.OKCancel, Xamarin.Forms.Application.Current.MainPage))
                         {
                             try
                             {
@@ -67,7 +67,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                             catch (Exception e)
                             {
                                 await MessageBox.Show(e.Message, "Unable to open Google Play Store", 
-                                                      MessageBoxButtons.Ok, Xamarin.Forms.Application.Current.MainPage);
+                                                      MessageBoxButtons.OK, Xamarin.Forms.Application.Current.MainPage);
                             }
                         }
                         // Runs whether the user accepts or declines the install, and after any

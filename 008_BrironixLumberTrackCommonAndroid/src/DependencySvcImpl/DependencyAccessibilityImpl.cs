@@ -3,6 +3,7 @@ using Android.Views;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyAccessibilityImpl))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
     class DependencyAccessibilityImpl : IDependencyAccessibility

@@ -2,7 +2,6 @@ using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Common.Android.DependencySvcImpl;
 using Brironix.LumberTrack.Common.Android.Util;
 using Brironix.LumberTrack.Common.ORM;
-using Brironix.LumberTrack.Common.UI.Cache;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Objects;
@@ -278,7 +277,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 
             // Saving happens only when the flyer is in Add mode. In any other mode this call does
             // nothing and shows no message.
-            if (flyer.Mode == HHFlyerLayout.ViewMode.Add)
+            if (flyer.Mode == HHFlyerLayout.ViewMode.New)
             {
                 DataTable detailTable = codesMaster.GetCodesMaster<CodesMaster>().LoadDetails(codesMaster.CurrentHeaderID);
                 CodesMaster master = codesMaster.GetCodesMaster<CodesMaster>();

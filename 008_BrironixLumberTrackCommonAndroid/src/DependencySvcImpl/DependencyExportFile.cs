@@ -7,11 +7,11 @@ using System.Text;
 using Brironix.LumberTrack.Common.ORM;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Brironix.LumberTrack.Common.LocalDB;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI;
 using AndroidX.Core.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyExportFile))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
     public class DependencyExportFile : IDependencyExportFile

@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Widget;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyNativeMessageImpl))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
    /// <summary>

@@ -11,6 +11,7 @@ using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Utils;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyPermissionImpl))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
     /// <summary>
@@ -42,7 +43,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                        if (ActivityCompat.ShouldShowRequestPermissionRationale((global::Android.App.Activity)bActivity, permission))
                        {
                            // The rationale dialog only delays the request; its answer is not used.
-                           bool action = await MessageBox.Show(reason);
+                           await MessageBox.Show(reason);
                        }
 
                        // The task stays incomplete until the activity passes the result to

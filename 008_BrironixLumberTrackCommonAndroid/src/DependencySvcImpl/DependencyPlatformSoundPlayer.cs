@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Media;
 using Android.Speech.Tts;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyPlatformSoundPlayer))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
    /// <summary>

@@ -31,6 +31,7 @@ using Java.Util;
 using Mono.Data.Sqlite;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyWebServicePortalData))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 {
    /// <summary>

@@ -196,7 +196,7 @@ namespace Brironix.LumberTrack.Common.Android.Util
             var oldValues = this.DisplayValues;
             if (oldValues != null && TruncationEnabled)
             {
-                if (UI.Utils.Util.GetScreenMagnitude() == UI.Utils.Util.ScreenMagnitude.Small)
+                if (UI.Utils.Util.GetScreenMagnitude() == UI.Utils.Util.ScreenMagnitude.SMALL)
                 {
                     var newValues = oldValues.Select(s => s?.Truncate(TruncatePosition) ?? "");
                     base.SetDisplayedValues(newValues.ToArray());

@@ -52,7 +52,7 @@ namespace Brironix.LumberTrack.Common.Android.Util
 
         private UI.Pages.HHContentPage contentPage;
 
-        public NumberPickerKeyListener(Action action = null, bool isFocusedByKeyboard = false, bool isRapid = false, TallyBy tallyBy = TallyBy.Bundles, int id = 0, AlertDialog dialog = null)
+        public NumberPickerKeyListener(Action action = null, bool isFocusedByKeyboard = false, bool isRapid = false, TallyBy tallyBy = TallyBy.ByPieces, int id = 0, AlertDialog dialog = null)
         {
             this.id = id;
             this.dialog = dialog;

@@ -223,6 +223,12 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             CloseExpandedCells();
         }
 
+        // Rows are laid out again for the new orientation.
+        public void OrientationChanged(StackOrientation orientation)
+        {
+            UIRefresh();
+        }
+
         /// <summary>
         /// Expands the cell bound to the given context
         /// </summary>

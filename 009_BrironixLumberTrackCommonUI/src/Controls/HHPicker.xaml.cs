@@ -117,6 +117,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
         public IList<string> Items => internalPicker.Items;
 
+        public System.Collections.ObjectModel.ObservableCollection<string> GetPicker() => new System.Collections.ObjectModel.ObservableCollection<string>(Items);
+
         public int SelectedIndex
         {
             get => internalPicker.SelectedIndex;

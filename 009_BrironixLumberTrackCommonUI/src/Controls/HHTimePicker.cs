@@ -8,6 +8,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
     {
         readonly TimePicker timePicker = new TimePicker();
         public event EventHandler OnPickerDialog;
+        public string TimeValue { get; set; }
 
         public HHTimePicker()
         {

@@ -9,7 +9,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
     {
         OK,
         Cancel,
-        YesNo
+        YesNo,
+        OKCancel
     }
 
 

@@ -97,6 +97,26 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             flyer.Layout(bounds);
         }
 
+        private async Task Add()
+        {
+            // Stops here when ShakeFooter returns true, so no new entry is started.
+            if (await ShakeFooter())
+                return;
+
+            var flyer = this.FindByName<HHFlyerLayout>("flyer");
+            flyer.Mode = HHFlyerLayout.ViewMode.New;
+            flyer.BindingContext = null;
+            await UpdateFooterAsync(null);
+
+            // The list stays disabled while the new entry is being filled in, so no other row can
+            // be selected.
+            this.FindByName<HHListView>("grdGrid").IsEnabled = false;
+
+            var entryValue = flyer.FindByName("entryValue") as HHIconEntry;
+            if (entryValue != null)
+                entryValue.Entry.Focus();
+        }
+
         private async void ClearSelection()
         {
             // Setting -1 is used to clear the list selection.

@@ -124,7 +124,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 		async Task<ObservableCollection<string>> backgroundDataPrefix(){
 			return await Task.Run(() =>
 				{
-					return cboPrefix.GetPicker();
+					return cboHeaders.GetPicker();
 				});
 		}
 	}

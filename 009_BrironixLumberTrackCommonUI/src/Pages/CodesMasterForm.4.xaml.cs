@@ -118,7 +118,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
 			// Every row's button uses the same page handler, so it must find the row from the
 			// sender.
-			btnMenuEdit.Clicked += EditButtonClicked;
+			btnMenuEdit.Clicked += BtnAdd_Clicked;
 
 			btnMenuEdit.SetBinding (HHIconButton.BackgroundColorProperty, new Binding (".") { Source = cellView, Converter = FindStaticResource ("AlternateCellColorContent") as IValueConverter, ConverterParameter = grdGrid });
 
@@ -143,7 +143,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 			Grid.SetRow (btnMenuTrash, 0);
 			Grid.SetColumn (btnMenuTrash, 1);
 
-			btnMenuTrash.Clicked += TrashButtonClicked;
+			btnMenuTrash.Clicked += BtnDelete_Clicked;
 
 			btnMenuTrash.SetBinding (Button.BackgroundColorProperty, new Binding (".") { Source = cellView, Converter = FindStaticResource ("AlternateCellColorContent") as IValueConverter, ConverterParameter = grdGrid });
 

@@ -21,6 +21,9 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         private double heightEdit;
 
         private HHFlyerLayout fly;
+        private Rectangle bounds;
+        private bool shouldShake;
+        private object bindingContext;
 
         protected override IList<View> FakeFocuserContent
         {
@@ -41,6 +44,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         {
             this.codesMaster = codesMaster;
             InitializeComponent();
+            grdGrid.ItemTemplate = new DataTemplate(LoadDataTemplate);
             ((MenuItem)ToolbarItems.FirstOrDefault()).Command = new Command(async () => {
                 await PerformKeyAction( Keyboard.Kbd_SF7 );
             });
@@ -60,8 +64,8 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             this.FindByName<HHPicker>( "cboHeaders" ).SelectedIndexChanged += CodesMasterForm_SelectedIndexChanged;
             this.FindByName<HHListView>( "grdGrid" ).ItemTapped += CodesMasterForm_ItemTapped;
 
-            this.FindByName<HHFlyerLayout>( "flyer" ).CancelClicked += FlyerLayout_CancelClicked;
-            this.FindByName<HHFlyerLayout>( "flyer" ).OkClicked += FlyerLayout_OkClicked;
+            this.FindByName<HHFlyerLayout>( "flyer" ).CancelClicked += BtnCancel_Clicked;
+            this.FindByName<HHFlyerLayout>( "flyer" ).OkClicked += BtnSave_Clicked;
 
             LayoutChanged += CodesMasterForm_LayoutChanged;
 
@@ -159,11 +163,11 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                     // handling runs.
                     if ( FocuserIndex == 0 /* EDIT */)
                     {
-                        EditButtonClicked(this.FakeFocuserContent[ FocuserIndex ], null);
+                        BtnAdd_Clicked(this.FakeFocuserContent[ FocuserIndex ], null);
                     }
                     if ( FocuserIndex == 1 /* TRASH */)
                     {
-						TrashButtonClicked(this.FakeFocuserContent[ FocuserIndex ], null);
+						BtnDelete_Clicked(this.FakeFocuserContent[ FocuserIndex ], null);
                     }
                     return;
                 }
@@ -188,319 +192,6 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             await Task.Delay( 0 );
 
             grdGrid.OrientationChanged(this.Orientation);
-        }
-
-        /// <summary>
-        /// Refreshes the list view.
-        /// </summary>
-        private async Task Add()
-        {
-            object items = DependencyService.Get<IDependencyCodesMasterActions>().CreateDataBean( codesMaster );
-
-            Type type = this.codesMaster.GetType();
-
-            // Every property of the new bean is blanked first: int properties become -1 and all
-            // others null, so the form opens empty.
-            foreach ( var prop in items.GetType().GetRuntimeProperties() )
-            {
-                if ( prop.PropertyType == typeof(int) )
-                {
-                    prop.SetValue( items, -1 );
-                }
-                else
-                {
-                    prop.SetValue( items, null );
-                }
-            }
-
-            string prefixField = ((CodesMasterBean)codesMaster).PrefixField;
-
-            // The prefix property is then set to the selected header, so a new code always belongs
-            // to the prefix shown in the picker.
-            items.GetType().GetRuntimeProperties().FirstOrDefault( v => v.Name == prefixField ).SetValue( items, CurrentHeaderID );
-
-            // The handler that saves is found by name on the codes-master object and invoked on
-            // the value of its field "header". The second argument is true for a save and false
-            // for a delete.
-            var selectedMethod = (type.GetRuntimeMethods()).First( p => p.Name == "CodesMasterForm_MenuSelected" );
-
-            FlyerLayout layout = new FlyerLayout();
-
-            await UpdateFooterAsync(null);
-
-            FlyerLayout.Add( layout );
-
-            fly.Orientation = layout.Orientation;
-
-            Task.Run( () =>
-            {
-                // Controls are built only when the page has none yet; after that the existing set
-                // is reused for every form.
-                if ( this.Controls.Count < 1 )
-                {
-                    layout.Controls = this.CreateControls1( items, MainGrid2 );
-                }
-                WeakReference stack = new WeakReference( fly.FindByName<StackLayout>( "StackLayoutDynamic" ) );
-                // Children of the flyer's stack may only be changed on the main thread, so the
-                // rebuild is marshalled back to it.
-                Device.BeginInvokeOnMainThread( () =>
-                {
-                    var stackLayout = stack.Target as StackLayout;
-                    stackLayout.Children.Clear();
-                    foreach ( var buildControl in Controls )
-                    {
-                        stackLayout.Children.Add( buildControl );
-                    }
-                } );
-            } );
-
-            fly.Mode = HHFlyerLayout.ViewMode.New;
-
-            fly.BindingContext = items;
-
-            fly.Show();
-
-            if ( layout.Orientation == StackOrientation.Vertical )
-            {
-                this.FindByName<HHListView>( "grdGrid" ).ScrollTo( items, ScrollToPosition.Start, false );
-            }
-
-            UpdateFooterAsync( items );
-
-            // The handler is added on every Add and never removed, so each further open of the
-            // form adds one more handler to SelectedClick.
-            fly.SelectedClick += ( sender, o ) =>
-            {
-                selectedMethod.Invoke( 
-                    type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ), 
-                    new object[] { items, true } );
-
-                fly.BackgroundColor = Color.White;
-
-                RefreshList();
-            };
-        }
-
-        private  void FlyerLayout_OkClicked(object sender, EventArgs e)
-        {
-            fly.Hide();
-            
-            // The field is fetched again after Hide so that the checks that follow use the flyer
-            // the page currently names "flyer".
-            fly = this.FindByName<HHFlyerLayout>("flyer");
-
-            // When this flyer is the last one open, the footer is sized at once for the row still
-            // expanded, or collapsed if there is none. Otherwise resizing waits until the flyer
-            // has finished hiding.
-            if ( fly.IsLast )
-            {
-                if ( grdGrid.ExpandedCell != null )
-                {
-                    this.UpdateFooterAsync( grdGrid.ExpandedCell.BindingContext );
-                }
-                else
-                {
-                    this.UpdateFooterAsync(null);
-                }
-            }
-            else
-            {
-                fly.AfterHidden += ( o, args ) =>
-                {
-                    this.UpdateFooter(fly.BindingContext);
-                };
-            }
-        }
-
-        private  void FlyerLayout_CancelClicked(object sender, EventArgs e)
-        {
-            fly.Hide();
-
-            fly = this.FindByName<HHFlyerLayout>("flyer");
-
-            if ( fly.IsLast )
-            {
-                if ( grdGrid.ExpandedCell != null )
-                {
-                     this.UpdateFooterAsync( grdGrid.ExpandedCell.BindingContext );
-                }
-                else
-                {
-                    this.UpdateFooterAsync(null);
-                }
-            }
-            else
-            {
-                fly.AfterHidden += ( o, args ) =>
-                {
-                    this.UpdateFooter(fly.BindingContext);
-                };
-            }
-        }
-
-        private  void EditButtonClicked(object sender, EventArgs e)
-        {
-            var grid2 = new WeakReference(sender as HHCellContainer);
-            var grid3 = grid2.Target as HHCellContainer;
-            var selectedItem = grid3.BindingContext;
-
-            var type = codesMaster.GetType();
-
-            var selectedMethod = type.GetRuntimeMethods().FirstOrDefault(p => p.Name == "CodesMasterForm_MenuSelected");
-
-            FlyerLayout layout = new FlyerLayout();
-
-            UpdateFooterAsync( selectedItem );
-
-            FlyerLayout.Add( layout );
-
-            if ( fly?.Orientation != null )
-            {
-                layout.Orientation = fly.Orientation;
-            }
-
-            Task.Run( () =>
-            {
-                if ( this.Controls.Count < 1 )
-                {
-                    layout.Controls = this.CreateControls1( selectedItem, MainGrid2 );
-                }
-                WeakReference stack = new WeakReference( fly.FindByName<StackLayout>( "StackLayoutDynamic" ) );
-                Device.BeginInvokeOnMainThread( () =>
-                {
-                    var stackLayout = stack.Target as StackLayout;
-                    stackLayout.Children.Clear();
-                    foreach ( var buildControl in Controls )
-                    {
-                        stackLayout.Children.Add( buildControl );
-                    }
-                } );
-            } );
-
-            fly.Mode = HHFlyerLayout.ViewMode.Edit;
-
-            fly.BindingContext = selectedItem;
-
-            fly.Show();
-
-            fly.SelectedClick += (o, args) =>
-            {
-                var layout1 = layout;
-
-                layout1.Dump();
-
-                var bean = selectedMethod.Invoke(
-                    type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ),
-                    new[] {selectedItem, true});
-
-                // A null result from the save handler is treated as a failed save. The loop that
-                // follows moves each control carrying binding errors between Controls and
-                // InputControls, so those fields are the ones shown again.
-                var isNew = bean == null;
-
-                if ( isNew )
-                {
-                    // When Controls is empty the count is taken from InputControls, yet Controls
-                    // is still indexed inside the loop.
-                    var count = layout1.Controls.Count > 0
-                        ? layout1.Controls.Count
-                        : layout1.InputControls.Count;
-
-                    for ( var i = 0; i < count; i++ )
-                    {
-                        var itemView = layout1.InputControls.ElementAt( i );
-                        var prototypeView = layout1.Controls[ i ];
-
-                        var binding1 = prototypeView.GetType().GetRuntimeProperty("BindingErrors").GetValue(prototypeView) as List<string>;
-
-                        if ( binding1 == null )
-                        {
-                            continue;
-                        }
-
-                        layout1.InputControls.Remove( itemView );
-
-                        layout1.InputControls.Add( prototypeView );
-
-                        layout1.Controls.Remove( prototypeView );
-
-                        layout1.Controls.Add( itemView );
-                    }
-                }
-
-                RefreshList();
-
-                fly.Hide();
-
-                fly = this.FindByName<HHFlyerLayout>("flyer");
-
-                fly.Mode = HHFlyerLayout.ViewMode.Edit;
-
-                if ( fly.IsLast )
-                {
-                    // After a save the footer is sized again for the edited row, using the
-                    // overload that takes a second argument.
-                    UpdateFooter( selectedItem, true );
-                }
-                else
-                {
-                    fly.AfterHidden += ( o1, args1 ) =>
-                    {
-                        this.UpdateFooter( fly.BindingContext, true );
-                    };
-                }
-            };
-        }
-
-        private void TrashButtonClicked(object sender, EventArgs e)
-        {
-            // Delete works on the row that is expanded, not on the button that was pressed; with
-            // no row expanded it stops before asking for confirmation.
-            var selectedItem = grdGrid.ExpandedCell?.BindingContext;
-
-            var type = codesMaster.GetType();
-
-            var selectedMethod = type.GetRuntimeMethods()
-                .FirstOrDefault(p => p.Name == "CodesMasterForm_MenuSelected");
-
-            grdGrid.ExpandCellByBindingContext(selectedItem);
-
-            if ( selectedItem == null )
-            {
-                return;
-            }
-
-            UpdateFooter(selectedItem);
-
-            DisplayAlert("Confirm", "Would you like to delete the current item? ", "Yes", "No")
-                .ContinueWith(obj =>
-                {
-                    if ( obj.Result )
-                    {
-                        selectedMethod.Invoke(
-                            type.GetRuntimeFields().FirstOrDefault( p => p.Name == "header" )?.GetValue( codesMaster ),
-                            new[] { selectedItem, false } );
-
-                        this.grdGrid.ExpandedCell = null;
-
-                        // The list is hidden while its source is replaced and shown again
-                        // afterwards.
-                        this.grdGrid.IsVisible = false;
-
-                        (( ItemsView<Cell> ) grdGrid).ItemsSource = DependencyService.Get<IDependencyCodesMasterActions>()
-                            .DataRefresh( codesMaster, CurrentHeaderID );
-
-                        ShakeFooter();
-
-                        grdGrid.IsVisible = true;
-
-                        grdGrid.UIRefresh();
-                    }
-                    else
-                    {
-                        grdGrid.UIRefresh();
-                    }
-                } );
         }
 
         private Task<ObservableCollection<string>> InitPicker()
@@ -553,6 +244,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                     : heightRead;
             // In New mode the flyer is always left unbound here, so a blank add form never shows
             // the previously expanded row.
+            this.bindingContext = bindingContext;
             flyer.BindingContext = flyer.Mode == HHFlyerLayout.ViewMode.New ? null : bindingContext;
             // The footer is opened when a row is expanded and has a context, or whenever the flyer
             // is in New mode; every other case collapses it.
@@ -581,6 +273,23 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             return Task.Run( () => UpdateFooter( bindingContext ) );
         }
 
+        private Task<bool> UpdateFooterAsync()
+        {
+            return UpdateFooterAsync( null );
+        }
+
+        private Task PerformKeyAction(Keyboard key)
+        {
+            return key == Keyboard.Kbd_SF7 ? Add() : Task.CompletedTask;
+        }
+
+        private StackOrientation Orientation => Width > Height ? StackOrientation.Horizontal : StackOrientation.Vertical;
+
+        private dynamic WRef(object target)
+        {
+            return new WeakReference( target ).Target;
+        }
+
         private Task<bool> ShakeFooter()
         {
             return Task.Run( () =>
@@ -588,11 +297,11 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                 WeakReference flyerRef = new WeakReference( this.FindByName<HHFlyerLayout>( "flyer" ) );
                 var flyer = flyerRef.Target as HHFlyerLayout;
 
-                var bounds = flyer.Bounds;
+                bounds = flyer.Bounds;
                 // A flyer in Edit or ReadOnly mode is nudged sideways and moved back to draw the
                 // eye. A flyer in New mode is instead slid upward by its own height plus its
                 // buttons.
-                bool shouldShake = flyer.Mode != HHFlyerLayout.ViewMode.New;
+                shouldShake = flyer.Mode != HHFlyerLayout.ViewMode.ReadOnly;
                 Device.BeginInvokeOnMainThread( () =>
                 {
                     //shake visibles

@@ -35,7 +35,7 @@ namespace Brironix.LumberTrack.Common.UI.Utils
         /// <summary>
         /// Lower numbers mean wider screens.
         /// </summary>
-        public enum ScreenMagnitude { TABLET = 0, BIG = 1, REGULAR = 2, SMALL = 3, MEDIUM = 4 };
+        public enum ScreenMagnitude { TABLET = 0, BIG = 1, REGULAR = 2, SMALL = 3, MEDIUM = 4, IPHONE6 = 5, S4 = 6 };
 
         /// <summary>
         /// Classifies by physical width in inches: 7 and up is TABLET, 6 to 7 BIG, 4 to 6 REGULAR,

@@ -6,9 +6,7 @@ using System.Threading.Tasks;
 
 using Newtonsoft.Json;
 
-using log = Brironix.LumberTrack.Common.Utils.Logger;
 using HttpRequest = Brironix.LumberTrack.Common.Utils.HttpRequest;
-using Brironix.LumberTrack.Picking.Utils;
 using Brironix.LumberTrack.Common.Utils;
 
 

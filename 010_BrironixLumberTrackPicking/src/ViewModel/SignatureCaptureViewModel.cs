@@ -4,11 +4,9 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.Utils;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Common.Utils;
 using HttpRequest = Brironix.LumberTrack.Common.Utils.HttpRequest;
-using log = Brironix.LumberTrack.Common.Utils.Logger;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

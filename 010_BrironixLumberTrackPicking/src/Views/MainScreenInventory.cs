@@ -6,6 +6,7 @@ using Brironix.LumberTrack.Picking.Model;
 using System.Collections.ObjectModel;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Common.UI.Utils;
+using Action = System.Action;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common.Exceptions;
 using static Brironix.LumberTrack.Picking.Helper.CategoriesSequences;
@@ -13,13 +14,10 @@ using Brironix.LumberTrack.Common.UI.Interfaces;
 using System.Xml.Serialization;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Common.UI.Objects;
-using Brironix.LumberTrack.Picking.Model.JSON.SalesOrdersShipmentHeader;
-using Brironix.LumberTrack.Common.UI.Helpers;
-using Brironix.LumberTrack.Common.UI.Services;
+using SalesOrdersShipmentHeader = Brironix.LumberTrack.Picking.Model.JSON.SalesOrdersShipmentHeader;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.UI.Forms;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

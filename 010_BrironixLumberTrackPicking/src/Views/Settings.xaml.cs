@@ -34,7 +34,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     // Load reports success and fills codeMaster through the out argument; the page
                     // is only pushed when it returns true.
-                    if (DependencyService.Get<IDependencyCodesMaster>().Load(this.passText.Text, out this.codeMaster))
+                    if (DependencyService.Get<IDependencyCodesMaster>().Load(this.passText.Text, ref this.codeMaster))
                     {
                         // PushAsync must run on the main thread, so it is marshalled there from
                         // the background task.

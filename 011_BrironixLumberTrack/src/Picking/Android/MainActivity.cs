@@ -3,7 +3,6 @@ using Android.OS;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Brironix.LumberTrack.Common.Android;
-using Brironix.LumberTrack.Common.Android.Controllers;
 using System;
 using System.Linq;
 using Android.App;

@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Telephony;
 using Brironix.LumberTrack.Common.Android.Data;
-using Brironix.LumberTrack.Common.Android.Extensions;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Picking.Android;
 using Brironix.LumberTrack.Picking.Model;

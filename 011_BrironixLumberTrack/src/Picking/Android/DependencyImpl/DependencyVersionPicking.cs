@@ -2,6 +2,8 @@ using Brironix.LumberTrack.Common.UI.Interfaces;
 using System;
 using System.Reflection;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Picking.Android.DependencyImpl.DependencyVersionPicking))]
+
 namespace Brironix.LumberTrack.Picking.Android.DependencyImpl
 {
     public class DependencyVersionPicking : Java.Lang.Object, IDependencyVersion

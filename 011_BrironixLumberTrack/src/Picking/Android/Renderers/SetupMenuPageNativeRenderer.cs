@@ -18,6 +18,8 @@ using Xamarin.Forms.Platform.Android;
 
 #endregion Using Directives
 
+[assembly: ExportRenderer(typeof(Settings), typeof(Brironix.LumberTrack.Picking.Android.Renderers.SetupMenuPageNativeRenderer))]
+
 namespace Brironix.LumberTrack.Picking.Android.Renderers
 {
     /// <summary>
@@ -76,7 +78,7 @@ namespace Brironix.LumberTrack.Picking.Android.Renderers
             // Nothing is purged unless the user confirms with OK.
             if (await MessageBox.Show("Are you certain you want to purge all exported  data?",
                                       "LumberTrack Picking",
-                                      MessageBoxButtons.OkCancel,
+                                      MessageBoxButtons.OKCancel,
                                       Xamarin.Forms.Application.Current.MainPage))
             {
                 // Purges run in order (consumption, physical count, shipping), and each step runs

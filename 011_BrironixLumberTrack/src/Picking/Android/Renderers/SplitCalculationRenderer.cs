@@ -8,9 +8,11 @@ using Android.Text.Method;
 using Android.Views;
 using Android.Widget;
 using Brironix.LumberTrack.Common.Android.CustomRenderers;
-using Brironix.LumberTrack.Common.Android.Extensions;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportRenderer(typeof(Brironix.LumberTrack.Picking.Views.QuerySplitDetailsCalculation), typeof(Brironix.LumberTrack.Picking.Android.Renderers.SplitCalculationRenderer))]
 
 namespace Brironix.LumberTrack.Picking.Android.Renderers
 {

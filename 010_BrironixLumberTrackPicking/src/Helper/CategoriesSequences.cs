@@ -1,0 +1,6 @@
+namespace Brironix.LumberTrack.Picking.Helper
+{
+    public static class CategoriesSequences
+    {
+    }
+}

@@ -1,0 +1,64 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Threading;
+using AndroidDevice;
+using Xunit;
+
+namespace LumberTrack.Picking.Tests
+{
+    [CollectionDefinition("device", DisableParallelization = true)]
+    public class DeviceCollection { }
+
+    /// <summary>
+    /// The LumberTrack server stand-in on a free loopback port, and the Picking app started on the
+    /// device stand-in as Android starts it.
+    /// </summary>
+    public sealed class PickingDevice : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        readonly Process server;
+        public readonly HttpClient Http = new HttpClient();
+        public DeviceSession Device { get; } = new DeviceSession();
+        public string Url { get; }
+        public string MobileServiceUrl { get; }
+        public string FirstScreen { get; }
+        public string Folder { get; } = Path.Combine(Path.GetTempPath(), "picking-tests", Guid.NewGuid().ToString("N"));
+
+        public PickingDevice()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var dll = Path.Combine(Root, "stubs", "LumberTrackServer", "bin", "Debug", "net10.0", "LumberTrackServer.dll");
+            server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{port}/")
+            { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Path.GetDirectoryName(dll) });
+            Url = $"http://127.0.0.1:{port}/LumberTrack/";
+            MobileServiceUrl = $"http://127.0.0.1:{port}/LumberTrackServices/MobileService.asmx";
+            for (int i = 0; ; i++)
+                try { Http.GetAsync(Url).Result.EnsureSuccessStatusCode(); break; }
+                catch when (i < 100) { Thread.Sleep(200); }
+            FirstScreen = Device.Start(Path.Combine(Root, "011_BrironixLumberTrack"), Folder);
+        }
+
+        /// <summary>A plain GET of the server's store, e.g. "files" or "store/prints".</summary>
+        public string Server(string path) => Http.GetStringAsync($"{new Uri(Url).GetLeftPart(UriPartial.Authority)}/{path}").Result;
+
+        public void Dispose()
+        {
+            try { server.Kill(); } catch (InvalidOperationException) { }
+            Http.Dispose();
+        }
+
+        static string FindRoot()
+        {
+            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "Brironix.sln"))) return d.FullName;
+            throw new DirectoryNotFoundException("Brironix.sln");
+        }
+    }
+}
