@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.Objects.OrderConfirmation;
 using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Application;
@@ -17,9 +16,8 @@ using Brironix.VelroDex.WebServices.Interfaces;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Device = Xamarin.Forms.Device;
-using Brironix.VelroDex.Common.Exceptions;
-using Brironix.VelroDex.Delivery.Exceptions;
 using Brironix.VelroDex.Delivery.Objects;
+using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
 
 namespace Brironix.VelroDex.Delivery
 {

@@ -85,9 +85,24 @@ namespace Android
         static bool WaitsForUser => Dialogs.Count > 0 || (Activity?.PendingRequestCode ?? -1) >= 0;
         static void Execute(Action a)
         {
+            var outer = running == DateTime.MinValue;
+            if (outer) running = DateTime.UtcNow;
             try { a(); Refresh?.Invoke(); }
             catch (Exception e) { Errors.Add(e); Console.Error.WriteLine("[device] " + e); }
+            finally { if (outer) running = DateTime.MinValue; }
         }
+
+        // When the main thread blocks on a task (Task.Result, Wait) whose continuation was posted to
+        // the main queue, a watchdog runs the queue, so the app goes on instead of hanging.
+        static DateTime running = DateTime.MinValue;
+        static readonly Timer watchdog = new Timer(_ =>
+        {
+            var since = running;
+            if (since == DateTime.MinValue || DateTime.UtcNow - since < TimeSpan.FromMilliseconds(300)) return;
+            SynchronizationContext.SetSynchronizationContext(MainContext);
+            while (queue.TryTake(out var a))
+                try { a(); } catch (Exception e) { Errors.Add(e); Console.Error.WriteLine("[device] " + e); }
+        }, null, 100, 100);
         internal static Action Refresh;
 
         class MainThreadContext : SynchronizationContext

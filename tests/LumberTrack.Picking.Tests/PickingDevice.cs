@@ -5,7 +5,13 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using Android;
 using AndroidDevice;
+using Brironix.LumberTrack.Picking;
+using Brironix.LumberTrack.Picking.Model;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Brironix.LumberTrack.Picking.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace LumberTrack.Picking.Tests
@@ -43,6 +49,33 @@ namespace LumberTrack.Picking.Tests
                 try { Http.GetAsync(Url).Result.EnsureSuccessStatusCode(); break; }
                 catch when (i < 100) { Thread.Sleep(200); }
             FirstScreen = Device.Start(Path.Combine(Root, "011_BrironixLumberTrack"), Folder);
+        }
+
+        /// <summary>
+        /// Points the app at the server, as Connection Setup stores it, then builds the state a
+        /// sign-in builds behind the licence check, which the server always refuses: LogonScreen's
+        /// own Authorize and SetSessionValues, then the page it opens.
+        /// </summary>
+        public string SignIn(Func<ContentPage> firstPage, string user = "admin", string password = "admin")
+        {
+            var app = (App)Xamarin.Forms.Application.Current;
+            app.Url = Url;
+            app.UrlAlternative = MobileServiceUrl;
+            app.Timeout = app.TimeoutAlternative = 30;
+            var logon = (LogonViewModel)((MasterDetailPage)app.MainPage).Detail.Navigation.NavigationStack[0].BindingContext;
+            logon.UserName = user;
+            logon.Password = password;
+            bool signedIn = false;
+            DeviceHost.RunOnMain(async () =>
+            {
+                if (signedIn = await logon.Authorize())
+                {
+                    logon.session.SetSessionValues();
+                    new PickingMainClass(firstPage());
+                }
+            });
+            Assert.True(signedIn, "sign-in refused: " + string.Join("; ", DeviceHost.Errors));
+            return Device.Screen();
         }
 
         /// <summary>A plain GET of the server's store, e.g. "files" or "store/prints".</summary>

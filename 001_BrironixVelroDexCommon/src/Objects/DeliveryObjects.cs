@@ -8,6 +8,9 @@ namespace Brironix.VelroDex.Common.Objects
     /// </summary>
     public class ConfirmationImage
     {
+        public ConfirmationImage() { }
+        public ConfirmationImage(int orderNumber, int imageNumber, int documentType) { OrderNumber = orderNumber; ImageNumber = imageNumber; DocumentType = documentType; }
+
         [PrimaryKey]
         public string Key { get; set; } = Guid.NewGuid().ToString();
         public int OrderNumber { get; set; }
@@ -70,10 +73,20 @@ namespace Brironix.VelroDex.Common.Objects
         public bool? MarkAsDelivered { get; set; }
         public bool? MarkAsPodReturned { get; set; }
         public int? MobileNoteID { get; set; }
+
+        public MobileOrderStatusDetail() { }
+        public MobileOrderStatusDetail(OrderStatus orderStatus, int userID)
+        {
+            OrderNumber = orderStatus.OrderNumber; UserID = userID; MarkAsDelivered = orderStatus.MarkAsDelivered;
+            MarkAsPodReturned = orderStatus.MarkAsPodReturned; MobileNoteID = orderStatus.MobileNoteID;
+        }
     }
 
     public class OrderLocation
     {
+        public OrderLocation() { }
+        public OrderLocation(int orderNumber, double latitude, double longitude) { OrderNumber = orderNumber; Latitude = latitude; Longitude = longitude; }
+
         [PrimaryKey]
         public int OrderNumber { get; set; }
         public double Latitude { get; set; }
@@ -159,7 +172,7 @@ namespace Brironix.VelroDex.Common.Objects
     {
         public int UserID { get; set; }
         public int PermissionID { get; set; }
-        public bool PerYes { get; set; }
+        public Enumerations.PermissionLevel PerYes { get; set; }
     }
 
     /// <summary>

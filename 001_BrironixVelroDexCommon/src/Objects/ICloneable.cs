@@ -7,4 +7,6 @@ namespace Brironix.VelroDex.Common.Objects
     {
         T Clone();
     }
+
+    public interface ICloneable : ICloneable<object> { }
 }

@@ -14,5 +14,7 @@ namespace Brironix.VelroDex.Common.Util
             var field = value.GetType().GetField(value.ToString());
             return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
         }
+
+        public static T ToVelroDexApplication<T>(this Xamarin.Forms.Application application) where T : Xamarin.Forms.Application => (T)application;
     }
 }

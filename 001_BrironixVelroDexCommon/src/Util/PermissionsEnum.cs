@@ -10,6 +10,16 @@ namespace Brironix.VelroDex.Common.Util
         ReadExternalStorage,
         Location,
         Flashlight,
-        AccessMediaLocation
+        AccessMediaLocation,
+        UseCamera,
+        AccessFiles,
+        ReadFiles
+    }
+
+    [System.AttributeUsage(System.AttributeTargets.Method, AllowMultiple = true)]
+    public class PermissionAttribute : System.Attribute
+    {
+        public PermissionAttribute(PermissionsEnum type) { Type = type; }
+        public PermissionsEnum Type { get; }
     }
 }

@@ -14,6 +14,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using JourneyStopStatus = Brironix.VelroDex.Common.Objects.Enumerations.MobileJourneyStopStatus;
 
 #endregion
 
@@ -38,7 +39,7 @@ namespace Brironix.VelroDex.Delivery.Data
         /// </summary>
         public VelroDexDeliveryLocalDB()
         {
-            database = Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
+            database = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
             localDB = DependencyService.Get<ILocalBase>();
             documentTypeDepSvcImpl = DependencyService.Get<IDocumentType>();
             MobileJourneySourced += OnMobileJourneySourced; 

@@ -2,6 +2,7 @@ namespace Brironix.VelroDex.Delivery.Objects
 {
     using Brironix.VelroDex.Common;
     using Brironix.VelroDex.Common.Interfaces;
+    using Brironix.VelroDex.Common.Extensions;
     using Brironix.VelroDex.Common.Objects;
     using Brironix.VelroDex.Common.Objects.Enumerations;
     using Brironix.VelroDex.Common.UI;
@@ -17,6 +18,7 @@ namespace Brironix.VelroDex.Delivery.Objects
     using System.Threading.Tasks;
     using Xamarin.Essentials;
     using Xamarin.Forms;
+    using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
 
     /// <summary>
     /// Base for the order screens: parses typed or scanned document numbers, collects photos and a

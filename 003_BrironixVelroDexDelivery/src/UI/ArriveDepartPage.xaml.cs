@@ -1,4 +1,3 @@
-using Brironix.VelroDex.Common.Interfaces.Messaging;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Delivery.Application;

@@ -1,16 +1,13 @@
 using System;
 
 using Brironix.VelroDex.Common;
-using Brironix.VelroDex.Common.Data;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.Services.Interfaces;
 using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Delivery.Objects;
-using Brironix.VelroDex.Delivery.Properties;
 using Brironix.VelroDex.WebServices.Interfaces;
 
 using Xamarin.Forms;
@@ -46,7 +43,7 @@ namespace Brironix.VelroDex.Delivery.UI
             cancelButton.IsEnabled = true;
             Processing = false;
             Title = "Set Status";
-            app = (DeliveryApp)Application.Current;
+            app = (DeliveryApp)Xamarin.Forms.Application.Current;
             session = app.GetSession();
             localDB = new VelroDexDeliveryLocalDB();
             // Prefill the last order number only when it is kept after sending, is positive and

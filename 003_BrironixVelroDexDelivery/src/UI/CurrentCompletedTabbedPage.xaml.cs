@@ -4,9 +4,7 @@ using Brironix.VelroDex.Delivery.Objects;
 using Brironix.VelroDex.Delivery.UI.Details;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brironix.VelroDex.Common.Log;
 using Brironix.VelroDex.Common.Objects;
-using Brironix.VelroDex.Common.WebServices;
 
 namespace Brironix.VelroDex.Delivery.UI
 {

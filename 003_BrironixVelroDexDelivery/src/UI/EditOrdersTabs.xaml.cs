@@ -47,7 +47,7 @@ namespace Brironix.VelroDex.Delivery.UI
         public EditOrdersTabs():base(false)
         {
             InitializeComponent();
-            BackgroundColor = (Color)Application.Current.Resources["ClayoutBackGroundColor"];
+            BackgroundColor = (Color)Xamarin.Forms.Application.Current.Resources["ClayoutBackGroundColor"];
             Title = "Unsent Items";
             pickerFilter.Items.Add("Images");
             pickerFilter.Items.Add("Status Updates");
@@ -67,11 +67,11 @@ namespace Brironix.VelroDex.Delivery.UI
             ldm = new VelroDexDeliveryLocalDB();
 
             unsentItemsList = new ObservableCollection<UnsentItem>();
-            app = Application.Current.ToVelroDexApplication<DeliveryApp>();
+            app = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>();
 
             // These icon glyph strings fill the status columns in place of true and false.
-            CHECK_SQUARE = Application.Current.Resources["fa-check-square-o"].ToString();
-            UNCHECK_SQUARE = Application.Current.Resources["fa-square-o"].ToString();
+            CHECK_SQUARE = Xamarin.Forms.Application.Current.Resources["fa-check-square-o"].ToString();
+            UNCHECK_SQUARE = Xamarin.Forms.Application.Current.Resources["fa-square-o"].ToString();
 
             pickerFilter.SelectedIndexChanged += Picker_SelectedIndexChanged;
 
@@ -340,7 +340,7 @@ namespace Brironix.VelroDex.Delivery.UI
                     velroDexContentPage = new ImageLoadLayoutPage(true, context);
                     break;
                 case OrderFilter.Status:
-                    OrderStatus or = ldm.GetOrderStatus(Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNum);
+                    OrderStatus or = ldm.GetOrderStatus(Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNum);
                     // Null delivery or POD flags are passed to the status page as false.
                     var orderstatusListItem = new { or.OrderNumber, MarkAsDelivered = or.MarkAsDelivered.GetValueOrDefault(), MarkAsPodReturned = or.MarkAsPodReturned.GetValueOrDefault() };
 

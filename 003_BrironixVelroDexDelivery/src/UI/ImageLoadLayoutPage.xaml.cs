@@ -2,6 +2,7 @@ using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using Brironix.VelroDex.Common.UI;
+using Brironix.VelroDex.Common.Extensions;
 using Brironix.VelroDex.Common.UI.Behaviors;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Data;
@@ -12,6 +13,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
 
 namespace Brironix.VelroDex.Delivery.UI
 {
@@ -25,7 +27,7 @@ namespace Brironix.VelroDex.Delivery.UI
             return DependencyService.Get<IDeviceCamera>();
         }
 
-        private DeliveryApp app = Application.Current.ToVelroDexApplication<DeliveryApp>();
+        private DeliveryApp app = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>();
 
         private IDeviceCamera deviceCamera;
         private IDocumentType documentTypeImpl;
@@ -202,7 +204,7 @@ namespace Brironix.VelroDex.Delivery.UI
                 // The stored image is looked up by order number, image number (read from
                 // imagesCount) and document type; all three must match what was saved or Image
                 // stays null.
-                Image = ldm.GetConfirmationImage(Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNumber, imgCount, documentTypeId);
+                Image = ldm.GetConfirmationImage(Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNumber, imgCount, documentTypeId);
 
                 if (Image != null)
                 {
@@ -220,7 +222,7 @@ namespace Brironix.VelroDex.Delivery.UI
                     signeeNameFrame.IsVisible = isSignature;
                 }
 
-                Order = ldm.GetOrderStatus(Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNumber);
+                Order = ldm.GetOrderStatus(Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, orderNumber);
 
                 bool isVisible = app.AllowDeliveryStatusChanges
                                  && app.AllowDeliveryChangeOrderStatus != HandheldAllowDeliveryChangeOrderStatus.Disabled;
@@ -477,7 +479,7 @@ namespace Brironix.VelroDex.Delivery.UI
         {
             await SetProcessingAsync(true);
 
-            string localDataBaseName = Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
+            string localDataBaseName = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
             VelroDexDeliveryLocalDB ldm = new VelroDexDeliveryLocalDB();
             VelroDexDeliveryLocalDB localDB = new VelroDexDeliveryLocalDB();
             int documentNumber;

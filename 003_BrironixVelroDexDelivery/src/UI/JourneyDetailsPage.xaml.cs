@@ -9,18 +9,13 @@ using Xamarin.Forms.Xaml;
 
 using Xamarin.Essentials;
 
-using Brironix.VelroDex.Delivery.UI.ListViewExtentions;
-using Brironix.VelroDex.Delivery.UI.Util;
 using Brironix.VelroDex.WebServices.Interfaces;
 
-using static Brironix.VelroDex.Common.Objects.Enumerations;
+using Brironix.VelroDex.Common.Objects.Enumerations;
 using Brironix.VelroDex.Common.Objects;
-using Brironix.VelroDex.Common.UI.Util;
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Delivery.Data;
 // ReSharper disable once RedundantUsingDirective.Xaml
-using ListViewExtensions = Brironix.VelroDex.Delivery.UI.ListViewExtentions.ListViewExtensions;
-using DateTimeExtensions = Brironix.VelroDex.Common.Extensions.DateTimeExtensions;
 using Brironix.VelroDex.Common.Extensions;
 using Brironix.VelroDex.Common.UI;
 

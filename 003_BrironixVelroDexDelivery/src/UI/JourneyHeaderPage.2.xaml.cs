@@ -5,12 +5,9 @@ using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Delivery.Objects;
 using Xamarin.Forms.Xaml;
 
-using AreaType = Brironix.VelroDex.Common.Objects.Enumerations.AreaType;
-using Company = Brironix.VelroDex.Common.Objects.Internal.Company;
 
 namespace Brironix.VelroDex.Delivery.UI
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JourneyHeaderPage : VelroDexContentPageWithStatusBar
     {
         public JourneyHeaderPage(Journey journey)

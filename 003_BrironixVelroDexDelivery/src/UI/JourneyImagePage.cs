@@ -6,13 +6,10 @@ using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.Objects.Internal;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.Utilities;
 using Brironix.VelroDex.Delivery.Application;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Delivery.Objects;
-using Brironix.VelroDex.Delivery.Service;
 using Xamarin.Forms;
 
 namespace Brironix.VelroDex.Delivery.UI

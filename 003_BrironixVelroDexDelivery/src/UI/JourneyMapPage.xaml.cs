@@ -1,6 +1,5 @@
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Xamarin.Forms;
-using Brironix.VelroDex.Common.UI.Util;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using Brironix.VelroDex.Delivery.Objects;
 using Brironix.VelroDex.Common.UI;

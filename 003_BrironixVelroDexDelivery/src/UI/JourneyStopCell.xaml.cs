@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Common.Interfaces;
-using Brironix.VelroDex.Common.Objects.ReaderWriters;
 
 namespace Brironix.VelroDex.Delivery.UI
 {

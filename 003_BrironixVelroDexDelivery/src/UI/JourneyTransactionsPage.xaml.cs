@@ -5,9 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.Services;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.Util;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Delivery.Objects;
@@ -16,6 +14,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
+using StopStatus = Brironix.VelroDex.Common.Objects.Enumerations.MobileJourneyStopStatus;
 
 namespace Brironix.VelroDex.Delivery.UI
 {

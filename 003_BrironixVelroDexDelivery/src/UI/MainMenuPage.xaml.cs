@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.UI;
+using Brironix.VelroDex.Common.Interfaces;
 using System.Diagnostics.Contracts;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Delivery.Objects;
@@ -25,7 +26,7 @@ namespace Brironix.VelroDex.Delivery.UI
     {
         const string TAB_SPACE = "      ";
 
-        private DeliveryApp app = (DeliveryApp) Application.Current;
+        private DeliveryApp app = (DeliveryApp) Xamarin.Forms.Application.Current;
         private VelroDexDeliveryLocalDB localDB;
         private const string RETURN_TO_BRANCH_MSG = "You've arrived back to the branch. This journey has ended";
 
@@ -429,7 +430,7 @@ namespace Brironix.VelroDex.Delivery.UI
             if (Device.RuntimePlatform == Device.iOS)
             {
                 // The master/detail is the main page of the app.
-                masterDetail = (MasterDetailMenuPage)Application.Current.MainPage;
+                masterDetail = (MasterDetailMenuPage)Xamarin.Forms.Application.Current.MainPage;
                 await SetProcessingAsync(true);
 
                 if (Session.IsConnected)
@@ -625,7 +626,7 @@ namespace Brironix.VelroDex.Delivery.UI
             {
                 var db = new VelroDexDeliveryLocalDB();
 
-                string localDBName = Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
+                string localDBName = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName;
 
                 var hasImages = db.GetAllImagesNotInJourneys(localDBName)?.Any() ?? false;
                 var hasStatuses = db.GetAllOrders(localDBName).Result?.Any() ?? false;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.Util;
 
 using Xamarin.Forms;
 

@@ -8,7 +8,7 @@ namespace Brironix.VelroDex.Delivery.UI
 {
 	public partial class SendDocsMessageLayoutPage : VelroDexContentPage
 	{
-		DeliveryApp app = (DeliveryApp)Application.Current;
+		DeliveryApp app = (DeliveryApp)Xamarin.Forms.Application.Current;
 		public bool HasErrors { get; private set; }
 
 		public SendDocsMessageLayoutPage(string sendMessage, List<string> sendMessageList) : base(false)

@@ -2,9 +2,7 @@ using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.Services;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.Pages;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Delivery.Objects;
@@ -85,7 +83,7 @@ namespace Brironix.VelroDex.Delivery.UI
       }
     }
 
-    private DeliveryApp app = (DeliveryApp)Application.Current;
+    private DeliveryApp app = (DeliveryApp)Xamarin.Forms.Application.Current;
 
     /// <summary>
     /// Constructor
@@ -259,7 +257,7 @@ namespace Brironix.VelroDex.Delivery.UI
           // the position is rewritten only when the number is unchanged.
           if (orderNumber != originalOrderNumber)
           {
-            isUpdated = await savedDB.UpdateOrderNumberAtOrderLocation(Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, originalOrderNumber, orderNumber, Convert.ToInt32(DocumentType.Order));
+            isUpdated = await savedDB.UpdateOrderNumberAtOrderLocation(Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>().LocalDatabaseName, originalOrderNumber, orderNumber, Convert.ToInt32(DocumentType.Order));
             // Updated so that a second Set in the same visit compares against the number now
             // stored.
             originalOrderNumber = orderNumber;

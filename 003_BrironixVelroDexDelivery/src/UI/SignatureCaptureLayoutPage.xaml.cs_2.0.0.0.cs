@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
-using Brironix.VelroDex.Common.UI.ServicesState;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 namespace Brironix.VelroDex.Delivery.UI
 {
@@ -48,7 +47,7 @@ protected override DocumentType DocumentTypeID
 public SignatureCaptureLayoutPage()
         {
             InitializeComponent();
-            app = Application.Current.ToVelroDexApplication<DeliveryApp>();
+            app = Xamarin.Forms.Application.Current.ToVelroDexApplication<DeliveryApp>();
             this.cancelButton.IsEnabled = true;
             Processing = false;
             Title = "Add Signature";

@@ -1,5 +1,4 @@
 using Brironix.VelroDex.Common;
-using Brironix.VelroDex.Common.Application;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;

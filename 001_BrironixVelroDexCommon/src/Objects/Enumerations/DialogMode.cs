@@ -9,5 +9,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Header,
         Center,
         Content,
+        Confirm,
+        Cancelable,
+        YesNo,
     }
 }

@@ -64,6 +64,20 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         /// PickingNote is 99, out of sequence with the others.
         /// </summary>
         [Description("Picking Note")]
-        PickingNote = 99
+        PickingNote = 99,
+        [Description("Delivery Schedule")]
+        DeliverySchedule = 15,
+
+        [Description("Custom Document Type")]
+        CustomDocumentType = 100,
+
+        SalesOrder = Order,
+        Orders = Order,
+        POrder = PurchaseOrder,
+        Transfer = StockTransfer,
+        WorkOrder = WorksOrder,
+        Journey = JourneyManifest,
+        MobileJourney = JourneyManifest,
+        NamedExternalDocument = ExternalDocument,
     }
 }

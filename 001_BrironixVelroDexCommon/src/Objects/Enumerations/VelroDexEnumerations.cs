@@ -158,7 +158,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         UserDisabled = -5,
         InsufficientPermissions = -6,
         LogonWorkOffline = 0,
-        LogonComplete = 1
+        LogonComplete = 1,
+        AuthenticationSuccess = LogonComplete
     }
 
     /// <summary>
@@ -173,6 +174,7 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         VelroDexReceipt,
         VelroDexAdvancedStockManagement,
         VelroDexStock,
+        VelroDexXamarinBCS
     }
 
     /// <summary>
@@ -189,6 +191,7 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Planned = -2,
         Completed = 3,
         ArrivedCompleted = 4,
+        Skipped = -4
     }
 
     /// <summary>
@@ -344,7 +347,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         AllowCreateQuotes = 16036,
         AllowViewInstalledSalesShippingTransactions = 16037,
         AllowMakingCheckAccountPayments = 16038,
-        WebLienInformation = 16039
+        WebLienInformation = 16039,
+        DL6DeliverOrders = 10008
     }
 
     /// <summary>
@@ -355,7 +359,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         NotSet = 0,
         Granted = 1,
         Revoked = 2,
-        Inherited = 3
+        Inherited = 3,
+        Yes = Granted
     }
 
     public enum PriceChangeType
@@ -553,6 +558,7 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Info = 0,
         Warning = 1,
         Error = 2,
-        Custom = 3
+        Custom = 3,
+        Success = 4
     }
 }

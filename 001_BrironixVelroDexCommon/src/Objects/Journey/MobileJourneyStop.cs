@@ -54,6 +54,19 @@ namespace Brironix.VelroDex.Common.Objects
 
         [Ignore]
         public IEnumerable<MobileJourneyStopTransaction> Transactions { get; set; }
+
+        [Ignore]
+        public bool HasArrived => ActualArrivalTime.HasValue;
+        [Ignore]
+        public bool HasDeparted => ActualDepartureTime.HasValue;
+        [Ignore]
+        public List<ConfirmationImage> ImagesFromCamera { get; set; } = new List<ConfirmationImage>();
+        [Ignore]
+        public List<ConfirmationImage> ImagesFromLibrary { get; set; } = new List<ConfirmationImage>();
+        [Ignore]
+        public List<ConfirmationImage> ImagesFromSignature { get; set; } = new List<ConfirmationImage>();
+        [Ignore]
+        public List<MobileJourneyNote> NotesFromJourney { get; set; } = new List<MobileJourneyNote>();
     }
 
     public class MobileJourneyStopTransaction
@@ -70,6 +83,11 @@ namespace Brironix.VelroDex.Common.Objects
 
         [Ignore]
         public IEnumerable<MobileJourneyTransactionProduct> Products { get; set; }
+        [Ignore]
+        public List<MobileJourneyNote> TransactionMobileNotes { get; set; } = new List<MobileJourneyNote>();
+        [Ignore]
+        public bool IsSupported { get; set; } = true;
+        public int GetTransactionNo() => int.TryParse(DocumentNumber, out var n) ? n : 0;
     }
 
     public class MobileJourneyProduct
@@ -106,5 +124,8 @@ namespace Brironix.VelroDex.Common.Objects
         public int JourneyID { get; set; }
         public int JourneyStopID { get; set; }
         public bool Sent { get; set; }
+        public int JourneyStopNumber { get; set; }
+        public bool IsTransactionNote { get; set; }
+        public string UserName { get; set; }
     }
 }

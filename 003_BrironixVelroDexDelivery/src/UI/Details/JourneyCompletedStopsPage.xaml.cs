@@ -1,6 +1,5 @@
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.Util;
 using Brironix.VelroDex.Delivery.Data;
 using Brironix.VelroDex.Common.Interfaces;
 using System;

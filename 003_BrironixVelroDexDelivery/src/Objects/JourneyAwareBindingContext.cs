@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Threading.Tasks;
+using Brironix.VelroDex.Common.Objects;
+using Brironix.VelroDex.Delivery.Data;
+using Brironix.VelroDex.WebServices.Interfaces;
+using Xamarin.Essentials;
+using Brironix.VelroDex.Common.UI;
+using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
+using System.Linq;
+
+namespace Brironix.VelroDex.Delivery.Objects
+{
+    /// <summary>
+    /// The journey kept on the device and its next stop, for the pages that bind to it; stop changes go
+    /// to the server when it can be reached and are kept locally either way.
+    /// </summary>
+    public class JourneyAwareBindingContext : INotifyPropertyChanged
+    {
+        readonly VelroDexDeliveryLocalDB localDB = new VelroDexDeliveryLocalDB();
+        MobileJourneyHeader journey;
+        MobileJourneyStop stop;
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public event EventHandler Updated;
+
+        public JourneyAwareBindingContext() { Load(); }
+        void Load()
+        {
+            journey = localDB.GetJourney().Result;
+            stop = journey == null ? null : localDB.GetNextAvailableJourneyStop().Result;
+        }
+
+        public bool HasJourney => journey != null;
+        public MobileJourneyHeader GetCurrentJourney() => journey;
+        public MobileJourneyStop CurrentJourneyStop => stop;
+        public int CurrentJourneyStopNumber => stop?.StopNumber ?? 0;
+        public bool CanChangeStatus => !HasJourney || stop != null;
+        public bool IsNetworkAvailable => Connectivity.NetworkAccess == NetworkAccess.Internet;
+        /// <summary>The text of the start button: start a journey, or arrive at / depart from the next stop.</summary>
+        public string StartJourney => !HasJourney ? "Start " + DeliveryApp.Instance.JourneyNaming
+            : stop?.ActualArrivalTime == null ? "Arrive" : "Depart";
+
+        public void Update()
+        {
+            Load();
+            foreach (var p in new[] { nameof(HasJourney), nameof(CurrentJourneyStop), nameof(CanChangeStatus), nameof(StartJourney) })
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(p));
+            Updated?.Invoke(this, EventArgs.Empty);
+        }
+
+        IJourneyService Online => DeliveryApp.Instance.GetSession().IsConnected && IsNetworkAvailable ? DeliveryApp.Instance.GetSession().GetService<IJourneyService>() : null;
+
+        public Task UpdateStop(string journeyNumber, MobileJourneyStop journeyStop, bool sendDocuments) => UpdateStop(journeyStop, sendDocuments);
+        public async Task UpdateStop(MobileJourneyStop journeyStop, bool sendDocuments)
+        {
+            var service = Online;
+            journeyStop.Send = service != null;
+            if (service != null && !(service is VelroDexDeliveryLocalDB))
+                await service.UpdateMobileJourneyStopTimes(journeyStop, () => { journeyStop.Send = false; return Task.FromResult(journeyStop); });
+            await localDB.UpdateMobileJourneyStopTimes(journeyStop, null);
+            if (sendDocuments && service != null) await SendImageStatusLocation.SendAll();
+        }
+
+        public async Task UpdateStopsOrder(IEnumerable<MobileJourneyStop> stops)
+        {
+            var service = Online;
+            if (service != null && !(service is VelroDexDeliveryLocalDB))
+                await service.UpdateStopsOrder(stops, () => Task.FromResult(stops));
+            await localDB.UpdateStopsOrder(stops, null);
+        }
+
+        public Task<bool> UpdateTransactionStatus(IEnumerable<MobileJourneyStopTransaction> transactions) => localDB.UpdateTransactionStatus(transactions);
+
+        /// <summary>The network is gone: the session goes on with the local services.</summary>
+        public Task SafeOutageAsync() => Task.Run(() => DeliveryApp.Instance.GetSession().InitializeLocalServices());
+    }
+
+    public class MobileNotesChangedEventArgs : EventArgs
+    {
+        public MobileNotesChangedEventArgs(MobileNote newMobileNote) { NewMobileNote = newMobileNote; }
+        public MobileNote NewMobileNote { get; }
+    }
+
+    /// <summary>A row of the Unsent Items tabs.</summary>
+    public class UnsentItem
+    {
+        public int ColOrderNum { get; set; }
+        public string Column01Val { get; set; }
+        public string Column02Val { get; set; }
+        public int DocType { get; set; }
+        public int NoteID { get; set; }
+        public bool EditUnsentButtonVisibility { get; set; }
+    }
+
+    /// <summary>The route a header page is opened for.</summary>
+    public class Journey : MobileJourneyHeader { }
+}
+
+namespace Brironix.VelroDex.Delivery.Objects
+{
+    /// <summary>
+    /// Sends what was queued on the device (images, statuses, locations, stop times) and removes each item
+    /// the server took; returns a summary and the messages of the items that failed.
+    /// </summary>
+    public static class SendImageStatusLocation
+    {
+        const string OK = "Ok";
+
+        public static Task<Tuple<string, List<string>>> SendAll(VelroDexContentPage page = null)
+        {
+            var db = DeliveryApp.Instance.LocalDatabaseName;
+            return Send(page, d => d.GetAllImagesNotInJourneys(db), d => d.GetAllOrders(db).Result.ToList(), d => d.GetAllOrderLocations(db),
+                d => d.GetAllOrdersWithoutImages(db), d => d.GetUnsentJourneyStops(db).Result, (d, i) => d.GetDeliveryImageData(i), true, null);
+        }
+
+        public static async Task<Tuple<string, List<string>>> Send(VelroDexContentPage page,
+            Func<VelroDexDeliveryLocalDB, List<ConfirmationImage>> images, Func<VelroDexDeliveryLocalDB, List<OrderStatus>> statuses,
+            Func<VelroDexDeliveryLocalDB, List<OrderLocation>> locations, Func<VelroDexDeliveryLocalDB, List<OrderStatus>> statusesWithoutImages,
+            Func<VelroDexDeliveryLocalDB, IList<MobileJourneyStop>> stops, Func<VelroDexDeliveryLocalDB, int, byte[]> imageData,
+            bool askOnUnpaidCashSale, string notFullyPaidMessage)
+        {
+            var app = DeliveryApp.Instance;
+            var session = app.GetSession();
+            var db = app.LocalDatabaseName;
+            var local = new VelroDexDeliveryLocalDB();
+            var errors = new List<string>();
+            int sent = 0;
+
+            foreach (var image in images(local) ?? new List<ConfirmationImage>())
+            {
+                if (image.ImageData == null && image.DeliveryImageId > 0) image.ImageData = imageData(local, image.DeliveryImageId);
+                var reply = await Try(() => app.IsRestDocumentServicesAvailable
+                    ? session.GetService<IDocumentService>().AddConfirmationImage(session.UserID, image)
+                    : session.GetService<IDocument>().AddTypedConfirmationImage(session.UserID, app.ApplicationCode, session.AuthenticationToken, image.DocumentType, image.OrderNumber, image));
+                if (IsOk(reply)) { local.DeleteImage(db, image); sent++; } else errors.Add($"{image.OrderNumber}: {reply}");
+            }
+            var withoutImages = statusesWithoutImages(local) ?? new List<OrderStatus>();
+            foreach (var status in (statuses(local) ?? new List<OrderStatus>()).Where(s => withoutImages.Any(w => w.OrderNumber == s.OrderNumber)))
+            {
+                var reply = await Try(() => app.SetOrderStatus(status, OK, !askOnUnpaidCashSale, notFullyPaidMessage));
+                if (IsOk(reply)) { local.DeleteOrderStatus(db, status); sent++; } else errors.Add($"{status.OrderNumber}: {reply}");
+            }
+            foreach (var location in locations(local) ?? new List<OrderLocation>())
+            {
+                var reply = await Try(() => session.GetService<IOrderConfirmation>().AddLocationDelivery(app.ApplicationCode, session.AuthenticationToken, session.UserID, location));
+                if (IsOk(reply)) { local.DeleteLocation(db, location); sent++; } else errors.Add($"{location.OrderNumber}: {reply}");
+            }
+            foreach (var stop in stops(local) ?? new List<MobileJourneyStop>())
+            {
+                var failed = false;
+                var reply = await Try(async () => { await session.GetService<IJourneyService>().UpdateMobileJourneyStopTimes(stop, () => { failed = true; return Task.FromResult(stop); }); return failed ? "The stop times were not accepted" : OK; });
+                if (IsOk(reply)) { await local.MarkStopAsSent(stop); sent++; } else errors.Add($"Stop {stop.StopNumber}: {reply}");
+            }
+            return Tuple.Create($"{sent} item(s) sent, {errors.Count} not sent.", errors);
+        }
+
+        static bool IsOk(string reply) => string.IsNullOrEmpty(reply) || reply.Trim().Equals(OK, StringComparison.OrdinalIgnoreCase);
+        static async Task<string> Try(Func<Task<string>> call)
+        {
+            try { return await call(); }
+            catch (Exception ex) { return ex.InnerException?.Message ?? ex.Message; }
+        }
+    }
+}
+
+namespace Brironix.VelroDex.Delivery.Data
+{
+    /// <summary>The offline IDocument: images are kept on the device until they are sent.</summary>
+    public class DocumentLocalDB : VelroDexDeliveryLocalDB, IDocument
+    {
+        public string DataSource { set { } }
+        public int Timeout { set { } }
+        public Task<string> AddTypedConfirmationImage(int userID, string clientID, string token, int documentTypeId, int documentNumber, ConfirmationImage image)
+        {
+            return Task.Run(() =>
+            {
+                image.OrderNumber = documentNumber;
+                image.DocumentType = documentTypeId;
+                AddConfirmationImage(DeliveryApp.Instance.LocalDatabaseName, image);
+                return "Ok";
+            });
+        }
+    }
+}
