@@ -38,7 +38,7 @@ namespace Android.OS
     public static class Environment
     {
         public const string DirectoryDownloads = "Download", DirectoryDcim = "DCIM", DirectoryDocuments = "Documents";
-        public static Java.IO.File ExternalStorageDirectory => Dir("sdcard");
+        public static Java.IO.File ExternalStorageDirectory { get { Dir(Path.Combine("sdcard", DirectoryDownloads)); return Dir("sdcard"); } } // shared storage comes with its Download folder, as on a phone
         public static Java.IO.File GetExternalStoragePublicDirectory(string type) => Dir(Path.Combine("sdcard", type));
         internal static Java.IO.File Dir(string sub) { var d = Path.Combine(DeviceHost.Folder, sub); Directory.CreateDirectory(d); return new Java.IO.File(d); }
     }
@@ -124,6 +124,7 @@ namespace Android.Content
             ConnectivityService => new Android.Net.ConnectivityManager(),
             WindowService => new WindowManagerImpl(),
             WifiService => new Android.Net.Wifi.WifiManager(),
+            CameraService => new Android.Hardware.Camera2.CameraManager(),
             _ => null
         };
         public virtual void StartActivity(Intent intent) => DeviceHost.StartedIntents.Add(intent);

@@ -107,11 +107,18 @@ namespace Brironix.LumberTrack.Picking.Model
         /// <summary>
         /// Held as a string, unlike the YES/NO flags below that become booleans.
         /// </summary>
+        public JSON.ShipmentOrder SelectedShipment { get; set; }
+        public JSON.ShipmentOrder SelectedOrder { get; set; }
+        public string SelectedCarrier { get; set; }
         public string IsPickingSummary { get; private set; }
         public string ProductType { get; private set; }
         public string DefaultLocation { get; private set; }
         public string BarcodeDelimiter { get; private set; }
         public bool IsBarcodeSplitting { get; private set; }
+        /// <summary>
+        /// The app's saved settings (Application.Properties) as one JSON object.
+        /// </summary>
+        public Newtonsoft.Json.Linq.JObject SavedInfo => Newtonsoft.Json.Linq.JObject.FromObject(Xamarin.Forms.Application.Current.Properties);
 
         /// <summary>
         /// Lazily created singleton, exposed through ISession.

@@ -119,7 +119,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         public void RunSynchronoslyInBackground(Action @delegate)
         {
             var transaction = new TaskCompletionSource<bool>();
-            @delegate.BeginInvoke(result => ((TaskCompletionSource<bool>)result.AsyncState).SetResult(true), transaction);
+            Task.Run(@delegate).ContinueWith(result => transaction.SetResult(true)); // Delegate.BeginInvoke is not supported on .NET
             // Blocks the calling thread until the delegate finishes on another thread.
             transaction.Task.Wait();
         }

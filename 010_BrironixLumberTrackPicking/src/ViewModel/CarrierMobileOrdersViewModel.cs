@@ -18,6 +18,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
     public class CarrierMobileOrdersViewModel : BaseViewModel, INotifyPropertyChanged
     {
         public ShipmentOrder selectedOrder { get; set; }
+        public ShipmentOrder SelectedShipment { get; set; }
+        public bool ShipmentFound { get; set; }
+        public bool searchFromCarrierInfo { get; set; }
         public RootShipmentOrder RootShipmentOrder { get; set; }
 
 
@@ -38,9 +41,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 // The stored list keeps the caller's order and is sorted only on read.
                 // Notification fires only when the contents differ, so assigning an equal sequence
                 // stays silent.
-                if (!RootShipmentOrder.ShipmentOrders.ShipmentOrder.SequenceEqual(value))
+                if (value == null || !RootShipmentOrder.ShipmentOrders.ShipmentOrder.SequenceEqual(value))
                 {
-                    RootShipmentOrder.ShipmentOrders.ShipmentOrder = value;
+                    RootShipmentOrder.ShipmentOrders.ShipmentOrder = value ?? new ObservableCollection<ShipmentOrder>(); // a cleared list is kept empty
                     OnPropertyChanged("ShipmentOrders");
                 }
             }

@@ -470,7 +470,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         public enum ShpViewOptions
         {
             Normal,
-            AutoPicked
+            AutoPicked,
+            OrderDetail
         }
 
 

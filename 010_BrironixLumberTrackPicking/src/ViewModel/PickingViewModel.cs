@@ -82,7 +82,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         public async Task ChangeStatus(int Shp, string status, object pickedDate, object readyDate, object shpDate, object arrDate, bool silentComplete = false)
         {
             RootShipment shipment = new RootShipment();
-            shipment.Shipments = new Shipments();
+            shipment.Shipments = new Model.JSON.PostData.ShipmentStatus.Shipments();
             shipment.Shipments.Shipment = new List<Model.JSON.PostData.ShipmentStatus.Shipment>();
 
             // Queries the server synchronously before posting, using the status being requested,

@@ -7,6 +7,7 @@ using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.EditMobileTags;
+using PostData = Brironix.LumberTrack.Picking.Model.JSON.PostData;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

@@ -1,4 +1,4 @@
-using Brironix.LumberTrack.Picking.Views.TagDetailEditSave;
+using Brironix.LumberTrack.Picking.Views;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {    /// <summary>

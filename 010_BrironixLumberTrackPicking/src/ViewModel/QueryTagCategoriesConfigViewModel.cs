@@ -415,7 +415,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 // Labels are looked up by the product type of the first tag in the edit model, not
                 // by the proType argument. The first tag's product type is what decides which
                 // dropdown values exist.
-                this.Labels = DependencyService.Get<IDependencyCodesMasterActions>().GetLabelsForProType(editModel.RootEditTag.Tags.Tag?[0].proType).Result;
+                this.Labels = (ObservableCollection<LabelValues>)DependencyService.Get<IDependencyCodesMasterActions>().GetLabelsForProType(editModel.RootEditTag.Tags.Tag?[0].proType).Result;
                 // With no labels, the Query slots still show their names and values from
                 // editModel. Only the dropdowns stay empty, and no error message is set here.
                 if(this.Labels.Count > 0)
@@ -489,7 +489,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 // taken in list order.
                 IsVisibleTagGrid = false;
                 var labels = DependencyService.Get<IDependencyCodesMasterActions>().GetLabelsForProType(this.proType).Result;
-                Labels = labels;
+                Labels = (ObservableCollection<LabelValues>)labels;
                 if (Labels.Count > 0)
                 {
                     // The sequence definition and default value are both looked up by the label

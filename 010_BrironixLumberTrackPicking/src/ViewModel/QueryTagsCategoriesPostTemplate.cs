@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Brironix.LumberTrack.Picking.Model.JSON.TagsCategoriesTemplate;
 
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.CategoriesSaveTemplate;
+using Tag = Brironix.LumberTrack.Picking.Model.JSON.PostData.CategoriesSaveTemplate.Tag;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
 

@@ -11,6 +11,12 @@ namespace Brironix.LumberTrack.Picking.Views
 {
     public partial class CarrierMobileOrders : HHStatusBarContentPage
 	{
+		private ToolbarItem createQuickTransfer, filterIcon, refreshIcon;
+		private HHScanEntry shipNumValue;
+		private HHIconButton searchButton;
+		private Label shipLab, carrierLab, orderLab, custPoLab, custNameLab, loadTimeValue;
+		private PickingList CarrierInfoList;
+
 		/// <summary>
 		/// Builds the page in code: converters go into page resources, then a 3x4 grid whose edge
 		/// rows and columns are sized by the font-size converter from source "1".
@@ -64,7 +70,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			searchGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.5, GridUnitType.Star) });
 
 			shipNumValue = new HHScanEntry();
-			shipNumValue.SetValue(Layout.PaddingProperty, new Thickness(0));
+			shipNumValue.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
 			Grid.SetRow(shipNumValue, 0);
 			Grid.SetColumn(shipNumValue, 0);
 			shipNumValue.SetValue(HHScanEntry.FontSizeProperty, "Small");

@@ -14,7 +14,6 @@ using Brironix.LumberTrack.Common.UI.Pages;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CarrierMobileOrders : HHStatusBarContentPage
     {
         #region Workflow Methods
@@ -170,7 +169,7 @@ namespace Brironix.LumberTrack.Picking.Views
                         // Only remote failures are reported; any other exception is swallowed
                         // without a message and also skips the processing reset.
                         if (ex is PickingRemoteException)
-                            await MessageBox.Alert("Please, verify your Network Connection.", isNegative: true);
+                            await MessageBox.Alert("Please, verify your Network Connection.");
                     }
                     finally
                     {
@@ -185,7 +184,7 @@ namespace Brironix.LumberTrack.Picking.Views
             catch (Exception ex)
             {
                 if (ex is PickingRemoteException)
-                    await MessageBox.Alert("Please, verify your Network Connection.", isNegative: true);
+                    await MessageBox.Alert("Please, verify your Network Connection.");
             }
         }
 
@@ -243,7 +242,7 @@ namespace Brironix.LumberTrack.Picking.Views
                         if (vm.Result1 == null || vm.Result1?.Count == 0)
                         {
                             if (!string.IsNullOrEmpty(vm.RootPickingItemsResultMessage))
-                                await MessageBox.Show(vm.RootPickingItemsResultMessage, customHeightPercent: true);
+                                await MessageBox.Show(vm.RootPickingItemsResultMessage);
                         }
                         else
                         {
@@ -256,7 +255,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 }
                 else
                 {
-                    await MessageBox.Alert("Please, verify your Network Connection.", true, isNegative: true);
+                    await MessageBox.Alert("Please, verify your Network Connection.", true);
                 }
             }
             catch (AggregateException ex)
@@ -265,7 +264,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 // exception types propagate to the caller.
                 if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                 {
-                    await MessageBox.Alert("Please, verify your Network Connection.", true, isNegative: true);
+                    await MessageBox.Alert("Please, verify your Network Connection.", true);
                 }
             }
 

@@ -4,10 +4,8 @@ using System.Collections.ObjectModel;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Brironix.LumberTrack.Picking.Utilities;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.ViewModel;
-using static Brironix.LumberTrack.Picking.Utilities.Status;
 using Brironix.LumberTrack.Common.Exceptions;
 using static Brironix.LumberTrack.Common.UI.Controls.MessageBox;
 

@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views {
 	[XamlFilePath("Views\\CarrierMobileOrders.xaml")]
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class CarrierMobileOrders : global::Brironix.LumberTrack.Common.UI.Controls.HHStatusBarContentPage {
 
 		/// <summary>
@@ -78,6 +77,13 @@ namespace Brironix.LumberTrack.Picking.Views {
 			});
 			label.Triggers.Add(selectedTrigger);
 			return label;
+		}
+
+		// Loads the list template's cells for the page built in InitializeComponent.
+		class CarrierInfoTemplateLoader {
+			public object[] parentValues;
+			public CarrierMobileOrders root;
+			public object LoadDataTemplate() => root.LoadDataTemplate();
 		}
 
 		private static void RegisterName(NameScope nameScope, string name, Element element) {

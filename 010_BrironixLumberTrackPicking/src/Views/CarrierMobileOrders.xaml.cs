@@ -14,17 +14,12 @@ using Brironix.LumberTrack.Common.UI;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Behaviors;
 
-using HHMessageBox = Brironix.LumberTrack.Common.UI.Controls.HHMessageBox;
 
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.System;
 
 using Session = Brironix.LumberTrack.Picking.Model.Session;
 using HHIconButton = Brironix.LumberTrack.Common.UI.Controls.HHIconButton;
-using HHIconPackage = Brironix.LumberTrack.Common.UI.Controls.HHIconPackage;
-using ExceptionService = Brironix.LumberTrack.Picking.Services.ExceptionService;
-using ExceptionMsgLogCategory = Brironix.LumberTrack.Picking.Services.ExceptionService.CategoryType;
 
 #endregion
 
@@ -54,11 +49,26 @@ namespace Brironix.LumberTrack.Picking.Views
         IEnumerable<ShipmentOrder> shipmentOrders = null;
         bool keepProcessing;
         bool isHandlingScannedValue;
+        Common.Interfaces.IUserDialogs userDialogs;
+        public string ErrorLoc { get; set; }
+        public event EventHandler OnSelectedOrderAdded;
+
+        private void clearView()
+        {
+            this.shipNumValue.Text = string.Empty;
+            UpdateItemsSource(null);
+        }
+
+        private void CarrierMobileOrdersViewModel_SendVariablesToAdvSearch()
+        {
+            if (!string.IsNullOrEmpty(Loc))
+                filterModel.Location = Loc;
+        }
 
         private void UpdateItemsSource(IEnumerable<ShipmentOrder> shipments)
         {
             CarrierInfoList.ItemsSource = shipments;
-            shipmentOrders = shipments;
+            shipmentOrders = shipments ?? Enumerable.Empty<ShipmentOrder>(); // a cleared list searches nothing locally
             CarrierInfoList.SelectedItem = (shipments != null)
                 ? shipments.FirstOrDefault()
                 : null;
@@ -89,7 +99,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
         private async void OnCreateQuickTransfer(object sender, EventArgs e)
         {
-            await (new ViewModelNavigation()).CreateQuickTransferAndNavigate(this.ViewModel.Session,
+            await (new ViewModelNavigation()).CreateQuickTransferAndNavigate(this.session,
                                                                              new Action<object, string>(this.OnTransferCreating),
                                                                              new Action<object, string>(this.OnTransferCreated));
             this.carrierModel.ShipmentOrders = null;
@@ -115,14 +125,6 @@ namespace Brironix.LumberTrack.Picking.Views
             await this.GetScannedValue();
         }
 
-        private Task<bool> ValidateConnectivity()
-        {
-            return Task.Run(async () =>
-            {
-                return await Connectivity.GetIsConnected();
-            });
-        }
-
         protected override async void OnAppearing()
         {
             if (this.carrierModel.ShipmentFound || !this.carrierModel.searchFromCarrierInfo)
@@ -132,16 +134,6 @@ namespace Brironix.LumberTrack.Picking.Views
             await this.GetScannedValue();
             base.OnAppearing();
             this.shipNumValue.Entry.Focus();
-        }
-
-        private async void SearchButton_Clicked(object sender, EventArgs e)
-        {
-            //Clear the data from order's view.
-            this.app.SelectedOrder = null;
-            this.app.SelectedShipment = null;
-            this.app.InvokeOnMainThread(() => UpdateItemsSource(null));
-
-            await this.GetScannedValue();
         }
 
         private async void Entry_Completed(object sender, EventArgs e)
@@ -203,7 +195,7 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             string ship = this.shipNumValue.Text;
             session.SelectedShipment = null;
-            CarrierAdvancedSearchPage aSearch = new CarrierAdvancedSearchPage(this.CarrierModelBack);
+            CarrierSearchWithFiltersPage aSearch = new CarrierSearchWithFiltersPage(this.filterModel, this.carrierModel);
             this.CarrierMobileOrdersViewModel_SendVariablesToAdvSearch();
 
             await Navigation.PushAsync(aSearch);
@@ -250,7 +242,7 @@ namespace Brironix.LumberTrack.Picking.Views
                else
                {
                    this.ErrorLoc = null;
-                   await PerformFilteredSearch(ent,true);
+                   await ValidateAndSearchForOrder();
                    UiHelpers.CloseLoader();
                }
                
@@ -263,28 +255,6 @@ namespace Brironix.LumberTrack.Picking.Views
 
 
 
-        private async Task GoToSelectedOrder(ShipmentOrder order, PickingMainModulOptions.ShpViewOptions shpOption)
-        {
-
-
-            if (this.app.ProcessRequestGroup.Orders?.Count > 0 &&
-                (shpOption == PickingMainModulOptions.ShpViewOptions.OrderDetail ||
-                shpOption == PickingMainModulOptions.ShpViewOptions.OrderRelease))
-            {
-                ((CarrierInfoBehavior)this.Behaviors[0]).SelectedOrder = this.app.selectedOrderAux;
-                ((CarrierInfoBehavior)this.Behaviors[0]).shipmentOrders = this.app.ProcessRequestGroup.Orders; ;
-                ((CarrierInfoBehavior)this.Behaviors[0]).ConvertOrdersToPackages = !(this.app.ConvertOrders);
-                await ((CarrierInfoBehavior)this.Behaviors[0]).ExecuteCommand();
-
-            }
-            else if (shpOption == PickingMainModulOptions.ShpViewOptions.PackageOrderDetail)
-            {
-                ((CarrierInfoBehavior)this.Behaviors[0]).SelectedOrder = this.app.selectedOrderAux;
-                ((CarrierInfoBehavior)this.Behaviors[0]).shipmentOrders = this.app.ProcessRequestGroup.Orders;
-                ((CarrierInfoBehavior)this.Behaviors[0]).ConvertOrdersToPackages = false;
-                await ((CarrierInfoBehavior)this.Behaviors[0]).ExecuteCommand();
-            }
-        }
         #endregion Private Members
     }
 

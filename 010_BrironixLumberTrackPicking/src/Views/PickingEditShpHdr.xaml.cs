@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Common.Resources;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
@@ -12,12 +11,12 @@ using SD = System.Diagnostics;
 using CM = System.ComponentModel;
 using System.ComponentModel;
 using Xamarin.Forms.Internals;
-using MN = Brironix.LumberTrack.Common.Resources.Messages.Notify;
 using System.Reflection;
 using Brironix.LumberTrack.Picking.Model.JSON.ShipmentEditShpHdr;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.ShipmentEditShpHdr;
+using PostData = Brironix.LumberTrack.Picking.Model.JSON.PostData.ShipmentEditShpHdr.PostData;
 
 namespace Brironix.LumberTrack.Picking.Views
 {

@@ -12,7 +12,7 @@ using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Common.UI;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Picking.ViewModel.PickingMainModulOptions;
+using static Brironix.LumberTrack.Picking.ViewModel.PickingMainModulOptions;
 using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
@@ -1023,7 +1023,7 @@ namespace Brironix.LumberTrack.Picking.Views
             var shipInfo = new ShippingSummary(this.searchBar);
             shipInfo.BindingContext = this.BindingContext;
 
-            await this.PushDialogAsync(shipInfo, null, DialogMode.Default);
+            await this.PushDialogAsync(shipInfo, null, DialogMode.Alert);
         }
 
         private async void EditIcon_Clicked(object sender, EventArgs e)

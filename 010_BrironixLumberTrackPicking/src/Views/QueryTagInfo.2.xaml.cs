@@ -26,7 +26,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
             var lstShowTag = await this.codeMasterActions.GetFromCode("CONFIG", "SHOWTAGPRINT");
 
-            var QueryTagPrintHandler = new ViewModel.QueryTagPrinterViewModel(this.TagNumber, this.model.Loc, AfterPrintIndicationAction, printerServiceChanged: true);
+            var QueryTagPrintHandler = new ViewModel.QueryTagPrinterViewModel(this.TagNumber, this.model.Loc, AfterPrintIndicationAction, ignoreErrors: true);
 
             // The picker is shown only when the first SHOWTAGPRINT code value is exactly "YES";
             // any other value, or no entry, means printing with an empty printer id.

@@ -2,6 +2,7 @@ using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Picking.Model.JSON.TagInfo;
 using Brironix.LumberTrack.Picking.ViewModel;
@@ -18,6 +19,23 @@ namespace Brironix.LumberTrack.Picking.Views
 	public partial class QueryTagInfo : HHContentPage
 	{
 		#region Constructors
+
+		private QueryTagInfoViewModel model;
+		private QueryTagEditViewModel MainModel;
+		private Model.Session session;
+		private IDependencyCodesMasterActions codeMasterActions;
+		private LocationTagPrinters listLocations = new LocationTagPrinters();
+		public string TagNumber { get; set; }
+
+		public QueryTagInfo(string tagNumber)
+		{
+			InitializeComponent();
+			TagNumber = tagNumber;
+			session = (Model.Session)((App)Application.Current).Session;
+			codeMasterActions = DependencyService.Get<IDependencyCodesMasterActions>();
+			printIcon.Clicked += (s, e) => CheckTagPrint();
+			splitIcon.Clicked += (s, e) => SplitTagAction();
+		}
 
 		protected override async void OnAppearing()
 		{
@@ -65,7 +83,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
 		private async Task Print(string printerid)
 		{
-			await MessageBox.Show(new PickingPrintTagViewModel(TagNumber, model.Loc, printerid).ResultMessage, alert: false, cancelVisible: true);
+			await MessageBox.Show(new PickingPrintTagViewModel(TagNumber, model.Loc, printerid).ResultMessage, false, true);
 		}
 
 		private async Task<bool> ValidateConnectivity()
@@ -78,7 +96,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			}
 			else
 			{
-				await MessageBox.Alert("Please, verify your Network Connection.", play: true, vibrate: false, showCancel: true);
+				await MessageBox.Alert("Please, verify your Network Connection.", true, false, true, false);
 			}
 			return bret;
 		}
@@ -136,7 +154,7 @@ namespace Brironix.LumberTrack.Picking.Views
 					// empty printer ID is passed to the print call.
 					if (session.SavedInfo.Value<bool>("UseOldPrinter"))
 					{
-						model.Loc = session.AreaSelected.Location; //3.3.3.2
+						model.Loc = session.DefaultLocation; //3.3.3.2
 						StartPrint(printerID);
 
 						return;
@@ -144,7 +162,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
 					await SetProcessingAsync(true);
 
-					model.Loc = session.AreaSelected.Location; //3.3.3.2
+					model.Loc = session.DefaultLocation; //3.3.3.2
 					await this.listLocations.Call(model.Loc);
 
 					var response = this.listLocations.Actiontouse;

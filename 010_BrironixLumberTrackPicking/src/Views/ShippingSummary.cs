@@ -5,7 +5,7 @@ namespace Brironix.LumberTrack.Picking.Views {
 
 
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class ShippingSummary : Xamarin.Forms.Grid, Common.Interfaces.IDialogView {
+    public partial class ShippingSummary : Xamarin.Forms.Grid, Common.UI.Interfaces.IDialogView {
         /// <summary>
         /// Takes a search bar built elsewhere and places it in the fourth row, which the XAML
         /// defines but leaves empty for it.

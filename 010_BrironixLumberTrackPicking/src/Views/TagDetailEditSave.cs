@@ -12,7 +12,8 @@ namespace Brironix.LumberTrack.Picking.Views
         public enum TagDetailOption
         {
             Edit,
-            Save
+            Save,
+            Unique
         }
     }
 }

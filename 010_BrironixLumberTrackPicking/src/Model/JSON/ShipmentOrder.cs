@@ -125,5 +125,27 @@ namespace Brironix.LumberTrack.Picking.Model.JSON
                 }
             }
         }
+
+        public double packed_ctn { get; set; }
+        public string shpstatus { get; set; }
+
+        // The carrier list's names for the same shipment values; a bundle is the orders of one shipment.
+        public double Bundle => shpnum;
+        public double Number => shpnum;
+        public double OrderNum => ordnum;
+        public string CarrierID => vendor;
+        public string CarrierCode => vendor;
+        public ShipmentOrderStatus StatusInfo => new ShipmentOrderStatus { Description = shpstatus };
+        public ShipmentOrderCustomer Customer => new ShipmentOrderCustomer { PONum = custpo };
+    }
+
+    public class ShipmentOrderStatus
+    {
+        public string Description { get; set; }
+    }
+
+    public class ShipmentOrderCustomer
+    {
+        public string PONum { get; set; }
     }
 }

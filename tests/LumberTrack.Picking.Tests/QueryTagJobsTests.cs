@@ -1,0 +1,81 @@
+using System;
+using System.Linq;
+using Android;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Brironix.LumberTrack.Picking.Views;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+using MessageBox = Brironix.LumberTrack.Common.UI.Controls.MessageBox;
+
+namespace LumberTrack.Picking.Tests
+{
+    [Collection("device")]
+    public class QueryTagJobsTests
+    {
+        static JObject Tag(PickingDevice app, string num) => (JObject)JArray.Parse(app.Server("store/tags")).First(t => (string)t["tagNum"] == num);
+        static T OnMain<T>(Func<T> f) { T r = default; DeviceHost.RunOnMain(() => r = f()); return r; }
+
+        // Job 30: the printer list page as QueryTagInfo.CheckTagPrint opens it when a location has several printers.
+        [Fact]
+        public void PrintATagOnTheChosenPrinter()
+        {
+            using var app = new PickingDevice();
+            var screen = app.SignIn(() => new QueryTagPrinters(new QueryTagPrinterViewModel("100101", "MAIN", null, true),
+                id => MessageBox.Show(new PickingPrintTagViewModel("100101", "MAIN", id).ResultMessage, false, true)));
+            Assert.Contains("Main office printer", screen);
+            app.Device.Run("select PrintersList 1");
+            app.Device.Run("tap ");
+            var print = (JObject)JArray.Parse(app.Server("store/prints")).Single();
+            Assert.Equal("100101", (string)print["tagnum"]);
+            Assert.Equal("ZB02", (string)print["printerid"]);
+        }
+
+        // Job 31 (no details): the split post as QuerySplitTag.OnEnter makes it; the new tag takes the split pieces.
+        [Fact]
+        public void SplitATagWithoutDetails()
+        {
+            using var app = new PickingDevice();
+            app.SignIn(() => new ContentPage());
+            var msg = OnMain(() =>
+            {
+                var main = new QueryTagEditViewModel("100102");
+                var split = new GetTagSplitNoDetailsViewModel(main.TagNumber, main.TagType);
+                main.SplitValue = "20";
+                return new QueryTagSplitPostViewModel(QueryTagSplitOptions.TagSplitOptions.NonDetail, split, main).SplitMessage;
+            });
+            Assert.Equal("The Tag 100403 has been successfully created", msg);
+            Assert.Equal(100, (double)Tag(app, "100102")["inventInt"]);
+            Assert.Equal(20, (double)Tag(app, "100403")["inventInt"]);
+        }
+
+        // Job 29's lookup: an unknown tag number gives the server's message, which the query bar shows.
+        [Fact]
+        public void AnUnknownTagNumberGivesTheServersMessage()
+        {
+            using var app = new PickingDevice();
+            app.SignIn(() => new ContentPage());
+            var info = OnMain(() => new QueryTagInfoViewModel("999999"));
+            Assert.Equal("Tag 999999 does not exist.", info.RootMessage);
+            var known = OnMain(() => new QueryTagInfoViewModel("100101"));
+            Assert.Equal("0.640", known.InventDec);
+            Assert.Equal("KD-HT", known.Cat1Value);
+        }
+
+        // A split of the whole tag is refused and leaves the tag as it was.
+        [Fact]
+        public void SplittingTheWholeTagIsRefused()
+        {
+            using var app = new PickingDevice();
+            app.SignIn(() => new ContentPage());
+            var msg = OnMain(() =>
+            {
+                var main = new QueryTagEditViewModel("100103");
+                main.SplitValue = "120";
+                return new QueryTagSplitPostViewModel(QueryTagSplitOptions.TagSplitOptions.NonDetail, new GetTagSplitNoDetailsViewModel(main.TagNumber, main.TagType), main).SplitMessage;
+            });
+            Assert.StartsWith("Split quantity must be more than 0", msg);
+            Assert.Equal(120, (double)Tag(app, "100103")["inventInt"]);
+        }
+    }
+}

@@ -1,0 +1,153 @@
+using Brironix.LumberTrack.Common.Android.Data;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Brironix.LumberTrack.Picking.Views;
+using System.Collections.Generic;
+using System.Linq;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Xamarin.Forms;
+using Xunit;
+
+namespace LumberTrack.Picking.Tests
+{
+    [Collection("device")]
+    public class ShipmentJobsTests
+    {
+        // The shipping page as MainScreenInventory's shipping button builds it.
+        static string OpenShipping(PickingDevice app) => app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel()));
+
+        static string OpenShipment(PickingDevice app, string shpnum)
+        {
+            OpenShipping(app);
+            return app.Device.Run("type customEntry " + shpnum);
+        }
+
+        // The search dialog's Enter, as the SearchBar renderer reports it (renderers do not run on this device).
+        static string EnterInSearchDialog(PickingDevice app, string text)
+        {
+            IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+            Android.DeviceHost.RunOnMain(() =>
+            {
+                var page = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
+                var bar = All(page).OfType<CustomSearchBar>().Last();
+                bar.Text = text;
+                bar.IsComplete = true;
+            });
+            return app.Device.Run("");
+        }
+
+        static string Tag(PickingDevice app, string tagnum)
+        {
+            var tags = Newtonsoft.Json.Linq.JArray.Parse(app.Server("store/tags"));
+            foreach (var t in tags) if ((string)t["tagNum"] == tagnum) return $"{t["tagStatus"]}/{t["shpNum"]}";
+            return null;
+        }
+
+        [Fact]
+        public void Job14_ListsTheOpenShipmentsAndOpensOneByItsNumber()
+        {
+            using var app = new PickingDevice();
+            var list = OpenShipping(app);
+            Assert.Contains("(CarrierMobileOrders)", list);
+            Assert.Contains("7002 | NORTHHL | 5002 | BH-2231 | Bay Homes Ltd", list);
+            var shipment = app.Device.Run("type customEntry 7001");
+            Assert.Contains("(PickingMainModule)", shipment);
+            Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 0/240", shipment);
+        }
+
+        [Fact]
+        public void Job15_APickedTagIsStoredOnTheShipmentAndCountedOnItsLine()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            var page = app.Device.Run("type customEntry 100101");
+            Assert.Contains("Tag 100101 has been picked.", page);
+            Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 120/240", page);
+            Assert.Equal("P/7001", Tag(app, "100101"));
+        }
+
+        [Fact]
+        public void Job16_SubstituteReplacesThePickedTag()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            app.Device.Run("type customEntry 100101");
+            app.Device.Run("select ShipInfoList 0");
+            app.Device.Run("answer Substitution");
+            EnterInSearchDialog(app, "100102");
+            Assert.Equal("P/7001", Tag(app, "100102"));
+            Assert.Equal("A/0", Tag(app, "100101"));
+        }
+
+        [Fact]
+        public void Job17_UnpickFromTheLineFreesTheTag()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            app.Device.Run("type customEntry 100101");
+            app.Device.Run("select ShipInfoList 0");
+            app.Device.Run("answer Unpicking");
+            EnterInSearchDialog(app, "100101");
+            Assert.Equal("A/0", Tag(app, "100101"));
+            Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 0/240", app.Device.Run("back"));
+        }
+
+        [Fact]
+        public void Job18_QuickCompleteMovesTheShipmentOutboundAndPrintsItsBillOfLading()
+        {
+            using var app = new PickingDevice();
+            using (var c = LocalData.Connection.CreateCommand())
+            {
+                c.CommandText = "INSERT INTO Code (Prefix, Code, Val, Sequence) VALUES ('CONFIG', 'QUICK COMPLETE SHIP', @val, 0)";
+                c.Parameters.AddWithValue("@val", "OUTBOUND PRINT");
+                c.ExecuteNonQuery();
+            }
+            OpenShipment(app, "7001");
+            app.Device.Run("type customEntry 100101");
+            var page = app.Device.Run("tap Complete");
+            Assert.Contains("status changed to O", page);
+            Assert.Contains("\"shpStatus\": \"O\"", app.Server("store/shipments"));
+            Assert.Contains("7001", app.Server("store/prints"));
+        }
+
+        [Fact]
+        public void Job25_PrintBolAsksTheServerToPrintIt()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            app.Device.Run("tap Print BOL");
+            Assert.Contains("7001", app.Server("store/prints"));
+        }
+
+        [Fact]
+        public void Job24_ViewTagsListsThePickedTags()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            app.Device.Run("type customEntry 100101");
+            var tags = app.Device.Run("tap View Tags");
+            Assert.Contains("(PickingTagsPage)", tags);
+            Assert.Contains("100101", tags);
+        }
+
+        // A 16-character scan is an 8-digit shipment number followed by an 8-digit order number.
+        [Fact]
+        public void ASixteenCharacterScanOpensTheShipmentOfThatOrder()
+        {
+            using var app = new PickingDevice();
+            OpenShipping(app);
+            var page = app.Device.Run("type customEntry 0000700100005001");
+            Assert.Contains("(PickingMainModule)", page);
+            Assert.Contains("SPF2X6-10 SPF 2x6 #2 10ft | 0/80", page);
+        }
+
+        [Fact]
+        public void AnUnknownTagOrShipmentShowsTheServersMessage()
+        {
+            using var app = new PickingDevice();
+            OpenShipping(app);
+            Assert.Contains("No shipments found.", app.Device.Run("type customEntry 99999"));
+            var page = app.Device.Run("type customEntry 7001");
+            Assert.Contains("Tag 555555 does not exist.", app.Device.Run("type customEntry 555555"));
+        }
+    }
+}
