@@ -2,13 +2,13 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Interfaces;
+using Brironix.VelroDex.Common.Objects.Enumerations;
 using Xamarin.Forms;
 
 namespace Brironix.VelroDex.Common.UI
 {
-    public enum AutoAdjustFontSizeSupport { Disabled, Enabled, Auto, Medium }
-
     public class DataChangeEventArgs<T> : EventArgs
     {
         public DataChangeEventArgs(T oldValue, T newValue) { OldValue = oldValue; NewValue = newValue; }
@@ -22,16 +22,21 @@ namespace Brironix.VelroDex.Common.UI
         public static readonly BindableProperty KindProperty = BindableProperty.Create(nameof(Kind), typeof(ButtonKind), typeof(VelroDexButton), ButtonKind.Primary);
         public ButtonKind Kind { get => (ButtonKind)GetValue(KindProperty); set => SetValue(KindProperty, value); }
         public string Icon { get; set; }
-        public AutoAdjustFontSizeSupport AutoAdjustFontSizeSupport { get; set; }
+        public AutoAdjustFontSizeTypes AutoAdjustFontSizeSupport { get; set; }
         public void RequestFocus() => Focus();
     }
 
-    public class MainMenuButton : VelroDexButton { }
-
-    public class VelroDexLabel : Label
+    public class MainMenuButton : VelroDexButton
     {
-        public static readonly BindableProperty AutoAdjustFontSizeSupportProperty = BindableProperty.Create(nameof(AutoAdjustFontSizeSupport), typeof(AutoAdjustFontSizeSupport), typeof(VelroDexLabel), AutoAdjustFontSizeSupport.Disabled);
-        public AutoAdjustFontSizeSupport AutoAdjustFontSizeSupport { get => (AutoAdjustFontSizeSupport)GetValue(AutoAdjustFontSizeSupportProperty); set => SetValue(AutoAdjustFontSizeSupportProperty, value); }
+        public Color BGcolor { get => BackgroundColor; set => BackgroundColor = value; }
+        public Color TxtColor { get => TextColor; set => TextColor = value; }
+        public Color IconColor { get; set; }
+    }
+
+    public class VelroDexLabel : Label, IAutoAdjustableFontElement
+    {
+        public static readonly BindableProperty AutoAdjustFontSizeSupportProperty = BindableProperty.Create(nameof(AutoAdjustFontSizeSupport), typeof(AutoAdjustFontSizeTypes), typeof(VelroDexLabel), AutoAdjustFontSizeTypes.Default);
+        public AutoAdjustFontSizeTypes AutoAdjustFontSizeSupport { get => (AutoAdjustFontSizeTypes)GetValue(AutoAdjustFontSizeSupportProperty); set => SetValue(AutoAdjustFontSizeSupportProperty, value); }
         public bool AutoSizeMinimum { get; set; }
         public void Invalidate() => InvalidateMeasure();
     }
@@ -42,18 +47,27 @@ namespace Brironix.VelroDex.Common.UI
     {
         public int Length { get => MaxLength; set => MaxLength = value; }
         public void RequestFocus() => Focus();
+        public void ClearFocus() => Unfocus();
+        /// <summary>The editor has no cursor position here; focusing it leaves the cursor after the text.</summary>
+        public void SetCursorAtTheEnd() => Focus();
     }
 
     public class BaseEntry : Entry
     {
         bool selectAllOnFocus;
         public BaseEntry() { Focused += (s, e) => { if (selectAllOnFocus) SelectAllText(); }; }
+        /// <summary>Someone handles Completed, so Enter on a hardware keyboard completes the entry.</summary>
+        public bool HasCompleteSuscription => completed != null;
+        event EventHandler completed;
+        public new event EventHandler Completed { add { completed += value; base.Completed += value; } remove { completed -= value; base.Completed -= value; } }
         public bool InstantSoftKeyboard { get; set; } = true;
         public bool PermissiveNumericKeyboard { get; set; }
         public void SelectAllOnFocus(bool value) => selectAllOnFocus = value;
         public void SelectAllText() { CursorPosition = 0; SelectionLength = Text?.Length ?? 0; }
         public void RequestSoftKeyboard() => Focus();
         public void RequestFocus() => Focus();
+        public void SetFocus() => Focus();
+        public void SetCursorAtTheEnd() { CursorPosition = Text?.Length ?? 0; SelectionLength = 0; }
     }
 
     /// <summary>An entry that takes typed or scanned barcodes and reports them on Completed.</summary>
@@ -93,18 +107,19 @@ namespace Brironix.VelroDex.Common.UI
 
     public class VelroDexPicker : Picker
     {
-        IDictionary itemsSource;
-        public AutoAdjustFontSizeSupport AutoAdjustFontSizeSupport { get; set; }
-        /// <summary>Key/value pairs: the values are shown, SelectedKey is the key of the chosen one.</summary>
-        public new IDictionary ItemsSource
+        Dictionary<int, string> itemsSource;
+        public AutoAdjustFontSizeTypes AutoAdjustFontSizeSupport { get; set; }
+        public Thickness Padding { get; set; }
+        /// <summary>Code/text pairs: the texts are shown, SelectedKey is the code of the chosen one.</summary>
+        public new Dictionary<int, string> ItemsSource
         {
             get => itemsSource;
-            set { itemsSource = value; Items.Clear(); if (value != null) foreach (var v in value.Values) Items.Add(v?.ToString()); }
+            set { itemsSource = value; Items.Clear(); if (value != null) foreach (var v in value.Values) Items.Add(v); }
         }
-        public object SelectedKey
+        public int SelectedKey
         {
-            get => itemsSource == null || SelectedIndex < 0 ? null : itemsSource.Keys.Cast<object>().ElementAt(SelectedIndex);
-            set => SelectedIndex = itemsSource == null ? -1 : itemsSource.Keys.Cast<object>().ToList().IndexOf(value);
+            get => itemsSource == null || SelectedIndex < 0 ? -1 : itemsSource.Keys.ElementAt(SelectedIndex);
+            set => SelectedIndex = itemsSource == null ? -1 : itemsSource.Keys.ToList().IndexOf(value);
         }
     }
 
@@ -136,13 +151,27 @@ namespace Brironix.VelroDex.Common.UI
     public class VelroDexList : ListView
     {
         public VelroDexList() : base(ListViewCachingStrategy.RetainElement) { }
-        public Color AlternateRowColor { get; set; }
+        /// <summary>Rows alternate their background colour.</summary>
+        public bool AlternateRowColor { get; set; }
         public void AssignList(IEnumerable items, bool refresh = false) => ItemsSource = items;
     }
 
     public class VelroDexListView : VelroDexList { }
 
-    public class VelroDexViewCell : ViewCell { }
+    /// <summary>A row showing its static content; the row actions (DynamicContent) are given on Android as context actions.</summary>
+    public class VelroDexViewCell : ViewCell
+    {
+        readonly StackLayout layout = new StackLayout { Spacing = 0 };
+        View staticContent;
+        public VelroDexViewCell() { View = layout; }
+        public Color BackgroundColor { get => layout.BackgroundColor; set => layout.BackgroundColor = value; }
+        public View StaticContent
+        {
+            get => staticContent;
+            set { if (staticContent != null) layout.Children.Remove(staticContent); staticContent = value; if (value != null) layout.Children.Insert(0, value); }
+        }
+        public View DynamicContent { get; set; }
+    }
 
     public class VelroDexListCell : ViewCell
     {
@@ -176,21 +205,39 @@ namespace Brironix.VelroDex.Common.UI
         }
     }
 
-    public class ShadowLayout : StackLayout { }
+    public class ShadowLayout : StackLayout
+    {
+        public static readonly BindableProperty EnableShadowProperty = BindableProperty.Create(nameof(EnableShadow), typeof(bool), typeof(ShadowLayout), false,
+            propertyChanged: (b, o, n) => ((ShadowLayout)b).EnableShadowChanged?.Invoke(b, new DataChangeEventArgs<bool>((bool)o, (bool)n)));
+        public event EventHandler<DataChangeEventArgs<bool>> EnableShadowChanged;
+        public bool EnableShadow { get => (bool)GetValue(EnableShadowProperty); set => SetValue(EnableShadowProperty, value); }
+        public bool HideHorizontalLimits { get; set; }
+    }
 
     public class FocusableStackLayout : StackLayout { }
 
-    public class InputModeAdjusterView : ContentView { }
+    public class InputModeAdjusterView : ContentView, ISoftInputModeAdjuster
+    {
+        public bool InvalidateAdjustOnLittleSpace { get; set; }
+        public event EventHandler<bool> ContentPageDialogChanged;
+        public event EventHandler OrientationChanged;
+    }
 
     public class PopupContentView : ContentView { }
 
-    /// <summary>Where a signature is drawn; the platform renderer keeps the strokes and the image.</summary>
-    public class SignatureLayout : StackLayout
+    /// <summary>Where a signature is drawn; the platform renderer keeps the strokes and makes the image when asked to accept.</summary>
+    public class SignatureLayout : BoxView
     {
-        public Func<System.IO.Stream> GetImageStream { get; set; }
-        public bool IsBlank { get; set; } = true;
-        public void Clear() { IsBlank = true; Cleared?.Invoke(this, EventArgs.Empty); }
-        public event EventHandler Cleared;
+        byte[] image;
+        public event Func<object, EventArgs, Task> SignatureAccepted;
+        public object Strokes { get; set; }
+        public bool IsBlank => image == null;
+        public void SetImage(byte[] data) => image = data;
+        public async Task AcceptSignature()
+        {
+            if (SignatureAccepted != null) foreach (Func<object, EventArgs, Task> h in SignatureAccepted.GetInvocationList()) await h(this, EventArgs.Empty);
+        }
+        public Task<byte[]> GetImageAsync() => Task.FromResult(image);
     }
 }
 

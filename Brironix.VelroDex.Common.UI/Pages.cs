@@ -22,6 +22,8 @@ namespace Brironix.VelroDex.Common.UI
         public event EventHandler<OrientationChangedEventArgs> OrientationChanged;
 
         protected ContentView overlayView = new ContentView { IsVisible = false };
+        /// <summary>The shade the overlay shows behind dialogs.</summary>
+        protected ShadowLayout shadowLayout = new ShadowLayout { BackgroundColor = Color.FromRgba(0, 0, 0, 0.4) };
         bool processing;
         Action dialogDisappearing;
 
@@ -37,6 +39,8 @@ namespace Brironix.VelroDex.Common.UI
         /// <summary>Seconds a service call may take.</summary>
         protected int ConnectionTimeOut => VelroDexApplication.Instance?.Wstimeout ?? 30;
         public bool IsDirty { get; set; }
+        /// <summary>The page keeps portrait whatever the device turns to.</summary>
+        public bool ForcedToPortraitOrientation { get; set; }
         public bool IsDialogOpen => PushedDialogView != null;
         public View PushedDialogView { get; private set; }
         public double PreviousWidth { get; set; }
@@ -60,6 +64,7 @@ namespace Brironix.VelroDex.Common.UI
 
         public Task SetProcessingAsync(bool value) => Device.InvokeOnMainThreadAsync(() => Processing = value);
         public void SetTitle(string title) => Title = title;
+        public void SetBinding(BindableProperty targetProperty, string path, BindingMode mode) => SetBinding(targetProperty, new Binding(path, mode));
 
         protected override void OnAppearing()
         {
@@ -141,6 +146,7 @@ namespace Brironix.VelroDex.Common.UI
     {
         public VelroDexContentPageWithStatusBar() : base(true) { }
         public VelroDexContentPageWithStatusBar(bool hasBackButton) : base(hasBackButton) { }
+        public bool IncludeStatusBar { get; set; } = true;
     }
 
     public class VelroDexTabbedPage : TabbedPage
@@ -153,6 +159,13 @@ namespace Brironix.VelroDex.Common.UI
     }
 
     public interface IMainMenu { }
+
+    public static class AndroidPlatformConfiguration
+    {
+        /// <summary>Whether the app's activity is an AppCompat one; the VelroDex activities are not unless the platform sets it.</summary>
+        public static bool AppCompat { get; set; }
+        public static bool IsAppCompat(this IPlatformElementConfiguration<Xamarin.Forms.PlatformConfiguration.Android, Page> config) => AppCompat;
+    }
 
     public class MasterPageItem
     {

@@ -53,10 +53,10 @@ namespace Brironix.VelroDex.Common.UI
 
         public virtual async Task<bool> ChangeUrl(string url, int timeout)
         {
-            var ok = await TestWebServiceConnection(url, timeout);
             Xamarin.Forms.Application.Current.Properties["wsurl"] = url;
             Xamarin.Forms.Application.Current.Properties["wstimeout"] = timeout;
             await Xamarin.Forms.Application.Current.SavePropertiesAsync();
+            var ok = await TestWebServiceConnection(url, timeout);
             App.WSURLIsValid = ok;
             return ok;
         }

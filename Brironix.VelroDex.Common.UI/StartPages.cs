@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 
 namespace Brironix.VelroDex.Common.UI
 {
@@ -117,17 +118,26 @@ namespace Brironix.VelroDex.Common.UI
     public class PreferencesBase : VelroDexContentPageWithStatusBar
     {
         readonly ContentView custom = new ContentView();
+        protected readonly VelroDexLabel physicalKeyboardLabel = new VelroDexLabel { Text = "Physical keyboard", VerticalOptions = LayoutOptions.Center };
+        protected readonly SwitchCustom checkKeyboard = new SwitchCustom { StyleId = "checkKeyboard" };
+        protected readonly VelroDexButton btnOk = new VelroDexButton { StyleId = "saveButton", Text = "Save" };
+        protected readonly VelroDexButton btnCancel = new VelroDexButton { StyleId = "cancelButton", Text = "Cancel", Kind = VelroDexButton.ButtonKind.Secondary };
         public event EventHandler Saved;
         public event EventHandler Cancelled;
         public View CustomPreference { get => custom.Content; set => custom.Content = value; }
         public PreferencesBase()
         {
             Title = "Preferences";
-            var save = new VelroDexButton { StyleId = "saveButton", Text = "Save" };
-            var cancel = new VelroDexButton { StyleId = "cancelButton", Text = "Cancel", Kind = VelroDexButton.ButtonKind.Secondary };
-            save.Clicked += (s, e) => Saved?.Invoke(this, e);
-            cancel.Clicked += (s, e) => Cancelled?.Invoke(this, e);
-            Content = new StackLayout { Children = { custom, new StackLayout { Orientation = StackOrientation.Horizontal, Children = { save, cancel } } } };
+            var app = VelroDexApplication.Instance;
+            checkKeyboard.IsToggled = app.PhysicalKeyboard;
+            btnOk.Clicked += async (s, e) => { app.PhysicalKeyboard = checkKeyboard.IsToggled; Saved?.Invoke(this, e); await PopOnNavigation(); };
+            btnCancel.Clicked += async (s, e) => { Cancelled?.Invoke(this, e); await PopOnNavigation(); };
+            var names = new NameScope();
+            NameScope.SetNameScope(this, names);
+            ((INameScope)names).RegisterName(nameof(btnOk), btnOk);
+            ((INameScope)names).RegisterName(nameof(btnCancel), btnCancel);
+            Content = new StackLayout { Children = { new StackLayout { Orientation = StackOrientation.Horizontal, Children = { physicalKeyboardLabel, checkKeyboard } }, custom,
+                new StackLayout { Orientation = StackOrientation.Horizontal, Children = { btnOk, btnCancel } } } };
         }
     }
 

@@ -87,7 +87,7 @@ namespace Brironix.VelroDex.Common.UI
         public bool UseZXingApp { get => Get("UseZXingApp", false); set => Set("UseZXingApp", value); }
         public bool SavePhoto { get => Get("SavePhoto", false); set => Set("SavePhoto", value); }
         public bool UseVelrodexCamera { get => Get("UseVelrodexCamera", false); set => Set("UseVelrodexCamera", value); }
-        public int PhotoSizeInMP { get => Get("PhotoSizeInMP", 3); set => Set("PhotoSizeInMP", value); }
+        public string PhotoSizeInMP { get => Get("PhotoSizeInMP", "3"); set => Set("PhotoSizeInMP", value); }
         public int LongRunningProcedureTimeout { get; set; } = 120;
         public int StandardSQLQueryTimeout { get; set; } = 30;
         public bool AuthorizedOffline { get; set; }

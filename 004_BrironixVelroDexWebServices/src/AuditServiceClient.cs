@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Diagnostics;
 using Brironix.VelroDex.Common.Objects;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.AuditServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class AuditServiceClient : RestServiceClient, IAuditService

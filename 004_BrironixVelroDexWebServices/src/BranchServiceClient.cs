@@ -6,6 +6,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.WebServices.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.BranchServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class BranchServiceClient : RestServiceClient, IBranchService

@@ -3,6 +3,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.WebServices.Interfaces;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.DocumentServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     /// <summary>

@@ -8,6 +8,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using Brironix.VelroDex.WebServices.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.JourneyServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     /// <summary>

@@ -4,6 +4,7 @@ using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.WebServices.Interfaces;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.MobileSettingsServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class MobileSettingsServiceClient : RestServiceClient, IMobileSettings

@@ -5,6 +5,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.WebServices.Interfaces;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.OrderServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class OrderServiceClient : RestServiceClient, IOrderService

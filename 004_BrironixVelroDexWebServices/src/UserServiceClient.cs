@@ -4,6 +4,7 @@ using Brironix.VelroDex.Common.Objects.Enumerations;
 using Brironix.VelroDex.WebServices.Interfaces;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.UserServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class UserServiceClient : RestServiceClient, IUserService

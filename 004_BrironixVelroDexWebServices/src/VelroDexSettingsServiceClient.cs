@@ -5,6 +5,7 @@ using Brironix.VelroDex.WebServices.Interfaces;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.VelroDexSettingsServiceClient))]
 namespace Brironix.VelroDex.WebServices
 {
     public class VelroDexSettingsServiceClient : RestServiceClient, IVelroDexSettingsRest

@@ -104,7 +104,7 @@ namespace Android.Util
 
 namespace Android.Content
 {
-    public abstract class Context : Java.Lang.Object
+    public abstract partial class Context : Java.Lang.Object
     {
         public const string InputMethodService = "input_method", ConnectivityService = "connectivity", WifiService = "wifi",
             LocationService = "location", CameraService = "camera", WindowService = "window", AudioService = "audio", TelephonyService = "phone";

@@ -20,10 +20,13 @@ namespace Brironix.VelroDex.Common.Objects
         public byte[] ImageData { get; set; }
         public string FileExtension { get; set; }
         public string ImageIntent { get; set; }
+        public string FileName { get; set; }
+        public string AbsolutePath { get; set; }
+        public enum Intents { OrderSigned = 1, OrderPhoto = 2 }
         public DateTime TimestampCreation { get; set; } = DateTime.Now;
         public bool IsSignature { get; set; }
         public string SigneeName { get; set; }
-        public int? MobileNoteID { get; set; }
+        public int MobileNoteID { get; set; }
         public int DeliveryImageId { get; set; }
         public bool ActiveInJourney { get; set; }
         public bool HasJourneyError { get; set; }
@@ -59,7 +62,7 @@ namespace Brironix.VelroDex.Common.Objects
         public bool? MarkAsDelivered { get; set; }
         public bool? MarkAsPodReturned { get; set; }
         public bool IsExternalDocument { get; set; }
-        public int? MobileNoteID { get; set; }
+        public int MobileNoteID { get; set; }
         public bool IsJourneyActive { get; set; }
     }
 
@@ -72,7 +75,7 @@ namespace Brironix.VelroDex.Common.Objects
         public int UserID { get; set; }
         public bool? MarkAsDelivered { get; set; }
         public bool? MarkAsPodReturned { get; set; }
-        public int? MobileNoteID { get; set; }
+        public int MobileNoteID { get; set; }
 
         public MobileOrderStatusDetail() { }
         public MobileOrderStatusDetail(OrderStatus orderStatus, int userID)
@@ -100,17 +103,18 @@ namespace Brironix.VelroDex.Common.Objects
     {
         public MobileNote() { }
 
-        public MobileNote(int userID, string noteText, int documentType)
+        public MobileNote(string userName, string noteText, Enumerations.DocumentType documentType)
         {
-            UserID = userID;
+            UserName = userName;
             NoteText = noteText;
-            DocumentType = documentType;
+            DocumentType = (int)documentType;
             DateCreated = DateTime.Now;
         }
 
         [PrimaryKey]
         public int MobileNoteID { get; set; }
         public int UserID { get; set; }
+        public string UserName { get; set; }
         public int DocumentType { get; set; }
         public string DocumentID { get; set; }
         public string NoteText { get; set; }

@@ -63,7 +63,8 @@ namespace Brironix.VelroDex.Delivery.Objects
             if (sendDocuments && service != null) await SendImageStatusLocation.SendAll();
         }
 
-        public async Task UpdateStopsOrder(IEnumerable<MobileJourneyStop> stops)
+        /// <summary>Saves the stops' new order; <paramref name="originalStops"/> are the stops as they were before the reorder.</summary>
+        public async Task UpdateStopsOrder(IEnumerable<MobileJourneyStop> stops, IEnumerable<MobileJourneyStop> originalStops = null)
         {
             var service = Online;
             if (service != null && !(service is VelroDexDeliveryLocalDB))
@@ -75,6 +76,27 @@ namespace Brironix.VelroDex.Delivery.Objects
 
         /// <summary>The network is gone: the session goes on with the local services.</summary>
         public Task SafeOutageAsync() => Task.Run(() => DeliveryApp.Instance.GetSession().InitializeLocalServices());
+    }
+
+    public static class OrderConfirmationExtensions
+    {
+        /// <summary>
+        /// Sends the status in <paramref name="json"/> through <paramref name="instance"/> (the session's service goes through
+        /// the app's status rules); Item1 is the server's message ("" when done), Item2 marks a network error.
+        /// </summary>
+        public static async Task<Tuple<string, bool>> SendOrderStatus(this IOrderConfirmation instance, string json, int timeout, bool status, bool changeAlreadyAsked)
+        {
+            var orderStatus = Newtonsoft.Json.JsonConvert.DeserializeObject<OrderStatus>(json);
+            var app = DeliveryApp.Instance;
+            var session = app.GetSession();
+            var send = instance == session.GetService<IOrderConfirmation>()
+                ? app.SetOrderStatus(orderStatus, "Ommit", changeAlreadyAsked)
+                : instance.SetOrderStatus(session.UserID, app.ApplicationCode, session.AuthenticationToken, orderStatus, status);
+            if (await Task.WhenAny(send, Task.Delay(TimeSpan.FromSeconds(Math.Max(timeout, 1)))) != send)
+                return Tuple.Create("The server did not answer in time.", true);
+            var reply = await send;
+            return Tuple.Create(reply == "Ok" ? string.Empty : reply, false);
+        }
     }
 
     public class MobileNotesChangedEventArgs : EventArgs

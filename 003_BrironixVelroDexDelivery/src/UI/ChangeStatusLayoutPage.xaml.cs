@@ -193,6 +193,43 @@ namespace Brironix.VelroDex.Delivery.UI
                 setStatusButton.IsEnabled = e.Value;
         }
 
+        /// <summary>
+        /// Sets the order's Delivered/POD status: online through the app's status rules, offline or when editing
+        /// a queued status into the local send queue; the note goes with it.
+        /// </summary>
+        private async void OnSetStatusButtonClicked(object sender, EventArgs e)
+        {
+            ParseEnteredText(orderNumberStatus.Text, out var isValid, out var orderNumber);
+            if (!isValid || orderNumber <= 0)
+            {
+                await Alert.DisplayCustomAlert("Invalid document number", "Please enter a valid document number.", "OK");
+                return;
+            }
+            await SetProcessingAsync(true);
+            var orderStatus = new Common.Objects.OrderStatus(orderNumber, isDelivered, isPOD) { MobileNoteID = MobileNote?.MobileNoteID ?? 0 };
+            string reply;
+            try
+            {
+                reply = IsUpdate || !session.IsConnected
+                    ? await new OrderConfirmationLocalDB(app.LocalDatabaseName).SetOrderStatus(session.UserID, app.ApplicationCode, session.AuthenticationToken, orderStatus, true)
+                    : await app.SetOrderStatus(orderStatus);
+            }
+            catch (Exception ex)
+            {
+                reply = (ex.InnerException ?? ex).Message;
+            }
+            if (reply == "Ok")
+            {
+                await SendMobileNote();
+                app.ExecuteIfClearTransactionIsAllowed(() => app.DocumentNumber = -1);
+                await SetProcessingAsync(false);
+                await PopOnNavigation(true);
+                return;
+            }
+            await SetProcessingAsync(false);
+            await Alert.DisplayCustomAlert(Title, reply, "OK");
+        }
+
         private async void OnCancelClicked(object sender, EventArgs args)
         {
             await PopOnNavigation(true);

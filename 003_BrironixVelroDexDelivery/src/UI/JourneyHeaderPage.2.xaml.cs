@@ -22,5 +22,7 @@ namespace Brironix.VelroDex.Delivery.UI
         /// The route this header page was opened for.
         /// </summary>
         private readonly Journey journey;
+
+        private bool autoSizeRows;
     }
 }

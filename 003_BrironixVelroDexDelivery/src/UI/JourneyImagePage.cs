@@ -39,7 +39,7 @@ namespace Brironix.VelroDex.Delivery.UI
 
         protected override IDeviceCamera GetCameraObject()
         {
-            return camera;
+            return camera as IDeviceCamera;
         }
 
         public JourneyImagePage(IPhotoCamera camera)

@@ -1,6 +1,7 @@
 using Brironix.VelroDex.Common;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
+using Brironix.VelroDex.Common.UI;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Delivery.Application;
 using Xamarin.Forms;

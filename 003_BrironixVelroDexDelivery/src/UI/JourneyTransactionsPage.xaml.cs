@@ -15,6 +15,7 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using Device = Xamarin.Forms.Device;
 using StopStatus = Brironix.VelroDex.Common.Objects.Enumerations.MobileJourneyStopStatus;
+using OrderStatus = Brironix.VelroDex.Common.Objects.OrderStatus;
 
 namespace Brironix.VelroDex.Delivery.UI
 {

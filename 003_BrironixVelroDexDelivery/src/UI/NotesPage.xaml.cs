@@ -35,7 +35,7 @@ namespace Brironix.VelroDex.Delivery.UI
 
             this.velrodexEditor.TextChanged += OnTextChanged;
 
-            if (On<Android>().IsAppCompat())
+            if (On<Xamarin.Forms.PlatformConfiguration.Android>().IsAppCompat())
                 SetTitle("Notes");
 
             navPage = DependencyService.Get<INavigationPage>(DependencyFetchTarget.GlobalInstance);

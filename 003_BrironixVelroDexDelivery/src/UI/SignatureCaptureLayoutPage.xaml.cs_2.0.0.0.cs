@@ -320,7 +320,7 @@ public SignatureCaptureLayoutPage()
                             {
                                 DocumentType = this.documentTypeId,
                                 TimestampCreation = DateTime.Now,
-                                ImageIntent = (int)ConfirmationImage.Intents.OrderSigned,
+                                ImageIntent = ((int)ConfirmationImage.Intents.OrderSigned).ToString(),
                                 ImageData = imageData,
                                 FileName = "filename",
                                 AbsolutePath = "path",

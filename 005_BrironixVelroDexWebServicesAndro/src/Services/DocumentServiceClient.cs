@@ -5,6 +5,7 @@ using Brironix.VelroDex.WebServices.Interfaces;
 using System;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.Android.Services.DocumentServiceClient))]
 namespace Brironix.VelroDex.WebServices.Android.Services
 {
     /// <summary>

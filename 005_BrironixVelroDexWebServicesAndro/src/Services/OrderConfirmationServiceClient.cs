@@ -6,6 +6,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.WebServices.Interfaces;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.Android.Services.OrderConfirmationServiceClient))]
 namespace Brironix.VelroDex.WebServices.Android.Services
 {
     /// <summary>

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(Brironix.VelroDex.WebServices.Android.Services.VelroDexSettingsServiceClient))]
 namespace Brironix.VelroDex.WebServices.Android.Services
 {
     /// <summary>

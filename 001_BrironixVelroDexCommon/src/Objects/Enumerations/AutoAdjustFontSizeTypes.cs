@@ -9,6 +9,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Micro,
         Small,
         Phone,
-        Tablet
+        Tablet,
+        Enabled,
+        Medium,
+        Auto
     }
 }

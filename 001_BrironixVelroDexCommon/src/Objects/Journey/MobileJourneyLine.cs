@@ -70,6 +70,10 @@ namespace Brironix.VelroDex.Common.Objects
         public DateTime? EstimatedArrival { get; set; }
         public DateTime? ActualArrival { get; set; }
         public DateTime? ActualDeparture { get; set; }
+        [Ignore]
+        public DateTime? ActualArrivalForLocalDB { get => ActualArrival; set => ActualArrival = value; }
+        [Ignore]
+        public DateTime? ActualDepartureForLocalDB { get => ActualDeparture; set => ActualDeparture = value; }
         public int? DriveTime { get; set; }
         public int? UnloadTime { get; set; }
         public int? DelayTime { get; set; }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using SQLite.Net.Attributes;
 
@@ -67,6 +69,12 @@ namespace Brironix.VelroDex.Common.Objects
         public List<ConfirmationImage> ImagesFromSignature { get; set; } = new List<ConfirmationImage>();
         [Ignore]
         public List<MobileJourneyNote> NotesFromJourney { get; set; } = new List<MobileJourneyNote>();
+        [Ignore]
+        public object SignatureStrokes { get; set; }
+        [Ignore]
+        public DateTime? Arrivals => ActualArrivalTime;
+        /// <summary>A camera for this stop's photos; dispose it after use.</summary>
+        public IDeviceCamera GetCamera() => Xamarin.Forms.DependencyService.Get<IDeviceCamera>(Xamarin.Forms.DependencyFetchTarget.NewInstance);
     }
 
     public class MobileJourneyStopTransaction
@@ -87,6 +95,9 @@ namespace Brironix.VelroDex.Common.Objects
         public List<MobileJourneyNote> TransactionMobileNotes { get; set; } = new List<MobileJourneyNote>();
         [Ignore]
         public bool IsSupported { get; set; } = true;
+        /// <summary>The document type the transaction's type name describes.</summary>
+        public DocumentTypes GetTransactionType() => Enum.GetValues(typeof(DocumentTypes)).Cast<DocumentTypes>()
+            .FirstOrDefault(t => string.Equals(t.GetDescription(), TransactionType, StringComparison.OrdinalIgnoreCase) || string.Equals(t.ToString(), TransactionType, StringComparison.OrdinalIgnoreCase));
         public int GetTransactionNo() => int.TryParse(DocumentNumber, out var n) ? n : 0;
     }
 
@@ -126,6 +137,14 @@ namespace Brironix.VelroDex.Common.Objects
         public bool Sent { get; set; }
         public int JourneyStopNumber { get; set; }
         public bool IsTransactionNote { get; set; }
-        public string UserName { get; set; }
+
+        public MobileJourneyNote() { }
+        public MobileJourneyNote(string userName, string noteText, DocumentType documentType) : base(userName, noteText, documentType) { }
+        public MobileJourneyNote(MobileNote note, int journeyID, int journeyStopNumber, int journeyStopID)
+        {
+            MobileNoteID = note.MobileNoteID; UserID = note.UserID; UserName = note.UserName; DocumentType = note.DocumentType;
+            DocumentID = note.DocumentID; NoteText = note.NoteText; DateCreated = note.DateCreated;
+            JourneyID = journeyID; JourneyStopNumber = journeyStopNumber; JourneyStopID = journeyStopID;
+        }
     }
 }
