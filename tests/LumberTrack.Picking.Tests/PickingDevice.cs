@@ -43,6 +43,8 @@ namespace LumberTrack.Picking.Tests
             var dll = Path.Combine(Root, "stubs", "LumberTrackServer", "bin", "Debug", "net10.0", "LumberTrackServer.dll");
             server = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --urls http://127.0.0.1:{port}/")
             { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Path.GetDirectoryName(dll) });
+            server.OutputDataReceived += (s, e) => { };
+            server.BeginOutputReadLine();
             Url = $"http://127.0.0.1:{port}/LumberTrack/";
             MobileServiceUrl = $"http://127.0.0.1:{port}/LumberTrackServices/MobileService.asmx";
             for (int i = 0; ; i++)
