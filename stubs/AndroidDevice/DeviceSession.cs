@@ -238,7 +238,7 @@ namespace AndroidDevice
         {
             var all = All();
             var target = all.FirstOrDefault(e => Is(Name(e), what)) as Element
-                ?? Toolbar().FirstOrDefault(t => Is(t.Text, what))
+                ?? Toolbar().FirstOrDefault(t => Is(t.Text, what) || Is(Name(t), what))
                 ?? all.FirstOrDefault(e => e is Xamarin.Forms.Button b && Is(b.Text, what) || e is Label l && Is(LabelText(l), what));
             if (target == null)
             {
@@ -249,6 +249,8 @@ namespace AndroidDevice
                 }
                 return $"nothing to tap named '{what}'";
             }
+            // A named layout around a button (icon buttons with text) is tapped through its button.
+            if (target is Layout lay && lay.IsEnabled && !lay.GestureRecognizers.Any() && Visible(lay).OfType<Xamarin.Forms.Button>().FirstOrDefault() is Xamarin.Forms.Button inner) target = inner;
             switch (target)
             {
                 case MenuItem mi:
@@ -302,6 +304,8 @@ namespace AndroidDevice
             var all = All();
             var target = all.FirstOrDefault(e => Is(Name(e), name))
                 ?? all.FirstOrDefault(e => e is Entry en && Is(en.Placeholder, name) || e is SearchBar s && Is(s.Placeholder, name));
+            // A named control around a text box or picker (entry with icon, scan entry, picker frame) takes the text in it.
+            if (target is Layout lay && Visible(lay).Skip(1).FirstOrDefault(e => e is Entry en && !en.IsReadOnly || e is Editor || e is Picker || e is Xamarin.Forms.DatePicker) is Element inner) target = inner;
             switch (target)
             {
                 case null: return $"no field named '{name}'";

@@ -283,6 +283,14 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                 ((HHScanEntry)bindable).FontSize = newValue.ToString();
             });
 
+        // A message about the value entered, shown to the user when set.
+        string error;
+        public string Error
+        {
+            get => error;
+            set { error = value; if (!string.IsNullOrEmpty(value)) MessageBox.Show(value); }
+        }
+
         public Entry Entry
         {
             get

@@ -9,6 +9,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         readonly TimePicker timePicker = new TimePicker();
         public event EventHandler OnPickerDialog;
         public string TimeValue { get; set; }
+        public TimeSpan Time { get => timePicker.Time; set => timePicker.Time = value; }
 
         public HHTimePicker()
         {

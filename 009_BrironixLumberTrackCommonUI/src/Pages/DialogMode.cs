@@ -6,6 +6,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
     public enum DialogMode
     {
         Alert,
-        Header
+        Header,
+        ModalNonDismissable
     }
 }

@@ -84,7 +84,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         /// Completes only after the main-thread work has run. While a dialog is open, the request
         /// is ignored but the task still completes.
         /// </summary>
-        public Task SetProcessingAsync(bool value)
+        public Task SetProcessingAsync(bool value = true)
         {
             var completion = new TaskCompletionSource<bool>();
             return Task.Run(() =>
@@ -615,6 +615,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                             await Task.WhenAll(transparentAlert.FadeTo(1, (uint)(OVERLAY_ANIMATION_TIME * 1.5), Easing.Linear),
                                 transparentAlert.ScaleTo(1, (uint)(OVERLAY_ANIMATION_TIME * 1.5), Easing.SpringOut));
                             break;
+                        case DialogMode.ModalNonDismissable:
                         case DialogMode.Header:
                             // -1 clears any fixed height so the header sizes to its content.
                             dialogView.HeightRequest = -1;

@@ -184,6 +184,13 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         /// <summary>
         /// The filters are set to empty strings, not null. DateRcvd is not cleared.
         /// </summary>
+        // The search as the server takes it: the status chosen on the search page becomes its code (none chosen: A,I,R).
+        public ReceivingAdvancedSearchViewModel GetReceivingFilter() => new ReceivingAdvancedSearchViewModel
+        {
+            RcvNum = RcvNum == "0" ? string.Empty : RcvNum, Loc = Loc, Branch = Branch, PurNum = PurNum == "0" ? string.Empty : PurNum,
+            RcvStatus = RcvStatus == "Assigned" ? "A" : RcvStatus == "Inbound" ? "I" : RcvStatus == "Received" ? "R" : "A,I,R"
+        };
+
         public void ClearValues()
         {
             RcvNum = string.Empty;

@@ -93,6 +93,33 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             });
         }
 
+        public int CurrentSelectedIndex { get; set; }
+
+        // Reads the receipt at the index again from the server, as it may have changed on its items page.
+        public async Task RegenerateReceiptHeaderRecord(int index)
+        {
+            var found = await Search(Convert.ToInt32(Receipts[index].rcvNum));
+            if (found.Any()) Receipts[index] = found.First();
+        }
+
+        // The receipts with this number, of any status.
+        public Task<System.Collections.Generic.IEnumerable<ReceiptHeader>> Search(int receiptNumber) =>
+            Find(new ReceivingAdvancedSearchViewModel { RcvNum = receiptNumber.ToString() });
+
+        // The receipts matching the filter (status, number, location, PO number); they become the list shown.
+        public async Task<System.Collections.Generic.IEnumerable<ReceiptHeader>> Search(ReceivingAdvancedSearchViewModel filter)
+        {
+            var found = await Find(filter);
+            Receipts = new ObservableCollection<ReceiptHeader>(found.OrderBy(r => r.rcvNum));
+            OnPropertyChanged(nameof(Receipts));
+            return found;
+        }
+
+        private async Task<System.Collections.Generic.IEnumerable<ReceiptHeader>> Find(ReceivingAdvancedSearchViewModel filter)
+        {
+            await filter.GetRootForListView();
+            return filter.PurchaseOrderReceipt.errors.Any() ? new ReceiptHeader[0] : filter.Receipts.Where(r => string.IsNullOrEmpty(filter.PurNum) || r.purNum.ToString() == filter.PurNum).ToArray();
+        }
         #endregion
 
         #region ScanToObject

@@ -7,18 +7,12 @@ using Xamarin.Forms;
 using Brironix.LumberTrack.Common.Utils;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON;
-using Brironix.LumberTrack.Picking.Model.JSON.Product;
-using Brironix.LumberTrack.Picking.Model.JSON.ResultTag;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
-using Brironix.LumberTrack.Picking.Model.JSON.WorkOrderDetail;
 using Brironix.LumberTrack.Common.Exceptions;
-using Brironix.LumberTrack.Picking.Model.JSON.Routing;
 using Brironix.LumberTrack.Common;
-using Brironix.LumberTrack.Picking.Model.JSON.UserDefault.PostResult;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData;
 using System.ComponentModel;
-using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetail;
-using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails.PostModels;
+using RootSaveObjects = Brironix.LumberTrack.Picking.Model.JSON.RootSaveObjects;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

@@ -8,7 +8,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using Brironix.LumberTrack.Picking.Common;
+using Action = System.Action;
 using Brironix.LumberTrack.Common.UI.Utils;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Pages;

@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReceivingPage : Common.UI.Controls.HHStatusBarContentPage
     {
         private ToolbarItem filterIcon;
@@ -39,7 +38,7 @@ namespace Brironix.LumberTrack.Picking.Views
             this.ViewModel.DisplayMessage.PropertyChanged += DisplayMessage_PropertyChanged;
             this.ViewModel.ViewModelHelper.PropertyChanged += ViewModelHelper_PropertyChanged;
             // Focus starts on the PO/Receipt entry, so the first scan or typed number goes there.
-            this.ReceiptOrdNumValue.SetFocus();
+            this.ReceiptOrdNumValue.RequestFocus();
 
             // Must follow InitializeComponent, which creates filterIcon. It replaces the fixed
             // English toolbar text with the translated one.
@@ -201,26 +200,11 @@ namespace Brironix.LumberTrack.Picking.Views
 
         /// <SUMMARY>
         /// Process page navigation. Handles page level events.
-        /// Execured when page is loaded and being displayed.
-        /// </SUMMARY>
-        protected override async void OnAppearing()
-        {
-            // Task.Run moves the view model's OnAppearing onto a thread pool thread, so the page
-            // can show without waiting for it. Any UI updates it makes must be marshalled back to
-            // the main thread.
-            await Task.Run(() =>
-            {
-                ((PurchaseOrderReceiptsVM)this.BindingContext).OnAppearing();
-            });
-        }
-
-        /// <SUMMARY>
-        /// Process page navigation. Handles page level events.
         /// Execured when page is unloaded and is no longer being displayed.
         /// </SUMMARY>
         protected override void OnDisappearing()
         {
-            ((PurchaseOrderReceiptsVM)this.BindingContext).OnDisappearing();
+            (this.BindingContext as PurchaseOrderReceiptsVM)?.OnDisappearing();
         }
         #endregion Page and UI Events
 

@@ -17,7 +17,6 @@ namespace Brironix.LumberTrack.Picking.Views
     using Brironix.LumberTrack.Picking.ViewModel;
 
 
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReceivingPage : HHStatusBarContentPage
     {
         /// <summary>
@@ -66,13 +65,6 @@ namespace Brironix.LumberTrack.Picking.Views
                 }
             }
 
-        }
-
-        protected override async void OnAppearing()
-        {
-            base.OnAppearing();
-
-            this.ReceiptOrdNumValue.Entry.Focus();
         }
 
         /// <summary>

@@ -15,7 +15,6 @@ using Brironix.LumberTrack.Common.UI.Pages;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ReceivingPage : HHStatusBarContentPage
 	{
 		/// <summary>

@@ -1,7 +1,6 @@
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.UserExceptionManager;
 using Brironix.LumberTrack.Picking.Model;
-using Brironix.LumberTrack.Picking.Model.JSON.TableSets;
 using Brironix.LumberTrack.Picking.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -9,7 +8,6 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.PurshaseOrders;
-using Brironix.LumberTrack.Picking.Validation;
 using System.Threading.Tasks;
 
 namespace Brironix.LumberTrack.Picking.Views
@@ -172,33 +170,6 @@ namespace Brironix.LumberTrack.Picking.Views
         }
 
         #region Helper Methods
-        /// <summary>
-        /// Runs on a worker thread and fails first on no network, then on a failed automatic
-        /// sign-in; either failure is reported through UserExceptions before returning false.
-        /// </summary>
-        private Task<bool> ValidateConnectivity()
-        {
-            return Task.Run(async () =>
-            {
-                if (!CrossConnectivity.Current.IsConnected)
-                {
-                    UserExceptions.Handle((string)App.Current.Resources["ValidateConnectivityErrorMes"], string.Empty);
-                    return false;
-                }
-                else
-                {
-                    if (await this.session.Session.TryAutoLogin(session) == false)
-                    {
-                        UserExceptions.Handle(session.AutoLoginErrorMessage, string.Empty);
-                        return false;
-                    }
-                    else
-                        return true;
-                }
-            });
-
-        }
-
         private async void ReceivingList_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             // A tapped item that is not a ReceiptHeader becomes null and is ignored by
@@ -207,24 +178,6 @@ namespace Brironix.LumberTrack.Picking.Views
             await GoToSelectedOrder(order);
         }
 
-        private async Task GoToSelectedOrder(ReceiptHeader order)
-        {
-            if (order == null)
-                return;
-
-            // Completed receipts pass this check even when not editable, so a tapped completed row
-            // still opens.
-            if (order.IsEditable || order.RowStatus.Status == Common.Model.Enum.StatusColors.Completed)
-            {
-                // Completed receipts are rejected from a scan but still open from a tap on the
-                // list, because this check accepts editable or completed rows.
-                await Navigation.PushAsync<ReceiptDetailPage, ReceiptHeader>(new ReceiptDetailPage(receivingList.SelectedIndex), new ReceivingOrderListViewModel(order), session);
-            }
-            else
-            {
-                ReceiptOrdNumValue.Error = (string)App.Current.Resources["RcvOrdEditNotAllowed"];
-            }
-        }
         protected override async void OnAppearing()
         {
             base.OnAppearing();

@@ -133,6 +133,17 @@ namespace Brironix.LumberTrack.Picking.Model.JSON.PostData.PurshaseOrders
         public string HASH { get; set; }
         public double RECID_UDF { get; set; }
         public string HASH_UDF { get; set; }
+
+        // Read by ReceivingPage: A (assigned) and I (inbound) can be received into; C and R are done.
+        [Newtonsoft.Json.JsonIgnore] public ReceiptRowStatus RowStatus => new ReceiptRowStatus { Status = rcvStatus == "C" || rcvStatus == "R" ? Brironix.LumberTrack.Common.Model.Enum.StatusColors.Completed : rcvStatus == "I" ? Brironix.LumberTrack.Common.Model.Enum.StatusColors.InProgress : Brironix.LumberTrack.Common.Model.Enum.StatusColors.Open };
+        [Newtonsoft.Json.JsonIgnore] public bool IsEditable => rcvStatus == "A" || rcvStatus == "I";
+        [Newtonsoft.Json.JsonIgnore] public string ReceiptNum => rcvNum.ToString();
+        [Newtonsoft.Json.JsonIgnore] public string ReceiptOrderNum => purNum.ToString();
+    }
+
+    public class ReceiptRowStatus
+    {
+        public Brironix.LumberTrack.Common.Model.Enum.StatusColors Status { get; set; }
     }
 
     /// <summary>

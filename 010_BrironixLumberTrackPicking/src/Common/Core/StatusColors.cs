@@ -1,0 +1,9 @@
+namespace Brironix.LumberTrack.Common.Model.Enum
+{
+    public enum StatusColors
+    {
+        Open,
+        InProgress,
+        Completed
+    }
+}
