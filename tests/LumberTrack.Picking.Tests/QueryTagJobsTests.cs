@@ -77,5 +77,19 @@ namespace LumberTrack.Picking.Tests
             Assert.StartsWith("Split quantity must be more than 0", msg);
             Assert.Equal(120, (double)Tag(app, "100103")["inventInt"]);
         }
+
+        // Job 32 (categories): the categories page as QueryEditTagMain.OnCategoriesClicked opens it, then its save (OnSaveClicked).
+        [Fact]
+        public void EditATagsCategory()
+        {
+            using var app = new PickingDevice();
+            QueryTagEditViewModel main = null;
+            var screen = app.SignIn(() => new QueryEditTagsCategories(main = new QueryTagEditViewModel("100101")));
+            Assert.Contains("KD-HT", screen);
+            Assert.DoesNotContain("! ", app.Device.Run("type Value AIR"));
+            var msg = OnMain(() => { var edit = new QueryEditMobileTagsViewModel(main); edit.UpdateTag(); return edit.RootMessage; });
+            Assert.Equal("Tag successfully updated.", msg);
+            Assert.Equal("AIR", (string)Tag(app, "100101")["tagCat1"]);
+        }
     }
 }

@@ -1,16 +1,6 @@
-using Brironix.LumberTrack.BusinessEntities;
-using Brironix.LumberTrack.BusinessEntities.ValueConverters;
 using Brironix.LumberTrack.Common;
-using Brironix.LumberTrack.Common.EntityModel;
-using Brironix.LumberTrack.Common.UI.Dialogs;
-using Brironix.LumberTrack.Common.UI.Fields;
 using Brironix.LumberTrack.Common.UI.Interfaces;
-using Brironix.LumberTrack.Common.UI.Validations;
-using Brironix.LumberTrack.Picking.Questions;
-using Brironix.LumberTrack.Picking.ServiceAgenc;
 using Brironix.LumberTrack.Picking.Views;
-using Brironix.LumberTrack.Picking.Views.MenuControl;
-using Brironix.LumberTrack.Picking.Views.TagDetailEditSave;
 
 namespace Brironix.LumberTrack.Picking.ViewModel
 {

@@ -9,6 +9,7 @@ using Brironix.LumberTrack.Common.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
@@ -19,6 +20,23 @@ namespace Brironix.LumberTrack.Picking.Views
         /// page's HasEditedDetails flag.
         /// </summary>
         private ViewModel.QueryTagEditViewModel model;
+        private ViewModel.QueryEditMobileTagsViewModel EditModel;
+        private Model.Session session;
+        private bool EnabledTagType;
+
+        public QueryEditTagMain(string tagNumber, bool enabledTagType) : this()
+        {
+            Title = "Edit Tag";
+            EnabledTagType = enabledTagType;
+            session = (Model.Session)((App)Application.Current).Session;
+            model = new ViewModel.QueryTagEditViewModel(tagNumber);
+            EditModel = new ViewModel.QueryEditMobileTagsViewModel(model);
+            BindingContext = model;
+            saveIcon.Clicked += OnSaveClicked;
+            invIcon.Clicked += OnInvDescriptorsClicked;
+            categIcon.Clicked += OnCategoriesClicked;
+            editDetailsButton.Clicked += OnEditDetailsClicked;
+        }
 
         /// <summary>
         /// Each child page reports through DetailsSaved, and the latest call overwrites the flag,

@@ -12,6 +12,11 @@ namespace Brironix.LumberTrack.Picking.Views
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QueryEditTagMain : HHStatusBarContentPage
 	{
+		ToolbarItem saveIcon, invIcon, categIcon;
+		Label tagLabel, tagValue, tagTypeLabel, tagTypeValue, prodTypeLabel, prodTypeValue, ProductLabel, productQtyLabel, piecesLabel, piecesValue, ShrinkageLabel;
+		HHIconEntry productValue, productQtyValue, shrinkageValue;
+		HHIconButton editDetailsButton;
+
 		public QueryEditTagMain()
 		{
 			InitializeComponent ();
@@ -141,7 +146,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			detailsGrid.Children.Add(ProductLabel, 0, 3);
 
 			productValue = new HHIconEntry { Keyboard = Keyboard.Text };
-			productValue.SetValue(Layout.PaddingProperty, new Thickness(0));
+			productValue.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
 			productValue.SetBinding(HHIconEntry.TextProperty, new Binding("Product", BindingMode.TwoWay));
 			productValue.SetValue(HHIconEntry.PlaceholderProperty, "Value");
 			detailsGrid.Children.Add(productValue, 1, 3);
@@ -159,7 +164,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			detailsGrid.Children.Add(productQtyLabel, 0, 4);
 
 			productQtyValue = new HHIconEntry { Keyboard = Keyboard.Text };
-			productQtyValue.SetValue(Layout.PaddingProperty, new Thickness(0));
+			productQtyValue.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
 			productQtyValue.SetBinding(HHIconEntry.TextProperty, new Binding("PctQuantity", BindingMode.TwoWay));
 			productQtyValue.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleProductQty"));
 			productQtyValue.SetValue(HHIconEntry.PlaceholderProperty, "Value");
@@ -193,7 +198,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			detailsGrid.Children.Add(ShrinkageLabel, 0, 6);
 
 			shrinkageValue = new HHIconEntry { Keyboard = Keyboard.Text };
-			shrinkageValue.SetValue(Layout.PaddingProperty, new Thickness(0));
+			shrinkageValue.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
 			shrinkageValue.SetBinding(HHIconEntry.TextProperty, new Binding("Shrinkage", BindingMode.TwoWay));
 			shrinkageValue.SetValue(HHIconEntry.PlaceholderProperty, "Value");
 			detailsGrid.Children.Add(shrinkageValue, 1, 6);

@@ -10,6 +10,7 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class QuerySplitTag : HHStatusBarContentPage
 	{
 		QuerySplitTagViewModel viewModel;

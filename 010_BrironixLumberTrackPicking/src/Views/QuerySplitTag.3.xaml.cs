@@ -13,6 +13,44 @@ namespace Brironix.LumberTrack.Picking.Views
 {
     public partial class QuerySplitTag : HHStatusBarContentPage
     {
+        QueryTagEditViewModel MainModel;
+        QueryTagSplitOptions.TagSplitOptions SplitOption;
+        QueryTagSplitPostViewModel TagSplitPostViewModel;
+        GetTagSplitNoDetailsViewModel TagSplitNoDetailsModel;
+        GetTagSplitWithDetailsViewModel TagSplitWithDetailsModel;
+        Model.Session session;
+        Brironix.LumberTrack.Common.UI.Interfaces.IDependencyCodesMasterActions codeMasterActions;
+
+        /// <summary>
+        /// The split mode comes from the edit model (details with a grid give Detailed); the picker offers the tag types.
+        /// </summary>
+        public QuerySplitTag(QueryTagEditViewModel mainModel, bool enableTagType)
+        {
+            InitializeComponent();
+            MainModel = mainModel;
+            session = (Model.Session)((App)Application.Current).Session;
+            codeMasterActions = DependencyService.Get<Brironix.LumberTrack.Common.UI.Interfaces.IDependencyCodesMasterActions>();
+            SplitOption = MainModel.SplitOption;
+            TagSplitNoDetailsModel = new GetTagSplitNoDetailsViewModel(MainModel.TagNumber, MainModel.TagType);
+            TagSplitWithDetailsModel = new GetTagSplitWithDetailsViewModel(MainModel.TagNumber, MainModel.TagType);
+            MainModel.TagSplitNoDetailsModel = TagSplitNoDetailsModel;
+            MainModel.TagSplitWithDetailsModel = TagSplitWithDetailsModel;
+            var head = SplitOption == QueryTagSplitOptions.TagSplitOptions.Detailed ? TagSplitWithDetailsModel.RootTagSplitWithDetails.TagSplit?.Tag?.FirstOrDefault()?.POSTdisburse : TagSplitNoDetailsModel.RootTagSplitNoDetail.TagSplit?.Tag?.FirstOrDefault()?.POSTdisburse;
+            MainModel.IsPostDisburse = head == "yes";
+            MainModel.DisburseText = "Disburse";
+            MainModel.SplitValue = "0";
+            if (SplitOption == QueryTagSplitOptions.TagSplitOptions.Detailed && TagSplitWithDetailsModel.RootTagSplitWithDetails.TagSplit?.TagDetail != null)
+                MainModel.GetDetails(TagSplitWithDetailsModel);
+            BindingContext = MainModel;
+            foreach (var type in enableTagType ? new[] { "HWVOLUME", "HWLUMBER" } : new[] { "HWLUMBER" })
+                cboTagTypes.Items.Add(type);
+            cboTagTypes.SelectedIndex = cboTagTypes.Items.IndexOf(MainModel.TagType);
+            saveIcon.Clicked += (s, e) => OnEnter();
+            detailsLinkButton.Clicked += (s, e) => AddDetail();
+            cboTagTypes.SelectedIndexChanged += (s, e) => LoadTagTypeDetails();
+            disburseValue.Entry.Completed += (s, e) => ApplySplitValue();
+        }
+
         /// <summary>
         /// async void means exceptions from Print are not returned to the caller; callers cannot
         /// await completion.

@@ -1,8 +1,11 @@
 using Brironix.LumberTrack.Common.UI;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
+using Brironix.LumberTrack.Common.UI.Views;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Picking.Model.JSON.TagSplit.WithDetail;
+using Brironix.LumberTrack.Picking.Model.TagSplit;
+using Brironix.LumberTrack.Picking.Util;
 using Brironix.LumberTrack.Picking.ViewModel;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -459,6 +462,27 @@ namespace Brironix.LumberTrack.Picking.Views
                     MainModel.Print(session.Whse + "|" + MainModel.CurrentSaveLoc + "|" + MainModel.CurrentSaveBin);
 			}
 		}
+
+        private async Task Print(string printerid)
+        {
+            await Task.Run(async () =>
+             {
+                 await LTRestProcess<QueryPrintedTag>.PostPrintTag(
+                     printerIdentifier: printerid,
+                     tagNumber: true,
+                     tagBarcode: "{'start': 0,'end': 1}",
+                     replicationValue: 1);
+             });
+        }
+
+		private Task<bool> ValidateConnectivity()
+		{
+			// App.IsConnected is read on a pool thread, and the result is returned as a task.
+			return Task.Run(async () =>
+			{
+                return App.IsConnected;
+			});
+		}				
 
 		private void Split_Toggled(object sender, System.EventArgs e)
         {
