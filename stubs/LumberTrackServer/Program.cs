@@ -272,7 +272,7 @@ Api("POST", "Shipments/StatusChange", (c, b) =>
         var s = Shp(S(row, "shpnum"));
         if (s == null) return Fail($"Shipment {S(row, "shpnum")} does not exist.");
         var st = S(row, "shpstatus");
-        if (!InList(row, "shpstatus", "A,P,R,O,D")) return Fail($"Status {st} is not valid.");
+        if (!InList(row, "shpstatus", "A,P,R,O,D,V")) return Fail($"Status {st} is not valid.");
         Merge(s, row, "shpnum", "completeOrders", "stopPODMissing", "stopZeroPrice", "stopZeroCost", "stopOtherTruckBookings", "createUSCustomsEDI");
         if (st == "O" || st == "D") foreach (var t in Picked(Get(s, "shpNum"))) Set(t, "tagStatus", "S");
         if (Get(row, "completeOrders")?.Type == JTokenType.Boolean && (bool)Get(row, "completeOrders")) { var so = Order(S(s, "ordnum")); if (so != null) Set(so, "ordStatus", "C"); }

@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using System.Linq;
+using Brironix.LumberTrack.Common.Android.Data;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Brironix.LumberTrack.Picking.Views;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace LumberTrack.Picking.Tests
+{
+    [Collection("device")]
+    public class ShipmentMoreJobsTests
+    {
+        // The shipping page as MainScreenInventory's shipping button builds it, then shipment 7001 opened by its number.
+        static string OpenShipment(PickingDevice app)
+        {
+            app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel()));
+            return app.Device.Run("type customEntry 7001");
+        }
+
+        // Weight and inspection act on a tapped line: tap the first, then close its process menu.
+        static void TapFirstLine(PickingDevice app)
+        {
+            app.Device.Run("select ShipInfoList 0");
+            app.Device.Run("back");
+        }
+
+        static JObject Shipment(PickingDevice app, int shpnum) => JArray.Parse(app.Server("store/shipments")).OfType<JObject>().First(s => (int)s["shpNum"] == shpnum);
+
+        [Fact]
+        public void Job19_ChangeStatusStoresTheChosenStatusAndItsDate()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            Assert.Contains("Picker internalPicker: Assigned", app.Device.Run("tap Change Status"));
+            Assert.Contains("Ready Date:", app.Device.Run("type internalPicker Ready"));
+            Assert.Contains("Shipment 7001 status changed to R.", app.Device.Run("tap Save"));
+            var s = Shipment(app, 7001);
+            Assert.Equal("R", (string)s["shpStatus"]);
+            Assert.Equal(DateTime.Today, ((DateTime)s["readyDate"]).Date);
+        }
+
+        [Fact]
+        public void Job20_EditHeaderSavesCarrierAndUnitAndShowsTheUserDefinedFields()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            var page = app.Device.Run("tap Edit Header");
+            Assert.Contains("Shipment # 7001 Edit", page);
+            Assert.Contains("Label: Driver Name", page);
+            app.Device.Run("type internalPicker NORTHHL");
+            app.Device.Run("type Value U-42");
+            Assert.Contains("Shipment successfully edited.", app.Device.Run("tap Save"));
+            var s = Shipment(app, 7001);
+            Assert.Equal("NORTHHL/U-42", $"{s["vendor"]}/{s["unitRef"]}");
+        }
+
+        [Fact]
+        public void Job21_WeightIsSavedForTheShipment()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            TapFirstLine(app);
+            Assert.Contains("Entry weightUnit: \"LBS\"", app.Device.Run("tap Weight"));
+            app.Device.Run("type weightOut 18250");
+            Assert.Contains("Weight successfully saved.", app.Device.Run("tap Save"));
+            Assert.Equal(18250, (double)Shipment(app, 7001)["actualLdWeight"]);
+        }
+
+        [Fact]
+        public void Job22_TruckInspectionIsSaved()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            TapFirstLine(app);
+            Assert.Contains("(PickingInspectionForm)", app.Device.Run("tap Inspection"));
+            app.Device.Run("tap outsideWallPanels");
+            app.Device.Run("type comments Floor swept");
+            Assert.Contains("Inspection successfully added.", app.Device.Run("tap Save"));
+            var s = Shipment(app, 7001);
+            Assert.Equal("PASS/Floor swept", $"{s["tiOutsideWallPanels"]}/{s["tiComments"]}");
+        }
+
+        [Fact]
+        public void Job23_OrderHeaderAndItemNotesShowAndSave()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            Assert.Contains("Call the site office before delivery.", app.Device.Run("tap Notes"));
+            app.Device.Run("type textBox_Note Leave at gate 3.");
+            Assert.Contains("Note successfully added.", app.Device.Run("tap Save"));
+            app.Device.Run("select ShipInfoList 0");
+            Assert.Contains("Wrap bundles.", app.Device.Run("answer Item Note"));
+            app.Device.Run("type textBox_Note Wrap and band.");
+            app.Device.Run("tap Save");
+            var notes = JArray.Parse(app.Server("store/notes")).Select(n => $"{n["orditem"]}:{n["comments"]}");
+            Assert.Equal(new[] { "0:Leave at gate 3.", "1:Wrap and band." }, notes);
+        }
+
+        [Fact]
+        public void Job26_PickListPdfIsWrittenToATempFileAndShown()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            Assert.Contains("== Pick List (PickingReportingDocument) ==", app.Device.Run("tap Pick List"));
+            var pdf = File.ReadAllText(Path.Combine(Path.GetTempPath(), "ShipmentPickingListReport.pdf"));
+            Assert.StartsWith("%PDF", pdf);
+            Assert.Contains("Shipment 7001", pdf);
+        }
+
+        // What SignatureLayoutRenderer's accept does once someone has signed (renderers do not run on this device).
+        static void Sign() => Android.DeviceHost.RunOnMain(() =>
+        {
+            var pad = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Last().FindByName<SignatureLayout>("padView");
+            pad.Signature = new object();
+            pad.SetImage(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+        });
+
+        [Fact]
+        public void Job27_DriverSignatureIsStoredForTheShipment()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            Assert.Contains("Entry entryShpNumValue: \"7001\"", app.Device.Run("tap Signature"));
+            Sign();
+            Assert.Contains("Signature successfully saved.", app.Device.Run("tap Save"));
+            var sig = JArray.Parse(app.Server("store/signatures")).Last;
+            Assert.Equal("SHP/7001/" + Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), $"{sig["doctype"]}/{sig["dockey"]}/{sig["image"]}");
+        }
+
+        [Fact]
+        public void Job28_QuickTransferCreatesAShipmentBetweenTheConfiguredLocations()
+        {
+            using var app = new PickingDevice();
+            foreach (var (prefix, code, val) in new[] { ("LOC", "MAIN", "Main Yard"), ("LOC", "WEST", "West Yard"), ("DEFAULTS", "LOC", "WEST") })
+                using (var c = LocalData.Connection.CreateCommand())
+                {
+                    c.CommandText = "INSERT INTO Code (Prefix, Code, Val, Sequence) VALUES (@p, @c, @v, 0)";
+                    c.Parameters.AddWithValue("@p", prefix); c.Parameters.AddWithValue("@c", code); c.Parameters.AddWithValue("@v", val);
+                    c.ExecuteNonQuery();
+                }
+            app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel()));
+            Assert.Contains("(CreateQuickTransfer)", app.Device.Run("tap [fa-edit] Create Quick Transfer"));
+            Assert.Contains("Quick transfer shipment 7004 created from WEST to MAIN.", app.Device.Run("tap Save"));
+            Assert.Contains("(CarrierMobileOrders)", app.Device.Run("answer OK"));
+            var s = Shipment(app, 7004);
+            Assert.Equal("WEST/MAIN/A", $"{s["loc"]}/{s["destLoc"]}/{s["shpStatus"]}");
+        }
+
+        [Fact]
+        public void AnEmptyNoteOrAnUnsignedPadShowsTheAppsMessageAndSavesNothing()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            app.Device.Run("tap Notes");
+            app.Device.Run("type textBox_Note ");
+            Assert.Contains("Please, enter a note.", app.Device.Run("tap Save"));
+            app.Device.Run("back");
+            app.Device.Run("tap Signature");
+            Assert.Contains("Please, enter in a signature.", app.Device.Run("tap Save"));
+            Assert.Equal("Call the site office before delivery.", (string)JArray.Parse(app.Server("store/notes"))[0]["comments"]);
+            Assert.Empty(JArray.Parse(app.Server("store/signatures")));
+        }
+    }
+}
