@@ -26,6 +26,12 @@ namespace LumberTrack.Picking.Tests
         static void Type(PickingDevice app, string name, string text) =>
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHIconEntry)CurrentPage().FindByName(name)).Entry.Text = text);
 
+        // A code row as Settings/Codes Master stores it in HHHWET.db.
+        static void Code(string prefix, string code, string val) =>
+            Brironix.LumberTrack.Common.Android.Data.LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{prefix}', '{code}', '{val}', 1)");
+
+        static System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+
         static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
 
         static string Downloads(PickingDevice app) =>
@@ -51,6 +57,87 @@ namespace LumberTrack.Picking.Tests
             Assert.StartsWith("V,IM,PCNT,2.0,", lines[0]);
             Assert.Equal("H,00000007,JD,MAIN,", lines[1]);
             Assert.StartsWith("D,2X4,SPF-8,", lines[2]);
+        }
+
+        [Fact]
+        public void Job42_TaggedCountListsItsTagsAndExportsThemToDownloads()
+        {
+            using var app = new PickingDevice();
+            Code("LOC", "MAIN", "Main yard");
+            Open(app, () => new BatchPhysicalCount());
+            app.Device.Run("tap Add");
+            Type(app, "entryCountValue", "5");
+            Assert.Contains("Physical Count #: 5 successfully added.", app.Device.Run("tap Save"));
+            app.Device.Run("select CountList 0");
+            app.Device.Run("answer Tags");
+            DeviceHost.RunOnMain(() => All(CurrentPage()).OfType<Brironix.LumberTrack.Common.UI.Controls.HHScanEntry>().Single().Text = "100234");
+            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            app.Device.Run("back");
+
+            var files = Export(app, "GetInfoForfiles", "W");
+            var lines = File.ReadAllLines(files.Single(f => Path.GetFileName(f).StartsWith("PC_00000005_")));
+            Assert.StartsWith("V,IM,PC,2.0,", lines[0]);
+            Assert.Equal("H,00000005,MAIN,", lines[1]);
+            Assert.Equal("D,100234,", lines[2]);
+
+            app.Device.Run("back");
+            Open(app, () => new BatchPhysicalCount());
+            app.Device.Run("tap Purge");
+            Assert.Contains("Purge successfully done.", app.Device.Run("answer Yes"));
+            Assert.Empty(DependencyService.Get<ILocalBase>().GetAllRows<PhysicalCount>("LumberTrackPicking.db"));
+        }
+
+        [Fact]
+        public void Job40_ConsumedTagsAreStoredAndExportedToDownloads()
+        {
+            using var app = new PickingDevice();
+            Code("LOC", "MAIN", "Main yard");
+            Open(app, () => new BatchListConsumption());
+            app.Device.Run("tap Add");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryWorkOrdValue")).Entry.Text = "3001");
+            Assert.Contains("Work Order #: 3001 successfully added.", app.Device.Run("tap Save"));
+            app.Device.Run("select TagList 0");
+            app.Device.Run("answer Tags");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");
+            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            app.Device.Run("back");
+
+            var lines = File.ReadAllLines(Export(app, "GetInfoForfiles", "W").Single(f => Path.GetFileName(f).StartsWith("CON_00003001_MAIN")));
+            Assert.StartsWith("V,IM,CON,1.0,", lines[0]);
+            Assert.Equal("H,00003001,,MAIN", lines[1]);
+            Assert.Equal("D,100234,", lines[2]);
+
+            app.Device.Run("back");
+            Open(app, () => new BatchListConsumption());
+            app.Device.Run("tap Purge");
+            Assert.Contains("Purge successfully done.", app.Device.Run("answer Yes"));
+            Assert.Empty(DependencyService.Get<ILocalBase>().GetAllRows<WorkOrderTags>("LumberTrackPicking.db"));
+        }
+
+        [Fact]
+        public void SendWithSendFileWebIsRefusedByTheLicenceCheckAndExportsNothing()
+        {
+            using var app = new PickingDevice();
+            var current = (Brironix.LumberTrack.Common.Interfaces.ILumberTrackApp)Xamarin.Forms.Application.Current;
+            current.UrlAlternative = app.MobileServiceUrl;
+            Code("CONFIG", "SENDFILEWEB", "YES");
+            Code("LOC", "MAIN", "Main yard");
+            Open(app, () => new BatchPhysicalCount());
+            app.Device.Run("tap Add");
+            Type(app, "entryCountValue", "9");
+            app.Device.Run("tap Save");
+            // The SOAP client took its URL at start, before UrlAlternative was set here, so the refusal comes as an empty reply.
+            Assert.Matches("You have exceeded the license count.|Network Connection does not support file transfers.", app.Device.Run("tap Send"));
+            Assert.False(current.IsDeviceLicensed);
+            Assert.False(Directory.Exists(Downloads(app)) && Directory.GetFiles(Downloads(app)).Any());
+        }
+
+        // The module's own export step, run behind the licence check (the stored flag stays unset); returns the files in Downloads.
+        static string[] Export(PickingDevice app, string method, params object[] args)
+        {
+            var page = CurrentPage();
+            DeviceHost.RunOnMain(async () => await (System.Threading.Tasks.Task)page.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, args));
+            return Directory.Exists(Downloads(app)) ? Directory.GetFiles(Downloads(app)) : new string[0];
         }
     }
 }

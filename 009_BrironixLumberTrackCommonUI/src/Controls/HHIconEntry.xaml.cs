@@ -98,6 +98,11 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             set { entry.IsPassword = value; }
         }
 
+        // Read by the platform renderer: soft keyboard on focus, camera scan button, entry kind (e.g. "Dimension").
+        public bool HasSoftInput { get; set; } = true;
+        public bool ShowCamera { get; set; }
+        public string Type { get; set; }
+
         /// <summary>
         /// The callback calls the setter with the stored value, and the setter's equality check
         /// stops the recursion.

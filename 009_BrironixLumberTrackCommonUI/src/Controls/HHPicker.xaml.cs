@@ -117,6 +117,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
         public IList<string> Items => internalPicker.Items;
 
+        public double TextSize { get => internalPicker.FontSize; set => internalPicker.FontSize = icont_InvDesc1.FontSize = value; }
+
         public System.Collections.ObjectModel.ObservableCollection<string> GetPicker() => new System.Collections.ObjectModel.ObservableCollection<string>(Items);
 
         public int SelectedIndex

@@ -237,6 +237,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         #endregion
 
         #region Properties
+        // Read by the platform renderer: whether focus opens the soft keyboard.
+        public bool HasSoftInput { get; set; } = true;
         public Keyboard Keyboard
         {
             set

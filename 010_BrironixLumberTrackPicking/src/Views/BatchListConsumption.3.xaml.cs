@@ -26,7 +26,7 @@ namespace Brironix.LumberTrack.Picking.Views
             }
         }
 
-        public async System.Threading.Tasks.Task ExportFileAsync()
+        public async System.Threading.Tasks.Task ValidateDevice()
         {
             IsProcessing = true;
 
@@ -76,7 +76,7 @@ namespace Brironix.LumberTrack.Picking.Views
             return result;
         }
 
-        public async System.Threading.Tasks.Task<bool> IsAllowToUse(string status)
+        public async System.Threading.Tasks.Task<bool> GetInfoForfiles(string status)
         {
             bool result = true;
             string strFile;

@@ -8,9 +8,38 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BatchListConsumption : HHStatusBarContentPage, IPermissionRequest<StoragePermission>
     {
+        Picking.ViewModel.BatchListConsumptionViewModel consViewModel;
+        Common.ORM.WorkOrderTagsCust woTag;
+        string location;
+        Picking.Model.Session session;
+        Common.Interfaces.ILumberTrackApp currentApp;
+        string sendConfig;
+        bool successValidate = true;
+
+        public BatchListConsumption()
+        {
+            InitializeComponent();
+            sendConfig = DependencyService.Get<IDependencyCodesMasterActions>().IsSendFileConfig().Result;
+            currentApp = (Common.Interfaces.ILumberTrackApp)Application.Current;
+            session = (Picking.Model.Session)((App)Application.Current).Session;
+            consViewModel = new Picking.ViewModel.BatchListConsumptionViewModel();
+            BindingContext = consViewModel;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            consViewModel = new Picking.ViewModel.BatchListConsumptionViewModel();
+            BindingContext = consViewModel;
+        }
+
+        void Purge_Clicked(object sender, EventArgs e)
+        {
+            Purge();
+        }
+
         /// <summary>
         /// Opens the consumption entry screen for the current work order; when no work order is
         /// loaded, the screen still opens with number 0 and empty location and sub-location.

@@ -271,7 +271,7 @@ namespace Brironix.LumberTrack.Picking.Views
                                 }
                                 else
                                 {
-                                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.Ok, this);
+                                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.OK, this);
                                 }
                             }
                             catch (AggregateException ex)
@@ -324,7 +324,7 @@ namespace Brironix.LumberTrack.Picking.Views
                                 }
                                 else
                                 {
-                                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.Ok, this);
+                                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.OK, this);
                                 }
                             }
                             catch (AggregateException ex)
@@ -348,7 +348,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 // is shown as a connection problem rather than as a licence-count problem.
                 if (this.SuccessValidate)
                 {
-                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.Ok, this);
+                    await Common.UI.Controls.MessageBox.Show("You have exceeded the license count.", "LumberTrack Picking", Common.UI.Controls.MessageBoxButtons.OK, this);
                 }
                 else
                 {
@@ -745,7 +745,7 @@ namespace Brironix.LumberTrack.Picking.Views
             this.IsProcessing = true;
 
             // IsProcessing stays true until the popup push finishes.
-            await this.PushDialogAsync(this.searchBar, this.actionFocus, Common.UI.Pages.DialogMode.Popup);
+            await this.PushDialogAsync(this.searchBar, this.actionFocus, Common.UI.Pages.DialogMode.Header);
 
 
             this.IsProcessing = false;

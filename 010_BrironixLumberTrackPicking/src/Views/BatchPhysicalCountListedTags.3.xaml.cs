@@ -176,7 +176,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     }
 
                     var confirm = await MessageBox.Show($"Do you want to delete {typeDelete}: {description} from Physical Count #: {itemDelete.PCNumber}?",
-                                                                 "LumberTrack Physical Count", MessageBoxButtons.OkCancel, this);
+                                                                 "LumberTrack Physical Count", MessageBoxButtons.OKCancel, this);
 
                     // DeleteItem runs only after the user confirms. The result message is shown
                     // whether or not the delete succeeded.

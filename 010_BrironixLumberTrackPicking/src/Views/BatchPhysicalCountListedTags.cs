@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BatchPhysicalCountListedTags : HHStatusBarContentPage
     {
         // Builds one row of the listed tags: tag number and sub-location, highlighted while selected.
