@@ -31,20 +31,16 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal("ZB02", (string)print["printerid"]);
         }
 
-        // Job 31 (no details): the split post as QuerySplitTag.OnEnter makes it; the new tag takes the split pieces.
+        // Job 31 (no details): the split page as QueryTagInfo.OnSplitClicked opens it; the new tag takes the split pieces.
         [Fact]
         public void SplitATagWithoutDetails()
         {
             using var app = new PickingDevice();
-            app.SignIn(() => new ContentPage());
-            var msg = OnMain(() =>
-            {
-                var main = new QueryTagEditViewModel("100102");
-                var split = new GetTagSplitNoDetailsViewModel(main.TagNumber, main.TagType);
-                main.SplitValue = "20";
-                return new QueryTagSplitPostViewModel(QueryTagSplitOptions.TagSplitOptions.NonDetail, split, main).SplitMessage;
-            });
-            Assert.Equal("The Tag 100403 has been successfully created", msg);
+            var screen = app.SignIn(() => new QuerySplitTag(new QueryTagEditViewModel("100102"), false));
+            Assert.Contains("split: on", screen);
+            app.Device.Run("tap split");
+            app.Device.Run("type disburseValue 20");
+            Assert.Contains("The Tag 100403 has been successfully created", app.Device.Run("tap saveIcon"));
             Assert.Equal(100, (double)Tag(app, "100102")["inventInt"]);
             Assert.Equal(20, (double)Tag(app, "100403")["inventInt"]);
         }
@@ -78,18 +74,20 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(120, (double)Tag(app, "100103")["inventInt"]);
         }
 
-        // Job 32 (categories): the categories page as QueryEditTagMain.OnCategoriesClicked opens it, then its save (OnSaveClicked).
+        // Job 32: the edit page as QueryTagInfo.OnEditClicked opens it; a detail's pieces edited, then the tag saved.
         [Fact]
-        public void EditATagsCategory()
+        public void EditATagsDetail()
         {
             using var app = new PickingDevice();
-            QueryTagEditViewModel main = null;
-            var screen = app.SignIn(() => new QueryEditTagsCategories(main = new QueryTagEditViewModel("100101")));
-            Assert.Contains("KD-HT", screen);
-            Assert.DoesNotContain("! ", app.Device.Run("type Value AIR"));
-            var msg = OnMain(() => { var edit = new QueryEditMobileTagsViewModel(main); edit.UpdateTag(); return edit.RootMessage; });
-            Assert.Equal("Tag successfully updated.", msg);
-            Assert.Equal("AIR", (string)Tag(app, "100101")["tagCat1"]);
+            app.SignIn(() => new QueryEditTagMain("100101", false));
+            app.Device.Run("tap Edit Details");
+            app.Device.Run("select 0 0");
+            app.Device.Run("answer Edit");
+            app.Device.Run("type piecesValue 77");
+            Assert.Contains("2x4 | 8 | #2 | 77", app.Device.Run("tap saveIcon"));
+            app.Device.Run("back");
+            Assert.Contains("Tag successfully updated.", app.Device.Run("tap [fa-save] Save"));
+            Assert.Equal(77, (double)Tag(app, "100101")["details"][0]["pieces"]);
         }
     }
 }

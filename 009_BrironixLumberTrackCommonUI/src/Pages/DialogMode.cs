@@ -7,6 +7,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
     {
         Alert,
         Header,
-        ModalNonDismissable
+        ModalNonDismissable,
+        OkCancel
     }
 }

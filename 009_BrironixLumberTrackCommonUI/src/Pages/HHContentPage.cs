@@ -616,6 +616,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                                 transparentAlert.ScaleTo(1, (uint)(OVERLAY_ANIMATION_TIME * 1.5), Easing.SpringOut));
                             break;
                         case DialogMode.ModalNonDismissable:
+                        case DialogMode.OkCancel:
                         case DialogMode.Header:
                             // -1 clears any fixed height so the header sizes to its content.
                             dialogView.HeightRequest = -1;

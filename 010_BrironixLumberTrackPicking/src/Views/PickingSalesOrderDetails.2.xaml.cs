@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingSalesOrderDetails : HHStatusBarContentPage
     {
         private Grid GridSearch;
@@ -126,7 +125,7 @@ namespace Brironix.LumberTrack.Picking.Views
             subLocationGrid.Children.Add(subLocLab);
 
             SubLocValue = new HHScanEntry();
-            SubLocValue.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            SubLocValue.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             SubLocValue.SetValue(HHScanEntry.FontSizeProperty, "Small");
             Grid.SetRow(SubLocValue, 0);
             Grid.SetColumn(SubLocValue, 1);

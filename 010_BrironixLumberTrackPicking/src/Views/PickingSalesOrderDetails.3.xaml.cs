@@ -1,5 +1,3 @@
-using Brironix.LumberTrack.Common.Tablets.Events;
-using Brironix.LumberTrack.Common.UI.Events;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON;
@@ -12,10 +10,11 @@ using System;
 using Brironix.LumberTrack.Common.UI.Controls;
 using System.Linq;
 using System.Threading.Tasks;
+using SalesOrderDetails = Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
+using SalesOrderDetailsSummary = Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetailsSummary;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingSalesOrderDetails : HHStatusBarContentPage
     {
         private async void FocusSubLocation()
@@ -47,7 +46,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
         private async void SearchDetailsTag()
         {
-            await TagProcess(DetailsModel.ShippingTagSearchViewModel.SearchText, ItemNum, DetailsSummaryModel.ShippingTagSearchViewModel.SubLocation);
+            await TagProcess(DetailsModel.ShippingTagSearchViewModel.SearchText, ItemNum, DetailsModel.ShippingTagSearchViewModel.SubLocation);
         }
         
         private async void SearchSummaryTag()

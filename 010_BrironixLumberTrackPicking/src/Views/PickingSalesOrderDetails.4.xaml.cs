@@ -4,13 +4,10 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Brironix.LumberTrack.Common.UI.Enums;
-using Brironix.LumberTrack.Common.UI.Events;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.ViewModel;
-using Brironix.LumberTrack.Picking.Model.Utils;
 using Brironix.LumberTrack.Common.UI.Objects;
-using Brironix.LumberTrack.Common.UI.Utilities;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Common.Enums;
@@ -18,7 +15,6 @@ using Brironix.LumberTrack.Common.Interfaces;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PickingSalesOrderDetails : HHStatusBarContentPage
     {
         /// <summary>
@@ -26,7 +22,7 @@ namespace Brironix.LumberTrack.Picking.Views
         /// processing state is always cleared in the finally block, even when an alert or a server
         /// call throws.
         /// </summary>
-        private async Task DoConfirmShippingTag(string param, double itemNum, string subLoc)
+        private async Task TagProcess(string param, double itemNum, string subLoc)
         {
             searchText = param;
             await SetProcessingAsync(true);
@@ -53,7 +49,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             // read from RootAddTag or RootDeleteTag right after construction.
                             TagStageAddViewModel _tagStageViewModel = new TagStageAddViewModel(OrderItem, TagOption, OrdNum);
 
-                            if (TagOption == TagOptions.Add)
+                            if (TagOption == TagActionTypes.OrderTagOption.Add)
                             {
                                 if (_tagStageViewModel.RootAddTag.errors.Count > 0)
                                 {
@@ -156,6 +152,13 @@ namespace Brironix.LumberTrack.Picking.Views
             // The fully-shipped banner is visible only while every line is staged, so deleting a
             // tag can hide it again.
             this.FullyShippedLabel.IsVisible = DetailsSummaryModel.IsFullyStaged;
+        }
+
+        // Detail-mode counterpart of UpdateLabelsSum: the detail view has no count labels, so only its list is rebound.
+        private Task UpdateLabels()
+        {
+            this.SalesOrderDetailsList.ItemsSource = DetailsModel.OrderDetailsList;
+            return Task.CompletedTask;
         }
     }
 }

@@ -8,9 +8,8 @@ using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.UI.Objects;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
-using Brironix.LumberTrack.Picking.Rest;
 using Brironix.LumberTrack.Picking.ViewModel;
-using Brironix.LumberTrack.Picking.ViewModel.TagActionTypes;
+using static Brironix.LumberTrack.Picking.ViewModel.TagActionTypes;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -114,7 +113,7 @@ public partial class PickingSalesOrderDetails : LumberTrack.Common.UI.Controls.H
 
                         DisplayAlert("NOT YET AVAILABLE", "Not yet supported, coming soon.", "Ok");
                     };
-            this.DetailsSummaryModel.ShippingTagSearchViewModel.OnSearchDelegate = this.action;        
+            this.DetailsSummaryModel.ShippingTagSearchViewModel.OnSearchDelegate = this.SearchSummaryTag;        
         }
         else
         {
@@ -147,8 +146,7 @@ public partial class PickingSalesOrderDetails : LumberTrack.Common.UI.Controls.H
             this.DetailsModel.ShippingTagSearchViewModel.OnCancelDelegate = () => this.PopDialogAsync();
             var headerSearch = new Common.UI.Controls.HHHeaderSearchBar(this.DetailsModel.ShippingTagSearchViewModel, true);
 
-            // The detail path also passes DetailsSummaryModel, which is not assigned on this path.
-            this.searchBar = new StagingAddTagCustomSearch(false, headerSearch, this.DetailsSummaryModel);
+            this.searchBar = new StagingAddTagCustomSearch(false, headerSearch, this.DetailsModel);
             this.actionFocus = () => this.searchBar.Focus();
             this.searchText = this.DetailsModel.ShippingTagSearchViewModel.SearchText;
 
@@ -158,12 +156,12 @@ public partial class PickingSalesOrderDetails : LumberTrack.Common.UI.Controls.H
 
                         DisplayAlert("NOT YET AVAILABLE", "Not yet supported, coming soon.", "Ok");
             };
-            this.DetailsModel.ShippingTagSearchViewModel.OnSearchDelegate = this.action;
+            this.DetailsModel.ShippingTagSearchViewModel.OnSearchDelegate = this.SearchDetailsTag;
         }
 
         // Handlers are attached after the mode-specific setup, so a tap or search cannot arrive
         // before the models and the search bar exist.
-        this.SalesOrderDetailsList.ItemTapped += this.SalesOrderDetailsList_ItemTapped;
+        this.SalesOrderDetailsList.ItemTapped += this.OnItemTapped;
         // Pressing Completed on the scan entry does the same as tapping Search.
         this.entrySearchValue.Entry.Completed += this.Entry_Completed;
         this.searchButton.Clicked += this.SearchButton_Clicked;
@@ -221,205 +219,6 @@ public partial class PickingSalesOrderDetails : LumberTrack.Common.UI.Controls.H
         });
     }
 
-    /// <summary>
-    /// Sends the picked tag for the current OrderItem and refreshes the page from the response. It
-    /// needs OrderItem to be set, because the control and orderParam values read its
-    /// SalesOrderNumber. For example, order "SO100" and line 2 give the control "Dtl_SO100_2".
-    /// </summary>
-    async Task TagProcess(string param, double itemNum, string subLoc)
-    {
-        var app = (App)App.Current;
-
-        var taskParams = new Dictionary<string, string>
-            {
-                {"screencode", this.session.ActiveApp.AppData.APBASEScreenCode},
-                {"componentCode", this.session.ActiveApp.AppData.SOComponentCode},
-                {"processid", this.session.ActiveApp.AppData.SalesOrderProceessID},
-                {"runprocess", bool.TrueString},
-                {"actionid", this.session.ActiveApp.AppData.SalesOrderActionID},
-                {"control", $"Dtl_{this.OrderItem.SalesOrderNumber}_{itemNum}"},
-                {"orderParam", $"SalesOrderNumber={this.OrderItem.SalesOrderNumber}"},
-                {"companyID", this.session.Company},
-                {"param", param},
-                {ArgumentNames.SessionKey, this.session.AccessToken.SessionId.ToString()},
-                {"subloc", subLoc}
-            };
-
-        this.IsBusy = true;
-        this.TagOption = new OrderTagOption();
-        var salesOrderService = ServiceContainer.Resolve<IPickingOrderDetailsService>();
-        // The constructor creates the task without starting it, so the request runs only when
-        // TagActionsManager runs it.
-        Task<LumberTrackResponse<OrderDetailResponse>> salesOrderDetailService = new (() => salesOrderService.RunTask(taskParams));
-
-        // Define the scope of the task being run
-        var orderTagOptionManager = new TagActionsManager(salesOrderDetailService, typeof(OrderDetailResponse), this.TagOption);
-        // The branch is chosen by the visible SubLocValue entry, not by the subLoc argument. An
-        // empty string counts as present here; only null leads to the "Subloc is empty" prompt
-        // below.
-        if ((this.session.IsPickingSummary.ToUpper() == "NO") && this.SubLocValue.Text != null)
-        {
-            orderTagOptionManager.ExecuteRequest
-            (async (orderDetailResponse) =>
-            {
-                if (!orderDetailResponse.HasData)
-                {
-                    // Do not update UI if we do not have data
-                    // No qty to indicate the order has been picked.
-                }
-                else
-                {
-                    this.DetailsModel = new PickingOrderDetailsViewModel(orderDetailResponse.Data);
-                    // The picked line number comes from the first item in the response, so the
-                    // response data must contain at least one item.
-                    this.ItemNum = orderDetailResponse.Data.Items[0].SalesOrderLine;
-                    this.SalesOrderDetailsList.ItemsSource = DetailsModel.OrderDetailsList;
-                    await this.UpdateLabels();
-                }
-
-                // TagOption is cleared after every response, with or without data, so the next
-                // request starts with a new OrderTagOption.
-                this.TagOption = null;
-            });
-        }
-        else if (this.session.IsPickingSummary.ToUpper() == "YES")
-        {
-            orderTagOptionManager.ExecuteRequest
-            (async (orderDetailResponse) =>
-            {
-                if (!orderDetailResponse.HasData)
-                {
-                    // Do not update UI if we do not have data
-                    // No qty to indicate the order has been picked.
-                }
-                else
-                {
-                    this.DetailsSummaryModel = new PickingOrderDetailsSummaryViewModel(orderDetailResponse.Data);
-                    if (DetailsSummaryModel.ItemsGrouped.Any())
-                    {
-                        if (!this.SalesOrderDetailsList.IsGroupingEnabled)
-                        {
-                            this.SalesOrderDetailsList.GroupShortNameBinding = new Binding("Key");
-                            this.SalesOrderDetailsList.IsGroupingEnabled = true;
-                            this.SalesOrderDetailsList.GroupDisplayBinding = new Binding("Value");
-
-                            this.SalesOrderDetailsList.GroupHeaderTemplate = new DataTemplate(typeof(PickingGroupingTemplate))
-                            {
-                                Bindings = { { Label.TextProperty, new Binding("Value") } }
-                            };
-                        }
-
-                        this.SalesOrderDetailsList.ItemsSource = DetailsSummaryModel.ItemsGrouped;
-                        this.SummaryLabelValue.Text = DetailsSummaryModel.SummaryLabel;
-                        this.ShipLabel.Text = $"Shp#: {DetailsSummaryModel.ShpNum}";
-                        this.ShipValue.Text = $"Ord#:{DetailsSummaryModel.OrdNum}";
-                        this.FullyShippedLabel.IsVisible = DetailsSummaryModel.IsFullyStaged == true;
-                    }
-                }
-                this.TagOption = null;
-            });
-        }
-        else if(this.session.IsPickingSummary.ToUpper() == "NO" && this.SubLocValue.Text == null)
-        {
-            // With four arguments DisplayAlert returns true for the accept button, "Enter Sub
-            // Location", and false for "Ok".
-            var response = await this.DisplayAlert("Alert", "Subloc is empty", "Enter Sub Location", "Ok");
-            if (response)
-            {
-                this.SubLocValue.IsVisible = true;
-                this.subLocLab.IsVisible = true;
-                // The scanned tag is put back into the search bar so that it can be sent again
-                // once a sub-location has been entered.
-                this.searchBar.Text = param;
-                this.TagOption = null;
-
-                // Focus on the sub-location entry is delayed by 3000 ms after it becomes visible.
-                await Task.Delay(3000);
-                await this.SubLocValue.Entry.Focus();
-            }
-            else{
-                this.TagOption = null;
-            }
-        }
-
-        // ExecuteRequest is not awaited, so the busy flag is cleared while the response callback
-        // may still be running.
-        this.IsBusy = false;
-    }
-
-    /// <summary>
-    /// Reloads the summary counts for the current order and shipment. The request uses the fixed
-    /// action "SummaryCountData" and sends no tag or sub-location.
-    /// </summary>
-    async Task UpdateLabelsSum()
-    {
-
-        var taskParams = new Dictionary<string, string>
-                {
-                    {"screencode", this.session.ActiveApp.AppData.APBASEScreenCode},
-                    {"componentCode", this.session.ActiveApp.AppData.SOComponentCode},
-                    {"processid", this.session.ActiveApp.AppData.SalesOrderProceessID},
-                    {"runprocess", bool.TrueString},
-                    {"actionid", "SummaryCountData"},
-                    {"orderParam", $"ordnum={DetailsSummaryModel.OrdNum}&shpnum={DetailsSummaryModel.ShpNum}&method=SummaryItem"},
-                    {"companyID", this.session.Company},
-                    {"param", ""},
-                    {ArgumentNames.SessionKey, this.session.AccessToken.SessionId.ToString()},
-                    {"subloc", ""}
-                };
-
-        this.IsBusy = true;
-        this.TagOption = new OrderTagOption();
-        var salesOrderService = ServiceContainer.Resolve<IPickingOrderDetailsService>();
-        Task<LumberTrackResponse<OrderDetailSummaryResponse>> salesOrderDetailService = new(() => salesOrderService.RunTask(taskParams));
-
-        // Define the scope of the task being run
-        var orderTagOptionManager = new TagActionsManager(salesOrderDetailService, typeof(OrderDetailSummaryResponse), this.TagOption);
-        // The caller already checks summary mode; this check repeats it so the grouped rebuild
-        // never runs in detail mode.
-        if (this.session.IsPickingSummary.ToUpper() == "YES")
-        {
-            orderTagOptionManager.ExecuteRequest
-            (async (orderDetailResponse) =>
-            {
-                if (!orderDetailResponse.HasData)
-                {
-                    // Do not update UI if we do not have data
-                    // No qty to indicate the order has been picked.
-                }
-                else
-                {
-                    // The model is replaced, not updated in place, so the values read below come
-                    // from the latest response.
-                    this.DetailsSummaryModel = new PickingOrderDetailsSummaryViewModel(orderDetailResponse.Data);
-                    if (DetailsSummaryModel.ItemsGrouped.Any())
-                    {
-                        if (!this.SalesOrderDetailsList.IsGroupingEnabled)
-                        {
-                            this.SalesOrderDetailsList.GroupShortNameBinding = new Binding("Key");
-                            this.SalesOrderDetailsList.IsGroupingEnabled = true;
-                            this.SalesOrderDetailsList.GroupDisplayBinding = new Binding("Value");
-
-                            this.SalesOrderDetailsList.GroupHeaderTemplate = new DataTemplate(typeof(PickingGroupingTemplate))
-                            {
-                                Bindings = { { Label.TextProperty, new Binding("Value") } }
-                            };
-                        }
-
-                        this.SalesOrderDetailsList.ItemsSource = DetailsSummaryModel.ItemsGrouped;
-                        this.SummaryLabelValue.Text = DetailsSummaryModel.SummaryLabel;
-                        this.ShipLabel.Text = $"Shp#: {DetailsSummaryModel.ShpNum}";
-                        this.ShipValue.Text = $"Ord#:{DetailsSummaryModel.OrdNum}";
-                        this.FullyShippedLabel.IsVisible = DetailsSummaryModel.IsFullyStaged == true;
-                    }
-                }
-                this.TagOption = null;
-            });
-        }
-
-        this.IsBusy = false;
-    }
-
     async void SearchButton_Clicked (object sender, EventArgs e)
     {
         DisplayAlert("NOT YET AVAILABLE", "Not yet supported, coming soon.", "Ok");
@@ -428,187 +227,6 @@ public partial class PickingSalesOrderDetails : LumberTrack.Common.UI.Controls.H
     async void Entry_Completed(object sender, EventArgs e)
     {
         this.SearchButton_Clicked(sender, e);
-    }
-    /// <summary>
-    /// In summary mode, nothing is sent until a summary line has been tapped. Otherwise the tag is
-    /// sent with OrderItem and ItemNum from the last tap and a null sub-location.
-    /// </summary>
-    async Task AddTag()
-    {
-        if(this.session.IsPickingSummary.ToUpper() == "YES" && this.DetailsSummaryModel.OrderItemSummary == null)
-        {
-            // Do nothing yet
-        }
-        else
-        {
-            await this.TagProcess($"SalesOrderNumber={this.OrderItem.SalesOrderNumber}", this.ItemNum, null);
-        }
-
-                    
-    }
-
-    /// <summary>
-    /// The opening command.
-    /// </summary>
-    /// <param name="sender">
-    /// The sender.
-    /// </param>
-    /// <param name="e">
-    /// The event argument.
-    /// </param>
-    async void SalesOrderDetailsList_ItemTapped(object sender, ItemTappedEventArgs e)
-    {
-        try
-        {
-            this.SuccessOnHttpRequest = false;
-            this.HasNetworkIssues = false;
-
-            // Only one of these casts succeeds, depending on the item type the list holds in the
-            // current mode. The other one is null.
-            var item = e.Item as OrderItem;
-            var itemSummary = e.Item as OrderItemSummary;
-            this.IsBusy = true;
-
-
-            // When HasSummarySubloc is set, the sub-locations for the part are looked up first.
-            // AddTag runs only if that lookup returns data; otherwise the tap has no effect.
-            if (this.session.IsPickingSummary.ToUpper() == "YES")
-            {
-                // The tapped summary line is stored first, because AddTag checks it to decide
-                // whether to send anything.
-                this.DetailsSummaryModel.OrderItemSummary = itemSummary;
-                if (this.session.HasSummarySubloc)
-                {
-                    this.OrdNum = DetailsSummaryModel.OrdNum;
-                    this.ShpNum = DetailsSummaryModel.ShpNum;
-                    // online mode
-                    var taskParams = new Dictionary<string, string>
-                        {
-                            {"screencode", this.session.ActiveApp.AppData.APBASEScreenCode},
-                            {"componentCode", this.session.ActiveApp.AppData.SOComponentCode},
-                            {"processid", this.session.ActiveApp.AppData.SalesOrderProceessID},
-                            {"runprocess", bool.TrueString},
-                            {"actionid", "SubLoc"},
-                            {"orderParam", $"Method=SubLoc&PartNum={itemSummary.PartNum}"},
-                            {"companyID", this.session.Company},
-                            {"param", $"Method=SubLoc&PartNum={itemSummary.PartNum}"},
-                            {ArgumentNames.SessionKey, this.session.AccessToken.SessionId.ToString()},
-                            {"subloc", ""}
-                        };
-
-                    this.IsBusy = true;
-
-                    var salesOrderService = ServiceContainer.Resolve<IPickingOrderDetailsService>();
-                    Task<LumberTrackResponse<SubLocation>> salesOrderDetailService = new (() => salesOrderService.SubLocTask(taskParams));
-
-                    // Define the scope of the task being run
-                    var salesOrderCounterTagOptionManager = new TagActionsManager(salesOrderDetailService, typeof(SubLocation), null);
-
-                    salesOrderCounterTagOptionManager.ExecuteRequest
-                        (async (subLocResponse) =>
-                        {
-                            if (!subLocResponse.HasData)
-                            {
-                                // Do not update UI if we do not have data
-                                // No qty to indicate the order has been picked.
-                            }
-                            else
-                            {
-                                await this.AddTag();
-                            }
-
-                            this.TagOption = null;
-                        });
-                }
-                else
-                {
-                    await this.AddTag();
-                }
-            }
-            else
-            {
-                // In detail mode the tapped line and its line number are remembered before any
-                // request, because AddTag and TagProcess read them later.
-                this.OrderItem = item;
-                this.ItemNum = item.SalesOrderLine;
-                if (this.session.HasSummarySubloc)
-                {
-                    var taskParams = new Dictionary<string, string>
-                        {
-                            {"screencode", this.session.ActiveApp.AppData.APBASEScreenCode},
-                            {"componentCode", this.session.ActiveApp.AppData.SOComponentCode},
-                            {"processid", this.session.ActiveApp.AppData.SalesOrderProceessID},
-                            {"runprocess", bool.TrueString},
-                            {"actionid", "SubLoc"},
-                            {"orderParam", $"Method=SubLoc&PartNum={item.Product}"},
-                            {"companyID", this.session.Company},
-                            {"param", $"Method=SubLoc&PartNum={item.Product}"},
-                            {ArgumentNames.SessionKey, this.session.AccessToken.SessionId.ToString()},
-                            {"subloc", ""}
-                        };
-
-                    this.IsBusy = true;
-
-                    var salesOrderService = ServiceContainer.Resolve<IPickingOrderDetailsService>();
-                    Task<LumberTrackResponse<SubLocation>> salesOrderDetailService = new (() => salesOrderService.SubLocTask(taskParams));
-
-                    // Define the scope of the task being run
-                    var salesOrderCounterTagOptionManager = new TagActionsManager(salesOrderDetailService, typeof(SubLocation), null);
-
-                    salesOrderCounterTagOptionManager.ExecuteRequest
-                        (async (subLocResponse) =>
-                        {
-                            if (!subLocResponse.HasData)
-                            {
-                                // Do not update UI if we do not have data
-                                // No qty to indicate the order has been picked.
-                            }
-                            else
-                            {
-                                // OrderItem is set again to the line captured by this callback, so
-                                // AddTag uses the tapped line even if OrderItem was replaced
-                                // before the lookup finished.
-                                this.OrderItem = item;
-                                await this.AddTag();
-                            }
-
-                            this.TagOption = null;
-                        });
-                }
-                else
-                {
-                    await this.AddTag();
-                }
-            }
-        }
-        catch (Exception exception)
-        {
-            // Any exception, not only a network failure, ends here and sets HasNetworkIssues. The
-            // busy flag is cleared so the page does not stay blocked.
-            this.SuccessOnHttpRequest = false;
-            this.HasNetworkIssues = true;
-            this.IsBusy = false;
-        }
-    }
-
-    /// <summary>
-    /// The show search bar.
-    /// </summary>
-    private async Task ShowSearchBar()
-    {
-        if (this.searchText != null)
-        {
-            this.searchText = string.Empty;
-        }
-
-        // Needs DetailsModel, which is only assigned in detail mode.
-        var searchbarBox = new Common.UI.Controls.HHHeaderSearchBar(this.DetailsModel.CustomSearchbar, true);
-
-        this.searchBar = new StagingAddTagCustomSearch(false, searchbarBox,DetailsSummaryModel);
-
-        // The search text is read from the page's BindingContext, which must be a
-        // PickingOrderDetailsViewModel; a different type makes the cast throw.
-        this.searchText = ((PickingOrderDetailsViewModel)this.BindingContext).ShippingTagSearchViewModel.SearchText;
     }
   #endregion
 }

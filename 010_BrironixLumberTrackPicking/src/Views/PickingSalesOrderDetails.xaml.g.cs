@@ -9,7 +9,7 @@ namespace Brironix.LumberTrack.Picking.Views {
 
     public partial class PickingSalesOrderDetails : HHStatusBarContentPage {
 
-        private sealed partial class dr
+        private sealed partial class NormalViewTemplate
         {
             internal object LoadDataTemplate()
             {

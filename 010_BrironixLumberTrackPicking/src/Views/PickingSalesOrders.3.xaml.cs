@@ -11,11 +11,9 @@ using Brironix.LumberTrack.Picking.Model;
 using System.Collections.ObjectModel;
 using Brironix.LumberTrack.Picking.Model.JSON.SalesOrderDetails;
 using Brironix.LumberTrack.Common.UI;
-using Brironix.LumberTrack.Common.UI.Utils.Synth.Helpers;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class PickingSalesOrders : Common.UI.Controls.HHStatusBarContentPage
 	{
 		private PickingOrderDetailsViewModel OrdDetailsModel;
@@ -32,7 +30,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			await SetProcessingAsync(false);
 		}
 
-		protected override async Task SearchValue()
+		protected async Task SearchValue()
 		{
 			await SetProcessingAsync(true);
 			var ordnum = string.Empty;
@@ -155,7 +153,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			await SetProcessingAsync(false);
 		}
 
-		protected async override void OnSalesOrderListItemClicked(object sender, ItemTappedEventArgs e)
+		protected async void OnSalesOrderListItemClicked(object sender, ItemTappedEventArgs e)
 		{
 			var salesOrders = (Model.JSON.SalesOrdersShipmentHeader.OrderHeader)e.Item;
 			this.OrderNum = salesOrders.ordnum;
@@ -163,7 +161,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			await GetSelectedDetails();
 		}
 
-		protected async override Task InitializeValueEntryAsync()
+		protected async Task InitializeValueEntryAsync()
 		{
 			await SetProcessingAsync(true);
 			if (string.IsNullOrEmpty(this.OrdNumValue.Text))

@@ -6,6 +6,7 @@ using Xamarin.Forms.Internals;
 namespace Brironix.LumberTrack.Picking.Views {
     public partial class PickingSalesOrders : global::Brironix.LumberTrack.Common.UI.Controls.HHStatusBarContentPage {
         private sealed partial class dz {
+            internal object[] parentValues;
             /// <summary>
             /// Builds one list row: a two-by-two grid of bound labels whose background and text
             /// colours switch when the cell's IsSelected becomes true.

@@ -34,9 +34,9 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             var textFontSizeScreenConverter = new TextFontSizeScreenConverter();
 
-            var lumberType = new DataTemplate(LoadLumberTypeTemplate);
+            var lumberType = CreateDetailTemplate();
             var volumeType = new DataTemplate(LoadVolumeTypeTemplate);
-            var lumberAndRAttributeType = new DataTemplate(LoadLumberAndRAttributeTypeTemplate);
+            var lumberAndRAttributeType = CreateDetailItemTemplate();
 
             var editTagDetailTemplateSelector = new EditTagDetailTemplateSelector
             {

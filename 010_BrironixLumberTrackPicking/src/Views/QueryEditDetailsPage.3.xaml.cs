@@ -1,4 +1,5 @@
 using Brironix.LumberTrack.Picking.Model.JSON;
+using TagsEdit = Brironix.LumberTrack.Picking.Model.JSON.TagsEdit;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Common.UI.Controls;
 using System;
@@ -8,16 +9,42 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common.Interfaces;
-using Brironix.LumberTrack.Common.Services;
-using Model.Session.Contract;
-using Brironix.DeviceConnect;
 using Brironix.LumberTrack.Common.Exceptions;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryEditDetailsPage : Brironix.LumberTrack.Common.UI.Controls.HHStatusBarContentPage
     {
+        public event EventHandler<bool> DetailsSaved;
+        QueryEditDetailsPageViewModel editDetailModel;
+        QueryTagEditViewModel mainModel;
+        TagsEdit.Detail detailItem;
+        string TagType;
+        bool enabledTagType;
+        Model.Session session;
+
+        public QueryEditDetailsPage(QueryTagEditViewModel editPageModel, bool enabledTagType) : this()
+        {
+            session = (Model.Session)((App)Application.Current).Session;
+            mainModel = editPageModel;
+            this.enabledTagType = enabledTagType;
+            TagType = editPageModel.TagType;
+            editDetailModel = new QueryEditDetailsPageViewModel(editPageModel.RootEditTag.Tags?.Detail, TagType, mainModel, enabledTagType);
+            BindingContext = editDetailModel;
+            TagDetailsList.ItemTapped += EditTags;
+            addIcon.Clicked += (s, e) => AddTags(s, null);
+            Title = "Edit Tag Detail";
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Rebuilding the view model copies the edited lines back into mainModel's post list.
+            var detailEdit = editDetailModel.TagsDetailList.Select(d => new TagsEdit.Detail { tagNum = d.tagNum, product = d.product, pcsWidth = d.pcsWidth, pcsLength = d.pcsLength, decLength = d.decLength, pcsSize = d.pcsSize, grade = d.grade, volume = d.volume, pieces = d.pieces, weightQuantity = d.weightQuantity, weightUnit = d.weightUnit, FinalQty = d.FinalQty, WidthQty = d.WidthQty, Attribute = d.Attribute }).ToList();
+            editDetailModel = new QueryEditDetailsPageViewModel(detailEdit, editDetailModel.TypeVal, mainModel, enabledTagType);
+            TagDetailsList.ItemsSource = editDetailModel.TagsDetailList;
+            BindingContext = editDetailModel;
+        }
 
         /// <summary>
         /// Raises this page's DetailsSaved with the same flag after recording it on the shared

@@ -7,18 +7,10 @@ namespace Brironix.LumberTrack.Picking.Views
     using Model = Brironix.LumberTrack.Picking.Model;
     
     using Brironix.LumberTrack.Common;
-    using Brironix.LumberTrack.Common.Services;
     using Brironix.LumberTrack.Common.UI.Behaviors;
     using Brironix.LumberTrack.Common.UI.Controls;
-    using Brironix.LumberTrack.Common.UI.Controls.Behaviors;
     using Brironix.LumberTrack.Common.UI.Converters;
-    using Brironix.LumberTrack.Common.UI.Picking;
-    using Brironix.LumberTrack.Common.UI.View;
-    using Brironix.LumberTrack.Common.UI.View.Pick;
-    using Brironix.LumberTrack.Common.UI.View.Table;
-    using Brironix.LumberTrack.Picking.Behaviors;
 
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class QueryEditDetailsPage : HHStatusBarContentPage
     {
         /// <summary>
@@ -62,6 +54,21 @@ namespace Brironix.LumberTrack.Picking.Views
             grid.Children.Add(CreateValueLabel(cell, "gradeValue", "grade", 2));
             grid.Children.Add(CreateValueLabel(cell, "piecesValue", "FinalQty", 3));
 
+            cell.View = grid;
+            return cell;
+        }
+
+        private PickingListCell LoadVolumeTypeTemplate()
+        {
+            var cell = new PickingListCell { StyleId = "ViewCell1" };
+            var grid = new Grid { RowSpacing = 0 };
+            grid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.8, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(0.8, GridUnitType.Star) });
+            grid.Children.Add(CreateValueLabel(cell, "lengthValue", "pcsLength", 0));
+            grid.Children.Add(CreateValueLabel(cell, "gradeValue", "grade", 1));
+            grid.Children.Add(CreateValueLabel(cell, "piecesValue", "FinalQty", 2));
             cell.View = grid;
             return cell;
         }

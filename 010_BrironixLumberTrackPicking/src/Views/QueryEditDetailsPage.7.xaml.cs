@@ -1,19 +1,12 @@
 using Brironix.LumberTrack.Common.UI.Controls;
-using Brironix.LumberTrack.Common.UI.Utilities;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryEditDetailsPage : HHStatusBarContentPage
     {
-        public QueryEditDetailsPage()
-        {
-            InitializeComponent();
-        }
-
         // Row template: piece length and final quantity, highlighted while the cell is selected.
         private DataTemplate CreateDetailItemTemplate()
         {

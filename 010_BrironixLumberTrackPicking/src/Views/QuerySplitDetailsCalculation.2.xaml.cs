@@ -15,6 +15,29 @@ namespace Brironix.LumberTrack.Picking.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QuerySplitDetailsCalculation : HHStatusBarContentPage
     {
+        private QueryTagEditViewModel mainModel;
+        private GetTagSplitWithDetailsViewModel tagSplitWithDetailsModel;
+        private string barCodeDelimiter;
+        private TagDetail selectedDetail;
+
+        public QuerySplitDetailsCalculation(QueryTagEditViewModel mainModel)
+        {
+            InitializeComponent();
+            var session = (Model.Session)((App)Application.Current).Session;
+            barCodeDelimiter = string.IsNullOrEmpty(session.BarcodeDelimiter) ? "%" : session.BarcodeDelimiter;
+            this.mainModel = mainModel;
+            mainModel.IsVisibleScanEntriesSection = session.IsBarcodeSplitting;
+            tagSplitWithDetailsModel = mainModel.TagSplitWithDetailsModel;
+            BindingContext = mainModel;
+            saveIcon.Clicked += OnSaveTapped;
+            TagDetailsList.ItemTapped += OnTagDetailsList_RowTapped;
+            scanValue1.Completed += OnSplitIconTapped;
+            scanValue2.Completed += OnSplitIconTapped;
+            scanValue3.Completed += OnSplitIconTapped;
+        }
+
+        private void GetTotal() => mainModel.GetTotal();
+
         private async void OnSplitIconTapped(object sender, EventArgs e)
         {
             if (sender is Entry scanValue)

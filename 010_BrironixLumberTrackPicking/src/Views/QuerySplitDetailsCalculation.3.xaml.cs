@@ -9,6 +9,9 @@ namespace Brironix.LumberTrack.Picking.Views
     {
         private sealed partial class SplitDetailsCellTemplate
         {
+            internal object[] parentValues;
+            internal object root;
+
             #region Loaders
 
             internal object LoadDataTemplate()

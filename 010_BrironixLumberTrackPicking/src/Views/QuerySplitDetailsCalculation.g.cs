@@ -9,6 +9,12 @@ namespace Brironix.LumberTrack.Picking.Views {
     
     public partial class QuerySplitDetailsCalculation : Brironix.LumberTrack.Common.UI.Controls.HHStatusBarContentPage {
         
+        private ToolbarItem saveIcon;
+        private Grid GridScanEntries;
+        private Label pcsLabel, mbfLabel, feetLabel, origLabel, currLabel, pcsOrigValue, mbfOrigValue, feetOrigValue, pcsCurrValue, mbfCurrValue, feetCurrValue;
+        private HHIconEntry scanValue1, scanValue2, scanValue3;
+        private PickingList TagDetailsList;
+
         private void InitializeComponent() {
             TextFontSizeScreenConverter textFontSizeScreenConverter = new TextFontSizeScreenConverter();
             ResourceDictionary resources = new ResourceDictionary();
@@ -145,7 +151,7 @@ namespace Brironix.LumberTrack.Picking.Views {
             TagDetailsList.SetBinding(global::Xamarin.Forms.ItemsView<Xamarin.Forms.Cell>.ItemsSourceProperty, new Binding("Details", BindingMode.OneWay));
             TagDetailsList.VerticalOptions = LayoutOptions.FillAndExpand;
             DataTemplate detailsTemplate = new DataTemplate();
-            DetailsTemplateLoader detailsTemplateLoader = new DetailsTemplateLoader();
+            SplitDetailsCellTemplate detailsTemplateLoader = new SplitDetailsCellTemplate();
             detailsTemplateLoader.parentValues = new object[] { detailsTemplate, TagDetailsList, GridScanEntries, this };
             detailsTemplateLoader.root = this;
             ((IDataTemplate)detailsTemplate).LoadTemplate = new Func<object>(detailsTemplateLoader.LoadDataTemplate);
@@ -187,7 +193,7 @@ namespace Brironix.LumberTrack.Picking.Views {
         }
 
         private void ArrangeScanEntry(HHIconEntry entry, int column, string placeholder, string valuePath) {
-            entry.SetValue(Layout.PaddingProperty, new Thickness(0.0));
+            entry.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0.0));
             Grid.SetRow(entry, 1);
             Grid.SetColumn(entry, column);
             entry.SetValue(HHIconEntry.PlaceholderProperty, placeholder);

@@ -33,7 +33,7 @@ namespace Brironix.LumberTrack.Picking.Views
         /// </summary>
         public QuerySplitEditTagDetail(TagDetailEditSave.TagDetailOption tagDetailOption, QueryTagEditViewModel mainModel,
                                             GetTagSplitWithDetailsViewModel splitDetailsModel, int DetailId,
-                                            QueryEditDetailsPageViewModel editModel)
+                                            QueryEditDetailsPageViewModel editModel = null)
         {
             InitializeComponent();
             // Used as an index into mainModel.Details, and only on the Edit path.

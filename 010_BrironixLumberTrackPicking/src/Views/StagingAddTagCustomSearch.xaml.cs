@@ -17,6 +17,7 @@ namespace Brironix.LumberTrack.Picking.Views
         PickingOrderDetailsSummaryViewModel SumModel;
         PickingOrderDetailsViewModel DetModel;
         bool IsSum;
+        public string Text { get => SearchBar.ViewModel.SearchText; set => SearchBar.ViewModel.SearchText = value; }
 
         /// <summary>
         /// The model argument must be a PickingOrderDetailsSummaryViewModel when isSummary is true

@@ -1,0 +1,6 @@
+namespace Brironix.LumberTrack.Picking.ViewModel
+{
+    public class QueryEditTagDetailSingularViewModel
+    {
+    }
+}
