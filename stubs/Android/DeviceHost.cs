@@ -40,6 +40,7 @@ namespace Android
         {
             Dialogs.Clear(); Toasts.Clear(); Errors.Clear(); Sounds.Clear(); OpenedUris.Clear(); StartedIntents.Clear();
             InBackground = Finished = false;
+            if (!OnMainThread) { operations = 0; while (queue.TryTake(out _)) { } }
             Activity = activity;
             RunOnMain(() => activity.Create(state));
         }

@@ -50,6 +50,12 @@ namespace LumberTrack.Picking.Tests
             for (int i = 0; ; i++)
                 try { Http.GetAsync(Url).Result.EnsureSuccessStatusCode(); break; }
                 catch when (i < 100) { Thread.Sleep(200); }
+            // A new app process starts without the last test's sign-in.
+            if (Xamarin.Forms.Application.Current != null)
+            {
+                Session.Instance.Disconnect();
+                Brironix.LumberTrack.Common.Android.Data.Authenticator.Instance.Logoff();
+            }
             FirstScreen = Device.Start(Path.Combine(Root, "011_BrironixLumberTrack"), Folder);
         }
 

@@ -50,6 +50,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         {
             return Task.Run(async () =>
             {
+                if (button == MessageBoxButtons.OKCancel)
+                    return await DisplayAlert(message, title, "OK", "Cancel", page);
                 if (button != MessageBoxButtons.YesNo)
                     return await DisplayAlert(message, title, button.ToString(), null, page);
                 else

@@ -83,7 +83,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             await Navigation.PushAsync(new QueryTagCategoriesConfig(mainViewModel.CategSearchViewModel.SearchText.ToUpper(),
                                 TagCategConfigOptions.Main));
                         else
-                            await MessageBox.Show(categModuleInfo.ErrorMessage, forceClose: false);
+                            await MessageBox.Show(categModuleInfo.ErrorMessage);
                     }
                     catch (AggregateException ae)
                     {
@@ -165,14 +165,14 @@ namespace Brironix.LumberTrack.Picking.Views
                         // message whether or not resultOK is set.
                         if (!modelViewModule.resultOK && !modelViewModule.Completed)
                         {
-                            await MessageBox.Alert("No records found.", autoClose: false);
+                            await MessageBox.Alert("No records found.", forceToast: false);
                             mainViewModel.ShippingSearchViewModel.SearchText = string.Empty;
                         }
                         else if (modelViewModule.Completed == true)
                         {
                             // wor_par is a double, but whole numbers print without decimals, e.g.
                             // 1234 shows as "Work Order 1234".
-                            await MessageBox.Alert("Work Order " + wor_par + " is already completed. Please try a different one.", autoClose: false);
+                            await MessageBox.Alert("Work Order " + wor_par + " is already completed. Please try a different one.", forceToast: false);
                             mainViewModel.ShippingSearchViewModel.SearchText = string.Empty;
                         }
                         else
@@ -205,13 +205,11 @@ namespace Brironix.LumberTrack.Picking.Views
                     {
                         throw new Exception(mobilePickingitem.RootMobilePickingItem.errors.FirstOrDefault()._errorMsg);
                     }
-                    await MessageBox.Alert("Tag " + text + " has been unpicked", keepOpen: true,
-                         autoClose: true, isCloseButtonVisible: true);
+                    await MessageBox.Alert("Tag " + text + " has been unpicked");
                 }
                 catch (Exception ex)
                 {
-                    // Errors show without a close button, while success shows one.
-                    await MessageBox.Alert(ex.Message, keepOpen: true, autoClose: true, isCloseButtonVisible: false);
+                    await MessageBox.Alert(ex.Message);
                 }
             };
 
@@ -361,7 +359,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     // Resets the box to the last saved category before the dialog opens.
                     mainViewModel.CategSearchViewModel.SearchText = this.ProType;
-                    await this.PushDialogAsync(searchBarCateg, actionFocusCateg, DialogMode.On);
+                    await this.PushDialogAsync(searchBarCateg, actionFocusCateg, DialogMode.Header);
                 }
                 IsProcessing = false;
             }
@@ -446,7 +444,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     Keyboard = searchBar.Keyboard
                 };
-                await this.PushDialogAsync(newSearchBar, actionFocus, DialogMode.On);
+                await this.PushDialogAsync(newSearchBar, actionFocus, DialogMode.Header);
             }
             catch (AggregateException ae)
             {
@@ -500,7 +498,7 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             try
             {
-                await this.PushDialogAsync(searchBarQuery, actionFocusQuery, DialogMode.On);
+                await this.PushDialogAsync(searchBarQuery, actionFocusQuery, DialogMode.Header);
             }
             catch (AggregateException ae)
             {
@@ -600,9 +598,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 }
                 else
                 {
-                    await MessageBox.Alert("Please, verify your Network Connection.",
-                       keepOpen: true,
-                       autoClose: true);
+                    await MessageBox.Alert("Please, verify your Network Connection.");
                 }
                 return hasInternetConnection;
             });
@@ -615,7 +611,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 IsProcessing = true;
                 if (await ValidateConnectivity())
                 {
-                    await this.PushDialogAsync(searchBarUnTag, actionFocusUntag, DialogMode.On);
+                    await this.PushDialogAsync(searchBarUnTag, actionFocusUntag, DialogMode.Header);
                 }
                 IsProcessing = false;
             }

@@ -1,0 +1,220 @@
+using System;
+using System.Linq;
+using Android;
+using Brironix.LumberTrack.Common.Android.Data;
+using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Objects;
+using Brironix.LumberTrack.Common.UI.Pages;
+using Brironix.LumberTrack.Picking;
+using Brironix.LumberTrack.Picking.ViewModel;
+using Brironix.LumberTrack.Picking.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace LumberTrack.Picking.Tests
+{
+    [Collection("device")]
+    public class SignInJobsTests
+    {
+        static App App => (App)Xamarin.Forms.Application.Current;
+
+        // Points the app at the server as Connection Setup stores it, without signing in.
+        static void PointAtServer(PickingDevice app) { App.Url = app.Url; App.UrlAlternative = app.MobileServiceUrl; }
+
+        // Session and Codes Master logon are process-wide singletons; a new app process starts without either.
+        static PickingDevice Start() { Brironix.LumberTrack.Picking.Model.Session.Instance.Disconnect(); Authenticator.Instance.Logoff(); return new PickingDevice(); }
+
+        // A dialog left open keeps its page's handler waiting on the device's main thread after the test.
+        static void CloseDialogs(PickingDevice app) { for (int i = 0; i < 5 && DeviceHost.Dialogs.Count > 0; i++) app.Device.Run("back"); }
+
+        static string Code(string prefix, string code) => LocalData.GetField($"SELECT Val FROM Code WHERE Prefix = '{prefix}' AND Code = '{code}'")?.ToString();
+
+        static string OpenCodesMaster(PickingDevice app)
+        {
+            app.Device.Run("menu");
+            app.Device.Run("select listView Settings");
+            app.Device.Run("type passText " + Code("CONFIG", "PASSWORD"));
+            return app.Device.Run("tap CodesMaster");
+        }
+
+        // The row's pencil or trash button, on the row opened as the cell renderer opens it on a tap.
+        static string RowButton(PickingDevice app, string code, int button)
+        {
+            DeviceHost.RunOnMain(() =>
+            {
+                var grid = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<HHListView>("grdGrid");
+                var cell = ((ITemplatedItemsView<Cell>)grid).TemplatedItems.OfType<HHViewCell>().First(c => c.BindingContext.ToString().Contains("Code = " + code + ","));
+                cell.IsExpanded = true;
+                ((IButtonController)((Grid)cell.DynamicContent).Children[button]).SendClicked();
+            });
+            return app.Device.Screen();
+        }
+
+        [Fact]
+        public void LogOnIsRefusedByTheLicenceCheckAndBehindItTheSessionIsFilled()
+        {
+            using var app = Start();
+            PointAtServer(app);
+            app.Device.Run("type Username admin");
+            var screen = app.Device.Run("tap logonButton");
+            Assert.Contains("You have exceeded the license count.", screen);
+            Assert.False(App.IsDeviceLicensed);
+            app.Device.Run("answer OK");
+
+            app.SignIn(() => new AboutDialog());
+            var session = (Brironix.LumberTrack.Picking.Model.Session)App.Session;
+            Assert.True(session.IsConnected);
+            Assert.Equal("MAIN", session.DefaultLocation);
+            Assert.True(new MainScreenInventoryViewModel().IsMainMenuShippingVisible);
+            Assert.Contains("Sign Out", app.Device.Run("menu"));
+        }
+
+        [Fact]
+        public void WorkOfflineNeedsTheStoredLicenceFlag()
+        {
+            using var app = Start();
+            Assert.Contains("enter a valid MobileService URL", app.Device.Run("tap workOfflineButton"));
+            app.Device.Run("answer OK");
+            PointAtServer(app);
+            var screen = app.Device.Run("tap workOfflineButton");
+            Assert.Contains("You have exceeded the license count.", screen);
+            Assert.Contains("(LogonScreen)", screen);
+            CloseDialogs(app);
+        }
+
+        [Fact]
+        public void SignOutLogsOffAtTheServerAndShowsTheSignInPage()
+        {
+            using var app = Start();
+            app.SignIn(() => new AboutDialog());
+            app.Device.Run("menu");
+            var screen = app.Device.Run("select listView Sign Out");
+            Assert.Contains("(LogonScreen)", screen);
+            Assert.False(App.Session.IsConnected);
+            Assert.Contains("[0] Connection Setup", app.Device.Run("menu"));
+            Assert.Equal(System.Net.HttpStatusCode.Unauthorized, app.Http.GetAsync(app.Url + "web/v1/Users/Defaults").Result.StatusCode);
+        }
+
+        [Fact]
+        public void ConnectionSetupChecksTheUrlsAndTheLicence()
+        {
+            using var app = Start();
+            app.Device.Run("menu");
+            app.Device.Run("select listView Connection Setup");
+            app.Device.Run("type url " + app.Url);
+            app.Device.Run("type urlAlternative " + app.MobileServiceUrl);
+            var screen = app.Device.Run("tap Save");
+            Assert.Contains("Please, enter a valid URL for offline web services", screen);
+            Assert.False(App.IsDeviceLicensed);
+            Assert.Equal("", App.UrlAlternative);
+            app.Device.Run("answer OK");
+            app.Device.Run("type urlAlternative ");
+            Assert.Contains("Please, enter a valid URL for offline web services", app.Device.Run("tap Save"));
+            CloseDialogs(app);
+        }
+
+        [Fact]
+        public void PreferencesHideMainMenuButtons()
+        {
+            using var app = Start();
+            app.Device.Run("menu");
+            app.Device.Run("select listView Preferences");
+            app.Device.Run("tap HideMainMenuShippingSwitch");
+            var screen = app.Device.Run("tap btnOk");
+            Assert.Contains("(LogonScreen)", screen);
+            Assert.True((bool)App.Properties["HideMainMenuShipping"]);
+            Assert.False(new MainScreenInventoryViewModel().IsMainMenuShippingVisible);
+            Assert.True(new MainScreenInventoryViewModel().IsMainMenuQueryVisible);
+        }
+
+        [Fact]
+        public void CodesMasterAddsEditsAndDeletesLocationCodes()
+        {
+            using var app = Start();
+            Assert.Contains("(CodesMasterForm)", OpenCodesMaster(app));
+            app.Device.Run("tap internalPicker");
+            app.Device.Run("answer LOC");
+            app.Device.Run("tap Add");
+            app.Device.Run("type entryCode MAIN");
+            app.Device.Run("type entryValue Main yard");
+            app.Device.Run("tap okButton");
+            Assert.Contains("toast: Code MAIN has been saved", app.Device.Run("answer Yes"));
+            Assert.Equal("Main yard", Code("LOC", "MAIN"));
+
+            RowButton(app, "MAIN", 0);
+            app.Device.Run("type entryValue Main yard 2");
+            app.Device.Run("tap okButton");
+            Assert.Contains("toast: Code MAIN has been updated", app.Device.Run("answer Yes"));
+            Assert.Equal("Main yard 2", Code("LOC", "MAIN"));
+
+            Assert.Contains("Are you sure?", RowButton(app, "MAIN", 1));
+            Assert.Contains("toast: Code MAIN has been deleted", app.Device.Run("answer Yes"));
+            Assert.Null(Code("LOC", "MAIN"));
+        }
+
+        [Fact]
+        public void PurgeAndRunSeedRunFromTheSettingsPage()
+        {
+            using var app = Start();
+            app.Device.Run("menu");
+            app.Device.Run("select listView Settings");
+            Assert.Contains("Are you certain you want to purge all exported  data?", app.Device.Run("tap Purge"));
+            Assert.Contains("Purge successfully done.", app.Device.Run("answer OK"));
+            LocalData.ExecSQL("INSERT INTO Code (Prefix, Code, Val) VALUES ('DEFAULTS', 'INVENTORY', 'X')");
+            app.Device.Run("tap RunSeed");
+            Assert.Null(Code("DEFAULTS", "INVENTORY"));
+            CloseDialogs(app);
+        }
+
+        [Fact]
+        public void AboutShowsTheVersion()
+        {
+            using var app = Start();
+            app.Device.Run("menu");
+            Assert.Contains("version: 10.9.1", app.Device.Run("select listView About"));
+        }
+
+        [Fact]
+        public void PrivacyPolicyOpensItsPage()
+        {
+            using var app = Start();
+            app.SignIn(() => new AboutDialog());
+            app.Device.Run("menu");
+            app.Device.Run("select listView Privacy Policy");
+            Assert.Contains("http://www.vendor.example/company/privacy.aspx", DeviceHost.OpenedUris);
+        }
+
+        [Fact]
+        public void UserProfileSavesTheSignatureAtTheServer()
+        {
+            using var app = Start();
+            app.SignIn(() => new AboutDialog());
+            app.Device.Run("menu");
+            Assert.Contains("saveButton [Save]", app.Device.Run("select listView User Profile"));
+            app.Device.Run("tap saveButton");
+            DeviceHost.RunOnMain(() =>
+            {
+                var pad = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<SignatureLayout>("padView");
+                pad.Signature = new object();
+                pad.SetImage(new byte[] { 1, 2, 3 });
+            });
+            Assert.Contains("Signature successfully saved.", app.Device.Run("tap saveButton"));
+            Assert.Contains("AQID", app.Server("store/users"));
+            CloseDialogs(app);
+        }
+
+        [Fact]
+        public void TheCodesMasterPasswordIsCheckedIgnoringCase()
+        {
+            using var app = Start();
+            app.Device.Run("menu");
+            app.Device.Run("select listView Settings");
+            app.Device.Run("type passText wrong");
+            Assert.Contains("Invalid password.", app.Device.Run("tap CodesMaster"));
+            app.Device.Run("answer OK");
+            app.Device.Run("type passText " + Code("CONFIG", "PASSWORD").ToLowerInvariant());
+            Assert.Contains("(CodesMasterForm)", app.Device.Run("tap CodesMaster"));
+            CloseDialogs(app);
+        }
+    }
+}
