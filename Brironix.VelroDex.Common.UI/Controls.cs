@@ -18,7 +18,7 @@ namespace Brironix.VelroDex.Common.UI
 
     public class VelroDexButton : Button
     {
-        public enum ButtonKind { Primary, PrimaryAccent, Secondary, Danger, Large }
+        public enum ButtonKind { Primary, PrimaryAccent, Secondary, Danger, Large, Default }
         public static readonly BindableProperty KindProperty = BindableProperty.Create(nameof(Kind), typeof(ButtonKind), typeof(VelroDexButton), ButtonKind.Primary);
         public ButtonKind Kind { get => (ButtonKind)GetValue(KindProperty); set => SetValue(KindProperty, value); }
         public string Icon { get; set; }
@@ -64,7 +64,8 @@ namespace Brironix.VelroDex.Common.UI
         public bool PermissiveNumericKeyboard { get; set; }
         public void SelectAllOnFocus(bool value) => selectAllOnFocus = value;
         public void SelectAllText() { CursorPosition = 0; SelectionLength = Text?.Length ?? 0; }
-        public void RequestSoftKeyboard() => Focus();
+        public event EventHandler SoftKeyboardRequested;
+        public void RequestSoftKeyboard() { Focus(); SoftKeyboardRequested?.Invoke(this, EventArgs.Empty); }
         public void RequestFocus() => Focus();
         public void SetFocus() => Focus();
         public void SetCursorAtTheEnd() { CursorPosition = Text?.Length ?? 0; SelectionLength = 0; }
@@ -77,12 +78,24 @@ namespace Brironix.VelroDex.Common.UI
         public bool IsHardwareScan { get; private set; }
         public void SetBarcodeHDWScan(bool value) => IsHardwareScan = value;
         public void ForceSendCompleted() => SendCompleted();
+        public event EventHandler Clicked;
+        public void InvokeClick() => Clicked?.Invoke(this, EventArgs.Empty);
     }
 
     public class BarcodeScanningInput : StackLayout
     {
         readonly List<string> cache = new List<string>();
         public event EventHandler<string> BarcodeScanned;
+        public event EventHandler ScanningStarted;
+        public event EventHandler ScanningCancelled;
+        public event EventHandler ScanningInputCleared;
+        public int MaxLength { get; set; } = 255;
+        /// <summary>Ends a hardware scan: what the entry holds is taken as the scanned code.</summary>
+        public void Invoke() { ScanningStarted?.Invoke(this, EventArgs.Empty); OnScanned(Entry.Text); }
+        /// <summary>Calls back once the scan in progress has been handed to BarcodeScanned (which runs on the caller's thread).</summary>
+        public void WaitForHDWScanProcessCompletion(Action completed) => Device.BeginInvokeOnMainThread(completed);
+        public void Clear() { Entry.Text = string.Empty; ScanningInputCleared?.Invoke(this, EventArgs.Empty); }
+        public void CancelScanning() => ScanningCancelled?.Invoke(this, EventArgs.Empty);
         public BarcodeScanningEntry Entry { get; } = new BarcodeScanningEntry { StyleId = "barcodeEntry", HorizontalOptions = LayoutOptions.FillAndExpand };
         public BarcodeScanningInput()
         {
@@ -212,6 +225,7 @@ namespace Brironix.VelroDex.Common.UI
         public event EventHandler<DataChangeEventArgs<bool>> EnableShadowChanged;
         public bool EnableShadow { get => (bool)GetValue(EnableShadowProperty); set => SetValue(EnableShadowProperty, value); }
         public bool HideHorizontalLimits { get; set; }
+        public bool HideVerticalLimits { get; set; }
     }
 
     public class FocusableStackLayout : StackLayout { }
@@ -223,7 +237,79 @@ namespace Brironix.VelroDex.Common.UI
         public event EventHandler OrientationChanged;
     }
 
-    public class PopupContentView : ContentView { }
+    public class PopupContentView : ContentView, ISoftInputModeAdjuster
+    {
+        public bool InvalidateAdjustOnLittleSpace { get; set; }
+        public event EventHandler<bool> ContentPageDialogChanged;
+        public event EventHandler OrientationChanged;
+    }
+
+    /// <summary>Keeps a numeric scanning input to digits once the numeric keyboard is replaced by raw number input.</summary>
+    public class BarcodeScanningBehavior : Behavior<StackLayout>
+    {
+        protected override void OnAttachedTo(StackLayout bindable) { base.OnAttachedTo(bindable); if (bindable is BarcodeScanningInput input) input.Entry.TextChanged += OnTextChanged; }
+        protected override void OnDetachingFrom(StackLayout bindable) { if (bindable is BarcodeScanningInput input) input.Entry.TextChanged -= OnTextChanged; base.OnDetachingFrom(bindable); }
+        void OnTextChanged(object sender, TextChangedEventArgs e) { var digits = new string((e.NewTextValue ?? string.Empty).Where(char.IsDigit).ToArray()); if (digits != (e.NewTextValue ?? string.Empty)) ((Entry)sender).Text = digits; }
+    }
+
+    /// <summary>A picker shown as a frame; it asks its platform renderer to open the picking dialog.</summary>
+    public class BasePicker : Frame
+    {
+        public event EventHandler PickerDialogOpened;
+        public void OpenPickerDialog() => PickerDialogOpened?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>A control that takes Enter in a popup before the primary button when nothing has focus.</summary>
+    public interface IKeyboardablePopupPriority { }
+
+    /// <summary>A button showing an icon-font glyph.</summary>
+    public class IconButton : Button { }
+
+    /// <summary>A label that acts as a link: Enter or a tap sends Tapped.</summary>
+    public class VelroDexLinkLabel : Label
+    {
+        public static readonly BindableProperty IsTextUnderlinedProperty = BindableProperty.Create(nameof(IsTextUnderlined), typeof(bool), typeof(VelroDexLinkLabel), false);
+        public bool IsTextUnderlined { get => (bool)GetValue(IsTextUnderlinedProperty); set => SetValue(IsTextUnderlinedProperty, value); }
+        public event EventHandler Tapped;
+        public System.Windows.Input.ICommand Command { get; set; }
+        public void SendTapped() { Tapped?.Invoke(this, EventArgs.Empty); if (Command?.CanExecute(BindingContext) == true) Command.Execute(BindingContext); }
+    }
+
+    /// <summary>A scanning input that remembers what was scanned and offers it back, filtered by what is typed.</summary>
+    public class BarcodeHistoryScanningInput : BarcodeScanningInput
+    {
+        readonly List<string> history = new List<string>();
+        List<string> matches = new List<string>();
+        string typedText = string.Empty;
+        int index = -1;
+        public BarcodeHistoryScanningInput() { BarcodeScanned += (s, code) => { history.Remove(code); history.Insert(0, code); }; }
+        public bool IsHistoryShowed { get; private set; }
+        public IReadOnlyList<string> ShownHistory => IsHistoryShowed ? matches : new List<string>();
+        public void SaveTextBeforeShowHistoryMenu() => typedText = Entry.Text ?? string.Empty;
+        public bool FilterHistory() { matches = history.Where(h => h.StartsWith(typedText, StringComparison.OrdinalIgnoreCase)).ToList(); index = -1; return typedText.Length > 0 && matches.Count > 0; }
+        public void ShowHistoryMenu() => IsHistoryShowed = true;
+        public void CloseHistoryMenu() => IsHistoryShowed = false;
+        public void DismissHistoryMenu() { Entry.Text = typedText; IsHistoryShowed = false; }
+        public void GoNextHistory() { if (index < matches.Count - 1) Entry.Text = matches[++index]; }
+        public void GoPreviousHistory() { if (index > 0) Entry.Text = matches[--index]; else { index = -1; Entry.Text = typedText; } }
+    }
+
+    /// <summary>A camera view: the platform renderer shows the preview, takes the picture and hands back the processed result.</summary>
+    public class VelroDexCamera : View
+    {
+        public event EventHandler TakePictureRequested;
+        public event EventHandler<bool> FlashRequested;
+        public event EventHandler<Objects.PictureTakenEventArgs> PictureTaken;
+        public bool HasFlash { get; set; }
+        public int CompressionQuality { get; set; } = 80;
+        public int PictureMaxDimension { get; set; } = 1600;
+        public int ThumbnailsSize { get; set; } = 200;
+        public int ThumbnailQuality { get; set; } = 60;
+        public void TakePicture() => TakePictureRequested?.Invoke(this, EventArgs.Empty);
+        public void SwitchFlash(bool on) => FlashRequested?.Invoke(this, on);
+        public async Task<Xamarin.Essentials.Location> GetGpsInfo() { try { return await Xamarin.Essentials.Geolocation.GetLastKnownLocationAsync(); } catch (Exception) { return null; } }
+        public async void Invoke(Task<Objects.PictureTakenEventArgs> picture) => PictureTaken?.Invoke(this, await picture);
+    }
 
     /// <summary>Where a signature is drawn; the platform renderer keeps the strokes and makes the image when asked to accept.</summary>
     public class SignatureLayout : BoxView
@@ -243,6 +329,9 @@ namespace Brironix.VelroDex.Common.UI
 
 namespace Brironix.VelroDex.Common.UI.Behaviors
 {
+    /// <summary>Marks a tally entry that shows its own validity colour, so the focus highlight leaves its colour alone.</summary>
+    public class EntryTallyColorValidation : Behavior<Entry> { }
+
     public class StringLengthValidatorBehavior : Behavior<Entry>
     {
         public int MaxLength { get; set; }

@@ -153,6 +153,12 @@ namespace Brironix.VelroDex.Common.UI
     {
         public bool IsLoaded { get; private set; }
         protected override void OnAppearing() { base.OnAppearing(); IsLoaded = true; }
+        public event EventHandler<OrientationChangedEventArgs> OrientationChanged;
+        public event EventHandler<string> RefreshSelectedTabRequested;
+        /// <summary>While set, the platform does not follow tab selections (the tabs are being refreshed).</summary>
+        public bool LockTabs { get; set; }
+        public void RefreshSelectedTab(string title) => RefreshSelectedTabRequested?.Invoke(this, title);
+        public void OnOrientationChangedEx(object sender, OrientationChangedEventArgs args) => OrientationChanged?.Invoke(sender, args);
         protected virtual ISession Session => VelroDexApplication.Instance?.GetSession();
         protected override bool OnBackButtonPressed() { PressBackButton(); return true; }
         public virtual async void PressBackButton() { if (Navigation.NavigationStack.Count > 1) await Navigation.PopAsync(); }
@@ -177,6 +183,13 @@ namespace Brironix.VelroDex.Common.UI
         public override string ToString() => Title;
     }
 
+    /// <summary>The side menu's page: the list of menu items.</summary>
+    public class MenuPage : ContentPage
+    {
+        public MenuPage(ListView list) { ListView = list; Content = list; }
+        public ListView ListView { get; }
+    }
+
     /// <summary>The app's frame: the side menu the app builds (SetOptionsMenu) and the detail page.</summary>
     public class MasterDetailMenuPage : MasterDetailPage
     {
@@ -186,7 +199,7 @@ namespace Brironix.VelroDex.Common.UI
             Title = VelroDexApplication.Instance.ApplicationName;
             menu.ItemTemplate = new DataTemplate(() => { var c = new TextCell(); c.SetBinding(TextCell.TextProperty, nameof(MasterPageItem.Title)); return c; });
             menu.ItemTapped += OnItemTapped;
-            Master = new ContentPage { Title = "Menu", Content = menu };
+            Master = new MenuPage(menu) { Title = "Menu" };
             Detail = new ContentPage();
             IsPresentedChanged += (s, e) => { if (IsPresented) RefreshMenu(); };
             VelroDexApplication.Instance.ApplicationMenuChanged += (s, e) => RefreshMenu();

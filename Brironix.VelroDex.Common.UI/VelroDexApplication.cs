@@ -36,12 +36,14 @@ namespace Brironix.VelroDex.Common.UI
             Application = MobileApplication;
             TaskScheduler.UnobservedTaskException += (s, e) => TaskExceptionObserved?.Invoke(s, e);
             Connectivity.ConnectivityChanged += (s, e) => NetworkStateChanged?.Invoke(s, e);
+            // The frame is there before the activity's OnPostCreate looks into the content view (KeyboardActivity).
+            MainPage = new NavigationPage(new MasterDetailMenuPage());
         }
 
         public static VelroDexApplication Instance => Current as VelroDexApplication;
         public static VelroDexApplication CurrentApplication => Instance;
         public static MobileApplication Application { get; private set; }
-        public static Page CurrentPage => Instance?.WorkingPage;
+        public static VelroDexContentPage CurrentPage => Instance?.WorkingPage as VelroDexContentPage;
         public static bool DisplaySoftInput { get; set; } = true;
         public static bool IsSoftkeyboardVisible
         {
@@ -103,8 +105,7 @@ namespace Brironix.VelroDex.Common.UI
         protected override void OnStart()
         {
             CreateDatabaseWithTables();
-            var master = new MasterDetailMenuPage();
-            MainPage = new NavigationPage(master);
+            var master = (MasterDetailMenuPage)((NavigationPage)MainPage).RootPage;
             master.PushDetail(new LogonScreen(), false);
         }
 

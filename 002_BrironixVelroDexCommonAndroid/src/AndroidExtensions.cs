@@ -10,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 using Brironix.VelroDex.Common.Android.Interfaces;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.Util.Api;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using ICharSequence = Java.Lang.ICharSequence;

@@ -14,6 +14,7 @@ using Xamarin.Forms.Platform.Android;
 using global::Android.Graphics;
 using Brironix.VelroDex.Common.Util;
 using View = global::Android.Views.View;
+using Rect = global::Android.Graphics.Rect;
 
 namespace Brironix.VelroDex.Common.Android
 {

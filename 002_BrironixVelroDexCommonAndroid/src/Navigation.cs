@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.Navigation))]
 namespace Brironix.VelroDex.Common.Android
 {
   using System.Linq;
@@ -13,7 +14,6 @@ namespace Brironix.VelroDex.Common.Android
   using global::Android.Widget;
   using Brironix.VelroDex.Common.Android.CustomRenderers;
   using Brironix.VelroDex.Common.UI;
-  using Brironix.VelroDex.Common.UI.Interfaces;
   using Xamarin.Forms;
   using Xamarin.Forms.Platform.Android;
   using Color = global::Android.Graphics.Color;

@@ -8,6 +8,7 @@ using Brironix.VelroDex.Common.Util;
 
 using Android;
 using Android.App;
+using Activity = Android.App.Activity;
 using Android.Content;
 using Android.Content.PM;
 using Android.Runtime;

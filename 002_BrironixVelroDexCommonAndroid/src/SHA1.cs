@@ -1,9 +1,10 @@
 using System;
 using System.Text;
-using Brironix.VelroDex.Common.UI.Plataform.Android;
 using PCLCrypto;
 
 using static PCLCrypto.WinRTCrypto;
+
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.SHA1))]
 
 namespace Brironix.VelroDex.Common.Android
 {

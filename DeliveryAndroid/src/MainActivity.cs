@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Brironix.VelroDex.Common.Android;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 
 namespace Brironix.VelroDex.Delivery.Android
 {
@@ -10,9 +9,9 @@ namespace Brironix.VelroDex.Delivery.Android
     [Activity(Label = "VelroDex Delivery", MainLauncher = true, NoHistory = true)]
     public class SplashActivity : SplashBaseActivity<MainActivity> { }
 
-    /// <summary>Runs DeliveryApp. Its base becomes BaseActivity (KeyboardActivity) once 002's renderers compile.</summary>
+    /// <summary>Runs DeliveryApp on the VelroDex activity base (BaseActivity, a KeyboardActivity).</summary>
     [Activity(Label = "VelroDex Delivery")]
-    public class MainActivity : FormsApplicationActivity
+    public class MainActivity : BaseActivity
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {

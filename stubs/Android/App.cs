@@ -38,7 +38,7 @@ namespace Android.App
 
     public class Application : ContextWrapper { public static Context Context => DeviceHost.Activity; }
 
-    public class Activity : ContextWrapper
+    public partial class Activity : ContextWrapper
     {
         public Activity() { Window = new Window(this); }
         public Window Window { get; }
@@ -87,7 +87,7 @@ namespace Android.App
         internal void Back() => OnBackPressed();
     }
 
-    public class ActionBar : Java.Lang.Object
+    public partial class ActionBar : Java.Lang.Object
     {
         public string Title { get; set; }
         public View CustomView { get; set; }
@@ -108,7 +108,7 @@ namespace Android.App
     }
     [Flags] public enum StartCommandFlags { None = 0 }
 
-    public class Dialog : Java.Lang.Object, IDialogInterface
+    public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         protected readonly Context context;
         public Dialog(Context context) { this.context = context; Window = new Window(context); }
@@ -123,7 +123,7 @@ namespace Android.App
         public void SetOnKeyListener(IDialogInterfaceOnKeyListener l) => KeyListener = l;
         public virtual void Show() { if (IsShowing) return; IsShowing = true; DeviceHost.Open(this, Describe, Answer, () => { if (!RaiseKey(Keycode.Back, new KeyEvent(KeyEventActions.Up, Keycode.Back))) Cancel(); }); ShowEvent?.Invoke(this, EventArgs.Empty); }
         public virtual void Dismiss() { if (!IsShowing) return; IsShowing = false; DeviceHost.Close(this); DismissEvent?.Invoke(this, EventArgs.Empty); }
-        public virtual void Cancel() => Dismiss();
+        public virtual void Cancel() { CancelEvent?.Invoke(this, EventArgs.Empty); Dismiss(); }
         public View FindViewById(int id) => Window.DecorView.FindViewById(id);
         public void SetCancelable(bool b) { }
         public void SetCanceledOnTouchOutside(bool b) { }
@@ -137,7 +137,7 @@ namespace Android.App
         internal bool RaiseKey(Keycode k, KeyEvent e) { var a = new DialogKeyEventArgs(false, k, e); KeyPress?.Invoke(this, a); return a.Handled || (KeyListener?.OnKey(this, k, e) ?? false); }
     }
 
-    public class AlertDialog : Dialog
+    public partial class AlertDialog : Dialog
     {
         internal string Message;
         internal View View;
@@ -199,7 +199,7 @@ namespace Android.App
         }
     }
 
-    public class DatePickerDialog : AlertDialog
+    public partial class DatePickerDialog : AlertDialog
     {
         readonly EventHandler<DateSetEventArgs> callBack;
         public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context)
@@ -210,7 +210,7 @@ namespace Android.App
             SetButton(-1, "OK", (s, e) => callBack?.Invoke(this, new DateSetEventArgs(new DateTime(DatePicker.Year, DatePicker.Month + 1, DatePicker.DayOfMonth))));
             SetButton(-2, "Cancel", null);
         }
-        public DatePicker DatePicker { get; }
+        public virtual DatePicker DatePicker { get; }
         public bool CalendarViewShown { get; set; }
         public bool SpinnersShown { get; set; }
         public void UpdateDate(int y, int m, int d) => DatePicker.UpdateDate(y, m, d);

@@ -40,7 +40,7 @@ namespace Android.Graphics
         public static Typeface CreateFromAsset(Android.Content.Res.AssetManager mgr, string path) => new Typeface { Asset = path };
         public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface { Style = style, Asset = family?.Asset };
     }
-    [Flags] public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2 }
+    [Flags] public enum TypefaceStyle { Normal = 0, Bold = 1, Italic = 2, BoldItalic = 3 }
     [Flags] public enum PaintFlags { UnderlineText = 8, StrikeThruText = 16, AntiAlias = 1 }
     public class Paint : Java.Lang.Object { public Color Color { get; set; } public Typeface Typeface { get; set; } public float TextSize { get; set; } public PaintFlags Flags { get; set; } public void SetTypeface(Typeface t) => Typeface = t; }
     public class Canvas : Java.Lang.Object { }
@@ -60,7 +60,7 @@ namespace Android.Graphics
     public enum Format { Translucent = -3, Opaque = -1 }
     public class PorterDuff : Java.Lang.Object { public enum Mode { SrcIn = 5, SrcAtop = 9, Multiply = 13 } }
     public enum ImageFormatType { Jpeg = 256 }
-    public class Bitmap : Java.Lang.Object
+    public partial class Bitmap : Java.Lang.Object
     {
         public int Width { get; private set; }
         public int Height { get; private set; }
@@ -72,7 +72,7 @@ namespace Android.Graphics
         public void Recycle() { }
         public class Config : Java.Lang.Object { public static Config Argb8888 { get; } = new Config(); }
     }
-    public static class BitmapFactory { public static Bitmap DecodeByteArray(byte[] d, int o, int l) => Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888); }
+    public static partial class BitmapFactory { public static Bitmap DecodeByteArray(byte[] d, int o, int l) => Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888); }
 }
 
 namespace Android.Graphics.Drawables

@@ -33,7 +33,7 @@ namespace Android.Runtime
 namespace Java.Interop
 {
     public struct JniArgumentValue { public JniArgumentValue(object v) { } }
-    public class JniPeerMembers
+    public partial class JniPeerMembers
     {
         public JniPeerMembers(string jniPeerTypeName, Type managedPeerType) { ManagedPeerType = managedPeerType; }
         public Type ManagedPeerType { get; }
@@ -43,7 +43,7 @@ namespace Java.Interop
 namespace Java.Lang
 {
     public interface ICharSequence : IEnumerable<char> { }
-    public class Object : Android.Runtime.IJavaObject, Android.Runtime.IJavaPeerable
+    public partial class Object : Android.Runtime.IJavaObject, Android.Runtime.IJavaPeerable
     {
         public Object() { }
         protected Object(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) { }
@@ -64,7 +64,7 @@ namespace Java.Lang
         public IEnumerator<char> GetEnumerator() => s.GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => s.GetEnumerator();
     }
-    public class Integer : Object
+    public partial class Integer : Object
     {
         readonly int v;
         public Integer(int v) { this.v = v; }

@@ -29,7 +29,8 @@ namespace Xamarin.Forms
             Context = activity;
             if (DeviceHost.Activity == null) DeviceHost.Activity = activity as Activity;
             if (IsInitialized) return;
-            LoadReferences(activity.GetType().Assembly, new HashSet<string>());
+            AppAssemblies = new HashSet<string> { activity.GetType().Assembly.GetName().Name };
+            LoadReferences(activity.GetType().Assembly, AppAssemblies);
             Device.PlatformServices = new Platform.Android.DevicePlatformServices();
             Device.Info = new Platform.Android.DeviceInfoImpl();
             Device.SetIdiom(TargetIdiom.Phone);
@@ -51,6 +52,8 @@ namespace Xamarin.Forms
             IsInitialized = true;
         }
         static bool Same(string a, string b) => b != null && string.Equals(a?.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
+        /// <summary>The launched activity's assembly and those it references: listed last, so the app's own renderers win over another app's loaded beside it.</summary>
+        internal static HashSet<string> AppAssemblies;
         static void LoadReferences(Assembly a, HashSet<string> seen)
         {
             foreach (var r in a.GetReferencedAssemblies())
@@ -200,7 +203,7 @@ namespace Xamarin.Forms.Platform.Android
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
         public void BeginInvokeOnMainThread(Action action) => DeviceHost.Post(action);
         public Ticker CreateTicker() => new DeviceTicker();
-        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).ToArray();
+        public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).OrderBy(a => Forms.AppAssemblies?.Contains(a.GetName().Name) == true ? 1 : 0).ToArray();
         public string GetHash(string input) => GetMD5Hash(input);
         public string GetMD5Hash(string input) => string.Concat(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(input)).Select(b => b.ToString("x2")));
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch

@@ -99,7 +99,7 @@ namespace Xamarin.Forms.Platform.Android
         public PageRenderer(Context context) : base(context) { }
         [Obsolete] public PageRenderer() : base(Forms.Context) { }
     }
-    public class MasterDetailRenderer : VisualElementRenderer<MasterDetailPage>
+    public partial class MasterDetailRenderer : VisualElementRenderer<MasterDetailPage>
     {
         public MasterDetailRenderer(Context context) : base(context) { }
         [Obsolete] public MasterDetailRenderer() : base(Forms.Context) { }

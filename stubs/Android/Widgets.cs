@@ -36,7 +36,7 @@ namespace Android.Widget
     public class ScrollView : FrameLayout { public ScrollView(Context c) : base(c) { } }
     public class ActionMenuView : LinearLayout { public ActionMenuView(Context c) : base(c) { } }
 
-    public class TextView : View
+    public partial class TextView : View
     {
         string text = "";
         public TextView(Context c) : base(c) { }
@@ -230,7 +230,7 @@ namespace Android.Widget
         public class ScrollEventArgs : EventArgs { public ScrollEventArgs(NumberPicker p, NumberPickerScrollState s) { ScrollState = s; } public NumberPickerScrollState ScrollState { get; } }
     }
     public enum NumberPickerScrollState { Idle = 0, TouchScroll = 1, Fling = 2 }
-    public class DatePicker : FrameLayout
+    public partial class DatePicker : FrameLayout
     {
         public DatePicker(Context c) : base(c) { }
         public int Year { get; private set; } = DateTime.Today.Year;

@@ -170,6 +170,7 @@ namespace Brironix.VelroDex.Common.Objects
     public class AdvancedOptionsMobile
     {
         public string ExternalDocumentNaming { get; set; }
+        public int CountryCode { get; set; }
     }
 
     public class UserPermission

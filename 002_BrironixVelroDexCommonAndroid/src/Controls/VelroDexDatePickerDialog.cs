@@ -14,10 +14,8 @@ using Brironix.VelroDex.Common.Util;
 using Xamarin.Forms;
 using View = Android.Views.View;
 using Android.Views;
-using Brironix.VelroDex.Common.Controls;
 using static Brironix.VelroDex.Common.Android.Controls.VelroDexDatePickerDialog;
 using Android.Views.InputMethods;
-using Brironix.VelroDex.Common.Android.CustomRenderers.Filters;
 using Brironix.VelroDex.Common.UI;
 
 namespace Brironix.VelroDex.Common.Android.Controls

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.BarcodeScanningEntry), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.BarcodeScanningEntryCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	using System;
@@ -137,7 +139,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 			// Each key callback returns true when the history menu consumes the key and false to
 			// let normal handling go on.
 			this.Control.SetOnKeyListener(new BarcodeScanningHistoryKeyListener(
-				onEnterCallBack: () =>
+				pressEnterDelegate: () =>
 				{
 					if (this.barcodeHistoryScanningInput.IsHistoryShowed)
 					{
@@ -147,7 +149,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 					this.DispatchPostScanProcessHDW(new KeyEvent(KeyEventActions.Up, Keycode.Enter));
 					return false;
 				},
-				onBackCallBack: () =>
+				dismissDelegate: () =>
 				{
 					if (this.barcodeHistoryScanningInput.IsHistoryShowed)
 					{
@@ -157,7 +159,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
 					return false;
 				},
-				onDpadDownCallBack: (action) =>
+				downDelegate: (action) =>
 				{
 					if (this.barcodeHistoryScanningInput.IsHistoryShowed)
 					{
@@ -172,7 +174,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 					}
 					return false;
 				},
-				onDpadUpCallBack: (action) =>
+				upDelegate: (action) =>
 				{
 					if (this.barcodeHistoryScanningInput.IsHistoryShowed)
 					{
@@ -186,7 +188,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
 					return false;
 				},
-				onKeyUpCallBack: () =>
+				alphanumericDelegate: () =>
 				{
 					// The typed text is saved on every key-up, before filtering, so the menu can
 					// restore it.

@@ -1,3 +1,5 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.BaseEntry), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.BaseEntryCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	using global::Android.Content;
@@ -54,7 +56,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 			// forced flag and requests focus.
 			if (this.Element.IsFocused && this.Control != null)
 			{
-				this.ShowSoftKeyboard(ShowFlags.Forced);
+				this.ShowSoftKeyboard<BaseEntryCustomRenderer, Entry, FormsEditText>(ShowFlags.Forced);
 			}
 			else
 			{

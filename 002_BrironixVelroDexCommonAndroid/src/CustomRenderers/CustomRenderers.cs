@@ -24,6 +24,17 @@ using Button = Xamarin.Forms.Button;
 using View = Android.Views.View;
 using Color = Android.Graphics.Color;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexCamera), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexCameraRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Button), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.ButtonCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Label), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexSourceSansProRegularLabelCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Editor), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.EditorCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexLabel), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexLabelCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.DatePickerCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.FocusableStackLayout), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.FocusableStackLayoutCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.BarcodeScanningInput), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.BarcodeScanningInputCustomRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexContentPage), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexContentPageRenderer))]
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.BasePicker), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexPickerCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     #region VelroDexCameraRenderer

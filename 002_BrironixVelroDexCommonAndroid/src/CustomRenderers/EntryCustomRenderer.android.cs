@@ -14,6 +14,8 @@ using ANDROID = Android;
 using Android.Text.Method;
 using Android.Text;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.Entry), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.EntryCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

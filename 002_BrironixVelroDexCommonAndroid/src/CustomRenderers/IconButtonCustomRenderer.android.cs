@@ -7,6 +7,8 @@ using Brironix.VelroDex.Common.Android.CustomRenderers;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.UI;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.IconButton), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.IconButtonCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
     {
         /// <summary>

@@ -2,6 +2,8 @@ using Android.Content;
 using Brironix.VelroDex.Common.Android.CustomRenderers;
 using Brironix.VelroDex.Common.UI;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.InputModeAdjusterView), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.InputModeAdjusterViewCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

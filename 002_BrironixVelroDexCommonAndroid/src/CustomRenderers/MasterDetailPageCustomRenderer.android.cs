@@ -4,6 +4,8 @@ using Brironix.VelroDex.Common.Android.CustomRenderers;
 using Brironix.VelroDex.Common.UI;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.MasterDetailPage), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.MasterDetailPageCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

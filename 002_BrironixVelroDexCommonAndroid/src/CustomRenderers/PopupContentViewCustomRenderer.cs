@@ -14,6 +14,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.PopupContentView), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.PopupContentViewCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	/// <summary>

@@ -36,6 +36,17 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 			where TRenderer : ViewGroup, IVisualElementRenderer, ITextRenderer
 			=> e.KeyCode == Keycode.Back && (e.Action == KeyEventActions.Down || renderer.InputMethodManager.HideSoftInputFromWindow(renderer.WindowToken, HideSoftInputFlags.None));
 
+		public static void OnElementChanged<TRenderer, TView, TNativeView>(this TRenderer renderer, ElementChangedEventArgs<TView> e)
+			where TView : InputView
+			where TNativeView : TextView
+			where TRenderer : ViewRenderer<TView, TNativeView>, ITextRenderer, IVisualElementRenderer
+		{
+			// Focus changes and editor actions go to the renderer's ITextRenderer handlers.
+			if (e.OldElement != null) { e.OldElement.Focused -= renderer.OnElementFocused; e.OldElement.Unfocused -= renderer.OnElementFocused; }
+			if (e.NewElement != null) { e.NewElement.Focused += renderer.OnElementFocused; e.NewElement.Unfocused += renderer.OnElementFocused; }
+			if (renderer.Control != null) { renderer.Control.EditorAction -= renderer.OnEditorAction; renderer.Control.EditorAction += renderer.OnEditorAction; }
+		}
+
 		public static void OnEditorAction<TRenderer, TView, TNativeView>(this TRenderer renderer, object sender, TextView.EditorActionEventArgs e)
 				where TView : InputView
 				where TNativeView : TextView

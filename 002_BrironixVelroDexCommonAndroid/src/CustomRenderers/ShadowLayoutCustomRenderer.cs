@@ -21,6 +21,8 @@ using Orientation = Android.Content.Res.Orientation;
 using Path = System.IO.Path;
 using RelativeLayout = Android.Widget.RelativeLayout;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.ShadowLayout), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.ShadowLayoutCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	/// <summary>

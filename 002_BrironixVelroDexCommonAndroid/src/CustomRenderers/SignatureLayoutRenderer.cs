@@ -20,6 +20,8 @@ using Path = System.IO.Path;
 using PointF = System.Drawing.PointF;
 using SizeF = System.Drawing.SizeF;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.SignatureLayout), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.SignatureLayoutRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	/// <summary>

@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Widget;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.CustomControls;
 using Brironix.VelroDex.Common.Android.CustomRenderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

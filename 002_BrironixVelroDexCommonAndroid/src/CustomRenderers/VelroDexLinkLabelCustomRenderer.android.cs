@@ -9,6 +9,8 @@ using Android.Text;
 using Xamarin.Forms.Platform.Android;
 using Brironix.VelroDex.Common.Interfaces;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexLinkLabel), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexLinkLabelCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -16,6 +16,8 @@ using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 using Animation = Android.Views.Animations.Animation;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexTabbedPage), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexTabbedPageCustomRender))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -3,6 +3,8 @@ using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyServiceImpl.DependencyAndroidTargetPlatformHelperImpl))]
+
 namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 {
     public class DependencyAndroidTargetPlatformHelperImpl : ITargetPlatformHelper

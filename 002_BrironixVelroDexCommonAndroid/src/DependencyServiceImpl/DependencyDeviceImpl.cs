@@ -3,6 +3,8 @@ using System;
 using System.Net;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyServiceImpl.DependencyDeviceImpl))]
+
 namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 {
     public class DependencyDeviceImpl : IDevice

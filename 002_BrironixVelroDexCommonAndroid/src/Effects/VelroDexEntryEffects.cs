@@ -2,11 +2,9 @@ using System.ComponentModel;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
-using Brironix.VelroDex.Common.UI.Effects;
 using AView = Android.Views.View;
 using AApplication = Android.App.Application;
 using Xamarin.Forms.Platform.Android;
-using input = Android.Provider.UserDictionary.Words;
 
 namespace Brironix.VelroDex.Common.Android.Effects
 {

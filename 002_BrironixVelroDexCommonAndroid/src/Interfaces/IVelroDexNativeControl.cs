@@ -9,4 +9,7 @@ namespace Brironix.VelroDex.Common.Android.Interfaces
     {
         TNativeView NativeControl { get; }
     }
+
+    /// <summary>Marks a view that wraps a VelroDex native control.</summary>
+    public interface IVelroDexNativeControl { }
 }

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Widget;
 using Brironix.VelroDex.Common.Android.Controls;
-using Brironix.VelroDex.Common.Enumerations;
 using AWidget = Android.Widget;
 
 using AView = Android.Views.View;
