@@ -115,6 +115,33 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
+        public void Job41_ShipmentTagsAreStoredAndExportedToDownloads()
+        {
+            using var app = new PickingDevice();
+            Open(app, () => new BatchShipping());
+            app.Device.Run("tap addIcon");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("ShipNumberValue")).Entry.Text = "4001");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("OrderValue")).Entry.Text = "9001");
+            app.Device.Run("tap saveIcon");
+            Assert.IsType<BatchShipping>(CurrentPage());
+            app.Device.Run("select ShippingList 0");
+            app.Device.Run("answer Tags");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");
+            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            app.Device.Run("back");
+
+            var lines = File.ReadAllLines(Export(app, "GetInfoForfiles", "W").Single(f => Path.GetFileName(f).StartsWith("SHP_00004001_9001_")));
+            Assert.StartsWith("V,IM,SHP,1.0,", lines[0]);
+            Assert.Equal("D,100234", lines[1]);
+
+            app.Device.Run("back");
+            Open(app, () => new BatchShipping());
+            app.Device.Run("tap purge");
+            Assert.Contains("Purge successfully done.", app.Device.Run("answer Yes"));
+            Assert.Empty(DependencyService.Get<ILocalBase>().GetAllRows<Shipments>("LumberTrackPicking.db"));
+        }
+
+        [Fact]
         public void SendWithSendFileWebIsRefusedByTheLicenceCheckAndExportsNothing()
         {
             using var app = new PickingDevice();

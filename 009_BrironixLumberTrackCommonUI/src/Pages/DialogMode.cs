@@ -8,6 +8,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         Alert,
         Header,
         ModalNonDismissable,
-        OkCancel
+        OkCancel,
+        Search
     }
 }

@@ -1,4 +1,11 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Brironix.LumberTrack.Common.Interfaces;
+using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Picking.Model;
+using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Common.UI.Converters;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Xamarin.Forms;
@@ -14,8 +21,125 @@ namespace Brironix.LumberTrack.Picking.Views
         ToolbarItem addIcon;
         ToolbarItem purge;
         PickingList ShippingList;
+        BatchShippingViewModel model;
+        Shipments ShipItem;
+        Session session;
+        ILumberTrackApp currentApp;
+        string sendConfig;
+        string status;
+        string Location;
+        bool SuccessValidate = true;
+        internal HHHeaderSearchBar searchBar;
+        internal Action actionFocus;
 
         #endregion
+
+        // The kept copy's own members (the ones the repeats hold are written against another app).
+        public BatchShipping()
+        {
+            InitializeComponent();
+            sendConfig = DependencyService.Get<IDependencyCodesMasterActions>().IsSendFileConfig().Result;
+            currentApp = (ILumberTrackApp)Application.Current;
+            session = (Session)((App)Application.Current).Session;
+            model = new BatchShippingViewModel();
+            BindingContext = model;
+            DisplaySearchBox();
+            ShippingList.ItemTapped += OnItemTapped;
+            addIcon.Clicked += async (sender, e) => await Navigation.PushAsync(new BatchShippingAddShipment(string.Empty, string.Empty, false, model));
+            sendIcon.Clicked += (sender, e) => AskforAction();
+            purge.Clicked += Purge_Clicked;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // Rebuilt on every appearance so shipments added or edited on pushed pages show up.
+            model = new BatchShippingViewModel();
+            BindingContext = model;
+            DisplaySearchBox();
+        }
+
+        void DisplaySearchBox()
+        {
+            model.ImplementSearchBar(model.ShipmentNumber.ToString(), model.OrderNumber.ToString());
+            searchBar = new HHHeaderSearchBar(model.SearchViewModel, true);
+            actionFocus = () => searchBar.Focus();
+        }
+
+        async void Purge_Clicked(object sender, EventArgs e)
+        {
+            if (await MessageBox.Show("Are you certain you want to purge all exported shipping data?", "LumberTrack Batch - Shipping", MessageBoxButtons.YesNo, this))
+            {
+                await model.Purge(model.ShipmentList);
+                await MessageBox.Show(model.MessagePurge, false, true);
+                model = new BatchShippingViewModel();
+                BindingContext = model;
+            }
+        }
+
+        Task ValidateDevice()
+        {
+            return Task.Run(async () =>
+            {
+                // Checked only with Wi-Fi on and SENDFILEWEB=YES; an empty reply or any FALSE token leaves the device unlicensed.
+                if (session.IsWifiConnected && sendConfig.ToUpper() == "YES")
+                {
+                    currentApp.IsDeviceLicensed = true;
+                    var result = await RegisterMACAddress();
+                    if (string.IsNullOrEmpty(result))
+                    {
+                        SuccessValidate = false;
+                        currentApp.IsDeviceLicensed = false;
+                    }
+                    else if (result.Split(',').Contains("FALSE"))
+                        currentApp.IsDeviceLicensed = false;
+                }
+            });
+        }
+
+        async Task<string> RegisterMACAddress()
+        {
+            try
+            {
+                return await DependencyService.Get<IDependencyWebServicePortalData>().RegisterMACAddress(currentApp.SettingsType.ToString().ToUpper(), null);
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
+
+        // One SHP_ file per shipment with the given status that has tags; the shipment is marked sent once its file is written.
+        async Task<bool> GetInfoForfiles(string status)
+        {
+            var exportOK = false;
+            var time = DateTime.Now;
+            var location = string.Empty;
+            foreach (var item in model.ShipmentList.Where(x => x.Status == status).ToList())
+            {
+                var filename = "SHP_" + item.ShipmentNumber.ToString().PadLeft(8, '0') + "_" + item.OrderNumber.ToString()
+                    + "_" + time.Year.ToString().Substring(2) + time.Month.ToString().PadLeft(2, '0') + time.Day.ToString().PadLeft(2, '0')
+                    + "_" + time.Hour.ToString().PadLeft(2, '0') + time.Minute.ToString().PadLeft(2, '0') + time.Second.ToString().PadLeft(2, '0')
+                    + time.Millisecond.ToString().PadLeft(2, '0') + ".txt";
+                model.ShipmentNumber = item.ShipmentNumber;
+                model.OrderNumber = item.OrderNumber;
+                await model.GetTags();
+                if (model.Tags.Count > 0)
+                {
+                    if (await IsAllowToUse<StoragePermission>(true))
+                        location = DependencyService.Get<IDependencyExportFile>().CreateShippingFile(filename, model.Tags);
+                    if (!string.IsNullOrEmpty(location))
+                    {
+                        await model.UpdateSt(item.OrderNumber, item.ShipmentNumber);
+                        Location = location;
+                        exportOK = true;
+                    }
+                }
+                else
+                    exportOK = false;
+            }
+            return exportOK;
+        }
 
         #region Methods
 
@@ -105,5 +229,31 @@ namespace Brironix.LumberTrack.Picking.Views
             Content = grid;
         }
         #endregion
+
+        // The shipment row of the list, as BatchShipping.xaml lays it out: Ship#, ST, Ord#, TOTAL.
+        class ShippingListTemplate
+        {
+            public object[] parentValues;
+            public BatchShipping root;
+            public object LoadDataTemplate()
+            {
+                var grid = new Grid();
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+                var cells = new[] { ("Ship#:", "ShipmentNumber"), ("ST:", "Status"), ("Ord#: ", "OrderNumber"), ("TOTAL:", "TotalTags") };
+                for (int i = 0; i < cells.Length; i++)
+                {
+                    var stack = new StackLayout { Orientation = StackOrientation.Horizontal };
+                    stack.Children.Add(new Label { Text = cells[i].Item1 });
+                    var value = new Label { FontAttributes = FontAttributes.Bold };
+                    value.SetBinding(Label.TextProperty, new Binding(cells[i].Item2, BindingMode.OneWay));
+                    stack.Children.Add(value);
+                    Grid.SetRow(stack, i / 2);
+                    Grid.SetColumn(stack, i % 2);
+                    grid.Children.Add(stack);
+                }
+                return new PickingListCell { View = grid };
+            }
+        }
     }
 }

@@ -1,4 +1,3 @@
-using Brironix.LumberTrack.Picking.Classes;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -14,7 +13,6 @@ using Brironix.LumberTrack.Common.ORM;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BatchShipping : HHStatusBarContentPage, IPermissionRequest<StoragePermission>
     {
         /// <summary>
