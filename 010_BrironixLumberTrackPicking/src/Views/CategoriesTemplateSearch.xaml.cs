@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.Model.JSON.PostData.CategoriesSaveTemplate;
 using Brironix.LumberTrack.Picking.ViewModel;
