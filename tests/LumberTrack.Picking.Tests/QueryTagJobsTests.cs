@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using Android;
+using Brironix.LumberTrack.Common.Android.Data;
+using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
 using Newtonsoft.Json.Linq;
@@ -88,6 +90,25 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("back");
             Assert.Contains("Tag successfully updated.", app.Device.Run("tap [fa-save] Save"));
             Assert.Equal(77, (double)Tag(app, "100101")["details"][0]["pieces"]);
+        }
+
+        // Job 33: the categories page as MainScreenInventory's categories handler opens it for product type LUM; category 1 changed and saved.
+        [Fact]
+        public void ChangeATagsCategoryByProductType()
+        {
+            using var app = new PickingDevice();
+            foreach (var (p, c, v, s) in new[] { ("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP"), ("GRADESTAMP", "KD-HT", "", ""), ("GRADESTAMP", "HT", "", ""),
+                ("LUM", "LABEL2", "Mill", "MILL"), ("MILL", "North Mill", "", "") })
+                LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{p}', '{c}', '{v}', '{s}')");
+            var screen = app.SignIn(() => new QueryTagCategoriesConfigViewModel("lum".ToUpper(), TagCategConfigOptions.Main).Labels.Any()
+                ? new QueryTagCategoriesConfig("lum".ToUpper(), TagCategConfigOptions.Main) : null);
+            Assert.Contains("Grade Stamp", screen);
+            app.Device.Run("type cboCat1 HT");
+            app.Device.Run("type customEntry 100101");
+            app.Device.Run("tap Go");
+            for (int i = 0; i < 50 && (string)Tag(app, "100101")["tagCat1"] != "HT"; i++) System.Threading.Thread.Sleep(100);
+            Assert.Equal("HT", (string)Tag(app, "100101")["tagCat1"]);
+            Assert.Equal("North Mill", (string)Tag(app, "100101")["tagCat2"]);
         }
     }
 }

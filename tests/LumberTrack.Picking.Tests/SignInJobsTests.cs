@@ -22,7 +22,7 @@ namespace LumberTrack.Picking.Tests
         static void PointAtServer(PickingDevice app) { App.Url = app.Url; App.UrlAlternative = app.MobileServiceUrl; }
 
         // Session and Codes Master logon are process-wide singletons; a new app process starts without either.
-        static PickingDevice Start() { Brironix.LumberTrack.Picking.Model.Session.Instance.Disconnect(); Authenticator.Instance.Logoff(); return new PickingDevice(); }
+        static PickingDevice Start() => new PickingDevice();
 
         // A dialog left open keeps its page's handler waiting on the device's main thread after the test.
         static void CloseDialogs(PickingDevice app) { for (int i = 0; i < 5 && DeviceHost.Dialogs.Count > 0; i++) app.Device.Run("back"); }
@@ -61,11 +61,12 @@ namespace LumberTrack.Picking.Tests
             Assert.False(App.IsDeviceLicensed);
             app.Device.Run("answer OK");
 
-            app.SignIn(() => new AboutDialog());
+            var main = app.SignIn(() => new MainScreenInventory());
             var session = (Brironix.LumberTrack.Picking.Model.Session)App.Session;
             Assert.True(session.IsConnected);
             Assert.Equal("MAIN", session.DefaultLocation);
-            Assert.True(new MainScreenInventoryViewModel().IsMainMenuShippingVisible);
+            Assert.Contains("(MainScreenInventory)", main);
+            Assert.Contains("Shipping", main);
             Assert.Contains("Sign Out", app.Device.Run("menu"));
         }
 

@@ -348,5 +348,6 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         {
             SearchEntry.Focus();
         }
+        public void Hide() => IsVisible = false;
     }
 }

@@ -1,6 +1,7 @@
 namespace Brironix.LumberTrack.Picking.ViewModel
 {
     using System;
+    using System.Linq;
     using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Threading.Tasks;
@@ -304,7 +305,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         /// codes service are used and editModel is never read. Service calls are awaited with
         /// Result, so the constructor blocks until every lookup returns.
         /// </summary>
-        public QueryTagCategoriesConfigViewModel(string proType, TagCategConfigOptions categOption, QueryTagEditViewModel editModel)
+        public QueryTagCategoriesConfigViewModel(string proType, TagCategConfigOptions categOption, QueryTagEditViewModel editModel = null)
         {
             this.Title = "Tag Categories";
             this.categoryOption = categOption;
@@ -781,6 +782,18 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         public Task<ObservableCollection<string>> GetValuesForSequence(string seq)
         {
             return DependencyService.Get<IDependencyCodesMasterActions>().GetValuesForSequence(seq);
+        }
+
+        public Brironix.LumberTrack.Picking.Model.JSON.PostData.CategoriesSaveTemplate.Tag CategPreviousValues { get; set; }
+
+        /// <summary>
+        /// Posts back the categories the last save replaced.
+        /// </summary>
+        public async Task ExecuteUndo(string tagNumber)
+        {
+            var undo = new QueryTagsCategoriesPostTemplate(CategPreviousValues);
+            await undo.SaveCategValues(CategPreviousValues);
+            await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show(undo.HasServiceErrors ? undo.HTTPErrorMessage : undo.RootCategTemp.errors?.FirstOrDefault()?._errorMsg ?? "Changes successfully undone.", false, false);
         }
 
         /// <summary>

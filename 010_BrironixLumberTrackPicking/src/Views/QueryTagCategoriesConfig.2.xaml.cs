@@ -279,6 +279,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 var index4 = this.cat4Value.Text;
                 var index5 = this.cat5Value.Text;
                 var index6 = this.cat6Value.Text;
+                Device.BeginInvokeOnMainThread(() => UpdateCategoriesValues(this.proType));
             };
             // The binding context is set only after every visibility flag and value is filled in,
             // so the first binding pass already sees the final state.

@@ -8,6 +8,13 @@ namespace Brironix.LumberTrack.Picking.Views
 {
     public partial class QueryTagCategoriesConfig : Common.UI.Controls.HHStatusBarContentPage
     {
+        private StackLayout StckSearchBar;
+        private Label protypeLabel, tagToUndo, tagLabel, tagValue, cat1Label, cat2Label, cat3Label, cat4Label, cat5Label, cat6Label;
+        private HHPicker codeMaster, cboCat1, cboCat2, cboCat3, cboCat4, cboCat5, cboCat6;
+        private HHScanEntry entrySearchValue;
+        private HHButton searchButton, undoButton;
+        private HHIconEntryCateg cat1Value, cat2Value, cat3Value, cat4Value, cat5Value, cat6Value;
+
         private void InitializeComponent()
         {
             var textFontSizeScreenConverter = new TextFontSizeScreenConverter();
@@ -86,7 +93,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
             codeMaster = new HHPicker();
             codeMaster.HorizontalOptions = LayoutOptions.FillAndExpand;
-            codeMaster.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            codeMaster.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             Grid.SetColumn(codeMaster, 0);
             Grid.SetRow(codeMaster, 1);
             codeMaster.IsVisible = false;
@@ -267,12 +274,12 @@ namespace Brironix.LumberTrack.Picking.Views
             pickerHolder.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleCboCat" + number, BindingMode.OneWay));
             picker = new HHPicker();
             picker.HorizontalOptions = LayoutOptions.FillAndExpand;
-            picker.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            picker.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             pickerHolder.Children.Add(picker);
             section.Children.Add(pickerHolder);
 
             entry = new HHIconEntryCateg();
-            entry.SetValue(Layout.PaddingProperty, new Thickness(0d));
+            entry.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             ((HHIconEntry)entry).Keyboard = Keyboard.Text;
             // One-way, so typing in the entry never writes back to Cat{n}Value.
             entry.SetBinding(HHIconEntry.TextProperty, new Binding("Cat" + number + "Value", BindingMode.OneWay));

@@ -5,7 +5,7 @@ using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Common.UI.Utils;
-using Brironix.LumberTrack.Picking.Model.JSON.PostData;
+using CategoriesSaveTemplate = Brironix.LumberTrack.Picking.Model.JSON.PostData.CategoriesSaveTemplate;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -145,7 +145,7 @@ namespace Brironix.LumberTrack.Picking.Views
                         // These are the values from before the save, so the change can be undone.
                         // They come from the first BeforeImage tag, and any missing link in the
                         // chain leaves that field null.
-                        categSearchModel.CategPreviousValues = new CategoriesSaveTemplate.Tag()
+                        categModel.CategPreviousValues = categSearchModel.CategPreviousValues = new CategoriesSaveTemplate.Tag()
                         {
                             proType = this.proType,
                             tagNum = saveCategValuesModel?.RootCategTemp?.BeforeImage?.Tag?.FirstOrDefault()?.tagnum,

@@ -5,15 +5,11 @@ using Brironix.LumberTrack.Common;
 using Brironix.LumberTrack.Common.Exceptions;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.ORM;
-using Brironix.LumberTrack.Common.RestClient;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Picking.Model;
 using Brironix.LumberTrack.Picking.ViewModel;
-using PclWebApi.Model;
-using PclWebApi.ModelUtilityExtensions;
-using PclWebApi.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -146,7 +142,7 @@ namespace Brironix.LumberTrack.Picking.Views
         /// Online entry point. Handlers are attached after SelectCategoryOption so the initial
         /// setup does not trigger them.
         /// </summary>
-        public QueryTagCategoriesConfig(string proType, TagCategConfigOptions categOption, QueryTagEditViewModel editModel, bool isOnline = true)
+        public QueryTagCategoriesConfig(string proType, TagCategConfigOptions categOption, QueryTagEditViewModel editModel = null, bool isOnline = true)
         {
             InitializeComponent();
             IsOnline = isOnline;
@@ -182,105 +178,6 @@ namespace Brironix.LumberTrack.Picking.Views
                 (categModel.TagNumber);
 
             searchBar?.Hide();
-        }
-
-        protected async override void OnAppearing()
-        {
-            try
-            {
-                // The product types are reloaded each time the page appears, and the fourth entry
-                // is selected again. Failures are swallowed so the page still shows.
-                var data = await codeMasterActions.GetFromCodesMaster("PRO-TYPE");
-                this.codeMaster.Picker.ItemsSource = data;
-                this.codeMaster.Picker.ItemDisplayBinding = new Binding("Code");
-                this.codeMaster.Picker.SelectedIndex = 3;
-            }
-            catch (Exception)
-            {
-            }
-
-            base.OnAppearing();
-            App.Tc.TagConfigurator.SetActive(this);
-
-            try
-            {
-                // A cancelled session check just leaves the page. Any other failure logs the
-                // error, clears the login and resets the app before leaving.
-                await session.ValidateSessionDate();
-            }
-            catch (AggregateException ex)
-            {
-                if (ex.InnerExceptions.Where(w => w is LumberTrackCanceledException).Any())
-                {
-                    await GoBack();
-                    return;
-                }
-
-                if (ex.IsTaskCancelException())
-                {
-                    await GoBack();
-                    return;
-                }
-
-                HHSoftLogReporter.ReportException(ex);
-                session.CleanLoginInfo();
-                (Application.Current as App).Reset();
-                await GoBack();
-
-                // This instruction does not run, since in App.cs the MainPage is set again, however keep the instruction in here for being defensive: in case InitialPage of App is other than login page
-                return;
-            }
-            catch (Exception ex)
-            {
-                HHSoftLogReporter.ReportException(ex);
-                DisplayAlert("System Date", "The system date is not equal to the session date. Attempting to log", "OK");
-                session.CleanLoginInfo();
-                (Application.Current as App).Reset();
-
-                await GoBack();
-
-                // This instruction does not run, since in App.cs the MainPage is set again, however keep the instruction in here for being defensive: in case InitialPage of App is other than login page
-                return;
-            }
-
-            try
-            {
-                // done keeps a second connectivity check from starting while one is still running.
-                // The continuation sets it to true and clears it after filling the lists.
-                if (!done)
-                {
-                    // The continuation runs after this method returns, so exceptions thrown inside
-                    // it do not reach the catch below.
-                    this.ValidateConnectivity().ContinueWith(t =>
-                    {
-                        done = true;
-                        if (!t.Result)
-                        {
-                            return;
-                        }
-
-                        // After a connectivity check succeeds, IsOnline picks whether the category
-                        // lists come from the server or from the local store.
-                        if (IsOnline)
-                        {
-                            categModel.FillListboxValuesCategories();
-                        }
-                        else
-                        {
-                            categModel.FillListboxValuesOfflineCategories();
-                        }
-
-                        done = false;
-                    });
-                }
-            }
-            catch (AggregateException ex)
-            {
-                if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
-                {
-                    (Application.Current as App).Reset();
-                }
-            }
         }
 
         private void OnEntryCompleted(object sender, EventArgs e)
@@ -472,44 +369,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 this.IsBusy = true;
                 try
                 {
-                    // The minimum API version must be set before CanConnect, so the connection
-                    // check uses it.
-                    WebApi.MinimumApiVersion = App.MinimumApiVersion;
-                    var res = await this.CanConnect();
-                    if (!res.connected)
-                    {
-                        return res.canContinue;
-                    }
-
-                    await session.ValidateSessionDate();
-                    return res.canContinue;
-                }
-                catch (AggregateException ex)
-                {
-                    if (ex.InnerExceptions.Where(w => w is LumberTrackUnauthorizedAccessException).Any())
-                    {
-                        // Each rejected login counts toward the session's failed-login total.
-                        session.FailedLogins++;
-                        await GoBack();
-                        return false;
-                    }
-
-                    if (ex.IsTaskCancelException())
-                    {
-                        await GoBack();
-                        return false;
-                    }
-
-                    if (ex.InnerExceptions.Where(w => w is LumberTrackCanceledException).Any())
-                    {
-                        // A cancelled login also clears the stored login info before leaving the
-                        // page.
-                        session.CleanLoginInfo();
-                        await GoBack();
-                        return false;
-                    }
-
-                    return true;
+                    return await GetConnectionStatus();
                 }
                 catch (Exception)
                 {
