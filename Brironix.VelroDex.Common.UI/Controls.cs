@@ -202,6 +202,8 @@ namespace Brironix.VelroDex.Common.UI
         public event EventHandler OnDropped;
         public event EventHandler<DataChangeEventArgs<bool>> EnableSortFlagChanged;
         public bool RestrictDepartedReorder { get; set; }
+        /// <summary>Rows are dragged in the list's own copy, so the caller's sequence keeps its order.</summary>
+        public new void AssignList(IEnumerable items, bool refresh = false) => ItemsSource = new System.Collections.ObjectModel.ObservableCollection<object>(items?.Cast<object>() ?? new object[0]);
         public bool EnableSort
         {
             get => enableSort;
@@ -210,9 +212,9 @@ namespace Brironix.VelroDex.Common.UI
         /// <summary>Moves the row at <paramref name="from"/> to <paramref name="to"/> as a drag and drop does.</summary>
         public void Move(int from, int to)
         {
-            if (!(ItemsSource is IList list)) return;
+            if (!EnableSort || !(ItemsSource is System.Collections.ObjectModel.ObservableCollection<object> list)) return;
             OnDragStarted?.Invoke(this, EventArgs.Empty);
-            var item = list[from]; list.RemoveAt(from); list.Insert(to, item);
+            list.Move(from, to);
             OnDropped?.Invoke(this, EventArgs.Empty);
             OnDragFinished?.Invoke(this, EventArgs.Empty);
         }

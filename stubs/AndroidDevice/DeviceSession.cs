@@ -15,10 +15,12 @@ namespace AndroidDevice
 {
     public class DeviceSession
     {
-        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, back, answer TEXT, menu, scan CODE, quit; a blank line shows the page";
+        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, drag LIST FROM TO, back, answer TEXT, menu, scan CODE, quit; a blank line shows the page";
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         static readonly FieldInfo focusedKey = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static);
         VisualElement focused;
+        int shownUris;
+        readonly HashSet<Xamarin.Forms.TimePicker> timePickers = new HashSet<Xamarin.Forms.TimePicker>();
 
         public Android.App.Activity Activity => DeviceHost.Activity;
 
@@ -110,6 +112,7 @@ namespace AndroidDevice
                         return null;
                     }
                 case "scan": return Scan(rest);
+                case "drag": return Drag(rest);
                 case "help": return Help;
                 default: return "unknown command; " + Help;
             }
@@ -150,6 +153,14 @@ namespace AndroidDevice
             foreach (var c in ((IElementController)e).LogicalChildren.ToList())
                 if (!(c is Page)) foreach (var x in Visible(c)) yield return x;
         }
+        static IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.Where(c => !(c is Page)).SelectMany(Tree));
+        static void OpenTime(Xamarin.Forms.TimePicker tp)
+        {
+            void Send(string m) => tp.GetType().GetMethod(m, System.Type.EmptyTypes)?.Invoke(tp, null);
+            DeviceHost.Open(tp, () => $"{tp.GetType().GetProperty("AlertTitle")?.GetValue(tp) ?? "Time"}: {DateTime.Today.Add(tp.Time):HH:mm} (answer HH:mm)",
+                t => { if (!TimeSpan.TryParse(t, out var time)) return false; DeviceHost.Close(tp); tp.Time = time; Send("SendTimeChange"); return true; },
+                () => { DeviceHost.Close(tp); Send("SendCancellation"); });
+        }
         static string Name(Element e) => e.StyleId ?? e.AutomationId;
         static bool Is(string a, string b) => a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
@@ -162,6 +173,9 @@ namespace AndroidDevice
             else
             {
                 sb.AppendLine($"== {page.Title} ({page.GetType().Name}) ==");
+                // A time picker the app opens itself (hidden ones too) opens the device's time dialog.
+                foreach (var tp in Tree(page).OfType<Xamarin.Forms.TimePicker>().Where(timePickers.Add).ToList())
+                    tp.FocusChangeRequested += (s, a) => { if (a.Focus) { a.Result = true; OpenTime(tp); } };
                 var tb = Toolbar().ToList();
                 if (tb.Count > 0) sb.AppendLine("toolbar: " + string.Join(" ", tb.Select(t => $"[{t.Text}]" + (t.IsEnabled ? "" : "(disabled)"))));
                 foreach (var e in Visible(page)) Describe(e, sb);
@@ -169,6 +183,9 @@ namespace AndroidDevice
             foreach (var d in DeviceHost.Dialogs) sb.AppendLine("-- dialog: " + d.Describe());
             if (DeviceHost.InBackground || DeviceHost.Finished) sb.AppendLine(DeviceHost.Finished ? "(the app has finished)" : "(the app went to the background)");
             foreach (var t in DeviceHost.Toasts) sb.AppendLine("toast: " + t);
+            if (shownUris > DeviceHost.OpenedUris.Count) shownUris = 0;
+            foreach (var u in DeviceHost.OpenedUris.Skip(shownUris)) sb.AppendLine("opened: " + u);
+            shownUris = DeviceHost.OpenedUris.Count;
             DeviceHost.Toasts.Clear();
             foreach (var e in DeviceHost.Errors) sb.AppendLine($"error: {e.GetType().Name}: {e.Message}");
             DeviceHost.Errors.Clear();
@@ -192,6 +209,7 @@ namespace AndroidDevice
                 Picker p => $"{head}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "(" + p.Title + ")")}",
                 Xamarin.Forms.DatePicker dp => $"{head}: {dp.Date.ToString(dp.Format)}",
                 Xamarin.Forms.TimePicker tp => $"{head}: {DateTime.Today.Add(tp.Time).ToString(tp.Format)}",
+                WebView w => $"{head}: {(w.Source as UrlWebViewSource)?.Url}",
                 Xamarin.Forms.ListView lv => $"{head}:" + string.Concat(Rows(lv).Select(r => $"\n    [{r.Index}] {r.Text}")),
                 View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && n != null => $"{head} (tap)",
                 _ => null
@@ -266,6 +284,7 @@ namespace AndroidDevice
                         t => { var i = p.Items.IndexOf(p.Items.FirstOrDefault(x => Is(x, t))); if (i < 0) return false; DeviceHost.Close(p); p.SelectedIndex = i; return true; },
                         () => DeviceHost.Close(p));
                     return null;
+                case Xamarin.Forms.TimePicker tp: OpenTime(tp); return null;
                 case Xamarin.Forms.DatePicker dp:
                     DeviceHost.Open(dp, () => $"date {dp.Date:yyyy-MM-dd} (answer yyyy-MM-dd)",
                         t => { if (!DateTime.TryParse(t, out var d)) return false; DeviceHost.Close(dp); dp.Date = d; return true; }, () => DeviceHost.Close(dp));
@@ -297,6 +316,17 @@ namespace AndroidDevice
             var rows = Rows(lv);
             var r = int.TryParse(row, out var i) ? rows.FirstOrDefault(x => x.Index == i) : rows.FirstOrDefault(x => x.Text?.IndexOf(row, StringComparison.OrdinalIgnoreCase) >= 0);
             return r == null ? $"no row '{row}'" : TapRow(lv, r);
+        }
+
+        // A drag and drop in a list that sorts by dragging (its Move(from, to)).
+        string Drag(string rest)
+        {
+            var p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var lv = p.Length == 3 ? All().OfType<Xamarin.Forms.ListView>().FirstOrDefault(l => Is(Name(l), p[0])) : null;
+            var move = lv?.GetType().GetMethod("Move", new[] { typeof(int), typeof(int) });
+            if (move == null || !int.TryParse(p[1], out var from) || !int.TryParse(p[2], out var to)) return lv == null ? "drag LIST FROM TO" : $"'{p[0]}' can't be dragged";
+            move.Invoke(lv, new object[] { from, to });
+            return null;
         }
 
         string Type(string name, string text)

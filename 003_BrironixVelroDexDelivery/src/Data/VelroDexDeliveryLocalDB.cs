@@ -14,7 +14,6 @@ using System.Reflection;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using JourneyStopStatus = Brironix.VelroDex.Common.Objects.Enumerations.MobileJourneyStopStatus;
 
 #endregion
 

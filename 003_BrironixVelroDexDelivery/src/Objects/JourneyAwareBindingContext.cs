@@ -42,6 +42,9 @@ namespace Brironix.VelroDex.Delivery.Objects
         public string StartJourney => !HasJourney ? "Start " + DeliveryApp.Instance.JourneyNaming
             : stop?.ActualArrivalTime == null ? "Arrive" : "Depart";
 
+        /// <summary>The text of the journey details button.</summary>
+        public string JourneyDetails => DeliveryApp.Instance.JourneyNaming + " Details";
+
         public void Update()
         {
             Load();
@@ -52,7 +55,17 @@ namespace Brironix.VelroDex.Delivery.Objects
 
         IJourneyService Online => DeliveryApp.Instance.GetSession().IsConnected && IsNetworkAvailable ? DeliveryApp.Instance.GetSession().GetService<IJourneyService>() : null;
 
-        public Task UpdateStop(string journeyNumber, MobileJourneyStop journeyStop, bool sendDocuments) => UpdateStop(journeyStop, sendDocuments);
+        /// <summary>Updates a stop of the journey numbered <paramref name="journeyNumber"/>; the journey is kept on the device from its first stop update (its start) on.</summary>
+        public async Task UpdateStop(string journeyNumber, MobileJourneyStop journeyStop, bool sendDocuments)
+        {
+            var service = Online;
+            if (journey?.JourneyNumber.ToString() != journeyNumber && service != null && !(service is VelroDexDeliveryLocalDB))
+            {
+                var started = await service.GetMobileJourneyByJourneyNumber(journeyNumber, null, await localDB.GetBranches(), DeliveryApp.Instance.ExternalDocumentName);
+                if (started != null) { await localDB.DeleteJourney(); await localDB.SaveJourney(started); journey = started; }
+            }
+            await UpdateStop(journeyStop, sendDocuments);
+        }
         public async Task UpdateStop(MobileJourneyStop journeyStop, bool sendDocuments)
         {
             var service = Online;
@@ -60,7 +73,15 @@ namespace Brironix.VelroDex.Delivery.Objects
             if (service != null && !(service is VelroDexDeliveryLocalDB))
                 await service.UpdateMobileJourneyStopTimes(journeyStop, () => { journeyStop.Send = false; return Task.FromResult(journeyStop); });
             await localDB.UpdateMobileJourneyStopTimes(journeyStop, null);
+            // The stop's times are read back from its journey lines.
+            var local = Xamarin.Forms.DependencyService.Get<Common.ILocalBase>();
+            foreach (var line in journey?.JourneyDetails?.Where(l => l.JourneyStopID == journeyStop.JourneyStopID).ToList() ?? new List<MobileJourneyLine>())
+            {
+                line.ActualArrival = journeyStop.ActualArrivalTime; line.ActualDeparture = journeyStop.ActualDepartureTime;
+                local.Update(DeliveryApp.Instance.LocalDatabaseName, line);
+            }
             if (sendDocuments && service != null) await SendImageStatusLocation.SendAll();
+            Update();
         }
 
         /// <summary>Saves the stops' new order; <paramref name="originalStops"/> are the stops as they were before the reorder.</summary>
@@ -189,6 +210,19 @@ namespace Brironix.VelroDex.Delivery.Objects
 
 namespace Brironix.VelroDex.Delivery.Data
 {
+    /// <summary>The stops the journey tables still offer: Pending (not yet departed from) or Skipped.</summary>
+    public sealed class JourneyStopStatus
+    {
+        readonly Func<Common.Objects.Enumerations.MobileJourneyStopStatus, bool> includes;
+        JourneyStopStatus(Func<Common.Objects.Enumerations.MobileJourneyStopStatus, bool> includes) { this.includes = includes; }
+        public static readonly JourneyStopStatus Pending = new JourneyStopStatus(s => s <= Common.Objects.Enumerations.MobileJourneyStopStatus.Arrived && s > Common.Objects.Enumerations.MobileJourneyStopStatus.Skipped && s != Common.Objects.Enumerations.MobileJourneyStopStatus.Unknown);
+        public static readonly JourneyStopStatus Skipped = new JourneyStopStatus(s => s == Common.Objects.Enumerations.MobileJourneyStopStatus.Skipped);
+        public static bool operator ==(Common.Objects.Enumerations.MobileJourneyStopStatus s, JourneyStopStatus j) => j.includes(s);
+        public static bool operator !=(Common.Objects.Enumerations.MobileJourneyStopStatus s, JourneyStopStatus j) => !j.includes(s);
+        public override bool Equals(object o) => ReferenceEquals(this, o);
+        public override int GetHashCode() => base.GetHashCode();
+    }
+
     /// <summary>The offline IDocument: images are kept on the device until they are sent.</summary>
     public class DocumentLocalDB : VelroDexDeliveryLocalDB, IDocument
     {

@@ -187,8 +187,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         InQueue = 0,
         Arrived = 1,
         Departed = 2,
-        Pending = -3,
         Planned = -2,
+        /// <summary>Not yet arrived at: the arrive/depart page and the start button both read it so.</summary>
+        Pending = Planned,
         Completed = 3,
         ArrivedCompleted = 4,
         Skipped = -4

@@ -10,7 +10,7 @@ namespace Brironix.VelroDex.Common.Objects
     /// <summary>
     /// One stop of a journey: where it is, its documents and its planned and actual times.
     /// </summary>
-    public class MobileJourneyStop
+    public class MobileJourneyStop : Interfaces.IDraggableCellContext
     {
         [PrimaryKey]
         public int JourneyStopID { get; set; }
@@ -18,7 +18,8 @@ namespace Brironix.VelroDex.Common.Objects
         public int StopNumber { get; set; }
         public int DBStopNumber { get; set; }
         public int NewStopNumber { get; set; } = -1;
-        public int DisplayStopNumber => StopNumber;
+        /// <summary>The stop's number, or the one a reorder not yet saved gives it.</summary>
+        public int DisplayStopNumber => NewStopNumber != -1 ? NewStopNumber : StopNumber;
         public string Customer { get; set; }
         public string Address { get; set; }
         public string City { get; set; }
@@ -40,8 +41,9 @@ namespace Brironix.VelroDex.Common.Objects
         private MobileJourneyStopStatus? status;
 
         /// <summary>
-        /// The status the server or database gave, else the one the stop's times tell.
+        /// The status the server gave, else the one the stop's times tell; the stop's times are what the device keeps.
         /// </summary>
+        [Ignore]
         public MobileJourneyStopStatus Status
         {
             get => status ?? (ActualDepartureTime.HasValue ? MobileJourneyStopStatus.Completed : ActualArrivalTime.HasValue ? MobileJourneyStopStatus.Arrived : MobileJourneyStopStatus.Planned);
@@ -73,6 +75,14 @@ namespace Brironix.VelroDex.Common.Objects
         public object SignatureStrokes { get; set; }
         [Ignore]
         public DateTime? Arrivals => ActualArrivalTime;
+        [Ignore]
+        public string FormattedDropsCollectionsArrivals => $"Drops: {NoOfDrops}  Collections: {NoOfCollections}" + (HasArrived ? $"  Arrived: {ActualArrivalTime:t}" : "");
+        [Ignore]
+        public bool ShowDraggableIndicator { get; set; }
+        [Ignore]
+        public string DraggableIndicator { get; set; }
+        [Ignore]
+        public bool ShadowMark { get; set; }
         /// <summary>A camera for this stop's photos; dispose it after use.</summary>
         public IDeviceCamera GetCamera() => Xamarin.Forms.DependencyService.Get<IDeviceCamera>(Xamarin.Forms.DependencyFetchTarget.NewInstance);
     }
@@ -95,6 +105,8 @@ namespace Brironix.VelroDex.Common.Objects
         public List<MobileJourneyNote> TransactionMobileNotes { get; set; } = new List<MobileJourneyNote>();
         [Ignore]
         public bool IsSupported { get; set; } = true;
+        [Ignore]
+        public string TransactionNumberFormatted => $"{TransactionType} {DocumentNumber}";
         /// <summary>The document type the transaction's type name describes.</summary>
         public DocumentTypes GetTransactionType() => Enum.GetValues(typeof(DocumentTypes)).Cast<DocumentTypes>()
             .FirstOrDefault(t => string.Equals(t.GetDescription(), TransactionType, StringComparison.OrdinalIgnoreCase) || string.Equals(t.ToString(), TransactionType, StringComparison.OrdinalIgnoreCase));
