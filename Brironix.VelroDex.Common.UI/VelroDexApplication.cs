@@ -119,6 +119,7 @@ namespace Brironix.VelroDex.Common.UI
         public void RegisterWebTrackCompatCondition(WebTrackVersionCompatAttribute versionAttribute) => compatConditions.Add(versionAttribute);
         public bool CheckWebTrackCompatibilityCondition(string version)
         {
+            if (customConditions.TryGetValue(version, out var held)) return held;
             var server = GetSession()?.WebTrackVersion;
             var condition = compatConditions.FirstOrDefault(c => c.Version == version);
             return condition == null || server == null || server >= new WebTrackVersion(condition.Version);
@@ -131,7 +132,17 @@ namespace Brironix.VelroDex.Common.UI
             InitializeAppSettings(session.GetService<IVelroDexSettingsRest>(), session.GetService<IUserService>());
             await CreateMobileCustomizationsFromWebTrack(new VelroDexMobileCustomConditions());
         }
-        protected virtual Task CreateMobileCustomizationsFromWebTrack(VelroDexMobileCustomConditions mobileCustom) => Task.CompletedTask;
+        readonly Dictionary<string, bool> customConditions = new Dictionary<string, bool>();
+        // A custom condition holds (and blocks its feature) when its service does not answer yes, e.g. the user may not add notes.
+        protected virtual Task CreateMobileCustomizationsFromWebTrack(VelroDexMobileCustomConditions mobileCustom) => Task.Run(() =>
+        {
+            foreach (var c in mobileCustom)
+            {
+                var r = c.Service(GetSession());
+                var yes = r != null && !r.HasErrors && r.Response;
+                customConditions[c.Version] = !(c.Callback?.Invoke(yes) ?? yes);
+            }
+        });
 
         /// <summary>Shows the page that follows a sign-in in the menu's detail.</summary>
         public async Task InvokePageAfterSignIn(Page logonScreen)

@@ -4,6 +4,7 @@ using Brironix.VelroDex.Common;
 using Brironix.VelroDex.WebServices.Android.DocumentService;
 using Brironix.VelroDex.WebServices.Android.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.WebServices.Android.DocumentTypeDependency))]
 namespace Brironix.VelroDex.WebServices.Android
 {
     /// <summary>

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.OS;
 using Brironix.VelroDex.Common.Android;
+using Brironix.VelroDex.Common.Android.DependencyServiceImpl;
 using Xamarin.Forms;
 
 namespace Brironix.VelroDex.Delivery.Android
@@ -19,5 +20,7 @@ namespace Brironix.VelroDex.Delivery.Android
             Forms.Init(this, savedInstanceState);
             LoadApplication(new DeliveryApp());
         }
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, global::Android.Content.Intent data) => DependencyDeviceCameraImpl.OnActivityResult(requestCode, resultCode, data);
     }
 }

@@ -15,7 +15,7 @@ namespace AndroidDevice
 {
     public class DeviceSession
     {
-        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, drag LIST FROM TO, back, answer TEXT, menu, scan CODE, quit; a blank line shows the page";
+        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, drag LIST FROM TO, back, answer TEXT, menu, scan CODE, photo [PATH], location LAT LON, quit; a blank line shows the page";
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         static readonly FieldInfo focusedKey = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static);
         VisualElement focused;
@@ -113,6 +113,17 @@ namespace AndroidDevice
                     }
                 case "scan": return Scan(rest);
                 case "drag": return Drag(rest);
+                case "photo": // the camera or gallery returns this image file; no path cancels
+                    return DeviceHost.DeliverResult(rest == "" ? Android.App.Result.Canceled : Android.App.Result.Ok,
+                        new Android.Content.Intent().SetDataAndType(Android.Net.Uri.Parse("file://" + Path.GetFullPath(rest == "" ? "." : rest)), "image/*")) ? null : "no picture was asked for";
+                case "location":
+                    {
+                        var ll = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        if (ll.Length != 2 || !double.TryParse(ll[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat)
+                            || !double.TryParse(ll[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lon)) return "location LAT LON";
+                        Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lon) { Altitude = 0 };
+                        return null;
+                    }
                 case "help": return Help;
                 default: return "unknown command; " + Help;
             }

@@ -116,7 +116,7 @@ namespace Brironix.VelroDex.Delivery.Objects
             if (await Task.WhenAny(send, Task.Delay(TimeSpan.FromSeconds(Math.Max(timeout, 1)))) != send)
                 return Tuple.Create("The server did not answer in time.", true);
             var reply = await send;
-            return Tuple.Create(reply == "Ok" ? string.Empty : reply, false);
+            return Tuple.Create(string.Equals(reply, "Ok", StringComparison.OrdinalIgnoreCase) ? string.Empty : reply, false);
         }
     }
 

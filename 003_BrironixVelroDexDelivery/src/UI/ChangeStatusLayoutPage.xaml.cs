@@ -218,7 +218,9 @@ namespace Brironix.VelroDex.Delivery.UI
             {
                 reply = (ex.InnerException ?? ex).Message;
             }
-            if (reply == "Ok")
+            DeliveryApp.Instance.JourneyExcludingUnpaidCashSales = null;
+            DeliveryApp.Instance.JourneyPromptOnUnpaidCashSales = null;
+            if (string.Equals(reply, "Ok", StringComparison.OrdinalIgnoreCase))
             {
                 await SendMobileNote();
                 app.ExecuteIfClearTransactionIsAllowed(() => app.DocumentNumber = -1);
