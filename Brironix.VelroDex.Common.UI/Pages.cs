@@ -115,6 +115,7 @@ namespace Brironix.VelroDex.Common.UI
             dialogDisappearing = dissapearing;
             overlayView.Content = dialogView;
             overlayView.IsVisible = true;
+            if (!(Content is Layout<View>)) Content = new Grid { Children = { Content } }; // a scrolled page gets a layer for the overlay
             if (Content is Layout<View> layout && !layout.Children.Contains(overlayView)) layout.Children.Add(overlayView);
             appearing?.Invoke();
             pushAnimation?.Invoke(dialogView);

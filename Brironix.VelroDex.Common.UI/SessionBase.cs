@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
@@ -63,13 +62,9 @@ namespace Brironix.VelroDex.Common.UI
 
         public virtual async Task<bool> TestWebServiceConnection(string url, int timeout)
         {
-            if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.Absolute, out var uri)) return false;
-            try
-            {
-                using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(Math.Max(timeout, 1)) };
-                using var response = await client.GetAsync(uri);
-                return (int)response.StatusCode < 500;
-            }
+            if (string.IsNullOrWhiteSpace(url) || !Uri.TryCreate(url, UriKind.Absolute, out _)) return false;
+            // Asks the server's version through the app's own client, so the address must reach the services.
+            try { return !string.IsNullOrEmpty(await WebServicesFactory.GetWebServicesInstance<ISecurityService>(url, timeout).GetWebTrackVersion()); }
             catch (Exception) { return false; }
         }
 
@@ -143,11 +138,12 @@ namespace Brironix.VelroDex.Common.UI
             catch (Exception) { }
         }
 
-        public virtual async void SignOutAudit()
+        public virtual void SignOutAudit()
         {
             var security = GetService<ISecurityService>();
             if (security == null || string.IsNullOrEmpty(LoginID)) return;
-            try { await security.EmployeeSignOutAudit(LoginID); } catch (Exception) { }
+            // Waits: the client reads the session's user when the call runs, and Logoff clears it next.
+            try { security.EmployeeSignOutAudit(LoginID).Wait(TimeSpan.FromSeconds(Math.Max(App.Wstimeout, 1))); } catch (Exception) { }
         }
 
         public virtual void Logoff(bool clearLastLogon = false, bool signOutAudit = true)

@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Threading.Tasks;
+using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects.Enumerations;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
@@ -34,6 +36,12 @@ namespace Brironix.VelroDex.Common.UI
             try
             {
                 var session = app.GetSession();
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet || !await session.TestWebServiceConnection(app.WebServiceUrl, app.Wstimeout))
+                {
+                    await SetProcessingAsync(false);
+                    await WorkOffline(session);
+                    return;
+                }
                 if (!await session.Login(user.Text.Trim(), password.Text ?? ""))
                 {
                     await SetProcessingAsync(false);
@@ -53,6 +61,17 @@ namespace Brironix.VelroDex.Common.UI
                 await Alert.DisplayExceptionMessage("Sign In", ex, "OK");
             }
             await SetProcessingAsync(false);
+        }
+
+        /// <summary>Without the server: offers the local services to the user who last signed in here, with that password.</summary>
+        async Task WorkOffline(ISession session)
+        {
+            var app = VelroDexApplication.Instance;
+            if (!app.AllowWorkOffline || !await Alert.DisplayAlertPrompt("Sign In", "The server could not be reached. Do you want to work offline?", "Yes", "No")) return;
+            if (string.Equals(user.Text.Trim(), app.Username, StringComparison.OrdinalIgnoreCase)) session.LoginOffline(password.Text ?? "");
+            if (session.LastLogonResult != LogonResult.LogonWorkOffline || !app.AuthorizedOffline) { await Alert.DisplayCustomAlert("Sign In", "The user name or password is not correct.", "OK"); return; }
+            password.Text = "";
+            await app.InvokePageAfterSignIn(this);
         }
     }
 

@@ -130,6 +130,8 @@ namespace Brironix.VelroDex.Common.UI
         {
             var session = GetSession();
             InitializeAppSettings(session.GetService<IVelroDexSettingsRest>(), session.GetService<IUserService>());
+            var mobileSettings = session.GetService<IMobileSettings>();
+            if (mobileSettings != null && await mobileSettings.CanGetAdvancedOptions()) AdvancedOptions = await mobileSettings.GetAdvancedOptions() ?? AdvancedOptions;
             await CreateMobileCustomizationsFromWebTrack(new VelroDexMobileCustomConditions());
         }
         readonly Dictionary<string, bool> customConditions = new Dictionary<string, bool>();

@@ -65,7 +65,8 @@ Api("POST", "Security/Authenticate", c =>
     var u = store.All("users").FirstOrDefault(x => string.Equals(S(x, "UserName"), name, StringComparison.OrdinalIgnoreCase));
     if (u == null || S(u, "Password") != pass) return Err(401, "Invalid user name or password.");
     if (B(u, "Disabled")) return Err(403, "This user is disabled.");
-    var token = Guid.NewGuid().ToString("N").ToUpperInvariant();
+    // The user's system token: the same at every login, as the app keeps one header per user (RestServiceProtocol).
+    var token = Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes("VelroDex user " + S(u, "UserID"))), 0, 16);
     store.Sessions[token] = I(u, "UserID");
     return new[] { S(u, "UserID"), token };
 }, open: true);
