@@ -134,19 +134,24 @@ namespace Brironix.VelroDex.Common.UI
             get => itemsSource == null || SelectedIndex < 0 ? -1 : itemsSource.Keys.ElementAt(SelectedIndex);
             set => SelectedIndex = itemsSource == null ? -1 : itemsSource.Keys.ToList().IndexOf(value);
         }
+        public event EventHandler<double> FontResized;
+        public event EventHandler<FontAttributes> FontAttributesChanged;
+        protected override void OnPropertyChanged(string propertyName = null)
+        {
+            base.OnPropertyChanged(propertyName);
+            if (propertyName == FontSizeProperty.PropertyName) FontResized?.Invoke(this, FontSize);
+            else if (propertyName == FontAttributesProperty.PropertyName) FontAttributesChanged?.Invoke(this, FontAttributes);
+        }
     }
 
-    public class VelroDexBaseTimePicker : TimePicker { }
-
-    public class VelroDexTimePicker : VelroDexBaseTimePicker, IVelroDexTimePicker
+    public class VelroDexBaseTimePicker : TimePicker
     {
         public event EventHandler Cancelled;
         public event EventHandler TimeChanged;
         public string AlertTitle { get; set; }
         public TimeSpan? LowerLimit { get; set; }
+        public TimeSpan? UpperLimit { get; set; }
         public string LowerLimitWarningText { get; set; }
-        public DateTime DateTime => DateTime.Today.Add(Time);
-        public void OpenPickerDialog() => Focus();
         /// <summary>The platform picker calls this when the user sets a time.</summary>
         public void SendTimeChange()
         {
@@ -161,15 +166,38 @@ namespace Brironix.VelroDex.Common.UI
         public void SendCancellation() => Cancelled?.Invoke(this, EventArgs.Empty);
     }
 
+    public class VelroDexTimePicker : VelroDexBaseTimePicker, IVelroDexTimePicker
+    {
+        public DateTime DateTime => DateTime.Today.Add(Time);
+        public void OpenPickerDialog() => Focus();
+    }
+
     public class VelroDexList : ListView
     {
         public VelroDexList() : base(ListViewCachingStrategy.RetainElement) { }
         /// <summary>Rows alternate their background colour.</summary>
         public bool AlternateRowColor { get; set; }
         public void AssignList(IEnumerable items, bool refresh = false) => ItemsSource = items;
+        public event EventHandler FocusRequested;
+        public event EventHandler SelectorHided;
+        /// <summary>Enter in the list runs the page's primary button unless this is off.</summary>
+        public bool ExecutePrimaryButtonOnEnter { get; set; } = true;
     }
 
-    public class VelroDexListView : VelroDexList { }
+    /// <summary>A list whose selected row is expanded to show its DynamicContent.</summary>
+    public class VelroDexListView : VelroDexList
+    {
+        IEnumerable<VelroDexViewCell> Cells => ((ITemplatedItemsView<Cell>)this).TemplatedItems.OfType<VelroDexViewCell>();
+        public void ExpandCell(object bindingContext)
+        {
+            SelectedItem = bindingContext;
+            foreach (var c in Cells) c.IsExpanded = c.ShowDynamicContent = Equals(c.BindingContext, bindingContext);
+        }
+        public void ContractCell()
+        {
+            foreach (var c in Cells.Where(c => c.IsExpanded)) c.IsExpanded = c.ShowDynamicContent = false;
+        }
+    }
 
     /// <summary>A row showing its static content; the row actions (DynamicContent) are given on Android as context actions.</summary>
     public class VelroDexViewCell : ViewCell
@@ -184,6 +212,12 @@ namespace Brironix.VelroDex.Common.UI
             set { if (staticContent != null) layout.Children.Remove(staticContent); staticContent = value; if (value != null) layout.Children.Insert(0, value); }
         }
         public View DynamicContent { get; set; }
+        public bool IsExpanded { get; set; }
+        public bool ShowDynamicContent
+        {
+            get => DynamicContent != null && layout.Children.Contains(DynamicContent);
+            set { if (DynamicContent == null || value == ShowDynamicContent) return; if (value) layout.Children.Add(DynamicContent); else layout.Children.Remove(DynamicContent); }
+        }
     }
 
     public class VelroDexListCell : ViewCell
@@ -194,7 +228,7 @@ namespace Brironix.VelroDex.Common.UI
     }
 
     /// <summary>A list whose rows can be dragged to a new place while sorting is on.</summary>
-    public class VelroDexDragSortListView : VelroDexList
+    public class VelroDexDragSortListView : VelroDexList, IDraggable, IDroppable
     {
         bool enableSort;
         public event EventHandler OnDragStarted;
@@ -202,21 +236,15 @@ namespace Brironix.VelroDex.Common.UI
         public event EventHandler OnDropped;
         public event EventHandler<DataChangeEventArgs<bool>> EnableSortFlagChanged;
         public bool RestrictDepartedReorder { get; set; }
+        public void StartDragging(object element) => OnDragStarted?.Invoke(this, EventArgs.Empty);
+        public void StopDragging(object element) => OnDragFinished?.Invoke(this, EventArgs.Empty);
+        public void Drop(object element) => OnDropped?.Invoke(this, EventArgs.Empty);
         /// <summary>Rows are dragged in the list's own copy, so the caller's sequence keeps its order.</summary>
         public new void AssignList(IEnumerable items, bool refresh = false) => ItemsSource = new System.Collections.ObjectModel.ObservableCollection<object>(items?.Cast<object>() ?? new object[0]);
         public bool EnableSort
         {
             get => enableSort;
             set { if (enableSort == value) return; var old = enableSort; enableSort = value; EnableSortFlagChanged?.Invoke(this, new DataChangeEventArgs<bool>(old, value)); }
-        }
-        /// <summary>Moves the row at <paramref name="from"/> to <paramref name="to"/> as a drag and drop does.</summary>
-        public void Move(int from, int to)
-        {
-            if (!EnableSort || !(ItemsSource is System.Collections.ObjectModel.ObservableCollection<object> list)) return;
-            OnDragStarted?.Invoke(this, EventArgs.Empty);
-            list.Move(from, to);
-            OnDropped?.Invoke(this, EventArgs.Empty);
-            OnDragFinished?.Invoke(this, EventArgs.Empty);
         }
     }
 

@@ -79,6 +79,14 @@ namespace Brironix.VelroDex.Common.UI
             base.OnDisappearing();
         }
         protected virtual void OnResolvingFocus() => FocusOnFirstEntryRequested?.Invoke(this, EventArgs.Empty);
+        /// <summary>Hands the focus back to the page, as when it appears.</summary>
+        public void ResetFocus() => OnResolvingFocus();
+        /// <summary>Runs the page's first visible, enabled primary button.</summary>
+        public void FindPrimaryButton()
+        {
+            var button = this.FindAll<VelroDexButton>().Cast<VelroDexButton>().FirstOrDefault(b => b.Kind == VelroDexButton.ButtonKind.Primary && b.IsVisible && b.IsEnabled);
+            ((IButtonController)button)?.SendClicked();
+        }
         protected virtual void OnNetworkStateChanged(object sender, ConnectivityChangedEventArgs e) { }
         protected virtual void OnOrientationChanged(object sender, OrientationChangedEventArgs args) { }
         public void OnOrientationChangedEx(object sender, OrientationChangedEventArgs args) { OnOrientationChanged(sender, args); OrientationChanged?.Invoke(sender, args); }

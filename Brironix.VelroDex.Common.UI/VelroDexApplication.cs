@@ -78,6 +78,7 @@ namespace Brironix.VelroDex.Common.UI
         public AdvancedOptionsMobile AdvancedOptions { get; set; } = new AdvancedOptionsMobile();
         public string RemoteConfigurationSetting { get; set; }
         public bool PhysicalKeyboard { get; set; }
+        public bool IsWaitingForExternalResult { get; set; }
         public bool HasSmallScreen => display?.HasSmallScreen ?? false;
         public void UseDisplay(IDisplay display) => this.display = display;
 

@@ -15,6 +15,7 @@ using Brironix.VelroDex.Common.Util;
 using PermissionsEnum = Brironix.VelroDex.Common.Util.PermissionsEnum;
 using PermissionAttribute = Brironix.VelroDex.Common.Util.PermissionAttribute;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.BarCode))]
 namespace Brironix.VelroDex.Common.Android
 {
     /// <summary>

@@ -1,4 +1,8 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
 using Android.Graphics;
 using Android.Text;
 using Android.Views;
@@ -19,6 +23,26 @@ namespace Brironix.VelroDex.Common.Android
         public void NotifyPermissions(PermissionsEnum type, string permission) => permissions[type] = permission;
 
         public string GetPermissionFor(PermissionsEnum type) => permissions.TryGetValue(type, out var permission) ? permission : null;
+
+        TaskCompletionSource<Intent> scanResult;
+
+        public static bool IsPackageInstalled(string packageName) => Application.Context.PackageManager.GetLaunchIntentForPackage(packageName) != null;
+
+        /// <summary>The code of the next scan the activity gets back; empty when the scan was cancelled.</summary>
+        public async Task<string> OnActivityScanResult() => (await (scanResult = new TaskCompletionSource<Intent>()).Task)?.GetStringExtra("SCAN_RESULT") ?? string.Empty;
+
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            scanResult?.TrySetResult(data);
+        }
+
+        /// <summary>Hands the answer to a permission request to the permissions manager that asked.</summary>
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+            base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
+            (Xamarin.Forms.DependencyService.Get<Common.Interfaces.IPermissionRequestor>() as PermissionsManager)?.OnResult(requestCode, grantResults);
+        }
 
         /// <summary>Draws the icon-font glyphs in the menu items' titles with the icon font.</summary>
         public void StyleMenuButton(IMenu menu)

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.PermissionsManager))]
 namespace Brironix.VelroDex.Common.Android
 {
   using System;

@@ -21,6 +21,10 @@ namespace Brironix.VelroDex.Delivery.Android
             LoadApplication(new DeliveryApp());
         }
 
-        protected override void OnActivityResult(int requestCode, Result resultCode, global::Android.Content.Intent data) => DependencyDeviceCameraImpl.OnActivityResult(requestCode, resultCode, data);
+        protected override void OnActivityResult(int requestCode, Result resultCode, global::Android.Content.Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            DependencyDeviceCameraImpl.OnActivityResult(requestCode, resultCode, data);
+        }
     }
 }

@@ -223,7 +223,7 @@ namespace Android.App
         public class DateSetEventArgs : EventArgs { public DateSetEventArgs(DateTime d) { Date = d; } public DateTime Date { get; } }
     }
 
-    public class TimePickerDialog : AlertDialog
+    public partial class TimePickerDialog : AlertDialog
     {
         int hour, minute;
         public TimePickerDialog(Context context, EventHandler<TimeSetEventArgs> callBack, int hourOfDay, int minute, bool is24HourView) : base(context)

@@ -58,7 +58,7 @@ namespace Android.Content.PM
     public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, SensorPortrait = 7 }
     public enum Permission { Denied = -1, Granted = 0 }
     [Flags] public enum PackageInfoFlags { MatchDefaultOnly = 0x10000 }
-    public class PackageManager : Java.Lang.Object
+    public partial class PackageManager : Java.Lang.Object
     {
         public const string FeatureCamera = "android.hardware.camera";
         public bool HasSystemFeature(string name) => false;
@@ -125,6 +125,7 @@ namespace Android.Content
             WindowService => new WindowManagerImpl(),
             WifiService => new Android.Net.Wifi.WifiManager(),
             CameraService => new Android.Hardware.Camera2.CameraManager(),
+            PrintService => new Android.Print.PrintManager(),
             _ => null
         };
         public virtual void StartActivity(Intent intent) => DeviceHost.StartedIntents.Add(intent);

@@ -68,7 +68,17 @@ namespace Android.Graphics
         public enum CompressFormat { Png, Jpeg }
         public static Bitmap CreateBitmap(int w, int h, Config c) => new Bitmap { Width = w, Height = h };
         public static Bitmap CreateScaledBitmap(Bitmap b, int w, int h, bool filter) => new Bitmap { Width = w, Height = h };
-        public bool Compress(CompressFormat f, int q, System.IO.Stream s) => true;
+        int[] pixels;
+        public void SetPixel(int x, int y, int color) => (pixels ??= new int[Width * Height])[y * Width + x] = color;
+        // A bitmap with pixels set is written as a PNG (BigGustave), whatever format is asked; one without pixels writes nothing.
+        public bool Compress(CompressFormat f, int q, System.IO.Stream s)
+        {
+            if (pixels == null) return true;
+            var png = BigGustave.PngBuilder.Create(Width, Height, true);
+            for (int i = 0; i < pixels.Length; i++) { var c = new Color(pixels[i]); png.SetPixel(new BigGustave.Pixel(c.R, c.G, c.B, c.A, false), i % Width, i / Width); }
+            png.Save(s);
+            return true;
+        }
         public void Recycle() { }
         public class Config : Java.Lang.Object { public static Config Argb8888 { get; } = new Config(); }
     }

@@ -66,7 +66,7 @@ namespace Android.Provider
         }
     }
 }
-namespace Android.Hardware.Camera2 { public class CameraManager : Java.Lang.Object { public string[] GetCameraIdList() => new string[0]; } }
+namespace Android.Hardware.Camera2 { public partial class CameraManager : Java.Lang.Object { public string[] GetCameraIdList() => new[] { "0" }; } } // one camera: it answers scans with the device's "scan CODE"
 namespace Android.Telephony { public class TelephonyManager : Java.Lang.Object { public string DeviceId => null; } }
 namespace Android.Speech.Tts { public class TextToSpeech : Java.Lang.Object { } }
 namespace Android.Graphics { public class Font : Java.Lang.Object { } }

@@ -83,6 +83,7 @@ namespace Xamarin.Forms.Platform.Android
     public abstract class ViewRenderer<TView, TNativeView> : VisualElementRenderer<TView> where TView : Xamarin.Forms.View where TNativeView : AView
     {
         protected ViewRenderer(Context context) : base(context) { }
+        [Obsolete] protected ViewRenderer() : base(Forms.Context) { }
         public TNativeView Control { get; private set; }
         protected virtual TNativeView CreateNativeControl() => null;
         protected void SetNativeControl(TNativeView control) { if (Control != null) RemoveView(Control); Control = control; if (control != null) AddView(control); }
@@ -157,7 +158,7 @@ namespace Xamarin.Forms.Platform.Android
         public FrameRenderer(Context context) : base(context) { }
         [Obsolete] public FrameRenderer() : base(Forms.Context) { }
     }
-    public class ListViewRenderer : ViewRenderer<Xamarin.Forms.ListView, global::Android.Widget.ListView>
+    public partial class ListViewRenderer : ViewRenderer<Xamarin.Forms.ListView, global::Android.Widget.ListView>
     {
         public ListViewRenderer(Context context) : base(context) { }
         [Obsolete] public ListViewRenderer() : base(Forms.Context) { }
@@ -198,10 +199,10 @@ namespace Xamarin.Forms.Platform.Android
         [Obsolete] public DatePickerRenderer() : base(Forms.Context) { }
         protected override EditText CreateNativeControl() => new EditText(Context);
     }
-    public abstract class TimePickerRendererBase<TControl> : ViewRenderer<Xamarin.Forms.TimePicker, TControl> where TControl : AView
+    public abstract partial class TimePickerRendererBase<TControl> : ViewRenderer<Xamarin.Forms.TimePicker, TControl> where TControl : AView
     {
         protected TimePickerRendererBase(Context context) : base(context) { }
-        protected virtual global::Android.App.TimePickerDialog CreateTimePickerDialog(int hours, int minutes) => new global::Android.App.TimePickerDialog(Context, null, hours, minutes, true);
+        protected virtual global::Android.App.TimePickerDialog CreateTimePickerDialog(int hours, int minutes) => new global::Android.App.TimePickerDialog(Context, this, hours, minutes, true);
     }
     public class TimePickerRenderer : TimePickerRendererBase<EditText>
     {

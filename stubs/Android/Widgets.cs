@@ -176,7 +176,7 @@ namespace Android.Widget
         public virtual void SetSelection(int position) => SelectedItemPosition = position;
         public event EventHandler<ItemClickEventArgs> ItemClick;
         public bool PerformItemClick(View v, int position, long id) { ItemClick?.Invoke(this, new ItemClickEventArgs(this, v, position, id)); return true; }
-        public int PointToPosition(int x, int y) => InvalidPosition;
+        public int PointToPosition(int x, int y) { for (int i = ChildCount - 1; i >= 0; i--) { var c = GetChildAt(i); if (c.Visibility == ViewStates.Visible && new Android.Graphics.Rect(c.Left, c.Top, c.Right, c.Bottom).Contains(x, y)) return FirstVisiblePosition + i; } return InvalidPosition; }
         public class ItemClickEventArgs : EventArgs { public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; } public AdapterView Parent { get; } public View View { get; } public int Position { get; } public long Id { get; } }
     }
     public class AbsListView : AdapterView
@@ -261,7 +261,7 @@ namespace Android.Content.Res
 namespace Android.Webkit
 {
     public class WebSettings : Java.Lang.Object { public bool JavaScriptEnabled { get; set; } public bool BuiltInZoomControls { get; set; } public bool DisplayZoomControls { get; set; } public bool LoadWithOverviewMode { get; set; } public bool UseWideViewPort { get; set; } public bool AllowFileAccess { get; set; } public bool AllowFileAccessFromFileURLs { get; set; } public bool AllowUniversalAccessFromFileURLs { get; set; } }
-    public class WebView : Android.Widget.FrameLayout
+    public partial class WebView : Android.Widget.FrameLayout
     {
         public WebView(Context c) : base(c) { }
         public WebSettings Settings { get; } = new WebSettings();

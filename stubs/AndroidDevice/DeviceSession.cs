@@ -329,14 +329,19 @@ namespace AndroidDevice
             return r == null ? $"no row '{row}'" : TapRow(lv, r);
         }
 
-        // A drag and drop in a list that sorts by dragging (its Move(from, to)).
+        // A finger drag on the list's native view (its renderer's): press row FROM, move it past the top edge of row TO (upward) or its bottom edge (downward), lift.
         string Drag(string rest)
         {
             var p = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
             var lv = p.Length == 3 ? All().OfType<Xamarin.Forms.ListView>().FirstOrDefault(l => Is(Name(l), p[0])) : null;
-            var move = lv?.GetType().GetMethod("Move", new[] { typeof(int), typeof(int) });
-            if (move == null || !int.TryParse(p[1], out var from) || !int.TryParse(p[2], out var to)) return lv == null ? "drag LIST FROM TO" : $"'{p[0]}' can't be dragged";
-            move.Invoke(lv, new object[] { from, to });
+            if (lv == null || !int.TryParse(p[1], out var from) || !int.TryParse(p[2], out var to)) return "drag LIST FROM TO";
+            var list = ((XPlatform.GetRenderer(lv) ?? XPlatform.CreateRendererWithContext(lv, Activity))?.View as Android.Views.ViewGroup)?.GetChildAt(0) as Android.Widget.ListView;
+            if (list == null) return $"'{p[0]}' can't be dragged";
+            const int h = Xamarin.Forms.Platform.Android.ListViewRenderer.RowHeight;
+            var y = to <= from ? to * h + 1 : to * h + h - 1;
+            list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, list.Width / 2, from * h + h / 2));
+            list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Move, list.Width / 2, y));
+            list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, list.Width / 2, y));
             return null;
         }
 

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Android;
 using Brironix.LumberTrack.Common.Android.Data;
+using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
@@ -17,6 +19,18 @@ namespace LumberTrack.Picking.Tests
     {
         static JObject Tag(PickingDevice app, string num) => (JObject)JArray.Parse(app.Server("store/tags")).First(t => (string)t["tagNum"] == num);
         static T OnMain<T>(Func<T> f) { T r = default; DeviceHost.RunOnMain(() => r = f()); return r; }
+
+        // Signs in to the main menu, opens its query bar, types the number and presses Enter. Enter is set as the app's
+        // search-bar renderer sets it: that renderer is registered for the Material visual only, so the bar gets Xamarin.Forms' own.
+        static string EnterInQueryBar(PickingDevice app, string tagnum)
+        {
+            IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+            app.SignIn(() => new MainScreenInventory());
+            app.Device.Run("tap query");
+            app.Device.Run("type SearchEntry " + tagnum);
+            DeviceHost.RunOnMain(() => All(Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).OfType<CustomSearchBar>().Single().IsComplete = true);
+            return app.Device.Run("");
+        }
 
         // Job 30: the printer list page as QueryTagInfo.CheckTagPrint opens it when a location has several printers.
         [Fact]
@@ -47,17 +61,25 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(20, (double)Tag(app, "100403")["inventInt"]);
         }
 
-        // Job 29's lookup: an unknown tag number gives the server's message, which the query bar shows.
+        // Job 29: a tag number typed in the main menu's query bar, then Enter, opens the tag's info.
         [Fact]
-        public void AnUnknownTagNumberGivesTheServersMessage()
+        public void QueryATagFromTheMainMenu()
         {
             using var app = new PickingDevice();
-            app.SignIn(() => new ContentPage());
-            var info = OnMain(() => new QueryTagInfoViewModel("999999"));
-            Assert.Equal("Tag 999999 does not exist.", info.RootMessage);
-            var known = OnMain(() => new QueryTagInfoViewModel("100101"));
-            Assert.Equal("0.640", known.InventDec);
-            Assert.Equal("KD-HT", known.Cat1Value);
+            var info = EnterInQueryBar(app, "100101");
+            Assert.Contains("(QueryTagInfo)", info);
+            Assert.Contains("lblInventDec: 0.640", info);
+            Assert.Contains("lblCat1: KD-HT", info);
+        }
+
+        // An unknown tag number in the query bar shows the message and stays on the main menu.
+        [Fact]
+        public void AnUnknownTagNumberShowsTheMessage()
+        {
+            using var app = new PickingDevice();
+            var screen = EnterInQueryBar(app, "999999");
+            Assert.Contains("Tag 999999 does not exist.", screen);
+            Assert.Contains("(MainScreenInventory)", screen);
         }
 
         // A split of the whole tag is refused and leaves the tag as it was.

@@ -13,7 +13,23 @@ namespace Brironix.VelroDex.Common.Util
         AccessMediaLocation,
         UseCamera,
         AccessFiles,
-        ReadFiles
+        ReadFiles,
+        Microphone,
+        Contacts,
+        ContactPhoto,
+        Phone,
+        Notification,
+        // the same permissions under the names other files use
+        MicroPhone = Microphone,
+        ExternalStorage = Storage,
+        WriteExternalStorage = Storage
+    }
+
+    public static class PermissionsEnumExtensions
+    {
+        /// <summary>The Android API level from which the permission is asked for at run time; older versions grant it at install.</summary>
+        public static int MinAndroidSDK(this PermissionsEnum permission)
+            => permission == PermissionsEnum.Notification ? 33 : permission == PermissionsEnum.AccessMediaLocation ? 29 : 23;
     }
 
     [System.AttributeUsage(System.AttributeTargets.Method, AllowMultiple = true)]

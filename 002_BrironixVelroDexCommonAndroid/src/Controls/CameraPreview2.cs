@@ -13,7 +13,6 @@ using Android.Views;
 using Brironix.VelroDex.Common.Android.Listeners;
 using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.Objects.Enumerations;
-using Brironix.VelroDex.Common.OSSpecific;
 using Java.Lang;
 using Xamarin.Forms;
 using TextureView = Android.Views.TextureView;

@@ -8,6 +8,8 @@ using Brironix.VelroDex.Common.UI;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.EmbeddedPicker), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.EmbeddedPickerCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -18,6 +18,8 @@ using System.Text.RegularExpressions;
 using Color = System.Drawing.Color;
 using View = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.ListView), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.ListViewCustomRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

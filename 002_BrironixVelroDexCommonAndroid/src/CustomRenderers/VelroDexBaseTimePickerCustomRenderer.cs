@@ -8,7 +8,6 @@ using Brironix.VelroDex.Common.Android.CustomRenderers;
 using Brironix.VelroDex.Common.Android.Controls;
 using Brironix.VelroDex.Common.Util;
 using Brironix.VelroDex.Common.UI;
-using Brironix.VelroDex.Common.UI.CustomControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexCameraPage), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexCameraPageRenderer))]
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
 	using System;

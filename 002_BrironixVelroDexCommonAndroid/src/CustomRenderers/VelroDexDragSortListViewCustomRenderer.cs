@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Brironix.VelroDex.Common.UI.VelroDexDragSortListView), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelroDexDragSortListViewCustomRenderer))]
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     using System;

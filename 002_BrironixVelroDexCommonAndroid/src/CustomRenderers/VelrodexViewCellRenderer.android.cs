@@ -6,6 +6,8 @@ using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.UI;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportCell(typeof(Brironix.VelroDex.Common.UI.VelroDexViewCell), typeof(Brironix.VelroDex.Common.Android.CustomRenderers.VelrodexViewCellRenderer))]
+
 namespace Brironix.VelroDex.Common.Android.CustomRenderers
 {
     /// <summary>

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyServiceImpl.DependencyPhotographerImpl))]
 namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 {
 	using System;

@@ -4,10 +4,22 @@ using Android.Print;
 using Brironix.VelroDex.Common.Interfaces;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyServiceImpl.DependencyPrinterImpl))]
 namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 {
     public class DependencyPrinterImpl : IDependencyPrinter
     {
+        /// <summary>
+        /// Prints the page shown in the Forms WebView through the system print service.
+        /// </summary>
+        public IPrintJob Print(Xamarin.Forms.WebView webView, Action onPrint, Action onCancel, Action onFail)
+        {
+            var nativeWebView = (WebView)((Xamarin.Forms.Platform.Android.WebViewRenderer)Xamarin.Forms.Platform.Android.Platform.GetRenderer(webView)).Control;
+            var printManager = (PrintManager)Xamarin.Forms.Forms.Context.GetSystemService(global::Android.Content.Context.PrintService);
+            var printJob = printManager.Print("VelroDex Document", nativeWebView.CreatePrintDocumentAdapter("VelroDex Document"), null);
+            return PrintAndroidWrapper.CreatePrintJob(printJob, onPrint, onCancel, onFail);
+        }
+
         private class PrintAndroidWrapper : IPrintJob
         {
             private PrintJob printJob;

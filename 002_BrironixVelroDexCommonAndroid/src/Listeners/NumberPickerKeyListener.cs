@@ -28,6 +28,8 @@ namespace Brironix.VelroDex.Common.Android.Listeners
         /// default behavior. Any key down then clears the flag.
         /// </summary>
         private bool isFocusedByKeyboard;
+        private bool forceSelectionAfterNumberTyped;
+        private Action closeWhenNumberTyped;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="NumberPickerKeyListener"/> class.
@@ -35,8 +37,10 @@ namespace Brironix.VelroDex.Common.Android.Listeners
         /// <param name="pressEnterDelegate">Enter delegate</param>
         /// <param name="isFocusedByKeyboard">Is focused by keyboard</param>
         /// <param name="dismissDelegate">Dismiss delegate</param>
-        public NumberPickerKeyListener(Action pressEnterDelegate = null, bool isFocusedByKeyboard = false, Action dismissDelegate = null)
+        public NumberPickerKeyListener(Action pressEnterDelegate = null, bool isFocusedByKeyboard = false, Action dismissDelegate = null, bool forceSelectionAfterNumberTyped = false, Action closeWhenNumberTyped = null)
         {
+            this.forceSelectionAfterNumberTyped = forceSelectionAfterNumberTyped;
+            this.closeWhenNumberTyped = closeWhenNumberTyped;
             this.pressEnterDelegate = pressEnterDelegate;
             this.dismissDelegate = dismissDelegate;
             this.isFocusedByKeyboard = isFocusedByKeyboard;
@@ -74,6 +78,19 @@ namespace Brironix.VelroDex.Common.Android.Listeners
                         dismissDelegate?.Invoke();
                         return true;
                     } 
+                }
+                // A typed digit moves to the first shown value starting with it; when forced, that ends the choice.
+                if (keyCode >= Keycode.Num0 && keyCode <= Keycode.Num9)
+                {
+                    var values = picker.GetDisplayedValues();
+                    var index = values == null ? -1 : Array.FindIndex(values, s => s != null && s.TrimStart().StartsWith(((int)keyCode - (int)Keycode.Num0).ToString()));
+                    if (index >= 0)
+                    {
+                        picker.Value = picker.MinValue + index;
+                        if (forceSelectionAfterNumberTyped)
+                            closeWhenNumberTyped?.Invoke();
+                    }
+                    return true;
                 }
                 // At the minimum value DpadUp is consumed, so the picker neither moves nor wraps
                 // below it.

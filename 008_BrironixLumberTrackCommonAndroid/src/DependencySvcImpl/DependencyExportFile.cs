@@ -1116,6 +1116,8 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
             {
                 string retVal = string.Empty;
                 var path = System.IO.Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
+                // The file name may carry a folder (BatchTagCategories sends "DropBox/..."), made here when missing.
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.Combine(path, filename)));
 
                 var file = System.IO.File.CreateText(System.IO.Path.Combine(path, filename));
 

@@ -22,27 +22,6 @@ namespace Brironix.LumberTrack.Picking.Views
     public partial class BatchTagCategories : IPermissionRequest<StoragePermission>
     {
         /// <summary>
-        /// On appearing.
-        /// </summary>
-        protected override async void OnAppearing()
-        {
-            // The processing indicator is raised before base.OnAppearing and Refresh, and the
-            // finally block lowers it again even if the refresh throws.
-            try
-            {
-                await SetProcessingAsync(true);
-
-                base.OnAppearing();
-
-                this.Refresh();
-            }
-            finally
-            {
-                await SetProcessingAsync(false);
-            }
-        }
-
-        /// <summary>
         /// Exports the tag categories with the given status.
         /// </summary>
         /// <param name="status"></param>

@@ -11,7 +11,6 @@ namespace Brironix.LumberTrack.Picking.Views
     /// </summary>
     /// <seealso cref="HHStatusBarContentPage"/>
     /// <seealso cref="IPermissionRequest{StoragePermission}"/>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BatchTagCategories : HHStatusBarContentPage, IPermissionRequest<StoragePermission>
     {
         /// <summary>

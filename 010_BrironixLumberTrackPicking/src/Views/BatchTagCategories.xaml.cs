@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common;
-using Brironix.LumberTrack.Common.Data;
 using Brironix.LumberTrack.Common.Interfaces;
 using Brironix.LumberTrack.Common.ORM;
 using Brironix.LumberTrack.Common.UI;
@@ -61,9 +60,9 @@ namespace Brironix.LumberTrack.Picking.Views
             macAddressVal = currentApp.MacAddress;
         }
 
-        async void OnIconClicked(object sender, EventArgs e)
+        void OnIconClicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new BatchTagCategoriesOffLine());
+            TappedAddItemAsync();
         }
 
         async void OnSendIcon_Clicked(object sender, EventArgs e)
@@ -84,10 +83,10 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             try
             {
-                configuration = (App.Current as ILumberTrackApp).Configurations;
+                configuration = await codeMasterActions.IsSendFileConfig();
 
                 Refresh();
-                this.UpdateLayout();
+                this.ForceLayout();
                 // Hands control back to the main thread once so the layout can settle before the
                 // page is shown.
                 await Task.Run(() => Device.BeginInvokeOnMainThread(async () =>
@@ -100,10 +99,10 @@ namespace Brironix.LumberTrack.Picking.Views
                 // Any failure while loading logs the device address, then leaves the page so it
                 // does not stay half-loaded.
                 DebugLogger.Log(LogLevels.Error, $"BatchTagCategories {macAddressVal} - {error}");
-                MessageBox.Error(error.Message);
+                MessageBox.Alert(error.Message);
                 await Navigation.PopAsync();
             }
-            this.UpdateLayout();
+            this.ForceLayout();
         }
 
         async void OnPurgeIcon_Clicked(object sender, EventArgs e)
@@ -117,7 +116,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 return;
             }
 
-            if (MessageBox.Confirm(DELETE_MSG, null, "Yes", "No"))
+            if (await MessageBox.Show(DELETE_MSG, TITLE_MSG, MessageBoxButtons.YesNo, this))
             {
                 // The purge removes every stored tag category record, not just the exported ones.
                 await WIPTransLocalService.Instance.DropBackTagCategories();
@@ -136,20 +135,20 @@ namespace Brironix.LumberTrack.Picking.Views
                 menu = !TagCategoriesList.IsEnabled ? DELETE_CATEGORIES : SEND_ALL + "," + EDIT_CATEGORIES + "," + DELETE_CATEGORIES + "," + RESEND_ALL;
                 // Each comma-separated entry becomes one button. Cancel or a dismissed sheet
                 // returns a value that matches no case and falls through to default.
-                string selection = await Navigation.DisplayActionSheet(TITLE_MSG, MessageBox.Cancel, null, menu.Split(','));
+                string selection = await MessageBox.Show(this, TITLE_MSG, true, false, menu.Split(','));
                 switch (selection)
                 {
                     case EDIT_CATEGORIES:
                         await Navigation.PushAsync(
-                                new BatchTagCategoriesOffLine((BatchTagCategoriesViewModel.ESBatchTagCategories)e.Item));
+                                new QueryTagCategoriesConfig(((TagCategories)e.Item).ProType, (TagCategories)e.Item));
                         break;
                     case RESEND_ALL:
                         TagCategoriesList.IsEnabled = true;
                         break;
                     case DELETE_CATEGORIES:
-                        if (MessageBox.Confirm(DELETE_MSG, null, "Yes", "No"))
+                        if (await MessageBox.Show(DELETE_MSG, TITLE_MSG, MessageBoxButtons.YesNo, this))
                         {
-                            BatchTagCategoriesViewModel.ESBatchTagCategories eSBatchTagCategories = (BatchTagCategoriesViewModel.ESBatchTagCategories)e.Item;
+                            TagCategories eSBatchTagCategories = (TagCategories)e.Item;
                             // Records are deleted by TagNum, so any other row with the same tag
                             // number is removed too.
                             await WIPTransLocalService.Instance.DeleteFromBatchTagCategories(eSBatchTagCategories.TagNum);
@@ -302,11 +301,11 @@ namespace Brironix.LumberTrack.Picking.Views
             {
                 if (TagCategoriesList.SelectedItem != null)
                 {
-                    selItem = MessageBox.Confirm("Send this Tag Categories?");
+                    selItem = await MessageBox.Show("Send this Tag Categories?", TITLE_MSG, MessageBoxButtons.YesNo, this);
                 }
                 else
                 {
-                    lstItem = MessageBox.Confirm("Send all Tag Categories?");
+                    lstItem = await MessageBox.Show("Send all Tag Categories?", TITLE_MSG, MessageBoxButtons.YesNo, this);
                 }
             }
 
@@ -327,7 +326,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     List<TagCategoriesList> lstRowsToSend = new List<Common.ORM.TagCategoriesList>();
                     if (selItem == true)
                     {
-                        var item = (BatchTagCategoriesViewModel.ESBatchTagCategories)TagCategoriesList.SelectedItem;
+                        var item = (TagCategories)TagCategoriesList.SelectedItem;
                         TagCategoriesList objlst = new Common.ORM.TagCategoriesList();
                         objlst.TagNum = item.TagNum;
                         objlst.TagCat1 = item.TagCat1;
@@ -391,7 +390,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Error(ex.Message);
+                    MessageBox.Alert(ex.Message);
                 }
             }
         }

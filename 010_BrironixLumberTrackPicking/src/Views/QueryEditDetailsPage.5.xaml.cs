@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace Brironix.LumberTrack.Picking.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class QueryEditDetailsPage : HHStatusBarContentPage
     {
     }

@@ -30,12 +30,6 @@ namespace Brironix.LumberTrack.Picking.Views
             return res;
         }
 
-        protected override async void OnAppearing()
-        {
-            base.OnAppearing();
-            bool connected = await GetConnectionStatus();
-        }
-
         private async void UpdateCategoriesValues(string proType)
         {
             try

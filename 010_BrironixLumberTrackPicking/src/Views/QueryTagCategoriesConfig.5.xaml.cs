@@ -28,7 +28,7 @@ namespace Brironix.LumberTrack.Picking.Views
         #region Public Methods
         protected override async void OnAppearing()
         {
-            CheckStatusAsync();
+            GetConnectionStatus();
 
             if (!canRun)
             {

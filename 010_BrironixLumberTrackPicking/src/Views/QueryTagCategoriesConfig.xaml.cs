@@ -382,11 +382,6 @@ namespace Brironix.LumberTrack.Picking.Views
             });
         }
 
-        private async Task GoBack()
-        {
-            await Navigation.PopAsync().ConfigureAwait(false);
-        }
-
         private void OnSelectedICodeMastertemChanged(object sender, EventArgs e)
         {
             // ElementAtOrDefault returns null when nothing is selected (index -1), so

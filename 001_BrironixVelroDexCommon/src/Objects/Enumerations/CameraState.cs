@@ -9,6 +9,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         WaitingLock,
         WaitingPrecapture,
         WaitingNonPrecapture,
-        PictureTaken
+        PictureTaken,
+        // the same steps under the names the Camera2 preview uses
+        WaitingForPrecapture = WaitingPrecapture,
+        ImageCaptured = PictureTaken
     }
 }

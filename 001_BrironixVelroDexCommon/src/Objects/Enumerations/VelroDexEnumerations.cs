@@ -174,7 +174,8 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         VelroDexReceipt,
         VelroDexAdvancedStockManagement,
         VelroDexStock,
-        VelroDexXamarinBCS
+        VelroDexXamarinBCS,
+        IndirectPut
     }
 
     /// <summary>
@@ -560,6 +561,7 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Warning = 1,
         Error = 2,
         Custom = 3,
-        Success = 4
+        Success = 4,
+        ToastDefault = 6
     }
 }

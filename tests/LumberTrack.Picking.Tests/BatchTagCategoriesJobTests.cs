@@ -1,0 +1,73 @@
+using System;
+using System.IO;
+using System.Linq;
+using Android;
+using Brironix.LumberTrack.Picking.Views;
+using Xamarin.Forms;
+using Xunit;
+
+namespace LumberTrack.Picking.Tests
+{
+    [Collection("device")]
+    public class BatchTagCategoriesJobTests
+    {
+        // Offline the stored licence flag stays unset, so the offline menu is pushed as LogonScreen's Offline button pushes it.
+        static string OpenOfflineMenu(PickingDevice app)
+        {
+            var nav = ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation;
+            DeviceHost.RunOnMain(async () => await nav.PushAsync(new BatchMainMenu()));
+            return app.Device.Screen();
+        }
+
+        static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
+
+        // A code row as Settings/Codes Master stores it in HHHWET.db.
+        static void Code(string prefix, string code, string val, string sequence = "1") =>
+            Brironix.LumberTrack.Common.Android.Data.LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{prefix}', '{code}', '{val}', '{sequence}')");
+
+        static string Downloads() =>
+            Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
+
+        // Job 44: a tag's categories entered on the offline form are listed, and Send writes them to an XML file in Downloads.
+        [Fact]
+        public void Job44_TagCategoryIsStoredAndExportedAsXml()
+        {
+            using var app = new PickingDevice();
+            Code("CONFIG", "SENDFILEWEB", "NO");
+            Code("PRO-TYPE", "LUM", "Lumber");
+            Code("DEFAULTS", "PROTYPE", "LUM");
+            Code("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
+            Code("GRADESTAMP", "KD-HT", "", "");
+            Code("GRADESTAMP", "HT", "", "");
+            OpenOfflineMenu(app);
+            app.Device.Run("tap TagCategories");
+            app.Device.Run("tap [fa-add] Add");
+            app.Device.Run("type cboCat1 HT");
+            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entrySearchValue")).Entry.Text = "100234");
+            Assert.Contains("1 item was saved", app.Device.Run("tap searchButton"));
+            Assert.Contains("[0] Tag#: | 100234 | ST: | W | Type: | LUM | Cat1: | HT", app.Device.Run("back"));
+
+            Assert.Contains("Send this Tag Categories?", app.Device.Run("tap [fa-send] Send"));
+            Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Yes"));
+            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
+            Assert.Contains("<TagCategoriesList>\r\n  <TagNum>100234</TagNum>\r\n  <TagCat1>HT</TagCat1>", xml);
+            Assert.StartsWith("<?xml version=\"1.0\"?>", xml);
+        }
+
+        // Job 2: each button of the offline menu opens its batch module.
+        [Fact]
+        public void OfflineMenuOpensEachBatchModule()
+        {
+            using var app = new PickingDevice();
+            OpenOfflineMenu(app);
+            foreach (var (button, page) in new[] { ("Consumption", typeof(BatchListConsumption)), ("Shipping", typeof(BatchShipping)),
+                ("TagCategories", typeof(BatchTagCategories)), ("PhysCount", typeof(BatchPhysicalCount)) })
+            {
+                app.Device.Run("tap " + button);
+                Assert.IsType(page, CurrentPage());
+                app.Device.Run("back");
+                Assert.IsType<BatchMainMenu>(CurrentPage());
+            }
+        }
+    }
+}
