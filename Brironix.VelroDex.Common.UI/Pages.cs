@@ -109,7 +109,7 @@ namespace Brironix.VelroDex.Common.UI
         }
 
         public Task PushOnNavigation(Page pushedPage, bool animated = true) => Navigation.PushAsync(pushedPage, animated);
-        public Task PopOnNavigation(bool animated = true) => Navigation.PopAsync(animated);
+        public async Task PopOnNavigation(bool animated = true) { await Navigation.PopAsync(animated); Dispose(); } // a page left is done with
         public async Task PushOnNavigationAndRemoveLast(Page pushedPage, bool animated = true)
         {
             await Navigation.PushAsync(pushedPage, animated);

@@ -172,5 +172,11 @@ namespace Brironix.VelroDex.Common.UI
             for (var e = element?.Parent; e != null; e = e.Parent) if (type.IsInstanceOfType(e)) return e;
             return null;
         }
+
+        /// <summary>The icon-font glyph a toast of this type shows before its text (info, warning, error, success).</summary>
+        public static string CreateFATag(ToastType toastType) => toastType switch
+        {
+            ToastType.Info => "\uf05a", ToastType.Warning => "\uf071", ToastType.Error => "\uf057", ToastType.Success => "\uf058", _ => "\uf0a1"
+        };
     }
 }

@@ -44,6 +44,16 @@ namespace Brironix.VelroDex.Common.Android
             (Xamarin.Forms.DependencyService.Get<Common.Interfaces.IPermissionRequestor>() as PermissionsManager)?.OnResult(requestCode, grantResults);
         }
 
+        /// <summary>The text with its icon-font glyphs drawn in the icon font.</summary>
+        public SpannableStringBuilder AddSpannableIcon(string text)
+        {
+            text = text ?? string.Empty;
+            var spannable = new SpannableStringBuilder(text);
+            for (int c = 0; c < text.Length; c++)
+                if (text[c] >= 0xF000) spannable.SetSpan(new CustomTypefaceSpan("", TypefaceStyle, Color.White), c, c + 1, SpanTypes.ExclusiveInclusive);
+            return spannable;
+        }
+
         /// <summary>Draws the icon-font glyphs in the menu items' titles with the icon font.</summary>
         public void StyleMenuButton(IMenu menu)
         {

@@ -1,3 +1,4 @@
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyLocationServicesMonitorImpl))]
 namespace Brironix.VelroDex.Common.Android
 {
   using System;
@@ -10,8 +11,6 @@ namespace Brironix.VelroDex.Common.Android
   using Brironix.VelroDex.Common.Objects;
   using Brironix.VelroDex.Common.UI;
   using Brironix.VelroDex.Common.Util;
-  using ObjectInterfaces.Interfaces.Entities;
-  using UI.Interfaces;
   using Xamarin.Forms;
 
   /// <summary>
@@ -89,7 +88,9 @@ namespace Brironix.VelroDex.Common.Android
       {
         // The callback runs when the permission check handler returns; it then awaits the
         // completion source that the handler fills in.
-        var asyncResult = this.PermissionsValidated.BeginInvoke(this, result, async args =>
+        // Delegate BeginInvoke is not supported on .NET; the handler runs on the pool and the callback follows it.
+        var asyncResult = Task.Factory.StartNew(s => this.PermissionsValidated(this, result), result);
+        asyncResult.ContinueWith(async args =>
         {
           this.HasLocationPermission = await (args.AsyncState as TaskCompletionSource<bool>).Task;
 
@@ -137,10 +138,10 @@ namespace Brironix.VelroDex.Common.Android
             // null, location.
             this.LocationChanged?.Invoke(this, System.EventArgs.Empty);
           });
-        }, result);
+        });
         // EndInvoke blocks until the handler returns, which here is its first await, not the end
         // of the permission check.
-        this.PermissionsValidated.EndInvoke(asyncResult);
+        asyncResult.Wait();
       }
       catch (ArgumentException)
       {

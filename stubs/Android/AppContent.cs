@@ -126,6 +126,7 @@ namespace Android.Content
             WifiService => new Android.Net.Wifi.WifiManager(),
             CameraService => new Android.Hardware.Camera2.CameraManager(),
             PrintService => new Android.Print.PrintManager(),
+            LocationService => new Android.Locations.LocationManager(),
             _ => null
         };
         public virtual void StartActivity(Intent intent) => DeviceHost.StartedIntents.Add(intent);

@@ -15,7 +15,7 @@ namespace AndroidDevice
 {
     public class DeviceSession
     {
-        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, drag LIST FROM TO, back, answer TEXT, menu, scan CODE, photo [PATH], location LAT LON, quit; a blank line shows the page";
+        public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, hold LIST ROW, drag LIST FROM TO, sign NAME X,Y X,Y.. [/ X,Y..], back, answer TEXT, menu, scan CODE, photo [PATH], location LAT LON, network on|off, quit; a blank line shows the page";
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
         static readonly FieldInfo focusedKey = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static);
         VisualElement focused;
@@ -96,6 +96,18 @@ namespace AndroidDevice
                         var parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
                         return parts.Length == 0 ? "select LIST ROW" : parts.Length == 1 ? Select(null, parts[0]) : Select(parts[0], parts[1]);
                     }
+                case "hold": // a long press on a row shows its context actions
+                    {
+                        var parts = rest.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+                        var lv = parts.Length == 2 ? All().OfType<Xamarin.Forms.ListView>().FirstOrDefault(l => Is(Name(l), parts[0])) : null;
+                        var row = lv == null ? null : Rows(lv).FirstOrDefault(x => int.TryParse(parts[1], out var i) ? x.Index == i : x.Text?.IndexOf(parts[1], StringComparison.OrdinalIgnoreCase) >= 0);
+                        if (row == null) return "hold LIST ROW";
+                        var actions = row.Cell.ContextActions.ToList();
+                        if (actions.Count == 0) return "the row has no actions";
+                        DeviceHost.Open(row.Cell, () => string.Concat(actions.Select(m => $"\n  [{m.Text.Trim()}]")),
+                            t => { var m = actions.FirstOrDefault(x => Is(x.Text, t)); if (m == null) return false; DeviceHost.Close(row.Cell); ((IMenuItemController)m).Activate(); return true; }, () => DeviceHost.Close(row.Cell));
+                        return null;
+                    }
                 case "back":
                     if (DeviceHost.Dialogs.Count > 0) { var d = DeviceHost.Dialogs.Last(); if (d.Cancel == null) return "the dialog can't be cancelled"; d.Cancel(); return null; }
                     Activity.OnBackPressed();
@@ -113,6 +125,7 @@ namespace AndroidDevice
                     }
                 case "scan": return Scan(rest);
                 case "drag": return Drag(rest);
+                case "sign": return Sign(rest);
                 case "photo": // the camera or gallery returns this image file; no path cancels
                     return DeviceHost.DeliverResult(rest == "" ? Android.App.Result.Canceled : Android.App.Result.Ok,
                         new Android.Content.Intent().SetDataAndType(Android.Net.Uri.Parse("file://" + Path.GetFullPath(rest == "" ? "." : rest)), "image/*")) ? null : "no picture was asked for";
@@ -122,8 +135,14 @@ namespace AndroidDevice
                         if (ll.Length != 2 || !double.TryParse(ll[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lat)
                             || !double.TryParse(ll[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var lon)) return "location LAT LON";
                         Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lon) { Altitude = 0 };
+                        Android.Locations.LocationManager.Report(lat, lon);
                         return null;
                     }
+                case "network": // the phone's network goes or comes back
+                    if (rest != "on" && rest != "off") return "network on|off";
+                    DeviceHost.Online = rest == "on";
+                    Xamarin.Essentials.Connectivity.OnConnectivityChanged();
+                    return null;
                 case "help": return Help;
                 default: return "unknown command; " + Help;
             }
@@ -342,6 +361,24 @@ namespace AndroidDevice
             list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Down, list.Width / 2, from * h + h / 2));
             list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Move, list.Width / 2, y));
             list.DispatchTouchEvent(new Android.Views.MotionEvent(Android.Views.MotionEventActions.Up, list.Width / 2, y));
+            return null;
+        }
+
+        // A finger draws strokes (separated by "/") on a pad: touches handed to the native view its renderer shows.
+        string Sign(string rest)
+        {
+            var sp = rest.IndexOf(' ');
+            var ve = sp < 0 ? null : All().FirstOrDefault(e => Is(Name(e), rest.Substring(0, sp))) as VisualElement;
+            if (ve == null) return "sign NAME X,Y X,Y.. [/ X,Y..]";
+            var r = XPlatform.GetRenderer(ve) ?? XPlatform.CreateRendererWithContext(ve, Activity);
+            var view = r?.View is Android.Views.ViewGroup g && g.ChildCount > 0 ? g.GetChildAt(0) : r?.View;
+            if (view == null) return $"'{Name(ve)}' can't be drawn on";
+            foreach (var stroke in rest.Substring(sp + 1).Split('/', StringSplitOptions.RemoveEmptyEntries))
+            {
+                var pts = stroke.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(p => p.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray()).ToList();
+                for (int i = 0; i < pts.Count; i++)
+                    view.DispatchTouchEvent(new Android.Views.MotionEvent(i == 0 ? Android.Views.MotionEventActions.Down : i == pts.Count - 1 ? Android.Views.MotionEventActions.Up : Android.Views.MotionEventActions.Move, pts[i][0], pts[i][1]));
+            }
             return null;
         }
 

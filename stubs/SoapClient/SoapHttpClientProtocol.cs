@@ -135,6 +135,7 @@ namespace System.Web.Services.Protocols
                 HttpResponseMessage response;
                 try { response = client.Send(request); }
                 catch (Threading.Tasks.TaskCanceledException e) { throw new Net.WebException("The operation has timed out", e, Net.WebExceptionStatus.Timeout, null); }
+                catch (Net.Http.HttpRequestException e) { throw new Net.WebException(e.Message, e, Net.WebExceptionStatus.ConnectFailure, null); }
                 string text = new StreamReader(response.Content.ReadAsStream()).ReadToEnd();
                 var doc = new XmlDocument();
                 try { doc.LoadXml(text); }

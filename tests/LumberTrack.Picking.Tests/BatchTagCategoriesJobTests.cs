@@ -28,7 +28,7 @@ namespace LumberTrack.Picking.Tests
         static string Downloads() =>
             Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
 
-        // Job 44: a tag's categories entered on the offline form are listed, and Send writes them to an XML file in Downloads.
+        // Job 44: a tag's categories entered on the offline form are listed, Send writes them to an XML file in Downloads, Purge drops them.
         [Fact]
         public void Job44_TagCategoryIsStoredAndExportedAsXml()
         {
@@ -52,6 +52,9 @@ namespace LumberTrack.Picking.Tests
             var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
             Assert.Contains("<TagCategoriesList>\r\n  <TagNum>100234</TagNum>\r\n  <TagCat1>HT</TagCat1>", xml);
             Assert.StartsWith("<?xml version=\"1.0\"?>", xml);
+
+            app.Device.Run("tap [fa-minus] Purge");
+            Assert.DoesNotContain("100234", app.Device.Run("answer Yes"));
         }
 
         // Job 2: each button of the offline menu opens its batch module.

@@ -61,6 +61,7 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = Start();
             app.Device.Run("tap startJourneyButton");
+            Assert.Contains("toast: Journey number not found.", app.Device.Run("type barcodeEntry 3999"));
             Assert.Contains("does not exist or has been deleted", app.Device.Run("type barcodeEntry 3009"));
             app.Device.Run("answer OK");
             var header = app.Device.Run("type barcodeEntry JN-3001");

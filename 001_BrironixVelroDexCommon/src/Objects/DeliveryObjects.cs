@@ -16,7 +16,6 @@ namespace Brironix.VelroDex.Common.Objects
         public int OrderNumber { get; set; }
         public int DocumentType { get; set; }
         public int ImageNumber { get; set; }
-        [Ignore]
         public byte[] ImageData { get; set; }
         public string FileExtension { get; set; }
         public string ImageIntent { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 
 namespace Brironix.VelroDex.Common.Util
@@ -11,7 +12,8 @@ namespace Brironix.VelroDex.Common.Util
         /// </summary>
         public static string GetDescription(this Enum value)
         {
-            var field = value.GetType().GetField(value.ToString());
+            // Alias members (SalesOrder = Order) share one value: the one that has a description is used.
+            var field = value.GetType().GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => Equals(f.GetValue(null), value)).OrderBy(f => f.GetCustomAttribute<DescriptionAttribute>() == null).FirstOrDefault();
             return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
         }
 

@@ -82,6 +82,6 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
             task.TrySetResult(image);
         }
 
-        public void Dispose() { if (waiting == this) waiting = null; }
+        public void Dispose() { images.Clear(); ImagesFromCamera = ImagesFromLibrary = 0; if (waiting == this) waiting = null; }
     }
 }

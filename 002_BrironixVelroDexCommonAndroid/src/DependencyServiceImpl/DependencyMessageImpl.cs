@@ -1,7 +1,6 @@
 using Android.Views;
 using Android.Widget;
 using Xamarin.Forms;
-using Android.Print;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects.Enumerations;
 using Android.Graphics.Drawables;
@@ -12,6 +11,7 @@ using Android.Runtime;
 using Brironix.VelroDex.Common.UI;
 using Color = Android.Graphics.Color;
 using View = Android.Views.View;
+[assembly: Xamarin.Forms.Dependency(typeof(Brironix.VelroDex.Common.Android.DependencyServiceImpl.DependencyMessageImpl))]
 
 namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 {

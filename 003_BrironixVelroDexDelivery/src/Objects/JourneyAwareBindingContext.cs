@@ -115,6 +115,9 @@ namespace Brironix.VelroDex.Delivery.Objects
                 : instance.SetOrderStatus(session.UserID, app.ApplicationCode, session.AuthenticationToken, orderStatus, status);
             if (await Task.WhenAny(send, Task.Delay(TimeSpan.FromSeconds(Math.Max(timeout, 1)))) != send)
                 return Tuple.Create("The server did not answer in time.", true);
+            // No network (the services throw WebException, wrapped by the status rules' .Result) is a network error, not a fault.
+            if (send.IsFaulted && send.Exception.GetBaseException() is System.Net.WebException)
+                return Tuple.Create("The server could not be reached.", true);
             var reply = await send;
             return Tuple.Create(string.Equals(reply, "Ok", StringComparison.OrdinalIgnoreCase) ? string.Empty : reply, false);
         }
@@ -177,25 +180,34 @@ namespace Brironix.VelroDex.Delivery.Objects
                 var reply = await Try(() => app.IsRestDocumentServicesAvailable
                     ? session.GetService<IDocumentService>().AddConfirmationImage(session.UserID, image)
                     : session.GetService<IDocument>().AddTypedConfirmationImage(session.UserID, app.ApplicationCode, session.AuthenticationToken, image.DocumentType, image.OrderNumber, image));
-                if (IsOk(reply)) { local.DeleteImage(db, image); sent++; } else errors.Add($"{image.OrderNumber}: {reply}");
+                if (IsOk(reply)) { local.DeleteImage(db, image); sent++; } else errors.Add($"{image.OrderNumber}|{reply}");
             }
             var withoutImages = statusesWithoutImages(local) ?? new List<OrderStatus>();
             foreach (var status in (statuses(local) ?? new List<OrderStatus>()).Where(s => withoutImages.Any(w => w.OrderNumber == s.OrderNumber)))
             {
                 var reply = await Try(() => app.SetOrderStatus(status, OK, !askOnUnpaidCashSale, notFullyPaidMessage));
-                if (IsOk(reply)) { local.DeleteOrderStatus(db, status); sent++; } else errors.Add($"{status.OrderNumber}: {reply}");
+                if (IsOk(reply)) { local.DeleteOrderStatus(db, status); sent++; } else errors.Add($"{status.OrderNumber}|{reply}");
             }
             foreach (var location in locations(local) ?? new List<OrderLocation>())
             {
                 var reply = await Try(() => session.GetService<IOrderConfirmation>().AddLocationDelivery(app.ApplicationCode, session.AuthenticationToken, session.UserID, location));
-                if (IsOk(reply)) { local.DeleteLocation(db, location); sent++; } else errors.Add($"{location.OrderNumber}: {reply}");
+                if (IsOk(reply)) { local.DeleteLocation(db, location); sent++; } else errors.Add($"{location.OrderNumber}|{reply}");
             }
             foreach (var stop in stops(local) ?? new List<MobileJourneyStop>())
             {
                 var failed = false;
                 var reply = await Try(async () => { await session.GetService<IJourneyService>().UpdateMobileJourneyStopTimes(stop, () => { failed = true; return Task.FromResult(stop); }); return failed ? "The stop times were not accepted" : OK; });
-                if (IsOk(reply)) { await local.MarkStopAsSent(stop); sent++; } else errors.Add($"Stop {stop.StopNumber}: {reply}");
+                if (IsOk(reply)) { await local.MarkStopAsSent(stop); sent++; } else errors.Add($"Stop {stop.StopNumber}|{reply}");
             }
+            // The stop notes copied to the stop's documents (kept with Sent=0) go to the user's notes when the server takes notes from this user.
+            var notes = (await local.GetJourneyMobileNotes())?.Where(n => !string.IsNullOrEmpty(n.DocumentID)).ToList() ?? new List<MobileJourneyNote>();
+            var users = session.GetService<IUserService>();
+            if (notes.Any() && users != null && IsOk(await Try(async () => (await users.CanUserAddNotes(session.UserID)).HasErrors ? "No notes" : OK)))
+                foreach (var note in notes)
+                {
+                    var reply = await Try(async () => { var r = await users.AddNote(session.UserID, note); return r.HasErrors ? r.StatusCodeMessage ?? "The note was not accepted." : OK; });
+                    if (IsOk(reply)) { await local.UpdateMobileJourneyNote(note); sent++; } else errors.Add($"{note.DocumentID}|{reply}");
+                }
             return Tuple.Create($"{sent} item(s) sent, {errors.Count} not sent.", errors);
         }
 

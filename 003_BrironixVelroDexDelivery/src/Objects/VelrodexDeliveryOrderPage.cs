@@ -566,10 +566,10 @@ namespace Brironix.VelroDex.Delivery.Objects
             {
                 try
                 {
-                    // The callback runs synchronously through BeginInvoke/EndInvoke. Its
-                    // completion callback sets the task result, and an exception is moved onto
-                    // completionTask so the await below rethrows it.
-                    callback.EndInvoke(callback.BeginInvoke(r => ((TaskCompletionSource<bool>)r.AsyncState).TrySetResult(true), completionTask));
+                    // The callback runs synchronously (Delegate.BeginInvoke is not supported on .NET), then
+                    // sets the task result; an exception is moved onto completionTask so the await below rethrows it.
+                    callback();
+                    completionTask.TrySetResult(true);
                 }
                 catch (Exception ex)
                 {

@@ -562,6 +562,7 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
         Error = 2,
         Custom = 3,
         Success = 4,
+        None = 5,
         ToastDefault = 6
     }
 }

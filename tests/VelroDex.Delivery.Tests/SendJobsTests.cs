@@ -1,0 +1,118 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace VelroDex.Delivery.Tests
+{
+    [Collection("device")]
+    public class SendJobsTests
+    {
+        // Each test is a fresh app process on the phone: the session singleton of an earlier test's app is let go.
+        public SendJobsTests() => typeof(Brironix.VelroDex.Delivery.Application.Session).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+
+        static string Menu(DeliveryDevice app, string item) { app.Device.Run("menu"); return app.Device.Run("select menuList " + item); }
+
+        static void SaveUrl(DeliveryDevice app, string url)
+        {
+            Menu(app, "Connection Setup");
+            app.Device.Run("type url " + url);
+            app.Device.Run("tap saveButton");
+            app.Device.Run("answer OK");
+        }
+
+        static JObject Single(DeliveryDevice app, string store) => (JObject)JArray.Parse(app.Server("store/" + store)).Single();
+
+        [Fact]
+        public void Job14NoteAddedOnTheStatusPageReachesTheServer()
+        {
+            using var app = new DeliveryDevice();
+            app.SignIn();
+            app.Device.Run("tap statusButton");
+            app.Device.Run("type orderNumberStatus 5001");
+            Assert.Contains("Notes for 5001", app.Device.Run("tap addNotes"));
+            app.Device.Run("type velrodexEditor Left at the back door");
+            Assert.Contains("addNotes [Edit Note]", app.Device.Run("tap addButton"));
+            app.Device.Run("tap delivered");
+            app.Device.Run("tap setStatusButton");
+            var note = Single(app, "notes");
+            Assert.Equal("5001", (string)note["DocumentID"]);
+            Assert.Equal("Left at the back door", (string)note["NoteText"]);
+            Assert.Equal((int)note["MobileNoteID"], (int)Single(app, "statusChanges")["MobileNoteID"]);
+        }
+
+        [Fact]
+        public void Job13DeliveryLocationFromTheDeviceIsStoredAgainstTheOrder()
+        {
+            using var app = new DeliveryDevice();
+            app.SignIn();
+            app.Device.Run("menu");
+            Assert.Contains("(SetLocationLayoutPage)", app.Device.Run("select menuList Set Location"));
+            app.Device.Run("location 51.4545 -0.0301");
+            app.Device.Run("type OrderNumberStatus 5001");
+            Assert.Contains("(MainMenuPage)", app.Device.Run("tap SetButton"));
+            var location = Single(app, "orderLocations");
+            Assert.Equal(5001, (int)location["OrderNumber"]);
+            Assert.Equal(51.4545, (double)location["Latitude"]);
+            Assert.Equal(-0.0301, (double)location["Longitude"]);
+        }
+
+        [Fact]
+        public void Job15ItemsQueuedOfflineAreListedDeletedAndSentOnceBackOnline()
+        {
+            using var app = new DeliveryDevice();
+            app.SignIn();
+            Menu(app, "Sign Out");
+            SaveUrl(app, app.Url.Replace("127.0.0.1", "127.0.0.2"));
+            app.Device.Run("back");
+            app.Device.Run("type userName driver");
+            Assert.Contains("Do you want to work offline?", app.Device.Run("type password drive1"));
+            app.Device.Run("answer Yes");
+            app.Device.Run("tap statusButton");
+            app.Device.Run("type orderNumberStatus 5001");
+            app.Device.Run("tap delivered");
+            Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
+            Menu(app, "Set Location");
+            app.Device.Run("location 51.5 -0.12");
+            app.Device.Run("type OrderNumberStatus 5002");
+            app.Device.Run("tap SetButton");
+            Menu(app, "Unsent Items");
+            app.Device.Run("tap pickerFilter");
+            Assert.Contains("[0] 5001 |", app.Device.Run("answer Status Updates"));
+            app.Device.Run("tap pickerFilter");
+            Assert.Contains("[0] 5002 | 51.5 | -0.12", app.Device.Run("answer Location Updates"));
+            app.Device.Run("hold unSentOrdersListView 0");
+            app.Device.Run("answer Delete");
+            Assert.DoesNotContain("5002", app.Device.Run("answer OK"));
+            app.Device.Run("back");
+            Assert.Empty(JArray.Parse(app.Server("store/statusChanges")));
+            SaveUrl(app, app.Url);
+            Assert.Contains("(LogonScreen)", app.Device.Run("tap sendButton"));
+            app.Device.Run("type userName driver");
+            app.Device.Run("type password drive1");
+            Assert.True((bool)Single(app, "statusChanges")["MarkAsDelivered"]);
+            Assert.Empty(JArray.Parse(app.Server("store/orderLocations")));
+            Menu(app, "Unsent Items");
+            app.Device.Run("tap pickerFilter");
+            Assert.DoesNotContain("5001 |", app.Device.Run("answer Status Updates"));
+        }
+
+        [Fact]
+        public void Job10SignatureDrawnOnThePadIsStoredWithTheSigneeName()
+        {
+            using var app = new DeliveryDevice();
+            app.SignIn();
+            app.Device.Run("tap signatureButton");
+            app.Device.Run("tap documentTypePicker");
+            app.Device.Run("answer Sales Order");
+            app.Device.Run("type orderNumberStatus 5001");
+            app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12 / 20,40 70,45");
+            app.Device.Run("type signeeNameEntry Ann Acme");
+            Assert.Contains("(MainMenuPage)", app.Device.Run("tap saveButton"));
+            var image = Single(app, "images");
+            Assert.Equal("5001", (string)image["DocumentNumber"]);
+            Assert.True((bool)image["IsSignature"]);
+            Assert.Equal("Ann Acme", (string)image["SigneeName"]);
+            Assert.True((int)image["Size"] > 0);
+        }
+    }
+}
