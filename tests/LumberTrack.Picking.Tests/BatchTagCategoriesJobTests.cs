@@ -57,6 +57,26 @@ namespace LumberTrack.Picking.Tests
             Assert.DoesNotContain("100234", app.Device.Run("answer Yes"));
         }
 
+        // A row's "Send All" exports every stored tag's categories without asking, and locks the list.
+        [Fact]
+        public void SendAllFromARowExportsEveryTag()
+        {
+            using var app = new PickingDevice();
+            Code("CONFIG", "SENDFILEWEB", "NO");
+            OpenOfflineMenu(app);
+            foreach (var tag in new[] { "100301", "100302" })
+                DependencyService.Get<Brironix.LumberTrack.Common.Interfaces.ILocalBase>().ExecuteSQL(Brironix.LumberTrack.Picking.App.LOCAL_DATABASE_NAME,
+                    "INSERT INTO TagCategories(TagNum, ProType, TagCat1, Status) VALUES(?, 'LUM', 'HT', 'W')", tag);
+            app.Device.Run("tap TagCategories");
+            app.Device.Run("select 0 0");
+            Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Send All WIP Transactons"));
+            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
+            Assert.Contains("<TagNum>100301</TagNum>", xml);
+            Assert.Contains("<TagNum>100302</TagNum>", xml);
+            System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+            Assert.False(All(CurrentPage()).OfType<ListView>().Single().IsEnabled);
+        }
+
         // Job 2: each button of the offline menu opens its batch module.
         [Fact]
         public void OfflineMenuOpensEachBatchModule()

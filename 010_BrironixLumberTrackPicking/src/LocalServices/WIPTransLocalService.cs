@@ -24,8 +24,8 @@ namespace Brironix.LumberTrack.Common.UI.LocalServices
         public Task<int> DeleteFromBatchTagCategories(string tagNum) =>
             Task.Run(() => LocalDB.ExecuteSQL(App.LOCAL_DATABASE_NAME, "DELETE FROM TagCategories WHERE TagNum = ?", tagNum));
 
-        // Marks the rows at the given status (every row when none is given) as sent; returns how many.
+        // Marks the rows at the given status (every row for none or "ALL") as sent; returns how many.
         public Task<int> UpdateBatchTagCategoriesStatus(string status) =>
-            Task.Run(() => LocalDB.ExecuteSQL(App.LOCAL_DATABASE_NAME, "UPDATE TagCategories SET Status = 'S' WHERE ? = '' OR Status = ?", status ?? "", status));
+            Task.Run(() => LocalDB.ExecuteSQL(App.LOCAL_DATABASE_NAME, "UPDATE TagCategories SET Status = 'S' WHERE ? IN ('', 'ALL') OR Status = ?", status ?? "", status));
     }
 }

@@ -296,7 +296,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
         async void CreateFile(string status, bool update)
         {
-            bool selItem = false, lstItem = false;
+            bool selItem = false, lstItem = status == "ALL"; // the menu's Send All asks nothing
             if (status != "ALL")
             {
                 if (TagCategoriesList.SelectedItem != null)
