@@ -20,16 +20,13 @@ namespace LumberTrack.Picking.Tests
         static JObject Tag(PickingDevice app, string num) => (JObject)JArray.Parse(app.Server("store/tags")).First(t => (string)t["tagNum"] == num);
         static T OnMain<T>(Func<T> f) { T r = default; DeviceHost.RunOnMain(() => r = f()); return r; }
 
-        // Signs in to the main menu, opens its query bar, types the number and presses Enter. Enter is set as the app's
-        // search-bar renderer sets it: that renderer is registered for the Material visual only, so the bar gets Xamarin.Forms' own.
+        // Signs in to the main menu, opens its query bar, types the number and taps the bar's search button.
         static string EnterInQueryBar(PickingDevice app, string tagnum)
         {
-            IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
             app.SignIn(() => new MainScreenInventory());
             app.Device.Run("tap query");
             app.Device.Run("type SearchEntry " + tagnum);
-            DeviceHost.RunOnMain(() => All(Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).OfType<CustomSearchBar>().Single().IsComplete = true);
-            return app.Device.Run("");
+            return app.Device.Run("tap searchButton");
         }
 
         // Job 30: the printer list page as QueryTagInfo.CheckTagPrint opens it when a location has several printers.
@@ -61,7 +58,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(20, (double)Tag(app, "100403")["inventInt"]);
         }
 
-        // Job 29: a tag number typed in the main menu's query bar, then Enter, opens the tag's info.
+        // Job 29: a tag number typed in the main menu's query bar, then Search, opens the tag's info.
         [Fact]
         public void QueryATagFromTheMainMenu()
         {
