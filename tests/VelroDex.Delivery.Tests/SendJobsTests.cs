@@ -71,6 +71,11 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("type orderNumberStatus 5001");
             app.Device.Run("tap delivered");
             Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
+            app.Device.Run("tap imageButton");
+            app.Device.Run("type orderNumberImage 5003");
+            app.Device.Run("tap cameraButton");
+            app.Device.Run("photo " + DocumentJobsTests.Photo());
+            app.Device.Run("tap okButton");
             Menu(app, "Set Location");
             app.Device.Run("location 51.5 -0.12");
             app.Device.Run("type OrderNumberStatus 5002");
@@ -90,6 +95,7 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("type userName driver");
             app.Device.Run("type password drive1");
             Assert.True((bool)Single(app, "statusChanges")["MarkAsDelivered"]);
+            Assert.Equal(73, (int)Single(app, "images")["Size"]);
             Assert.Empty(JArray.Parse(app.Server("store/orderLocations")));
             Menu(app, "Unsent Items");
             app.Device.Run("tap pickerFilter");
