@@ -26,11 +26,6 @@ namespace LumberTrack.Picking.Tests
         static void Type(PickingDevice app, string name, string text) =>
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHIconEntry)CurrentPage().FindByName(name)).Entry.Text = text);
 
-        // A code row as Settings/Codes Master stores it in HHHWET.db.
-        static void Code(string prefix, string code, string val) =>
-            Brironix.LumberTrack.Common.Android.Data.LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{prefix}', '{code}', '{val}', 1)");
-
-        static System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
 
@@ -63,14 +58,14 @@ namespace LumberTrack.Picking.Tests
         public void Job42_TaggedCountListsItsTagsAndExportsThemToDownloads()
         {
             using var app = new PickingDevice();
-            Code("LOC", "MAIN", "Main yard");
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
             Open(app, () => new BatchPhysicalCount());
             app.Device.Run("tap Add");
             Type(app, "entryCountValue", "5");
             Assert.Contains("Physical Count #: 5 successfully added.", app.Device.Run("tap Save"));
             app.Device.Run("select CountList 0");
             app.Device.Run("answer Tags");
-            DeviceHost.RunOnMain(() => All(CurrentPage()).OfType<Brironix.LumberTrack.Common.UI.Controls.HHScanEntry>().Single().Text = "100234");
+            DeviceHost.RunOnMain(() => PickingDevice.All(CurrentPage()).OfType<Brironix.LumberTrack.Common.UI.Controls.HHScanEntry>().Single().Text = "100234");
             Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
             app.Device.Run("back");
 
@@ -91,7 +86,7 @@ namespace LumberTrack.Picking.Tests
         public void Job40_ConsumedTagsAreStoredAndExportedToDownloads()
         {
             using var app = new PickingDevice();
-            Code("LOC", "MAIN", "Main yard");
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
             Open(app, () => new BatchListConsumption());
             app.Device.Run("tap Add");
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryWorkOrdValue")).Entry.Text = "3001");
@@ -147,8 +142,8 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             var current = (Brironix.LumberTrack.Common.Interfaces.ILumberTrackApp)Xamarin.Forms.Application.Current;
             current.UrlAlternative = app.MobileServiceUrl;
-            Code("CONFIG", "SENDFILEWEB", "YES");
-            Code("LOC", "MAIN", "Main yard");
+            PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "YES");
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
             Open(app, () => new BatchPhysicalCount());
             app.Device.Run("tap Add");
             Type(app, "entryCountValue", "9");

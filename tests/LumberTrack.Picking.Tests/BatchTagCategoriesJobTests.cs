@@ -21,10 +21,6 @@ namespace LumberTrack.Picking.Tests
 
         static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
 
-        // A code row as Settings/Codes Master stores it in HHHWET.db.
-        static void Code(string prefix, string code, string val, string sequence = "1") =>
-            Brironix.LumberTrack.Common.Android.Data.LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{prefix}', '{code}', '{val}', '{sequence}')");
-
         static string Downloads() =>
             Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
 
@@ -33,12 +29,12 @@ namespace LumberTrack.Picking.Tests
         public void Job44_TagCategoryIsStoredAndExportedAsXml()
         {
             using var app = new PickingDevice();
-            Code("CONFIG", "SENDFILEWEB", "NO");
-            Code("PRO-TYPE", "LUM", "Lumber");
-            Code("DEFAULTS", "PROTYPE", "LUM");
-            Code("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
-            Code("GRADESTAMP", "KD-HT", "", "");
-            Code("GRADESTAMP", "HT", "", "");
+            PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "NO");
+            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
+            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
+            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
+            PickingDevice.SetCode("GRADESTAMP", "KD-HT", "", "");
+            PickingDevice.SetCode("GRADESTAMP", "HT", "", "");
             OpenOfflineMenu(app);
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
@@ -62,7 +58,7 @@ namespace LumberTrack.Picking.Tests
         public void SendAllFromARowExportsEveryTag()
         {
             using var app = new PickingDevice();
-            Code("CONFIG", "SENDFILEWEB", "NO");
+            PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "NO");
             OpenOfflineMenu(app);
             foreach (var tag in new[] { "100301", "100302" })
                 DependencyService.Get<Brironix.LumberTrack.Common.Interfaces.ILocalBase>().ExecuteSQL(Brironix.LumberTrack.Picking.App.LOCAL_DATABASE_NAME,
@@ -73,8 +69,7 @@ namespace LumberTrack.Picking.Tests
             var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
             Assert.Contains("<TagNum>100301</TagNum>", xml);
             Assert.Contains("<TagNum>100302</TagNum>", xml);
-            System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
-            Assert.False(All(CurrentPage()).OfType<ListView>().Single().IsEnabled);
+            Assert.False(PickingDevice.All(CurrentPage()).OfType<ListView>().Single().IsEnabled);
         }
 
         // Job 2: each button of the offline menu opens its batch module.

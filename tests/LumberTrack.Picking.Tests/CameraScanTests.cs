@@ -1,4 +1,3 @@
-using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
 using Xunit;
@@ -13,7 +12,7 @@ namespace LumberTrack.Picking.Tests
         public void ACameraScanFillsTheShipmentField()
         {
             using var app = new PickingDevice();
-            LocalData.ExecSQL("INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('CONFIG', 'CAMERA', 'YES', '1')");
+            PickingDevice.SetCode("CONFIG", "CAMERA", "YES");
             Assert.Contains("scanButton", app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel())));
             app.Device.Run("tap scanButton");
             var shipment = app.Device.Run("scan 7001");

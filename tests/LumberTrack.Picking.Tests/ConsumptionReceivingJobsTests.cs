@@ -1,4 +1,3 @@
-using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
 using Newtonsoft.Json.Linq;
@@ -13,7 +12,7 @@ namespace LumberTrack.Picking.Tests
         // The work order page as MainScreenInventory's consumption search builds it: a number is looked up, none starts a new order.
         static ConsumptionMainModule WorkOrderPage(double wo)
         {
-            AddCode("LOC", "MAIN");
+            PickingDevice.SetCode("LOC", "MAIN");
             var vm = new ConsumptionMainModuleViewModule();
             if (wo != 0) { vm.WOnum = wo; vm.GetWorOrderInfo().Wait(); }
             else vm.ValidateListOrderHeader();
@@ -26,16 +25,6 @@ namespace LumberTrack.Picking.Tests
             var vm = new ReceivingViewModel();
             vm.GetReceiptsAsync().Wait();
             return new ReceivingPage(vm);
-        }
-
-        // A code row in the device's configuration database, as Settings/Codes Master keeps it.
-        static void AddCode(string prefix, string code)
-        {
-            using var cmd = LocalData.Connection.CreateCommand();
-            cmd.CommandText = "INSERT OR REPLACE INTO Code (Prefix, Code, Val) VALUES (@p, @c, '')";
-            cmd.Parameters.AddWithValue("@p", prefix);
-            cmd.Parameters.AddWithValue("@c", code);
-            cmd.ExecuteNonQuery();
         }
 
         static JObject Find(PickingDevice app, string store, string key, object value) =>

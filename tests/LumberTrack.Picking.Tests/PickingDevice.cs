@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -85,6 +86,19 @@ namespace LumberTrack.Picking.Tests
             Assert.True(signedIn, "sign-in refused: " + string.Join("; ", DeviceHost.Errors));
             return Device.Screen();
         }
+
+        /// <summary>A code row in the device's configuration database (HHHWET.db), as Settings/Codes Master keeps it.</summary>
+        public static void SetCode(string prefix, string code, string val = "", string sequence = "1")
+        {
+            using var cmd = Brironix.LumberTrack.Common.Android.Data.LocalData.Connection.CreateCommand();
+            cmd.CommandText = "INSERT OR REPLACE INTO Code (Prefix, Code, Val, Sequence) VALUES (@p, @c, @v, @s)";
+            cmd.Parameters.AddWithValue("@p", prefix); cmd.Parameters.AddWithValue("@c", code);
+            cmd.Parameters.AddWithValue("@v", val); cmd.Parameters.AddWithValue("@s", sequence);
+            cmd.ExecuteNonQuery();
+        }
+
+        /// <summary>An element and all its logical descendants.</summary>
+        public static System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
 
         /// <summary>A plain GET of the server's store, e.g. "files" or "store/prints".</summary>
         public string Server(string path) => Http.GetStringAsync($"{new Uri(Url).GetLeftPart(UriPartial.Authority)}/{path}").Result;

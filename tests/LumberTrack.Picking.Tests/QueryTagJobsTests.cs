@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android;
-using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.Helper;
 using Brironix.LumberTrack.Picking.ViewModel;
@@ -118,7 +117,7 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             foreach (var (p, c, v, s) in new[] { ("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP"), ("GRADESTAMP", "KD-HT", "", ""), ("GRADESTAMP", "HT", "", ""),
                 ("LUM", "LABEL2", "Mill", "MILL"), ("MILL", "North Mill", "", "") })
-                LocalData.ExecSQL($"INSERT OR REPLACE INTO Code(Prefix, Code, Val, Sequence) VALUES('{p}', '{c}', '{v}', '{s}')");
+                PickingDevice.SetCode(p, c, v, s);
             var screen = app.SignIn(() => new QueryTagCategoriesConfigViewModel("lum".ToUpper(), TagCategConfigOptions.Main).Labels.Any()
                 ? new QueryTagCategoriesConfig("lum".ToUpper(), TagCategConfigOptions.Main) : null);
             Assert.Contains("Grade Stamp", screen);

@@ -1,4 +1,3 @@
-using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
 using System.Collections.Generic;
@@ -24,11 +23,10 @@ namespace LumberTrack.Picking.Tests
         // The search dialog's Enter, as the SearchBar renderer reports it (renderers do not run on this device).
         static string EnterInSearchDialog(PickingDevice app, string text)
         {
-            IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
             Android.DeviceHost.RunOnMain(() =>
             {
                 var page = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
-                var bar = All(page).OfType<CustomSearchBar>().Last();
+                var bar = PickingDevice.All(page).OfType<CustomSearchBar>().Last();
                 bar.Text = text;
                 bar.IsComplete = true;
             });
@@ -95,12 +93,7 @@ namespace LumberTrack.Picking.Tests
         public void Job18_QuickCompleteMovesTheShipmentOutboundAndPrintsItsBillOfLading()
         {
             using var app = new PickingDevice();
-            using (var c = LocalData.Connection.CreateCommand())
-            {
-                c.CommandText = "INSERT INTO Code (Prefix, Code, Val, Sequence) VALUES ('CONFIG', 'QUICK COMPLETE SHIP', @val, 0)";
-                c.Parameters.AddWithValue("@val", "OUTBOUND PRINT");
-                c.ExecuteNonQuery();
-            }
+            PickingDevice.SetCode("CONFIG", "QUICK COMPLETE SHIP", "OUTBOUND PRINT", "0");
             OpenShipment(app, "7001");
             app.Device.Run("type customEntry 100101");
             var page = app.Device.Run("tap Complete");

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Common.UI.Controls;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
@@ -136,12 +135,7 @@ namespace LumberTrack.Picking.Tests
         {
             using var app = new PickingDevice();
             foreach (var (prefix, code, val) in new[] { ("LOC", "MAIN", "Main Yard"), ("LOC", "WEST", "West Yard"), ("DEFAULTS", "LOC", "WEST") })
-                using (var c = LocalData.Connection.CreateCommand())
-                {
-                    c.CommandText = "INSERT INTO Code (Prefix, Code, Val, Sequence) VALUES (@p, @c, @v, 0)";
-                    c.Parameters.AddWithValue("@p", prefix); c.Parameters.AddWithValue("@c", code); c.Parameters.AddWithValue("@v", val);
-                    c.ExecuteNonQuery();
-                }
+                PickingDevice.SetCode(prefix, code, val, "0");
             app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel()));
             Assert.Contains("(CreateQuickTransfer)", app.Device.Run("tap [fa-edit] Create Quick Transfer"));
             Assert.Contains("Quick transfer shipment 7004 created from WEST to MAIN.", app.Device.Run("tap Save"));

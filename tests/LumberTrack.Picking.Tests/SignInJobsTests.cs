@@ -161,7 +161,7 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("select listView Settings");
             Assert.Contains("Are you certain you want to purge all exported  data?", app.Device.Run("tap Purge"));
             Assert.Contains("Purge successfully done.", app.Device.Run("answer OK"));
-            LocalData.ExecSQL("INSERT INTO Code (Prefix, Code, Val) VALUES ('DEFAULTS', 'INVENTORY', 'X')");
+            PickingDevice.SetCode("DEFAULTS", "INVENTORY", "X");
             app.Device.Run("tap RunSeed");
             Assert.Null(Code("DEFAULTS", "INVENTORY"));
             CloseDialogs(app);

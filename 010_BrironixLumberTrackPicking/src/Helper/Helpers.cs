@@ -11,6 +11,26 @@ namespace Brironix.LumberTrack.Picking
         // Texts come from the application resources; a key with no resource shows as itself.
         public static string GetResource(string key) =>
             Application.Current.Resources.TryGetValue(key, out var value) && value != null ? value.ToString() : key;
+
+        // A list row of caption/value pairs, two to a line, each value bound to its path.
+        public static object LabelPairsCell(params (string caption, string path)[] cells)
+        {
+            var grid = new Grid();
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            for (int i = 0; i < cells.Length; i++)
+            {
+                var stack = new StackLayout { Orientation = StackOrientation.Horizontal };
+                stack.Children.Add(new Label { Text = cells[i].caption });
+                var value = new Label { FontAttributes = FontAttributes.Bold };
+                value.SetBinding(Label.TextProperty, new Binding(cells[i].path, BindingMode.OneWay));
+                stack.Children.Add(value);
+                Grid.SetRow(stack, i / 2);
+                Grid.SetColumn(stack, i % 2);
+                grid.Children.Add(stack);
+            }
+            return new Brironix.LumberTrack.Common.UI.Controls.PickingListCell { View = grid };
+        }
     }
 
     public static class Loader

@@ -235,25 +235,8 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             public object[] parentValues;
             public BatchShipping root;
-            public object LoadDataTemplate()
-            {
-                var grid = new Grid();
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-                var cells = new[] { ("Ship#:", "ShipmentNumber"), ("ST:", "Status"), ("Ord#: ", "OrderNumber"), ("TOTAL:", "TotalTags") };
-                for (int i = 0; i < cells.Length; i++)
-                {
-                    var stack = new StackLayout { Orientation = StackOrientation.Horizontal };
-                    stack.Children.Add(new Label { Text = cells[i].Item1 });
-                    var value = new Label { FontAttributes = FontAttributes.Bold };
-                    value.SetBinding(Label.TextProperty, new Binding(cells[i].Item2, BindingMode.OneWay));
-                    stack.Children.Add(value);
-                    Grid.SetRow(stack, i / 2);
-                    Grid.SetColumn(stack, i % 2);
-                    grid.Children.Add(stack);
-                }
-                return new PickingListCell { View = grid };
-            }
+            public object LoadDataTemplate() =>
+                Helpers.LabelPairsCell(("Ship#:", "ShipmentNumber"), ("ST:", "Status"), ("Ord#: ", "OrderNumber"), ("TOTAL:", "TotalTags"));
         }
     }
 }

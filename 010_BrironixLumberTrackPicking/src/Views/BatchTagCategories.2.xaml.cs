@@ -69,24 +69,8 @@ namespace Brironix.LumberTrack.Picking.Views
         }
 
         // The tag category row of the list: Tag#, ST, product type and the six categories.
-        object CreateTagCategoryCell()
-        {
-            var grid = new Grid();
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
-            var cells = new[] { ("Tag#:", "TagNum"), ("ST:", "Status"), ("Type:", "ProType"), ("Cat1:", "TagCat1"), ("Cat2:", "TagCat2"), ("Cat3:", "TagCat3"), ("Cat4:", "TagCat4"), ("Cat5:", "TagCat5"), ("Cat6:", "TagCat6") };
-            for (int i = 0; i < cells.Length; i++)
-            {
-                var stack = new StackLayout { Orientation = StackOrientation.Horizontal };
-                stack.Children.Add(new Label { Text = cells[i].Item1 });
-                var value = new Label { FontAttributes = FontAttributes.Bold };
-                value.SetBinding(Label.TextProperty, new Binding(cells[i].Item2, BindingMode.OneWay));
-                stack.Children.Add(value);
-                Grid.SetRow(stack, i / 2);
-                Grid.SetColumn(stack, i % 2);
-                grid.Children.Add(stack);
-            }
-            return new PickingListCell { View = grid };
-        }
+        object CreateTagCategoryCell() =>
+            Helpers.LabelPairsCell(("Tag#:", "TagNum"), ("ST:", "Status"), ("Type:", "ProType"), ("Cat1:", "TagCat1"), ("Cat2:", "TagCat2"),
+                ("Cat3:", "TagCat3"), ("Cat4:", "TagCat4"), ("Cat5:", "TagCat5"), ("Cat6:", "TagCat6"));
     }
 }
