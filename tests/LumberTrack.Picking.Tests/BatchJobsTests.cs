@@ -15,7 +15,7 @@ namespace LumberTrack.Picking.Tests
     public class BatchJobsTests
     {
         // Offline the stored licence flag stays unset; the module page is pushed as BatchPhysicalCount's handler pushes it.
-        static string Open(PickingDevice app, Func<Page> page)
+        internal static string Open(PickingDevice app, Func<Page> page)
         {
             var nav = ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation;
             DeviceHost.RunOnMain(async () => await nav.PushAsync(page()));
@@ -27,9 +27,9 @@ namespace LumberTrack.Picking.Tests
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHIconEntry)CurrentPage().FindByName(name)).Entry.Text = text);
 
 
-        static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
+        internal static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
 
-        static string Downloads(PickingDevice app) =>
+        internal static string Downloads(PickingDevice app) =>
             Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
 
         [Fact]

@@ -12,17 +12,9 @@ namespace LumberTrack.Picking.Tests
     public class BatchTagCategoriesJobTests
     {
         // Offline the stored licence flag stays unset, so the offline menu is pushed as LogonScreen's Offline button pushes it.
-        static string OpenOfflineMenu(PickingDevice app)
-        {
-            var nav = ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation;
-            DeviceHost.RunOnMain(async () => await nav.PushAsync(new BatchMainMenu()));
-            return app.Device.Screen();
-        }
+        static string OpenOfflineMenu(PickingDevice app) => BatchJobsTests.Open(app, () => new BatchMainMenu());
 
-        static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
-
-        static string Downloads() =>
-            Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
+        static Page CurrentPage() => BatchJobsTests.CurrentPage();
 
         // Job 44: a tag's categories entered on the offline form are listed, Send writes them to an XML file in Downloads, Purge drops them.
         [Fact]
@@ -45,7 +37,7 @@ namespace LumberTrack.Picking.Tests
 
             Assert.Contains("Send this Tag Categories?", app.Device.Run("tap [fa-send] Send"));
             Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Yes"));
-            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
+            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(BatchJobsTests.Downloads(app), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
             Assert.Contains("<TagCategoriesList>\r\n  <TagNum>100234</TagNum>\r\n  <TagCat1>HT</TagCat1>", xml);
             Assert.StartsWith("<?xml version=\"1.0\"?>", xml);
 
@@ -66,7 +58,7 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("tap TagCategories");
             app.Device.Run("select 0 0");
             Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Send All WIP Transactons"));
-            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(Downloads(), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
+            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(BatchJobsTests.Downloads(app), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
             Assert.Contains("<TagNum>100301</TagNum>", xml);
             Assert.Contains("<TagNum>100302</TagNum>", xml);
             Assert.False(PickingDevice.All(CurrentPage()).OfType<ListView>().Single().IsEnabled);

@@ -25,6 +25,8 @@ namespace VelroDex.Delivery.Tests
 
         public DeliveryDevice()
         {
+            // Each start is a fresh process on a phone: the session singleton of an earlier start goes.
+            typeof(Brironix.VelroDex.Delivery.Application.Session).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             var root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Brironix.sln"))) root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
             var probe = new TcpListener(IPAddress.Loopback, 0);
@@ -54,6 +56,13 @@ namespace VelroDex.Delivery.Tests
             Device.Run("type userName " + user);
             var screen = Device.Run("type password " + password);
             return screen.Contains("MainMenuPage") ? screen : Device.Run("tap signInButton");
+        }
+
+        /// <summary>Opens an item of the side menu; returns the screen after.</summary>
+        public string Menu(string item)
+        {
+            Device.Run("menu");
+            return Device.Run("select menuList " + item);
         }
 
         /// <summary>A plain GET of the server's store, e.g. "store/notes".</summary>

@@ -10,9 +10,6 @@ namespace VelroDex.Delivery.Tests
     [Collection("device")]
     public class DocumentJobsTests
     {
-        // Each test is a fresh app process on the phone: the session singleton of an earlier test's app is let go.
-        public DocumentJobsTests() => typeof(Brironix.VelroDex.Delivery.Application.Session).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-
         internal static string Photo()
         {
             var path = Path.Combine(Path.GetTempPath(), "delivery-tests", "photo.png");

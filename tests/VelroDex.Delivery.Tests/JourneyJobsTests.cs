@@ -14,8 +14,6 @@ namespace VelroDex.Delivery.Tests
         // Journey-aware mode on (the Preferences switch's own setter) and a location fix, then the driver signs in.
         static DeliveryDevice Start(bool standalone = false)
         {
-            // Each start is a fresh process on a phone: the session singleton of an earlier start goes.
-            typeof(DeliveryApp).Assembly.GetType("Brironix.VelroDex.Delivery.Application.Session").GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             var app = new DeliveryDevice();
             if (standalone)
             {

@@ -7,14 +7,9 @@ namespace VelroDex.Delivery.Tests
     [Collection("device")]
     public class SendJobsTests
     {
-        // Each test is a fresh app process on the phone: the session singleton of an earlier test's app is let go.
-        public SendJobsTests() => typeof(Brironix.VelroDex.Delivery.Application.Session).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-
-        static string Menu(DeliveryDevice app, string item) { app.Device.Run("menu"); return app.Device.Run("select menuList " + item); }
-
         static void SaveUrl(DeliveryDevice app, string url)
         {
-            Menu(app, "Connection Setup");
+            app.Menu("Connection Setup");
             app.Device.Run("type url " + url);
             app.Device.Run("tap saveButton");
             app.Device.Run("answer OK");
@@ -61,7 +56,7 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = new DeliveryDevice();
             app.SignIn();
-            Menu(app, "Sign Out");
+            app.Menu("Sign Out");
             SaveUrl(app, app.Url.Replace("127.0.0.1", "127.0.0.2"));
             app.Device.Run("back");
             app.Device.Run("type userName driver");
@@ -76,11 +71,11 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("tap cameraButton");
             app.Device.Run("photo " + DocumentJobsTests.Photo());
             app.Device.Run("tap okButton");
-            Menu(app, "Set Location");
+            app.Menu("Set Location");
             app.Device.Run("location 51.5 -0.12");
             app.Device.Run("type OrderNumberStatus 5002");
             app.Device.Run("tap SetButton");
-            Menu(app, "Unsent Items");
+            app.Menu("Unsent Items");
             app.Device.Run("tap pickerFilter");
             Assert.Contains("[0] 5001 |", app.Device.Run("answer Status Updates"));
             app.Device.Run("tap pickerFilter");
@@ -97,7 +92,7 @@ namespace VelroDex.Delivery.Tests
             Assert.True((bool)Single(app, "statusChanges")["MarkAsDelivered"]);
             Assert.Equal(73, (int)Single(app, "images")["Size"]);
             Assert.Empty(JArray.Parse(app.Server("store/orderLocations")));
-            Menu(app, "Unsent Items");
+            app.Menu("Unsent Items");
             app.Device.Run("tap pickerFilter");
             Assert.DoesNotContain("5001 |", app.Device.Run("answer Status Updates"));
         }

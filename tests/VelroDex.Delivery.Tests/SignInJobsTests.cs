@@ -21,19 +21,13 @@ namespace VelroDex.Delivery.Tests
             return app.Device.Run("tap saveButton");
         }
 
-        static string Open(DeliveryDevice app, string item)
-        {
-            app.Device.Run("menu");
-            return app.Device.Run("select menuList " + item);
-        }
-
         [Fact]
         public void LogOnLogOffAndWorkOffline()
         {
             using var app = new DeliveryDevice();
             Assert.Contains("(MainMenuPage)", app.SignIn());
             for (int i = 0; i < 50 && DeliveryApp.Instance.GetSession().LoginID == null; i++) System.Threading.Thread.Sleep(100);
-            Assert.Contains("Sign In (LogonScreen)", Open(app, "Sign Out"));
+            Assert.Contains("Sign In (LogonScreen)", app.Menu("Sign Out"));
             var audit = JArray.Parse(app.Server("store/audits")).Single();
             Assert.Equal("MDA", (string)audit["ClientID"]);
             Assert.NotNull((string)audit["SignOut"]);
@@ -55,7 +49,7 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("answer OK");
             Assert.Equal(45, DeliveryApp.Instance.Wstimeout);
             Assert.Equal(app.Url, DeliveryApp.Instance.WebServiceUrl);
-            Assert.Contains("timeout: \"45\"", Open(app, "Connection Setup"));
+            Assert.Contains("timeout: \"45\"", app.Menu("Connection Setup"));
         }
 
         [Fact]
@@ -70,7 +64,7 @@ namespace VelroDex.Delivery.Tests
             Assert.Equal(HandheldAllowDeliveryChangeOrderStatus.UpdateSalesOrderStatus, delivery.AllowDeliveryChangeOrderStatus);
             Assert.Equal(5, delivery.ScanTrackDocumentTypeList.Count);
             Assert.Equal("Docket", delivery.AdvancedOptions.ExternalDocumentNaming);
-            Open(app, "Sign Out");
+            app.Menu("Sign Out");
             app.Device.Run("type password drive1");
             // Branches load while the journey service's availability is read, so they come with the sign-in after the one that found it.
             Assert.Equal(2, DependencyService.Get<ILocalBase>().ExecuteScalar<int>(delivery.LocalDatabaseName, "SELECT COUNT(*) FROM Branch"));
@@ -81,7 +75,7 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = new DeliveryDevice();
             app.SignIn();
-            Assert.Contains("photoSizePicker: 3 MP", Open(app, "Preferences"));
+            Assert.Contains("photoSizePicker: 3 MP", app.Menu("Preferences"));
             app.Device.Run("tap clearTransactionSwitch");
             app.Device.Run("tap savePhotosSwitch");
             app.Device.Run("type photoSizePicker 6 MP");
@@ -89,7 +83,7 @@ namespace VelroDex.Delivery.Tests
             Assert.Contains("(MainMenuPage)", app.Device.Run("tap saveButton"));
             Assert.True(DeliveryApp.Instance.ClearTransactionNumAfterSend);
             Assert.Equal("6", DeliveryApp.Instance.PhotoSizeInMP);
-            var again = Open(app, "Preferences");
+            var again = app.Menu("Preferences");
             Assert.Contains("clearTransactionSwitch: on", again);
             Assert.Contains("savePhotosSwitch: on", again);
             Assert.Contains("promptForPhotosSwitch: off", again);
@@ -116,7 +110,7 @@ namespace VelroDex.Delivery.Tests
         public void AboutShowsNameAndVersion()
         {
             using var app = new DeliveryDevice();
-            var about = Open(app, "About");
+            var about = app.Menu("About");
             Assert.Contains("About (AboutVelroDex)", about);
             Assert.Contains("appName: VelroDex Delivery", about);
             Assert.Matches(@"version: Version \d+\.\d+", about);
