@@ -94,12 +94,19 @@ namespace LumberTrack.Picking.Tests
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("CONFIG", "QUICK COMPLETE SHIP", "OUTBOUND PRINT", "0");
-            OpenShipment(app, "7001");
-            app.Device.Run("type customEntry 100101");
-            var page = app.Device.Run("tap Complete");
-            Assert.Contains("status changed to O", page);
+            var page = OpenShipment(app, "7002");
+            Assert.Contains("Shp#: 7002", page);
+            Assert.Contains("Ord#: 5002", page);
+            Assert.Contains("MIN:0  MAX:120  TOTAL:120", page);
+            Assert.DoesNotContain("[Complete]", page);
+            Assert.DoesNotContain("FULLY SHIPPED", page);
+            page = app.Device.Run("type customEntry 100101");
+            Assert.Contains("FULLY SHIPPED", page);
+            Assert.Contains("[Complete]", page);
+            Assert.Contains("Complete Orders on this Shipment?", app.Device.Run("tap Complete"));
+            Assert.Contains("status changed to O", app.Device.Run("answer Yes"));
             Assert.Contains("\"shpStatus\": \"O\"", app.Server("store/shipments"));
-            Assert.Contains("7001", app.Server("store/prints"));
+            Assert.Contains("7002", app.Server("store/prints"));
         }
 
         [Fact]
