@@ -79,12 +79,14 @@ namespace LumberTrack.Picking.Tests
             app.SignIn(() => WorkOrderPage(9001));
             Assert.Contains("complete work order 9001", app.Device.Run("tap btnCmpl"));
             app.Device.Run("type completeDate 2025-03-01");
+            app.Device.Run("tap timePicker");
+            Assert.Contains("TimePicker: 14:30", app.Device.Run("answer 14:30"));
             var back = app.Device.Run("tap saveIcon");
             Assert.Contains("toast: Work Order successfully completed", back);
             Assert.Contains("(ConsumptionMainModule)", back);
             var wo = Find(app, "workOrders", "rwoNum", 9001);
             Assert.Equal("C", (string)wo["rwoStatus"]);
-            Assert.StartsWith("2025-03-01", (string)wo["completionDate"]);
+            Assert.Equal("2025-03-01 14:30:00", (string)wo["completionDate"]);
         }
 
         [Fact]

@@ -14,6 +14,9 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         public HHTimePicker()
         {
             Content = timePicker;
+            // The picked time is the time value sent; a tap on the frame opens the picker.
+            timePicker.PropertyChanged += (s, e) => { if (e.PropertyName == TimePicker.TimeProperty.PropertyName) TimeValue = timePicker.Time.ToString(@"hh\:mm"); };
+            GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => timePicker.Focus()) });
         }
 
         public void ShowDialog()
