@@ -62,7 +62,9 @@ namespace LumberTrack.Picking.Tests
             Open(app, () => new BatchPhysicalCount());
             app.Device.Run("tap Add");
             Type(app, "entryCountValue", "5");
-            Assert.Contains("Physical Count #: 5 successfully added.", app.Device.Run("tap Save"));
+            var list = app.Device.Run("tap Save");
+            Assert.Contains("Physical Count #: 5 successfully added.", list);
+            Assert.Contains("[0] PC#: | 5 | ST: | W | Loc: | MAIN | Type: | Tagged", list);
             app.Device.Run("select CountList 0");
             app.Device.Run("answer Tags");
             DeviceHost.RunOnMain(() => PickingDevice.All(CurrentPage()).OfType<Brironix.LumberTrack.Common.UI.Controls.HHScanEntry>().Single().Text = "100234");
@@ -83,6 +85,21 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
+        public void Job42_ADeletedCountLeavesTheList()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
+            Open(app, () => new BatchPhysicalCount());
+            app.Device.Run("tap Add");
+            Type(app, "entryCountValue", "6");
+            app.Device.Run("tap Save");
+            app.Device.Run("select CountList 0");
+            Assert.Contains("Physical Count # 6 will be deleted", app.Device.Run("answer Delete"));
+            app.Device.Run("answer Yes");
+            Assert.DoesNotContain("PC#: | 6", app.Device.Run("answer OK"));
+        }
+
+        [Fact]
         public void Job40_ConsumedTagsAreStoredAndExportedToDownloads()
         {
             using var app = new PickingDevice();
@@ -90,7 +107,9 @@ namespace LumberTrack.Picking.Tests
             Open(app, () => new BatchListConsumption());
             app.Device.Run("tap Add");
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryWorkOrdValue")).Entry.Text = "3001");
-            Assert.Contains("Work Order #: 3001 successfully added.", app.Device.Run("tap Save"));
+            var list = app.Device.Run("tap Save");
+            Assert.Contains("Work Order #: 3001 successfully added.", list);
+            Assert.Contains("[0] RWO #: | 3001 | ST: | W | Loc: | MAIN | TOTAL: | 0", list);
             app.Device.Run("select TagList 0");
             app.Device.Run("answer Tags");
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");

@@ -21,6 +21,7 @@ namespace Brironix.LumberTrack.Picking.Views
         public BatchListConsumption()
         {
             InitializeComponent();
+            TagList.ItemTemplate = new DataTemplate(() => Helpers.LabelPairsCell(("RWO #:", "WONumber"), ("ST:", "StVal"), ("Loc:", "Location"), ("TOTAL:", "TotalTags"), ("Prod. Date:", "StartedDate")));
             sendConfig = DependencyService.Get<IDependencyCodesMasterActions>().IsSendFileConfig().Result;
             currentApp = (Common.Interfaces.ILumberTrackApp)Application.Current;
             session = (Picking.Model.Session)((App)Application.Current).Session;

@@ -32,6 +32,7 @@ namespace Brironix.LumberTrack.Picking.Views
         public BatchPhysicalCount()
         {
             InitializeComponent();
+            CountList.ItemTemplate = new DataTemplate(() => Helpers.LabelPairsCell(("PC#:", "PCNumber"), ("ST:", "Status"), ("Loc:", "Loc"), ("Type:", "TT"), ("Started:", "Started"), ("TOTAL:", "TotalTags")));
 
             // This blocks the constructor until the send-file setting is read. The setting is
             // later compared with "YES" (ignoring case) and "NO" (case-sensitive), and it decides
@@ -623,6 +624,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
                             if (success)
                             {
+                                this.model.PhysicalCountList.Remove(this.PCitem);
                                 BatchPhysicalCountViewModel physicalCountModel = new BatchPhysicalCountViewModel();
                                 this.BindingContext = physicalCountModel;
                             }
@@ -699,6 +701,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
                 if (success)
                 {
+                    this.model.PhysicalCountList.Remove(this.PCitem);
                     var physicalCountModel = new BatchPhysicalCountViewModel();
                     this.BindingContext = physicalCountModel;
                 }
