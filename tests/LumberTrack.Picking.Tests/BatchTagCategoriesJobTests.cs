@@ -45,6 +45,27 @@ namespace LumberTrack.Picking.Tests
             Assert.DoesNotContain("100234", app.Device.Run("answer Yes"));
         }
 
+        // A category the new product type shows as text is saved with that text, not with the previous type's choice.
+        [Fact]
+        public void Job44_AfterSwitchingTheTypeAHiddenChoiceIsNotSaved()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
+            PickingDevice.SetCode("PRO-TYPE", "TIM", "Timber");
+            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
+            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
+            PickingDevice.SetCode("TIM", "LABEL1", "Grade Stamp", "TIMSTAMP");
+            PickingDevice.SetCode("GRADESTAMP", "KD-HT", "", "");
+            OpenOfflineMenu(app);
+            app.Device.Run("tap TagCategories");
+            app.Device.Run("tap [fa-add] Add");
+            app.Device.Run("type codeMaster LUM");
+            app.Device.Run("type cboCat1 KD-HT");
+            Assert.Contains("Entry: \"Same\"", app.Device.Run("type codeMaster TIM"));
+            Assert.Contains("1 item was saved", app.Device.Run("type customEntry 100235"));
+            Assert.Contains("[0] Tag#: | 100235 | ST: | W | Type: | TIM | Cat1: | Same |", app.Device.Run("back"));
+        }
+
         // A row's "Send All" exports every stored tag's categories without asking, and locks the list.
         [Fact]
         public void SendAllFromARowExportsEveryTag()

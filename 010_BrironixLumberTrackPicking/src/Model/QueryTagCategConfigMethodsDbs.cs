@@ -61,12 +61,15 @@ namespace Brironix.LumberTrack.Picking.Model
             row.TagCat4 = Value(cbo4, val4); row.TagCat5 = Value(cbo5, val5); row.TagCat6 = Value(cbo6, val6);
         }
 
-        // A visible picker with a selection gives its item; otherwise the typed text is used.
-        private static string Value(HHPicker cbo, HHIconEntryCateg val) => cbo.IsVisible && cbo.SelectedIndex >= 0 ? cbo.Items[cbo.SelectedIndex] : val.Text;
+        // A shown picker with a selection gives its item; otherwise the typed text is used.
+        private static string Value(HHPicker cbo, HHIconEntryCateg val) => Shown(cbo) && cbo.SelectedIndex >= 0 ? cbo.Items[cbo.SelectedIndex] : val.Text;
+
+        // The page hides a picker through its holders, so the picker is shown only when they are too.
+        private static bool Shown(VisualElement e) => e == null || e is Page || e.IsVisible && Shown(e.Parent as VisualElement);
 
         private static void Show(HHPicker cbo, HHIconEntryCateg val, string value)
         {
-            if (cbo.IsVisible && cbo.Count > 0) cbo.SelectedIndex = cbo.Items.IndexOf(value);
+            if (Shown(cbo) && cbo.Count > 0) cbo.SelectedIndex = cbo.Items.IndexOf(value);
             else val.Text = value;
         }
     }
