@@ -124,8 +124,9 @@ namespace LumberTrack.Picking.Tests
             var screen = app.Device.Run("tap btnOk");
             Assert.Contains("(LogonScreen)", screen);
             Assert.True((bool)App.Properties["HideMainMenuShipping"]);
-            Assert.False(new MainScreenInventoryViewModel().IsMainMenuShippingVisible);
-            Assert.True(new MainScreenInventoryViewModel().IsMainMenuQueryVisible);
+            var menu = app.SignIn(() => new MainScreenInventory());
+            Assert.DoesNotContain("Shipping", menu);
+            Assert.Contains("Label titleButton: Query", menu);
         }
 
         [Fact]
