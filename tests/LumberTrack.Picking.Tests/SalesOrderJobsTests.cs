@@ -80,6 +80,20 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(0, (int)Tag(app, "100101")["stageOrdNum"]);
         }
 
+        // A user with ErrorStop=YES gets the refusal as a blocking alert titled with the app's name.
+        [Fact]
+        public void ARefusedTagStopsAnErrorStopUserOnABlockingAlert()
+        {
+            using var app = new PickingDevice();
+            app.SignIn(SalesOrdersPage, "picker", "pick123");
+            app.Device.Run("select SalesOrdersList 0");
+            app.Device.Run("tap searchButton");
+            var alert = TagAction(app, "Add Tag", "100201");
+            Assert.Contains("-- dialog: LumberTrack Picking", alert);
+            Assert.Contains("does not match order item product", alert);
+            Assert.DoesNotContain("-- dialog", app.Device.Run("answer OK"));
+        }
+
         [Fact]
         public void WrongTagsAndEmptyOrUnknownOrdersGetTheAppsMessages()
         {

@@ -15,8 +15,6 @@ namespace Brironix.LumberTrack.Common.Enums
         // Other applications and devices the shared code tells apart
         LumberTrack,
         LT,
-        LumberTrackPicking,
-        LumberTrackTally,
         MobileSawmill,
         Plant,
         Warehouse,

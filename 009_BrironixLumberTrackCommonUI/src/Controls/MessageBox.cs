@@ -152,9 +152,9 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             {
                 case ApplicationType.FiberTrack:
                     return "FiberTrack";
-                case ApplicationType.LumberTrackPicking:
+                case ApplicationType.Picking:
                     return "LumberTrack Picking";
-                case ApplicationType.LumberTrackTally:
+                case ApplicationType.Tally:
                     return "LumberTrack Tally";
                 default:
                     // Any other application type has no display name and throws.
