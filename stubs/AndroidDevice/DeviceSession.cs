@@ -239,12 +239,24 @@ namespace AndroidDevice
                 Picker p => $"{head}: {(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "(" + p.Title + ")")}",
                 Xamarin.Forms.DatePicker dp => $"{head}: {dp.Date.ToString(dp.Format)}",
                 Xamarin.Forms.TimePicker tp => $"{head}: {DateTime.Today.Add(tp.Time).ToString(tp.Format)}",
-                WebView w => $"{head}: {(w.Source as UrlWebViewSource)?.Url}",
+                WebView w => $"{head}: {(w.Source as UrlWebViewSource)?.Url ?? Loaded(w)}",
                 Xamarin.Forms.ListView lv => $"{head}:" + string.Concat(Rows(lv).Select(r => $"\n    [{r.Index}] {r.Text}")),
                 View v when v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() && n != null => $"{head} (tap)",
                 _ => null
             };
             if (line != null) sb.AppendLine("  " + line);
+        }
+
+        // The page a web view's renderer loaded; a file it can't find (an app asset lives under Assets/) shows Android's error for it.
+        string Loaded(WebView w)
+        {
+            var r = XPlatform.GetRenderer(w);
+            if (r == null) XPlatform.SetRenderer(w, r = XPlatform.CreateRendererWithContext(w, Activity));
+            var url = ((r?.View is Android.Views.ViewGroup g && g.ChildCount > 0 ? g.GetChildAt(0) : r?.View) as Android.Webkit.WebView)?.Url;
+            if (url == null || !url.StartsWith("file://")) return url;
+            var path = new Uri(url).LocalPath;
+            if (path.StartsWith("/android_asset/")) path = Path.Combine(DeviceHost.AssetsFolder, path.Substring("/android_asset/".Length));
+            return File.Exists(path) ? url : url + " (net::ERR_FILE_NOT_FOUND)";
         }
 
         record Row(int Index, int Group, int InGroup, Cell Cell, string Text);
