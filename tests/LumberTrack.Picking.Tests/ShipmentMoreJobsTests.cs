@@ -104,7 +104,9 @@ namespace LumberTrack.Picking.Tests
         {
             using var app = new PickingDevice();
             OpenShipment(app);
-            Assert.Contains("== Pick List (PickingReportingDocument) ==", app.Device.Run("tap Pick List"));
+            var page = app.Device.Run("tap Pick List");
+            Assert.Contains("== Pick List (PickingReportingDocument) ==", page);
+            Assert.Contains("CustomWebView: file:///android_asset/pdfjs/web/viewer.html?file=" + Path.Combine(Path.GetTempPath(), "ShipmentPickingListReport.pdf") + "\n", page + "\n");
             var pdf = File.ReadAllText(Path.Combine(Path.GetTempPath(), "ShipmentPickingListReport.pdf"));
             Assert.StartsWith("%PDF", pdf);
             Assert.Contains("Shipment 7001", pdf);
