@@ -71,7 +71,10 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("type customEntry 100101");
             app.Device.Run("select ShipInfoList 0");
             app.Device.Run("answer Substitution");
-            EnterInSearchDialog(app, "100102");
+            Assert.Contains("Tag 999999 does not exist.", EnterInSearchDialog(app, "999999"));
+            app.Device.Run("select ShipInfoList 0");
+            app.Device.Run("answer Substitution");
+            Assert.Contains("Tag 100102 has been substituted.", EnterInSearchDialog(app, "100102"));
             Assert.Equal("P/7001", Tag(app, "100102"));
             Assert.Equal("A/0", Tag(app, "100101"));
         }
@@ -84,7 +87,10 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("type customEntry 100101");
             app.Device.Run("select ShipInfoList 0");
             app.Device.Run("answer Unpicking");
-            EnterInSearchDialog(app, "100101");
+            Assert.Contains("Tag 999999 does not exist.", EnterInSearchDialog(app, "999999"));
+            app.Device.Run("select ShipInfoList 0");
+            app.Device.Run("answer Unpicking");
+            Assert.Contains("Tag 100101 has been unpicked.", EnterInSearchDialog(app, "100101"));
             Assert.Equal("A/0", Tag(app, "100101"));
             Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 0/240", app.Device.Run("back"));
         }

@@ -105,8 +105,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         {
             Title = "Enter the tag to be substituted";
             sub = new MobilePickingItemSubstitutionViewModel(postData);
-            // A success does not clear Errors or ErrorMessage, so an earlier failure stays
-            // reported.
+            Errors = false; ErrorMessage = "";
             if (sub.RootMobilePickingItemSubst.errors.Count > 0)
             {
                 Errors = true;
@@ -123,7 +122,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         {
             Title = "Enter the tag to be unpicked";
             del = new MobilePickingItemDeleteViewModel(shpnum,tagnum);
-            // Only failure is recorded; earlier error state is left unchanged on success.
+            Errors = false; ErrorMessage = "";
             if (del.RootMobilePickingItem.errors.Count > 0)
             {
                 Errors = true;
