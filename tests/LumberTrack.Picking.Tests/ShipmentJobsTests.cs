@@ -47,6 +47,8 @@ namespace LumberTrack.Picking.Tests
             var list = OpenShipping(app);
             Assert.Contains("(CarrierMobileOrders)", list);
             Assert.Contains("7002 | NORTHHL | 5002 | BH-2231 | Bay Homes Ltd", list);
+            Assert.Contains("SPF2X6-10 SPF 2x6 #2 10ft | 0/40", app.Device.Run("tap 7003"));
+            app.Device.Run("back");
             var shipment = app.Device.Run("type customEntry 7001");
             Assert.Contains("(PickingMainModule)", shipment);
             Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 0/240", shipment);
@@ -145,6 +147,7 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             OpenShipping(app);
             Assert.Contains("No shipments found.", app.Device.Run("type customEntry 99999"));
+            Assert.DoesNotContain("Loading...", app.Device.Run(""));
             var page = app.Device.Run("type customEntry 7001");
             Assert.Contains("Tag 555555 does not exist.", app.Device.Run("type customEntry 555555"));
         }

@@ -137,13 +137,12 @@ namespace Brironix.LumberTrack.Picking.Views
                                 var readyToShip = await carrierModel.GetScannedValue(ShpNum, orderValText);
 
                                 // The "not found" alert appears only when the lookup returns true
-                                // yet no order was selected; otherwise the code navigates with
-                                // whatever selectedOrder holds.
+                                // yet no order was selected; a failed lookup has shown its message.
                                 if (carrierModel.selectedOrder == null && readyToShip)
                                 {
                                     await MessageBox.Alert("Shipment/Order not found.");
                                 }
-                                else
+                                else if (carrierModel.selectedOrder != null)
                                 {
                                     await GoToSelectedOrder(carrierModel.selectedOrder, PickingMainModulOptions.ShpViewOptions.AutoPicked);
                                 }

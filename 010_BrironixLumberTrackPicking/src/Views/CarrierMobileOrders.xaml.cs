@@ -81,7 +81,7 @@ namespace Brironix.LumberTrack.Picking.Views
             this.carrierModel = model;
             this.BindingContext = this.carrierModel;
             filterModel = new CarrierAdvancedSearchViewModel();
-            this.CarrierInfoList.ItemTapped += this.CarrierInfoList_ItemTapped;
+            this.CarrierInfoList.ItemTapped += this.CarrierInfoList_OnItemTapped;
             this.CarrierInfoList.SelectedItem = this.carrierModel.ShipmentOrders.FirstOrDefault();
             this.shipNumValue.Completed += this.Entry_Completed;
             this.searchButton.Clicked += this.SearchButton_Clicked;
