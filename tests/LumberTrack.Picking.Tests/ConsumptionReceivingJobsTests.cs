@@ -47,6 +47,8 @@ namespace LumberTrack.Picking.Tests
             var wo = Find(app, "workOrders", "rwoNum", 9003);
             Assert.Equal("MAIN", (string)wo["loc"]);
             Assert.Equal("RUN-C", (string)wo["mfgRef"]);
+            Assert.EndsWith(" 00:00:00", (string)wo["prodDate"]);
+            Assert.EndsWith(" 00:00:00", (string)wo["requiredDate"]);
         }
 
         [Fact]

@@ -640,11 +640,9 @@ namespace Brironix.LumberTrack.Picking.Views
 
                 //Additional Values
                 OrderInfo[0].loc = model.Loc;
-                // The format uses "hh", a 12-hour clock. Since only the Date part is formatted,
-                // the time is always midnight and shows as "12:00:00". For example, 5 March 2024
-                // becomes "2024-03-05 12:00:00".
-                OrderInfo[0].prodDate = prodDate.Date.ToString("yyyy-MM-dd hh:mm:ss");
-                OrderInfo[0].requiredDate = reqDate.Date.ToString("yyyy-MM-dd hh:mm:ss");
+                // Only the Date part is formatted, so the time is always midnight, "00:00:00".
+                OrderInfo[0].prodDate = prodDate.Date.ToString("yyyy-MM-dd HH:mm:ss");
+                OrderInfo[0].requiredDate = reqDate.Date.ToString("yyyy-MM-dd HH:mm:ss");
                 OrderInfo[0].mfgRef = model.MfgRef;
                 OrderInfo[0].machineCenter = model.MachinCenter;
                 OrderInfo[0].ordNum = model.OrderNum;
