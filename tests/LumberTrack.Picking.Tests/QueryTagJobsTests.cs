@@ -110,23 +110,25 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(77, (double)Tag(app, "100101")["details"][0]["pieces"]);
         }
 
-        // Job 33: the categories page as MainScreenInventory's categories handler opens it for product type LUM; category 1 changed and saved.
+        // Job 33: the categories page as MainScreenInventory's categories handler opens it for product type LUM; category 1 picked, free-text category 3 typed, free-text category 2 left as Same, and saved.
         [Fact]
         public void ChangeATagsCategoryByProductType()
         {
             using var app = new PickingDevice();
             foreach (var (p, c, v, s) in new[] { ("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP"), ("GRADESTAMP", "KD-HT", "", ""), ("GRADESTAMP", "HT", "", ""),
-                ("LUM", "LABEL2", "Mill", "MILL"), ("MILL", "North Mill", "", "") })
+                ("LUM", "LABEL2", "Mill", "MILL"), ("LUM", "LABEL3", "Treatment", "TREAT") })
                 PickingDevice.SetCode(p, c, v, s);
             var screen = app.SignIn(() => new QueryTagCategoriesConfigViewModel("lum".ToUpper(), TagCategConfigOptions.Main).Labels.Any()
                 ? new QueryTagCategoriesConfig("lum".ToUpper(), TagCategConfigOptions.Main) : null);
             Assert.Contains("Grade Stamp", screen);
             app.Device.Run("type cboCat1 HT");
+            app.Device.Run("type cat3Value CCA");
             app.Device.Run("type customEntry 100101");
             app.Device.Run("tap Go");
             for (int i = 0; i < 50 && (string)Tag(app, "100101")["tagCat1"] != "HT"; i++) System.Threading.Thread.Sleep(100);
             Assert.Equal("HT", (string)Tag(app, "100101")["tagCat1"]);
             Assert.Equal("North Mill", (string)Tag(app, "100101")["tagCat2"]);
+            Assert.Equal("CCA", (string)Tag(app, "100101")["tagCat3"]);
         }
     }
 }

@@ -281,8 +281,7 @@ namespace Brironix.LumberTrack.Picking.Views
             entry = new HHIconEntryCateg();
             entry.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0d));
             ((HHIconEntry)entry).Keyboard = Keyboard.Text;
-            // One-way, so typing in the entry never writes back to Cat{n}Value.
-            entry.SetBinding(HHIconEntry.TextProperty, new Binding("Cat" + number + "Value", BindingMode.OneWay));
+            entry.SetBinding(HHIconEntry.TextProperty, new Binding("Cat" + number + "Value", BindingMode.TwoWay));
             entry.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsVisibleEntryCat" + number, BindingMode.OneWay));
             section.Children.Add(entry);
 
