@@ -37,7 +37,9 @@ namespace LumberTrack.Picking.Tests
 
             Assert.Contains("Send this Tag Categories?", app.Device.Run("tap [fa-send] Send"));
             Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Yes"));
-            var xml = File.ReadAllText(Directory.GetFiles(Path.Combine(BatchJobsTests.Downloads(app), "DropBox"), "*.xml", SearchOption.AllDirectories).Single());
+            var file = Directory.GetFiles(Path.Combine(BatchJobsTests.Downloads(app), "DropBox"), "*.xml").Single();
+            Assert.Matches(@"^TC_\d{14}_\d{6}_\d{6}\.xml$", Path.GetFileName(file));
+            var xml = File.ReadAllText(file);
             Assert.Contains("<TagCategoriesList>\r\n  <TagNum>100234</TagNum>\r\n  <TagCat1>HT</TagCat1>", xml);
             Assert.StartsWith("<?xml version=\"1.0\"?>", xml);
 

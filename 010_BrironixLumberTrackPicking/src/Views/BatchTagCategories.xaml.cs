@@ -181,9 +181,7 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             DateTime dateUpdated = System.DateTime.Now;
             string selItem = "_";
-            // DateTime.ToString() follows the device culture, so this segment can contain
-            // characters such as '/' or ':'.
-            if (selectedItem == true) { selItem = "_"+ dateUpdated.ToString()+"_"; }
+            if (selectedItem == true) { selItem = "_"+ dateUpdated.ToString("yyyyMMddHHmmss")+"_"; }
             // Each part is zero-padded to two digits. Month 3 gives "03", and hour 15, minute 7,
             // second 9 give "150709". The year keeps only its last two digits.
             var fileExt = "TC" + selItem +
