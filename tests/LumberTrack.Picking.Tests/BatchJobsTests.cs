@@ -119,6 +119,9 @@ namespace LumberTrack.Picking.Tests
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("OrderValue")).Entry.Text = "9001");
             app.Device.Run("tap saveIcon");
             Assert.IsType<BatchShipping>(CurrentPage());
+            app.Device.Run("tap addIcon");
+            Assert.Contains("already exists for Order #:00009001.", app.Device.Run("type customEntry 0000400100009001"));
+            Assert.DoesNotContain("[1]", app.Device.Run("back"));
             app.Device.Run("select ShippingList 0");
             app.Device.Run("answer Tags");
             DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");

@@ -98,9 +98,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             };
             shipmentList =  LocalDB.ExecuteQuery("LumberTrackPicking.db", predicate);
 
-            // A duplicate is the same shipment and order pair, compared as text. The same shipment
-            // number under another order is allowed.
-            if (shipmentList.Any((Shipments x) => x.ShipmentNumber.ToString() == ShipmentNumber && x.OrderNumber.ToString() == OrderNumber))
+            // A duplicate is the same shipment and order pair, compared as text without leading
+            // zeros, as a scan pads them. The same shipment number under another order is allowed.
+            if (shipmentList.Any((Shipments x) => x.ShipmentNumber.ToString() == ShipmentNumber.TrimStart('0') && x.OrderNumber.ToString() == OrderNumber.TrimStart('0')))
             {
                 retDb = false;
             }
