@@ -29,9 +29,9 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Run("tap searchButton");
         }
 
-        static string TagAction(PickingDevice app, string action, string tag)
+        static string TagAction(PickingDevice app, string action, string tag, int line = 0)
         {
-            app.Device.Run("select 0");
+            app.Device.Run("select 0 " + line);
             app.Device.Run("answer " + action);
             app.Device.Run("type SearchEntry " + tag);
             return app.Device.Run("tap Go");
@@ -74,6 +74,7 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("select 0");
             Assert.Contains("Tag: | 100101 | St: | A", app.Device.Run("answer View Tags"));
             app.Device.Run("back");
+            Assert.Contains("SPF 2x6 #2 10ft | 80/80", TagAction(app, "Add Tag", "100201", 1));
             var unstaged = TagAction(app, "Delete Tag", "100101");
             Assert.Contains("Tag successfully deleted.", unstaged);
             Assert.Contains("SPF 2x4 #2 8ft | 0/240", unstaged);

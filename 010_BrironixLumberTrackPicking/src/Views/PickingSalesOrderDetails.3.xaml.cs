@@ -116,13 +116,12 @@ namespace Brironix.LumberTrack.Picking.Views
                     break;
                 case "Add Tag":
                     TagOption = Brironix.LumberTrack.Picking.ViewModel.TagActionTypes.OrderTagOption.Add;
-                    // Only Add sets ItemNum; Delete keeps whatever ItemNum an earlier Add left
-                    // behind.
                     ItemNum = OrderItem.dispnum;
                     await ShowSearchBar();
                     break;
                 case "Delete Tag":
                     TagOption = Brironix.LumberTrack.Picking.ViewModel.TagActionTypes.OrderTagOption.Delete;
+                    ItemNum = OrderItem.dispnum;
                     await ShowSearchBar();
                     break;
             }
