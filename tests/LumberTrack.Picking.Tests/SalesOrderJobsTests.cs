@@ -25,8 +25,7 @@ namespace LumberTrack.Picking.Tests
         static string OrderDetails(PickingDevice app)
         {
             app.SignIn(SalesOrdersPage);
-            app.Device.Run("select SalesOrdersList 0");
-            return app.Device.Run("tap searchButton");
+            return app.Device.Run("select SalesOrdersList 0");
         }
 
         static string TagAction(PickingDevice app, string action, string tag, int line = 0)
@@ -47,6 +46,10 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("(PickingSalesOrders)", screen);
             Assert.Contains("5001 | 7001 | ACME | 03/01/2025", screen);
             Assert.Contains("5002 | 7002 | BAYHOME | 03/05/2025", screen);
+            // A tapped order opens and the list keeps its orders; a 16-digit scan is shipment then order.
+            Assert.Contains("Ord#:5001", app.Device.Run("select SalesOrdersList 0"));
+            Assert.Contains("5002 | 7002 | BAYHOME", app.Device.Run("back"));
+            Assert.Contains("Ord#:5002", app.Device.Run("type customEntry 0000700200005002"));
         }
 
         [Fact]

@@ -158,7 +158,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			var salesOrders = (Model.JSON.SalesOrdersShipmentHeader.OrderHeader)e.Item;
 			this.OrderNum = salesOrders.ordnum;
 			this.ShpNum = salesOrders.shpNum;
-			await GetSelectedDetails();
+			await SearchValue();
 		}
 
 		protected async Task InitializeValueEntryAsync()
@@ -170,9 +170,10 @@ namespace Brironix.LumberTrack.Picking.Views
 			}
 			else
 			{
-				// The whole text must parse as a number; ShpNum keeps its previous value.
-				OrderNum = Convert.ToDouble(OrdNumValue.Text);			
-				await GetSelectedDetails();
+				// A 16-character scan is split by SearchValue; other text must parse as a number,
+				// and ShpNum keeps its previous value.
+				if (OrdNumValue.Text.Length != 16) OrderNum = Convert.ToDouble(OrdNumValue.Text);
+				await SearchValue();
 				// The entry is cleared only after the lookup, so the same text cannot be
 				// resubmitted by accident.
 				OrdNumValue.Text = string.Empty;
