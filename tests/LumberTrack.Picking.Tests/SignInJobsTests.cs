@@ -161,8 +161,13 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("select listView Settings");
             Assert.Contains("Are you certain you want to purge all exported  data?", app.Device.Run("tap Purge"));
             Assert.Contains("Purge successfully done.", app.Device.Run("answer OK"));
+            // The back office puts SEED.SQL in the server's transfer area, as the app's own MobileService client pushes files there.
+            PointAtServer(app);
+            new Brironix.LumberTrack.Common.Android.MobileService.MobileService { Url = app.MobileServiceUrl, WebTrackAuthenticationHeaderValue = new Brironix.LumberTrack.Common.Android.MobileService.WebTrackAuthenticationHeader() }
+                .PushTransferDataFile("PICKING-SEED", "SEED.SQL", System.Text.Encoding.UTF8.GetBytes("INSERT INTO Code (Prefix, Code, Val, Sequence) VALUES ('LOC', 'SEEDYARD', 'Seed Yard', '1');\r\nUPDATE Code SET Val = 'SEEDED' WHERE Prefix = 'DEFAULTS' AND Code = 'INVENTORY';\r\n"));
             PickingDevice.SetCode("DEFAULTS", "INVENTORY", "X");
-            app.Device.Run("tap RunSeed");
+            Assert.Contains("Seed successfully done.", app.Device.Run("tap RunSeed"));
+            Assert.Equal("Seed Yard", Code("LOC", "SEEDYARD"));
             Assert.Null(Code("DEFAULTS", "INVENTORY"));
             CloseDialogs(app);
         }

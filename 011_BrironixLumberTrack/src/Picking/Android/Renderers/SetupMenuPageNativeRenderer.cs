@@ -31,7 +31,7 @@ namespace Brironix.LumberTrack.Picking.Android.Renderers
         #region Fields
         private Settings settings;
         private ArrayList commands = new ArrayList();
-        private string area;
+        private string area = Common.Enums.AppAreas.PICKING_SEED;
 
         private string fileName = "SEED.SQL";
 
@@ -125,14 +125,32 @@ namespace Brironix.LumberTrack.Picking.Android.Renderers
 
         private async void BtnSeed_Clicked(object sender, EventArgs e)
         {
-            var check = await RunSeed();
+            try
+            {
+                var check = await RunSeed();
+                if (check)
+                    await MessageBox.Show("Seed successfully done.");
+            }
+            catch (Exception ex)
+            {
+                // A seed file missing from the server, or a command the database refuses.
+                await MessageBox.Show(ex.Message);
+            }
         }
 
         /// <summary>
-        /// Passes the commands list to LocalData.RunSeed and returns its result.
+        /// Brings the seed file from the server's transfer area, one command a line, and passes
+        /// the commands list to LocalData.RunSeed and returns its result.
         /// </summary>
         private async Task<bool> RunSeed()
         {
+            if (!await ValidateConnectivity())
+                return false;
+            byte[] seed = await DependencyService.Get<Common.Interfaces.IDependencyWebServicePortalData>().PullTransferDataFile(area, fileName);
+            if (seed == null)
+                return false;
+            commands.Clear();
+            commands.AddRange(System.Text.Encoding.UTF8.GetString(seed).Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
             bool done = await LocalData.RunSeed(commands);
             return done;
         }
