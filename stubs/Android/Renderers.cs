@@ -109,6 +109,14 @@ namespace Xamarin.Forms.Platform.Android
     {
         public NavigationRenderer(Context context) : base(context) { }
         [Obsolete] public NavigationRenderer() : base(Forms.Context) { }
+        protected override void OnElementChanged(ElementChangedEventArgs<NavigationPage> e)
+        {
+            if (e.OldElement != null) ((INavigationPageController)e.OldElement).PopRequested -= OnPopped;
+            if (e.NewElement != null) ((INavigationPageController)e.NewElement).PopRequested += OnPopped;
+            base.OnElementChanged(e);
+        }
+        // As Android's renderer handles the pop request first, the page leaves the screen while it is still on the stack.
+        void OnPopped(object sender, Xamarin.Forms.Internals.NavigationRequestedEventArgs e) => e.Page.SendDisappearing();
     }
     public class TabbedRenderer : VisualElementRenderer<TabbedPage>
     {

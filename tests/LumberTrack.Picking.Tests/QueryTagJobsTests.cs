@@ -66,6 +66,9 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("(QueryTagInfo)", info);
             Assert.Contains("lblInventDec: 0.640", info);
             Assert.Contains("lblCat1: KD-HT", info);
+            var back = app.Device.Run("back");
+            Assert.DoesNotContain("error:", back);
+            Assert.Contains("SearchEntry", back);
         }
 
         // An unknown tag number in the query bar shows the message and stays on the main menu.
