@@ -25,6 +25,8 @@ namespace Android
         public static bool Finished { get; set; }
         public static event Action<Xamarin.Forms.Application> Loaded;
         public static Func<string> ScanCode { get; set; }
+        /// <summary>The app asks a text box for the focus (true) or gives it up (false).</summary>
+        public static Action<VisualElement, bool> FocusRequested { get; set; }
         public static List<string> OpenedUris { get; } = new List<string>();
         public static List<Android.Content.Intent> StartedIntents { get; } = new List<Android.Content.Intent>();
         public static List<string> Toasts { get; } = new List<string>();

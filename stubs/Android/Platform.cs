@@ -172,8 +172,11 @@ namespace Xamarin.Forms.Platform.Android
         static void Enable(Element e)
         {
             if (e is VisualElement v && isPlatformEnabled != null && !(bool)isPlatformEnabled.GetValue(v)) isPlatformEnabled.SetValue(v, true);
+            if (e is InputView box) { box.FocusChangeRequested -= OnFocusRequested; box.FocusChangeRequested += OnFocusRequested; }
             foreach (var c in ((IElementController)e).LogicalChildren) if (!(c is Page)) Enable(c);
         }
+        // A text box takes the focus the app asks for, as its EditText does in touch mode.
+        static void OnFocusRequested(object sender, VisualElement.FocusRequestArgs a) { a.Result = true; DeviceHost.FocusRequested?.Invoke((VisualElement)sender, a.Focus); }
     }
 
     public static class VisualElementExtensions { public static IVisualElementRenderer GetRenderer(this VisualElement self) => Platform.GetRenderer(self); }

@@ -17,7 +17,7 @@ namespace AndroidDevice
     {
         public const string Help = "commands: tap NAME|TEXT, type NAME TEXT, select LIST ROW, hold LIST ROW, drag LIST FROM TO, sign NAME X,Y X,Y.. [/ X,Y..], back, answer TEXT, menu, scan CODE, photo [PATH], location LAT LON, network on|off, quit; a blank line shows the page";
         static readonly XNamespace A = "http://schemas.android.com/apk/res/android";
-        static readonly FieldInfo focusedKey = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.NonPublic | BindingFlags.Static);
+        static readonly FieldInfo focusedKey = typeof(VisualElement).GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
         VisualElement focused;
         int shownUris;
         readonly HashSet<Xamarin.Forms.TimePicker> timePickers = new HashSet<Xamarin.Forms.TimePicker>();
@@ -42,6 +42,7 @@ namespace AndroidDevice
                 ?.Attribute(A + "name")?.Value ?? throw new InvalidOperationException("AndroidManifest.xml has no MAIN/LAUNCHER activity");
             if (name.StartsWith(".")) name = DeviceHost.PackageName + name;
             var type = FindActivity(name) ?? throw new InvalidOperationException("no activity type named " + name);
+            DeviceHost.FocusRequested = (e, on) => { if (on) Focus(e); else if (focused == e) Unfocus(); };
             DeviceHost.Launch((Android.App.Activity)Activator.CreateInstance(type));
             return Screen();
         }
@@ -155,14 +156,25 @@ namespace AndroidDevice
             foreach (var c in code)
             {
                 var k = char.IsDigit(c) ? Android.Views.Keycode.Num0 + (c - '0') : char.IsLetter(c) ? Android.Views.Keycode.A + (char.ToLowerInvariant(c) - 'a') : Android.Views.Keycode.Unknown;
-                Key(k);
+                Key(k, c);
             }
-            Key(Android.Views.Keycode.Enter);
+            Key(Android.Views.Keycode.Enter, '\n');
             return null;
         }
-        void Key(Android.Views.Keycode k)
+        // The focused text box takes a key first: a character goes into it on key down, Enter completes it; the keys it leaves reach the activity.
+        void Key(Android.Views.Keycode k, char c)
         {
-            Activity.DispatchKeyEvent(new Android.Views.KeyEvent(Android.Views.KeyEventActions.Down, k));
+            var box = focused as InputView;
+            if (box == null || !box.IsEnabled || box.IsReadOnly || !All().Contains(box)) box = null;
+            if (box != null && k == Android.Views.Keycode.Enter)
+            {
+                if (box is Entry en) { Unfocus(); ((IEntryController)en).SendCompleted(); }
+                else if (box is SearchBar sb) ((ISearchBarController)sb).OnSearchButtonPressed();
+                else box.Text += c;
+                return;
+            }
+            if (box != null) box.Text += c;
+            else Activity.DispatchKeyEvent(new Android.Views.KeyEvent(Android.Views.KeyEventActions.Down, k));
             Activity.DispatchKeyEvent(new Android.Views.KeyEvent(Android.Views.KeyEventActions.Up, k));
         }
 
@@ -400,6 +412,12 @@ namespace AndroidDevice
                 case Xamarin.Forms.DatePicker dp: if (!DateTime.TryParse(text, out var d)) return "not a date: " + text; dp.Date = d; return null;
                 default: return $"'{name}' takes no text";
             }
+        }
+
+        void Unfocus()
+        {
+            if (focused != null && focusedKey != null) ((IVisualElementController)focused).SetValueFromRenderer((BindablePropertyKey)focusedKey.GetValue(null), false);
+            focused = null;
         }
 
         void Focus(VisualElement e)

@@ -89,12 +89,11 @@ namespace LumberTrack.Picking.Tests
             PickingDevice.SetCode("LOC", "MAIN", "Main yard");
             Open(app, () => new BatchListConsumption());
             app.Device.Run("tap Add");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryWorkOrdValue")).Entry.Text = "3001");
+            app.Device.Run("scan 3001");
             Assert.Contains("Work Order #: 3001 successfully added.", app.Device.Run("tap Save"));
             app.Device.Run("select TagList 0");
             app.Device.Run("answer Tags");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");
-            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            Assert.Contains("[0] 100234", app.Device.Run("scan 100234"));
             app.Device.Run("back");
 
             var lines = File.ReadAllLines(Export(app, "GetInfoForfiles", "W").Single(f => Path.GetFileName(f).StartsWith("CON_00003001_MAIN")));

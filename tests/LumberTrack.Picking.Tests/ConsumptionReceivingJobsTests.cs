@@ -55,7 +55,7 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(9001));
             Assert.Contains("Tags consumed: 0", app.Device.Run("tap btnTags"));
-            var screen = app.Device.Run("type Tag 100101");
+            var screen = app.Device.Run("scan 100101");
             Assert.Contains("Tags consumed: 1", screen);
             Assert.Contains("Tag: 100101", screen);
             var tag = Find(app, "tags", "tagNum", "100101");
