@@ -393,8 +393,9 @@ Api("POST", "Inventory/PrintTag", (c, b) =>
 {
     var t = store.Tag(S(b, "tagnum"));
     if (t == null) return NoTag(S(b, "tagnum"));
-    var p = store.All("printers").FirstOrDefault(x => Eq(Get(x, "printerid"), S(b, "printerid")));
-    if (p == null) return Fail($"Printer {S(b, "printerid")} does not exist.");
+    // No printer id: the tag prints on its location's printer.
+    var p = store.All("printers").FirstOrDefault(x => string.IsNullOrEmpty(S(b, "printerid")) ? Eq(Get(x, "loc"), S(t, "loc")) : Eq(Get(x, "printerid"), S(b, "printerid")));
+    if (p == null) return Fail(string.IsNullOrEmpty(S(b, "printerid")) ? $"Location {S(t, "loc")} has no tag printer." : $"Printer {S(b, "printerid")} does not exist.");
     store.A("prints").Add(new JObject { ["kind"] = "TAG", ["tagnum"] = S(t, "tagNum"), ["loc"] = S(b, "loc"), ["printerid"] = S(p, "printerid"), ["user"] = UserOf(c), ["time"] = DateTime.Now.ToString("s") });
     return Done(S(t, "tagNum"));
 });

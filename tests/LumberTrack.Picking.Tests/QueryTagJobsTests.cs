@@ -43,7 +43,17 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal("ZB02", (string)print["printerid"]);
         }
 
-        // Job 31 (no details): the split page as QueryTagInfo.OnSplitClicked opens it; the new tag takes the split pieces.
+        // Job 30 from the tag's info page without CONFIG/SHOWTAGPRINT=YES: no printer is chosen, so the tag's location prints it.
+        [Fact]
+        public void PrintFromTheTagsInfoOnItsLocationsPrinter()
+        {
+            using var app = new PickingDevice();
+            EnterInQueryBar(app, "100101");
+            Assert.Contains("Tag successfully printed.", app.Device.Run("tap Print"));
+            Assert.Equal("ZB01", (string)JArray.Parse(app.Server("store/prints")).Single()["printerid"]);
+        }
+
+        // Job 31 (no details): Split on the tag's info page; the new tag takes the split pieces and the tag type chosen.
         [Fact]
         public void SplitATagWithoutDetails()
         {
