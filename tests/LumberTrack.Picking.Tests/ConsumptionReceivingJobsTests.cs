@@ -102,6 +102,10 @@ namespace LumberTrack.Picking.Tests
             var filtered = app.Device.Run("tap searchIcon");
             Assert.Contains("[0] 3002 | PINESUP | 4002", filtered);
             Assert.DoesNotContain("3001 |", filtered);
+            app.Device.Run("tap [fa-filter] Advanced Search");
+            app.Device.Run("type locValue WEST");
+            app.Device.Run("type cboStatus Received");
+            Assert.Contains("[0] 3003 | PINESUP | 4003", app.Device.Run("tap searchIcon"));
         }
 
         [Fact]
