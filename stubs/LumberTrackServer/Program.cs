@@ -73,7 +73,7 @@ void Api(string method, string path, Func<HttpContext, JObject, object> handler)
 // ---- users and setup ----
 JObject Me(HttpContext c) => store.Find("users", "user", UserOf(c));
 Api("GET", "Users/Defaults", (c, b) => new { UserDefaults = new { Defaults = Get(Me(c), "defaults") ?? new JArray() }, errors = ok });
-Api("GET", "Users/Signature", (c, b) => new { image = S(Me(c), "signature") ?? "", errors = ok });
+Api("GET", "Users/Signature", (c, b) => new { image = S(Me(c), "signature") ?? "", errors = string.IsNullOrEmpty(S(Me(c), "signature")) ? NotFound($"User {UserOf(c)} has no signature.") : ok });
 Api("POST", "Users/Signature", (c, b) => { Set(Me(c), "signature", S(b, "image") ?? ""); return Done(UserOf(c)); });
 Api("GET", "Setup/Codes", (c, b) => new { Codes = new { Code = store.All("codes").Where(x => string.IsNullOrEmpty(Q(c.Request, "prefix")) || Eq(Get(x, "prefix"), Q(c.Request, "prefix"))) }, errors = ok });
 Api("GET", "Setup/UDFconfig", (c, b) => new { UDFconfig = new { UDFconfig = store.All("udfConfig").Where(x => InList(x, "udftablename", Q(c.Request, "tablename"))) }, errors = ok });
