@@ -405,7 +405,7 @@ Api("GET", "Inventory/MobileTags", (c, b) =>
     var t = store.Tag(Q(c.Request, "tagnum"));
     if (t == null) return NoTag(Q(c.Request, "tagnum"));
     var dtl = Details(t).OfType<JObject>().ToList();
-    var tag = new JObject { ["tagNum"] = S(t, "tagNum"), ["tagType"] = S(t, "tagType"), ["proType"] = S(t, "proType"), ["product"] = S(t, "product"), ["attributesKey"] = D(t, "attributesKey"), ["pieces"] = D(t, "inventInt"), ["piecesUnit"] = S(t, "inventIntUnit"), ["quantity"] = D(t, "inventDec"), ["quantityUnit"] = S(t, "inventDecUnit"), ["weightQuantity"] = D(t, "weightQuantity"), ["weightUnit"] = S(t, "weightUnit"), ["shrinkage"] = D(t, "shrinkage"), ["shrinkageUpd"] = false, ["dtlGrade"] = dtl.Count > 0, ["dtlWidth"] = false, ["dtlLength"] = dtl.Count > 0, ["dtlDecLength"] = false, ["dtlSize"] = dtl.Count > 0, ["sizeLabel"] = "Size", ["useGrid"] = dtl.Count > 0, ["qtyUpdMethod"] = "", ["dtlUpdMethod"] = "", ["vendor"] = S(t, "vendor") ?? "", ["shipFrom"] = S(t, "shipFrom") ?? "", ["agedDate"] = S(t, "agedDate") ?? "", ["mark"] = S(t, "mark") ?? "", ["loc"] = S(t, "loc"), ["promptPrint"] = false };
+    var tag = new JObject { ["tagNum"] = S(t, "tagNum"), ["tagType"] = S(t, "tagType"), ["proType"] = S(t, "proType"), ["product"] = S(t, "product"), ["attributesKey"] = D(t, "attributesKey"), ["pieces"] = D(t, "inventInt"), ["piecesUnit"] = S(t, "inventIntUnit"), ["quantity"] = D(t, "inventDec"), ["quantityUnit"] = S(t, "inventDecUnit"), ["weightQuantity"] = D(t, "weightQuantity"), ["weightUnit"] = S(t, "weightUnit"), ["shrinkage"] = D(t, "shrinkage"), ["shrinkageUpd"] = false, ["dtlGrade"] = dtl.Count > 0, ["dtlWidth"] = false, ["dtlLength"] = dtl.Count > 0, ["dtlDecLength"] = false, ["dtlSize"] = dtl.Count > 0, ["sizeLabel"] = "Size", ["useGrid"] = (bool?)Get(store.Find("categories", "proType", S(t, "proType")), "useGrid") ?? dtl.Count > 0, ["qtyUpdMethod"] = "", ["dtlUpdMethod"] = "", ["vendor"] = S(t, "vendor") ?? "", ["shipFrom"] = S(t, "shipFrom") ?? "", ["agedDate"] = S(t, "agedDate") ?? "", ["mark"] = S(t, "mark") ?? "", ["loc"] = S(t, "loc"), ["promptPrint"] = false };
     var attrs = (Get(store.Find("categories", "proType", S(t, "proType")), "attributes") as JArray)?.OfType<JObject>().ToList() ?? new List<JObject>();
     var list = new List<object>();
     for (int i = 1; i <= 15; i++)
@@ -451,13 +451,17 @@ Api("POST", "Inventory/MobileTagsCategory", (c, b) =>
     var r = (JObject)JObject.FromObject(Done(last)); r["BeforeImage"] = new JObject { ["Tag"] = before };
     return r;
 });
+// A detail line's volume and lineal feet per piece: the app multiplies them by the line's pieces.
+string PerPiece(JObject d, string k) => D(d, "pieces") == 0 ? "0" : Math.Round(D(d, k) / D(d, "pieces"), 6).ToString(CultureInfo.InvariantCulture);
+var splitTypes = new Dictionary<string, string>();
 Api("GET", "Inventory/MobileTagsSplit", (c, b) =>
 {
     var t = store.Tag(Q(c.Request, "tagnum"));
     if (t == null) return NoTag(Q(c.Request, "tagnum"));
     var dtl = Details(t).OfType<JObject>().ToList();
+    if (!string.IsNullOrEmpty(Q(c.Request, "newtagtype"))) splitTypes[S(t, "tagNum")] = Q(c.Request, "newtagtype"); // the new tag's type the app last asked for
     var tag = new { useGrid = dtl.Count > 0 ? "yes" : "no", origQty = S(t, "inventInt"), pcsNomVol = S(t, "inventDec"), pcsVolUnit = S(t, "inventDecUnit"), castFor = S(t, "inventIntUnit"), sizeLabel = "Size", POSTtagNum = S(t, "tagNum"), POSTupdateQty = "0", POSTshpNum = "0", POSTnewtagType = string.IsNullOrEmpty(Q(c.Request, "newtagtype")) ? S(t, "tagType") : Q(c.Request, "newtagtype"), POSTdisburse = "yes" };
-    return new { TagSplit = new { Tag = new[] { tag }, TagDetail = dtl.Select(d => new { pcsSize = S(d, "pcsSize"), pcsLength = S(d, "pcsLength"), grade = S(d, "grade"), updateQty = "0", origQty = S(d, "pieces"), recRecid = S(d, "recid"), action = "", pcsNomVol = S(d, "volume"), linealQty = S(d, "linealQty") ?? "0" }) }, errors = ok };
+    return new { TagSplit = new { Tag = new[] { tag }, TagDetail = dtl.Select(d => new { pcsSize = S(d, "pcsSize"), pcsLength = S(d, "pcsLength"), grade = S(d, "grade"), updateQty = "0", origQty = S(d, "pieces"), recRecid = S(d, "recid"), action = "", pcsNomVol = PerPiece(d, "volume"), linealQty = PerPiece(d, "linealQty") }) }, errors = ok };
 });
 Api("POST", "Inventory/MobileTagsSplit", (c, b) =>
 {
@@ -492,7 +496,7 @@ Api("POST", "Inventory/MobileTagsSplit", (c, b) =>
     }
     double ratio = orig == 0 ? 0 : moved / orig;
     var newNum = (store.All("tags").Select(x => Store.Num(S(x, "tagNum"))).DefaultIfEmpty(100000).Max() + 1).ToString();
-    Set(nt, "tagNum", newNum); Set(nt, "tagType", string.IsNullOrEmpty(S(head, "POSTnewtagType")) ? S(t, "tagType") : S(head, "POSTnewtagType"));
+    Set(nt, "tagNum", newNum); Set(nt, "tagType", splitTypes.Remove(S(t, "tagNum"), out var asked) ? asked : string.IsNullOrEmpty(S(head, "POSTnewtagType")) ? S(t, "tagType") : S(head, "POSTnewtagType"));
     foreach (var k in new[] { "inventDec", "linealQuantity", "volumeQuantity", "weightQuantity" }) { var v = D(t, k); Set(nt, k, Math.Round(v * ratio, 3)); Set(t, k, Math.Round(v - v * ratio, 3)); }
     Set(nt, "inventInt", moved); Set(nt, "piecesQuantity", moved); Set(t, "inventInt", orig - moved); Set(t, "piecesQuantity", orig - moved);
     Set(nt, "tagSplit", S(t, "tagNum"));

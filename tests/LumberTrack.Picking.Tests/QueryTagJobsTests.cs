@@ -58,13 +58,30 @@ namespace LumberTrack.Picking.Tests
         public void SplitATagWithoutDetails()
         {
             using var app = new PickingDevice();
-            var screen = app.SignIn(() => new QuerySplitTag(new QueryTagEditViewModel("100102"), false));
-            Assert.Contains("split: on", screen);
+            EnterInQueryBar(app, "100102");
+            Assert.Contains("split: on", app.Device.Run("tap Split"));
+            Assert.DoesNotContain("error:", app.Device.Run("type cboTagTypes HWVOLUME"));
             app.Device.Run("tap split");
             app.Device.Run("type disburseValue 20");
             Assert.Contains("The Tag 100403 has been successfully created", app.Device.Run("tap saveIcon"));
             Assert.Equal(100, (double)Tag(app, "100102")["inventInt"]);
             Assert.Equal(20, (double)Tag(app, "100403")["inventInt"]);
+            Assert.Equal("HWVOLUME", (string)Tag(app, "100403")["tagType"]);
+        }
+
+        // Job 31 (details): the calculation page totals the tag's details (80 pieces, 0.8 MBF, 800 lineal feet).
+        [Fact]
+        public void SplitCalculationTotalsTheTagsDetails()
+        {
+            using var app = new PickingDevice();
+            EnterInQueryBar(app, "100201");
+            app.Device.Run("tap Split");
+            app.Device.Run("tap detailsLinkButton");
+            app.Device.Run("select TagDetailsList 0");
+            app.Device.Run("answer Yes");
+            var totals = app.Device.Run("back");
+            Assert.Contains("mbfOrigValue: 0.800", totals);
+            Assert.Contains("feetOrigValue: 800.000", totals);
         }
 
         // Job 29: a tag number typed in the main menu's query bar, then Search, opens the tag's info.
