@@ -106,10 +106,9 @@ namespace Xamarin.Forms.Platform.Android
         public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
         public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
-            var type = Registrar.Registered.GetHandlerTypeForObject(element);
-            if (type == null) return null;
-            var ctor = type.GetConstructor(new[] { typeof(Context) });
-            var r = (IVisualElementRenderer)(ctor != null ? ctor.Invoke(new object[] { context }) : Activator.CreateInstance(type));
+            // As Xamarin.Forms does: the renderer registered for the element's type and its effective visual (Material or default).
+            var r = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context);
+            if (r == null) return null;
             r.SetElement(element);
             return r;
         }

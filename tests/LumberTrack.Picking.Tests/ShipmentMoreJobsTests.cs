@@ -110,24 +110,17 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("Shipment 7001", pdf);
         }
 
-        // What SignatureLayoutRenderer's accept does once someone has signed (renderers do not run on this device).
-        static void Sign() => Android.DeviceHost.RunOnMain(() =>
-        {
-            var pad = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Last().FindByName<SignatureLayout>("padView");
-            pad.Signature = new object();
-            pad.SetImage(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-        });
-
         [Fact]
         public void Job27_DriverSignatureIsStoredForTheShipment()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
             Assert.Contains("Entry entryShpNumValue: \"7001\"", app.Device.Run("tap Signature"));
-            Sign();
+            app.Device.Run("sign padView 10,10 60,40 120,20 / 30,50 90,50");
             Assert.Contains("Signature successfully saved.", app.Device.Run("tap Save"));
             var sig = JArray.Parse(app.Server("store/signatures")).Last;
-            Assert.Equal("SHP/7001/" + Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), $"{sig["doctype"]}/{sig["dockey"]}/{sig["image"]}");
+            Assert.Equal("SHP/7001", $"{sig["doctype"]}/{sig["dockey"]}");
+            Assert.StartsWith("iVBOR", (string)sig["image"]);
         }
 
         [Fact]

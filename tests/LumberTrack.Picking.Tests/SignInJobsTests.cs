@@ -192,15 +192,9 @@ namespace LumberTrack.Picking.Tests
             app.SignIn(() => new AboutDialog());
             app.Device.Run("menu");
             Assert.Contains("saveButton [Save]", app.Device.Run("select listView User Profile"));
-            app.Device.Run("tap saveButton");
-            DeviceHost.RunOnMain(() =>
-            {
-                var pad = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<SignatureLayout>("padView");
-                pad.Signature = new object();
-                pad.SetImage(new byte[] { 1, 2, 3 });
-            });
+            app.Device.Run("sign padView 10,10 60,40 120,20");
             Assert.Contains("Signature successfully saved.", app.Device.Run("tap saveButton"));
-            Assert.Contains("AQID", app.Server("store/users"));
+            Assert.StartsWith("iVBOR", (string)Newtonsoft.Json.Linq.JArray.Parse(app.Server("store/users"))[0]["signature"]);
             CloseDialogs(app);
         }
 
