@@ -12,9 +12,10 @@ namespace Brironix.VelroDex.Common.UI
                 ("CepicorWhite", "#FFFFFF"), ("CepicorJade", "#00A86B"), ("CepicorDarkGray", "#616161"), ("CCellSelectedBackground", "#B2DFDB"),
                 ("CTextSelectedBackground", "#00808A"), ("CFocusedListViewRow", "#E0F2F1"), ("ClayoutBackGroundColor", "#FFFFFF"),
                 ("CViewCellBackGroundColor", "#FFFFFF"), ("CViewCellBackGroundColorDark", "#F5F5F5"), ("CSignaturePadBackground", "#FFFFFF"),
-                ("PickerBackGroundColor", "#FFFFFF"), ("PickerTextColor", "#212121"), ("SeparatorColor", "#E0E0E0"),
+                ("PickerBackGroundColor", "#FFFFFF"), ("PickerTextColor", "#212121"),
                 ("brironixDarkGray", "#424242"), ("brironixOrange", "#FB8C00"), ("brironixWatermelon", "#F25C70") })
                 r[key] = Color.FromHex(hex);
+            r["SeparatorColor"] = "#E0E0E0"; // text: 002's cell and list renderers parse it with Android's Color.ParseColor
             r["SourceSansProBold"] = "SourceSansPro-Bold";
             foreach (var (key, glyph) in new[] {
                 ("fa-bars", "\uf0c9"), ("fa-check-square-o", "\uf046"), ("fa-list-ol", "\uf0cb"), ("fa-list-ul", "\uf0ca"), ("fa-square-o", "\uf096"),

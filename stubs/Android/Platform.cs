@@ -172,7 +172,29 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (e is VisualElement v && isPlatformEnabled != null && !(bool)isPlatformEnabled.GetValue(v)) isPlatformEnabled.SetValue(v, true);
             if (e is InputView box) { box.FocusChangeRequested -= OnFocusRequested; box.FocusChangeRequested += OnFocusRequested; }
+            if (e is ListView lv) ShowRows(lv);
             foreach (var c in ((IElementController)e).LogicalChildren) if (!(c is Page)) Enable(c);
+        }
+        // The list's adapter has each row drawn by the renderer registered for its cell (the row holds the cell's view and a separator), as on a phone.
+        static void ShowRows(ListView lv)
+        {
+            var items = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
+            var cells = lv.IsGroupingEnabled ? Enumerable.Range(0, ((System.Collections.IList)items).Count).SelectMany(g => items.GetGroup(g).Cast<Cell>()) : items.Cast<Cell>();
+            foreach (var cell in cells.Select(c => RowCell(lv, c)).ToList())
+                if (CellRenderer.GetRenderer(cell) == null && Registrar.Registered.GetHandlerForObject<CellRenderer>(cell) is CellRenderer r)
+                {
+                    var row = new global::Android.Widget.LinearLayout(activity);
+                    row.AddView(r.GetCell(cell, null, row, activity));
+                    row.AddView(new AView(activity));
+                }
+        }
+        // A recycling list (RecycleElement) makes a new cell each time its items are read; a phone's row keeps its cell while it shows the same item.
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<object, Cell>> rowCells = new System.Runtime.CompilerServices.ConditionalWeakTable<ListView, Dictionary<object, Cell>>();
+        public static Cell RowCell(ListView lv, Cell cell)
+        {
+            if (lv.CachingStrategy != ListViewCachingStrategy.RecycleElement || cell?.BindingContext == null) return cell;
+            var kept = rowCells.GetValue(lv, _ => new Dictionary<object, Cell>(ReferenceEqualityComparer.Instance));
+            return kept.TryGetValue(cell.BindingContext, out var k) && k.BindingContext == cell.BindingContext ? k : kept[cell.BindingContext] = cell;
         }
         // A text box takes the focus the app asks for, as its EditText does in touch mode.
         static void OnFocusRequested(object sender, VisualElement.FocusRequestArgs a) { a.Result = true; DeviceHost.FocusRequested?.Invoke((VisualElement)sender, a.Focus); }

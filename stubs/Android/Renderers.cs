@@ -228,11 +228,28 @@ namespace Xamarin.Forms.Platform.Android
 
     public class CellRenderer : IRegisterable
     {
-        public AView GetCell(Cell item, AView convertView, ViewGroup parent, Context context) => GetCellCore(item, convertView, parent, context);
+        static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(CellRenderer), typeof(Cell), null);
+        public AView GetCell(Cell item, AView convertView, ViewGroup parent, Context context) { item.SetValue(RendererProperty, this); return GetCellCore(item, convertView, parent, context); }
+        internal static CellRenderer GetRenderer(Cell cell) => (CellRenderer)cell.GetValue(RendererProperty);
         protected virtual AView GetCellCore(Cell item, AView convertView, ViewGroup parent, Context context) => new LinearLayout(context);
         protected virtual void OnCellPropertyChanged(object sender, PropertyChangedEventArgs e) { }
     }
-    public class ViewCellRenderer : CellRenderer { }
+    public class ViewCellRenderer : CellRenderer
+    {
+        // As Xamarin.Forms' own: the cell's view, drawn by its renderer, in a container.
+        protected override AView GetCellCore(Cell item, AView convertView, ViewGroup parent, Context context)
+        {
+            var container = new LinearLayout(context);
+            var view = (item as ViewCell)?.View;
+            if (view == null) return container;
+            var r = Platform.GetRenderer(view) ?? Platform.CreateRendererWithContext(view, context);
+            if (r == null) { r = new DefaultRenderer(context); r.SetElement(view); }
+            container.AddView(r.View);
+            return container;
+        }
+    }
+    /// <summary>The renderer of an element no renderer is registered for.</summary>
+    public class DefaultRenderer : VisualElementRenderer<VisualElement> { public DefaultRenderer(Context context) : base(context) { } }
 
     public abstract class PlatformEffect : PlatformEffect<ViewGroup, AView> { }
 }

@@ -190,11 +190,14 @@ namespace AndroidDevice
         static IEnumerable<Element> Visible(Element e)
         {
             if (e is VisualElement v && !v.IsVisible) yield break;
+            if (e is View gv && gv.Parent is Grid g && (Collapsed(g.RowDefinitions.Select(r => (GridLength?)r.Height).ElementAtOrDefault(Grid.GetRow(gv))) || Collapsed(g.ColumnDefinitions.Select(c => (GridLength?)c.Width).ElementAtOrDefault(Grid.GetColumn(gv))))) yield break;
             yield return e;
             if (e is Xamarin.Forms.ListView || e is Picker || e is Entry || e is Editor || e is SearchBar || e is Xamarin.Forms.Button) yield break;
             foreach (var c in ((IElementController)e).LogicalChildren.ToList())
                 if (!(c is Page)) foreach (var x in Visible(c)) yield return x;
         }
+        // A grid row or column of no size shows nothing of what it holds.
+        static bool Collapsed(GridLength? l) => l is GridLength x && x.IsAbsolute && x.Value == 0;
         static IEnumerable<Element> Tree(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.Where(c => !(c is Page)).SelectMany(Tree));
         static void OpenTime(Xamarin.Forms.TimePicker tp)
         {
@@ -266,14 +269,14 @@ namespace AndroidDevice
             var items = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
             if (!lv.IsGroupingEnabled)
             {
-                var cells = items.Cast<Cell>().ToList();
+                var cells = items.Cast<Cell>().Select(c => XPlatform.RowCell(lv, c)).ToList();
                 for (int i = 0; i < cells.Count; i++) rows.Add(new Row(rows.Count, 0, i, cells[i], CellText(cells[i])));
             }
             else
                 for (int g = 0; g < ((System.Collections.IList)items).Count; g++)
                 {
                     var group = items.GetGroup(g);
-                    var cells = group.Cast<Cell>().ToList();
+                    var cells = group.Cast<Cell>().Select(c => XPlatform.RowCell(lv, c)).ToList();
                     for (int i = 0; i < cells.Count; i++) rows.Add(new Row(rows.Count, g, i, cells[i], CellText(cells[i])));
                 }
             return rows;
@@ -300,6 +303,8 @@ namespace AndroidDevice
             var target = all.FirstOrDefault(e => Is(Name(e), what)) as Element
                 ?? Toolbar().FirstOrDefault(t => Is(t.Text, what) || Is(Name(t), what))
                 ?? all.FirstOrDefault(e => e is Xamarin.Forms.Button b && Is(b.Text, what) || e is Label l && Is(LabelText(l), what));
+            // A named button shown in a list row (e.g. those of an opened row).
+            target ??= all.OfType<Xamarin.Forms.ListView>().SelectMany(lv => Rows(lv)).Select(r => (r.Cell as ViewCell)?.View).Where(v => v != null).SelectMany(Visible).FirstOrDefault(e => e is IButtonController && Is(Name(e), what));
             if (target == null)
             {
                 foreach (var lv in all.OfType<Xamarin.Forms.ListView>())

@@ -37,17 +37,11 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Run("tap CodesMaster");
         }
 
-        // The row's pencil or trash button, on the row opened as the cell renderer opens it on a tap.
-        static string RowButton(PickingDevice app, string code, int button)
+        // A tap opens the code's row; then its pencil (TagEdit) or trash (TagTrash) button.
+        static string RowButton(PickingDevice app, string code, string button)
         {
-            DeviceHost.RunOnMain(() =>
-            {
-                var grid = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<HHListView>("grdGrid");
-                var cell = ((ITemplatedItemsView<Cell>)grid).TemplatedItems.OfType<HHViewCell>().First(c => c.BindingContext.ToString().Contains("Code = " + code + ","));
-                cell.IsExpanded = true;
-                ((IButtonController)((Grid)cell.DynamicContent).Children[button]).SendClicked();
-            });
-            return app.Device.Screen();
+            app.Device.Run("select grdGrid " + code);
+            return app.Device.Run("tap " + button);
         }
 
         [Fact]
@@ -142,13 +136,13 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("toast: Code MAIN has been saved", app.Device.Run("answer Yes"));
             Assert.Equal("Main yard", Code("LOC", "MAIN"));
 
-            RowButton(app, "MAIN", 0);
+            RowButton(app, "MAIN", "TagEdit");
             app.Device.Run("type entryValue Main yard 2");
             app.Device.Run("tap okButton");
             Assert.Contains("toast: Code MAIN has been updated", app.Device.Run("answer Yes"));
             Assert.Equal("Main yard 2", Code("LOC", "MAIN"));
 
-            Assert.Contains("Are you sure?", RowButton(app, "MAIN", 1));
+            Assert.Contains("Are you sure?", RowButton(app, "MAIN", "TagTrash"));
             Assert.Contains("toast: Code MAIN has been deleted", app.Device.Run("answer Yes"));
             Assert.Null(Code("LOC", "MAIN"));
         }

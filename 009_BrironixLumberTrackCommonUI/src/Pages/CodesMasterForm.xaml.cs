@@ -332,7 +332,9 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
         private async void CodesMasterForm_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            grdGrid.CloseExpandedCells();
+            // The row's cell renderer has already opened the tapped row on this tap; only others close.
+            if (grdGrid.ExpandedContext != e.Item)
+                grdGrid.CloseExpandedCells();
         }
 
         private async void CodesMasterForm_SelectedIndexChanged(object sender, System.EventArgs e)
