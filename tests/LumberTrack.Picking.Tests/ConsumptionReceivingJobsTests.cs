@@ -57,7 +57,7 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(9001));
             Assert.Contains("Tags consumed: 0", app.Device.Run("tap btnTags"));
-            var screen = app.Device.Run("type Tag 100101");
+            var screen = app.Device.Run("scan 100101");
             Assert.Contains("Tags consumed: 1", screen);
             Assert.Contains("Tag: 100101", screen);
             var tag = Find(app, "tags", "tagNum", "100101");
@@ -106,6 +106,10 @@ namespace LumberTrack.Picking.Tests
             var filtered = app.Device.Run("tap searchIcon");
             Assert.Contains("[0] 3002 | PINESUP | 4002", filtered);
             Assert.DoesNotContain("3001 |", filtered);
+            app.Device.Run("tap [fa-filter] Advanced Search");
+            app.Device.Run("type locValue WEST");
+            app.Device.Run("type cboStatus Received");
+            Assert.Contains("[0] 3003 | PINESUP | 4003", app.Device.Run("tap searchIcon"));
         }
 
         [Fact]

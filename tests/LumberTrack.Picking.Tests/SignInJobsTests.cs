@@ -37,17 +37,11 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Run("tap CodesMaster");
         }
 
-        // The row's pencil or trash button, on the row opened as the cell renderer opens it on a tap.
-        static string RowButton(PickingDevice app, string code, int button)
+        // A tap opens the code's row; then its pencil (TagEdit) or trash (TagTrash) button.
+        static string RowButton(PickingDevice app, string code, string button)
         {
-            DeviceHost.RunOnMain(() =>
-            {
-                var grid = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<HHListView>("grdGrid");
-                var cell = ((ITemplatedItemsView<Cell>)grid).TemplatedItems.OfType<HHViewCell>().First(c => c.BindingContext.ToString().Contains("Code = " + code + ","));
-                cell.IsExpanded = true;
-                ((IButtonController)((Grid)cell.DynamicContent).Children[button]).SendClicked();
-            });
-            return app.Device.Screen();
+            app.Device.Run("select grdGrid " + code);
+            return app.Device.Run("tap " + button);
         }
 
         [Fact]
@@ -143,13 +137,13 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("toast: Code MAIN has been saved", app.Device.Run("answer Yes"));
             Assert.Equal("Main yard", Code("LOC", "MAIN"));
 
-            RowButton(app, "MAIN", 0);
+            RowButton(app, "MAIN", "TagEdit");
             app.Device.Run("type entryValue Main yard 2");
             app.Device.Run("tap okButton");
             Assert.Contains("toast: Code MAIN has been updated", app.Device.Run("answer Yes"));
             Assert.Equal("Main yard 2", Code("LOC", "MAIN"));
 
-            Assert.Contains("Are you sure?", RowButton(app, "MAIN", 1));
+            Assert.Contains("Are you sure?", RowButton(app, "MAIN", "TagTrash"));
             Assert.Contains("toast: Code MAIN has been deleted", app.Device.Run("answer Yes"));
             Assert.Null(Code("LOC", "MAIN"));
         }
@@ -198,15 +192,9 @@ namespace LumberTrack.Picking.Tests
             app.SignIn(() => new AboutDialog());
             app.Device.Run("menu");
             Assert.Contains("saveButton [Save]", app.Device.Run("select listView User Profile"));
-            app.Device.Run("tap saveButton");
-            DeviceHost.RunOnMain(() =>
-            {
-                var pad = ((Page)Xamarin.Forms.Platform.Android.Platform.VisiblePages().Last()).FindByName<SignatureLayout>("padView");
-                pad.Signature = new object();
-                pad.SetImage(new byte[] { 1, 2, 3 });
-            });
+            app.Device.Run("sign padView 10,10 60,40 120,20");
             Assert.Contains("Signature successfully saved.", app.Device.Run("tap saveButton"));
-            Assert.Contains("AQID", app.Server("store/users"));
+            Assert.StartsWith("iVBOR", (string)Newtonsoft.Json.Linq.JArray.Parse(app.Server("store/users"))[0]["signature"]);
             CloseDialogs(app);
         }
 
