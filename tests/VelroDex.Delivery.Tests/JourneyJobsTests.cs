@@ -33,7 +33,7 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("tap startJourneyButton");
             app.Device.Run("type barcodeEntry 3001");
             var stops = app.Device.Run("tap Next");
-            if (reorder != null) { app.Device.Run("tap reorderButton"); app.Device.Run("drag dragSortListView " + reorder); app.Device.Run("tap reorderButton"); }
+            if (reorder != null) { app.Device.Run("tap reorderButton"); Assert.DoesNotContain("error:", app.Device.Run("drag dragSortListView " + reorder) + app.Device.Run("tap reorderButton")); }
             app.Device.Run("tap startButton");
             return stops;
         }

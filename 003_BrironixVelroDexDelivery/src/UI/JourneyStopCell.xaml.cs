@@ -79,7 +79,7 @@ namespace Brironix.VelroDex.Delivery.UI
         protected override void OnBindingContextChanged()
         {
             // On Android, any binding context that does not implement IDraggableCellContext
-            // throws, and so does a null one.
+            // throws; a null one (set on each cell unhooked when the list changes) is let through.
             if (Device.RuntimePlatform == Device.Android)
             {
                 if (BindingContext is IDraggableCellContext draggableCellContext)
@@ -87,7 +87,7 @@ namespace Brironix.VelroDex.Delivery.UI
                     draggableCellContext.DraggableIndicator =
                         (BindingContext as IDraggableCellContext) != null ? DeliveryApp.Instance.Resources["fa-bars"].ToString() : draggableCellContext.DraggableIndicator;
                 }
-                else
+                else if (BindingContext != null)
                 {
                     throw new NotImplementedException("Binding Context should implement IDraggableCellContext");
                 }
