@@ -98,6 +98,31 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void Job15StatusAndPhotoTakenWithTheNetworkOffAreQueuedAndSent()
+        {
+            using var app = new DeliveryDevice();
+            app.SignIn();
+            app.Device.Run("network off");
+            app.Device.Run("tap statusButton");
+            app.Device.Run("type orderNumberStatus 5002");
+            app.Device.Run("tap delivered");
+            Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
+            app.Device.Run("tap imageButton");
+            app.Device.Run("type orderNumberImage 5001");
+            app.Device.Run("tap cameraButton");
+            app.Device.Run("photo " + DocumentJobsTests.Photo());
+            Assert.Contains("(MainMenuPage)", app.Device.Run("tap okButton"));
+            app.Menu("Unsent Items");
+            app.Device.Run("tap pickerFilter");
+            Assert.Contains("[1] 5002 |", app.Device.Run("answer Status Updates"));
+            app.Device.Run("back");
+            app.Device.Run("network on");
+            app.Device.Run("tap sendButton");
+            Assert.Equal(new[] { 5001, 5002 }, JArray.Parse(app.Server("store/statusChanges")).Select(c => (int)c["OrderNumber"]).OrderBy(n => n));
+            Assert.Equal("5001", (string)Single(app, "images")["DocumentNumber"]);
+        }
+
+        [Fact]
         public void Job10SignatureDrawnOnThePadIsStoredWithTheSigneeName()
         {
             using var app = new DeliveryDevice();

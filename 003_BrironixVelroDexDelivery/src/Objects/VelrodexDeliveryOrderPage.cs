@@ -192,9 +192,9 @@ namespace Brironix.VelroDex.Delivery.Objects
                 }
                 else
                 {
-                    // Only the session flag is checked here, so the status goes to the local queue
-                    // when the session is offline, even if the device still has a network.
-                    if (!session.IsConnected)
+                    // As for the documents above, the status goes to the local queue when the session
+                    // is offline or the device has no network.
+                    if (!session.IsConnected || Connectivity.NetworkAccess != NetworkAccess.Internet)
                     {
                         orderConfirmation = new OrderConfirmationLocalDB(app.LocalDatabaseName); ;
                     }

@@ -194,7 +194,7 @@ namespace Brironix.VelroDex.Delivery.UI
         }
 
         /// <summary>
-        /// Sets the order's Delivered/POD status: online through the app's status rules, offline or when editing
+        /// Sets the order's Delivered/POD status: online through the app's status rules, offline (signed out or no network) or when editing
         /// a queued status into the local send queue; the note goes with it.
         /// </summary>
         private async void OnSetStatusButtonClicked(object sender, EventArgs e)
@@ -210,7 +210,7 @@ namespace Brironix.VelroDex.Delivery.UI
             string reply;
             try
             {
-                reply = IsUpdate || !session.IsConnected
+                reply = IsUpdate || !session.IsConnected || Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet
                     ? await new OrderConfirmationLocalDB(app.LocalDatabaseName).SetOrderStatus(session.UserID, app.ApplicationCode, session.AuthenticationToken, orderStatus, true)
                     : await app.SetOrderStatus(orderStatus);
             }
