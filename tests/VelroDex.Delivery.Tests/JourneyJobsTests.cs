@@ -89,6 +89,25 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void AttachmentsTakenAtAStopReachTheServerWithItsOk()
+        {
+            using var app = Start();
+            StartJourney(app);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:10");
+            app.Device.Run("tap signatureButton");
+            app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12 / 20,40 70,45");
+            app.Device.Run("type signeeNameEntry Ann Acme");
+            app.Device.Run("tap saveButton");
+            foreach (var source in new[] { "Camera", "Library" }) { app.Device.Run("tap imagesButton"); app.Device.Run("answer " + source); app.Device.Run("photo " + DocumentJobsTests.Photo()); }
+            Assert.Contains("startJourneyButton [Depart]", app.Device.Run("tap OK"));
+            var images = JArray.Parse(app.Server("store/images"));
+            Assert.Equal(new[] { false, false, true }, images.Select(i => (bool)i["IsSignature"]).OrderBy(b => b));
+            Assert.All(images, i => Assert.Equal("5001", (string)i["DocumentNumber"]));
+            Assert.True((bool)JArray.Parse(app.Server("store/statusChanges")).Single()["MarkAsDelivered"]);
+        }
+
+        [Fact]
         public void ViewStopsStopDetailsAndProducts()
         {
             using var app = Start();

@@ -173,6 +173,7 @@ namespace Brironix.VelroDex.Delivery.Objects
             var local = new VelroDexDeliveryLocalDB();
             var errors = new List<string>();
             int sent = 0;
+            var imagesSent = new HashSet<int>(); var imagesFailed = new HashSet<int>();
 
             foreach (var image in images(local) ?? new List<ConfirmationImage>())
             {
@@ -180,10 +181,11 @@ namespace Brironix.VelroDex.Delivery.Objects
                 var reply = await Try(() => app.IsRestDocumentServicesAvailable
                     ? session.GetService<IDocumentService>().AddConfirmationImage(session.UserID, image)
                     : session.GetService<IDocument>().AddTypedConfirmationImage(session.UserID, app.ApplicationCode, session.AuthenticationToken, image.DocumentType, image.OrderNumber, image));
-                if (IsOk(reply)) { local.DeleteImage(db, image); sent++; } else errors.Add($"{image.OrderNumber}|{reply}");
+                if (IsOk(reply)) { local.DeleteImage(db, image); sent++; imagesSent.Add(image.OrderNumber); } else { errors.Add($"{image.OrderNumber}|{reply}"); imagesFailed.Add(image.OrderNumber); }
             }
             var withoutImages = statusesWithoutImages(local) ?? new List<OrderStatus>();
-            foreach (var status in (statuses(local) ?? new List<OrderStatus>()).Where(s => withoutImages.Any(w => w.OrderNumber == s.OrderNumber)))
+            // A status goes when its order has no images, or once all of its images went in this send.
+            foreach (var status in (statuses(local) ?? new List<OrderStatus>()).Where(s => withoutImages.Any(w => w.OrderNumber == s.OrderNumber) || imagesSent.Contains(s.OrderNumber) && !imagesFailed.Contains(s.OrderNumber)))
             {
                 var reply = await Try(() => app.SetOrderStatus(status, OK, !askOnUnpaidCashSale, notFullyPaidMessage));
                 if (IsOk(reply)) { local.DeleteOrderStatus(db, status); sent++; } else errors.Add($"{status.OrderNumber}|{reply}");

@@ -74,7 +74,7 @@ namespace Brironix.VelroDex.Delivery.UI
 			        Key = image.Key,
 			        OrderNumber = image.OrderNumber,
 			        DocumentType = image.DocumentType,
-			        ImageNumber = image.ImageNumber,
+			        ImageNumber = 0, // a new image of the document: AddConfirmationImage gives it the next number, replacing none
 			        ImageIntent = image.ImageIntent,
 			        FileName = image.FileName,
 			        AbsolutePath = image.AbsolutePath,
