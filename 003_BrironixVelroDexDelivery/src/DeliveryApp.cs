@@ -705,8 +705,8 @@ namespace Brironix.VelroDex.Delivery
         /// <summary>
         /// Picks the REST settings service if the server has its controller, and otherwise swaps in
         /// the SOAP service for the whole session. It then loads barcode prefixes, document
-        /// settings, permissions and branches in parallel and blocks until all of them finish.
-        /// Vocabulary loads afterwards because it reads IsJourneyServiceAvailable, which
+        /// settings and permissions in parallel and blocks until all of them finish.
+        /// Branches and vocabulary load afterwards because they read IsJourneyServiceAvailable, which
         /// GetDocumentConfigurations sets.
         /// </summary>
         protected override void InitializeAppSettings(IVelroDexSettings settingsService, IUserService userService)
@@ -729,15 +729,14 @@ namespace Brironix.VelroDex.Delivery
             }
 
 
-            // GetAllBranches also reads IsJourneyServiceAvailable, but it runs alongside
-            // GetDocumentConfigurations. It can therefore see the value saved from the previous
-            // sign-in, or false on the first run.
+            // GetAllBranches also reads IsJourneyServiceAvailable, so it runs after
+            // GetDocumentConfigurations has set it.
             Task.WhenAll(
                 GetBarCodePrefixes(newServicesIsAvailable ? newServiceAvailable : softServiceAvailable),
                 GetDocumentConfigurations(newServicesIsAvailable ? newServiceAvailable : softServiceAvailable),
-                GetUserPermissions(),
-                GetAllBranches()
+                GetUserPermissions()
             ).Wait();
+            GetAllBranches().Wait();
 
             GetVocabFromVelroDex(newServicesIsAvailable ? newServiceAvailable : softServiceAvailable).Wait();
         }

@@ -108,6 +108,29 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void AJourneyEndsBackAtTheBranchAndANewOneCanStart()
+        {
+            using var app = Start();
+            StartJourney(app);
+            foreach (var hour in new[] { 9, 10, 11 })
+            {
+                app.Device.Run("tap startJourneyButton");
+                app.Device.Run($"answer {hour}:00");
+                app.Device.Run("tap OK");
+                if (app.Device.Run("answer Yes").Contains("is a cash sale that is not fully paid")) app.Device.Run("answer Yes");
+                app.Device.Run("tap startJourneyButton");
+                app.Device.Run($"answer {hour}:30");
+            }
+            app.Device.Run("tap startJourneyButton");
+            Assert.Contains("startJourneyButton [Start Journey]", app.Device.Run("answer 12:00"));
+            Assert.Equal(2, (int)JArray.Parse(app.Server("store/journeys"))[0]["Status"]);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("type barcodeEntry 3002");
+            app.Device.Run("tap Next");
+            Assert.Contains("startJourneyButton [Arrive]", app.Device.Run("tap startButton"));
+        }
+
+        [Fact]
         public void ViewStopsStopDetailsAndProducts()
         {
             using var app = Start();

@@ -30,6 +30,9 @@ namespace Brironix.VelroDex.Delivery.Objects
         {
             journey = localDB.GetJourney().Result;
             stop = journey == null ? null : localDB.GetNextAvailableJourneyStop().Result;
+            // Back at the branch (or with no stop left) the journey is over: once its stops went to the server it leaves the device.
+            if (journey != null && (stop == null || stop.IsReturnToBranchStop && stop.HasArrived) && !localDB.GetUnsentJourneyStops(DeliveryApp.Instance.LocalDatabaseName).Result.Any())
+            { localDB.DeleteJourney().Wait(); journey = null; stop = null; }
         }
 
         public bool HasJourney => journey != null;

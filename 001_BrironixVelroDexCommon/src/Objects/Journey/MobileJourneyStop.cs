@@ -57,7 +57,7 @@ namespace Brironix.VelroDex.Common.Objects
         public string FormattedActualDepartureTime => ActualDepartureTime?.ToString("g") ?? string.Empty;
 
         [Ignore]
-        public IEnumerable<MobileJourneyStopTransaction> Transactions { get; set; }
+        public IEnumerable<MobileJourneyStopTransaction> Transactions { get; set; } = new List<MobileJourneyStopTransaction>();
 
         [Ignore]
         public bool HasArrived => ActualArrivalTime.HasValue;
