@@ -159,6 +159,29 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void ReorderMidJourneyShowsOnTheDevice()
+        {
+            using var app = Start();
+            StartJourney(app);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:10");
+            app.Device.Run("tap OK");
+            app.Device.Run("answer Yes");
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:40");
+            app.Device.Run("tap journeyDetailsButton");
+            app.Device.Run("tap reorderButton");
+            app.Device.Run("drag pendingStopsList 1 0");
+            app.Device.Run("tap reorderButton");
+            app.Device.Run("tap saveButton");
+            Assert.Equal(2, (int)Stop(app, 103)["StopNumber"]);
+            Assert.Contains("[0] 2 | Cole Cash & Carry", app.Device.Run("tap journeyDetailsButton"));
+            app.Device.Run("back");
+            app.Device.Run("tap startJourneyButton");
+            Assert.Contains("Cole Cash & Carry", app.Device.Run("answer 10:00"));
+        }
+
+        [Fact]
         public void MapAndDirectionsOpenTheStopsLocations()
         {
             using var app = Start();

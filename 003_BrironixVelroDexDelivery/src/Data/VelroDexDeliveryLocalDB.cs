@@ -1260,6 +1260,12 @@ namespace Brironix.VelroDex.Delivery.Data
                 // A value of -1 marks that no reorder is pending for the stop.
                 stop.NewStopNumber = -1;
             }
+            // The shown order comes from the lines' drop numbers, so the journey's lines are numbered
+            // again stop by stop in the new order.
+            int dropNumber = 0;
+            foreach (var stop in await localDB.ExecuteQueryAsync<MobileJourneyStop>(database, $"SELECT * FROM {typeof(MobileJourneyStop).Name} ORDER BY StopNumber"))
+                foreach (var line in await localDB.ExecuteQueryAsync<MobileJourneyLine>(database, $"SELECT * FROM {typeof(MobileJourneyLine).Name} WHERE JourneyStopID=@stop ORDER BY DropNumber", new KeyValuePair<string, object>("@stop", stop.JourneyStopID)))
+                    await UpdateMobileJourneyLineOrder(line.JourneyLineID, stop.StopNumber, ++dropNumber);
             return stopsToUpdate;
         }
 
