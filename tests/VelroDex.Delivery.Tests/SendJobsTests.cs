@@ -127,9 +127,7 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = new DeliveryDevice();
             app.SignIn();
-            app.Device.Run("tap signatureButton");
-            app.Device.Run("tap documentTypePicker");
-            app.Device.Run("answer Sales Order");
+            Assert.Contains("documentTypePicker: Sales Order", app.Device.Run("tap signatureButton"));
             app.Device.Run("type orderNumberStatus 5001");
             app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12 / 20,40 70,45");
             app.Device.Run("type signeeNameEntry Ann Acme");

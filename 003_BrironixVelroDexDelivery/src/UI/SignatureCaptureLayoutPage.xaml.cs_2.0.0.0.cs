@@ -132,9 +132,8 @@ public SignatureCaptureLayoutPage()
             {
                 this.orderNumberStatus.Text = string.Empty;
                 documentTypeId = (int)DocumentType.Order;
-                // The picker index is set from the enum value, which only lines up when Order is
-                // the first entry added and its id equals its position.
-                documentTypePicker.SelectedIndex = documentTypeId;
+                // The picker shows the values in insertion order, so Order's index is that of its key.
+                documentTypePicker.SelectedIndex = scanTrackDocumentTypes.Keys.ToList().IndexOf(documentTypeId);
             }
 
             session = app.GetSession();
