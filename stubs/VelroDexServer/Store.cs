@@ -110,14 +110,14 @@ namespace VelroDexServer
         }
 
         // A photo or signature (ConfirmationImage fields) against a document: 4 order, 13 journey manifest, 14 external
-        // document (any number), other types from "documents". Returns the saved record, or null with the message.
+        // document or 100, the handheld's named external document (any number), other types from "documents". Returns the saved record, or null with the message.
         public JObject AddImage(JObject img, int userId, out string error)
         {
             int type = I(img, "DocumentType");
             string number = S(img, "OrderNumber") ?? S(img, "DocumentNumber"), data = S(img, "ImageData");
             bool known = type == 4 ? Order(number) != null
                 : type == 13 ? All("journeys").Any(j => Eq(Get(j, "JourneyNumber"), number) && !B(j, "Deleted"))
-                : type == 14 || All("documents").Any(d => Eq(Get(d, "DocumentType"), type) && Eq(Get(d, "DocumentNumber"), number));
+                : type == 14 || type == 100 || All("documents").Any(d => Eq(Get(d, "DocumentType"), type) && Eq(Get(d, "DocumentNumber"), number));
             byte[] bytes = null;
             try { bytes = Convert.FromBase64String(data ?? ""); } catch (FormatException) { }
             error = !known ? (type == 4 ? NoOrder : "The specified document does not exist or has been deleted.")

@@ -60,6 +60,31 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void Job17DocketStatusImageAndSignatureReachTheServer()
+        {
+            using var app = new DeliveryDevice();
+            Setting(app, "HandheldEnableStandaloneJourneyPlannerFunctionality", true);
+            app.SignIn();
+            app.Device.Run("tap statusButton");
+            app.Device.Run("type orderNumberStatus 88003");
+            Assert.Contains("(MainMenuPage)", app.Device.Run("tap setStatusButton"));
+            app.Device.Run("tap imageButton");
+            app.Device.Run("type orderNumberImage 88001");
+            app.Device.Run("tap cameraButton");
+            app.Device.Run("photo " + Photo());
+            app.Device.Run("tap okButton");
+            Assert.Contains("documentTypePicker: Docket", app.Device.Run("tap signatureButton"));
+            app.Device.Run("type orderNumberStatus 88002");
+            app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12");
+            app.Device.Run("type signeeNameEntry Di Docket");
+            app.Device.Run("tap saveButton");
+            var changes = JArray.Parse(app.Server("store/statusChanges"));
+            Assert.Equal(new[] { 88003, 88001 }, changes.Select(c => (int)c["OrderNumber"]));
+            Assert.All(changes, c => Assert.True((bool)c["IsExternalDocument"]));
+            Assert.Equal(new[] { "88001", "88002" }, JArray.Parse(app.Server("store/images")).Select(i => (string)i["DocumentNumber"]));
+        }
+
+        [Fact]
         public void UnpaidCashSaleShowsTheAppsMessageWhenNotAllowed()
         {
             using var app = new DeliveryDevice();

@@ -75,12 +75,13 @@ namespace Brironix.VelroDex.Common.Objects
         public bool? MarkAsDelivered { get; set; }
         public bool? MarkAsPodReturned { get; set; }
         public int MobileNoteID { get; set; }
+        public bool IsExternalDocument { get; set; }
 
         public MobileOrderStatusDetail() { }
         public MobileOrderStatusDetail(OrderStatus orderStatus, int userID)
         {
             OrderNumber = orderStatus.OrderNumber; UserID = userID; MarkAsDelivered = orderStatus.MarkAsDelivered;
-            MarkAsPodReturned = orderStatus.MarkAsPodReturned; MobileNoteID = orderStatus.MobileNoteID;
+            MarkAsPodReturned = orderStatus.MarkAsPodReturned; MobileNoteID = orderStatus.MobileNoteID; IsExternalDocument = orderStatus.IsExternalDocument;
         }
     }
 
