@@ -33,7 +33,7 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("tap startJourneyButton");
             app.Device.Run("type barcodeEntry 3001");
             var stops = app.Device.Run("tap Next");
-            if (reorder != null) { app.Device.Run("tap reorderButton"); app.Device.Run("drag dragSortListView " + reorder); app.Device.Run("tap reorderButton"); }
+            if (reorder != null) { app.Device.Run("tap reorderButton"); Assert.DoesNotContain("error:", app.Device.Run("drag dragSortListView " + reorder) + app.Device.Run("tap reorderButton")); }
             app.Device.Run("tap startButton");
             return stops;
         }
@@ -89,6 +89,48 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
+        public void AttachmentsTakenAtAStopReachTheServerWithItsOk()
+        {
+            using var app = Start();
+            StartJourney(app);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:10");
+            app.Device.Run("tap signatureButton");
+            app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12 / 20,40 70,45");
+            app.Device.Run("type signeeNameEntry Ann Acme");
+            app.Device.Run("tap saveButton");
+            foreach (var source in new[] { "Camera", "Library" }) { app.Device.Run("tap imagesButton"); app.Device.Run("answer " + source); app.Device.Run("photo " + DocumentJobsTests.Photo()); }
+            Assert.Contains("startJourneyButton [Depart]", app.Device.Run("tap OK"));
+            var images = JArray.Parse(app.Server("store/images"));
+            Assert.Equal(new[] { false, false, true }, images.Select(i => (bool)i["IsSignature"]).OrderBy(b => b));
+            Assert.All(images, i => Assert.Equal("5001", (string)i["DocumentNumber"]));
+            Assert.True((bool)JArray.Parse(app.Server("store/statusChanges")).Single()["MarkAsDelivered"]);
+        }
+
+        [Fact]
+        public void AJourneyEndsBackAtTheBranchAndANewOneCanStart()
+        {
+            using var app = Start();
+            StartJourney(app);
+            foreach (var hour in new[] { 9, 10, 11 })
+            {
+                app.Device.Run("tap startJourneyButton");
+                app.Device.Run($"answer {hour}:00");
+                app.Device.Run("tap OK");
+                if (app.Device.Run("answer Yes").Contains("is a cash sale that is not fully paid")) app.Device.Run("answer Yes");
+                app.Device.Run("tap startJourneyButton");
+                app.Device.Run($"answer {hour}:30");
+            }
+            app.Device.Run("tap startJourneyButton");
+            Assert.Contains("startJourneyButton [Start Journey]", app.Device.Run("answer 12:00"));
+            Assert.Equal(2, (int)JArray.Parse(app.Server("store/journeys"))[0]["Status"]);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("type barcodeEntry 3002");
+            app.Device.Run("tap Next");
+            Assert.Contains("startJourneyButton [Arrive]", app.Device.Run("tap startButton"));
+        }
+
+        [Fact]
         public void ViewStopsStopDetailsAndProducts()
         {
             using var app = Start();
@@ -114,6 +156,29 @@ namespace VelroDex.Delivery.Tests
             Assert.Equal(2, (int)Stop(app, 101)["StopNumber"]);
             Assert.Contains("Confirm arrival time", app.Device.Run("tap startJourneyButton"));
             Assert.Contains("Cole Cash & Carry", app.Device.Run("answer 11:00"));
+        }
+
+        [Fact]
+        public void ReorderMidJourneyShowsOnTheDevice()
+        {
+            using var app = Start();
+            StartJourney(app);
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:10");
+            app.Device.Run("tap OK");
+            app.Device.Run("answer Yes");
+            app.Device.Run("tap startJourneyButton");
+            app.Device.Run("answer 09:40");
+            app.Device.Run("tap journeyDetailsButton");
+            app.Device.Run("tap reorderButton");
+            app.Device.Run("drag pendingStopsList 1 0");
+            app.Device.Run("tap reorderButton");
+            app.Device.Run("tap saveButton");
+            Assert.Equal(2, (int)Stop(app, 103)["StopNumber"]);
+            Assert.Contains("[0] 2 | Cole Cash & Carry", app.Device.Run("tap journeyDetailsButton"));
+            app.Device.Run("back");
+            app.Device.Run("tap startJourneyButton");
+            Assert.Contains("Cole Cash & Carry", app.Device.Run("answer 10:00"));
         }
 
         [Fact]
