@@ -416,6 +416,8 @@ namespace AndroidDevice
             var all = All();
             var target = all.FirstOrDefault(e => Is(Name(e), name))
                 ?? all.FirstOrDefault(e => e is Entry en && Is(en.Placeholder, name) || e is SearchBar s && Is(s.Placeholder, name));
+            // A control whose own XAML named it first (a wrapped entry) goes by the name the page's XAML gives it.
+            target ??= CurrentPage() is Page page && NameScope.GetNameScope(page)?.FindByName(name) is Element named && all.Contains(named) ? named : null;
             // A named control around a text box or picker (entry with icon, scan entry, picker frame) takes the text in it.
             if (target is Layout lay && Visible(lay).Skip(1).FirstOrDefault(e => e is Entry en && !en.IsReadOnly || e is Editor || e is Picker || e is Xamarin.Forms.DatePicker) is Element inner) target = inner;
             switch (target)

@@ -22,9 +22,8 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Screen();
         }
 
-        // The page's HHIconEntry fields hold their Entry inside; the text goes in as the keyboard puts it there.
-        static void Type(PickingDevice app, string name, string text) =>
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHIconEntry)CurrentPage().FindByName(name)).Entry.Text = text);
+        // The page's HHIconEntry fields hold their Entry inside; the device types into the box the field shows.
+        static void Type(PickingDevice app, string name, string text) => app.Device.Run($"type {name} {text}");
 
 
         internal static Page CurrentPage() => ((MasterDetailPage)Xamarin.Forms.Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
@@ -67,8 +66,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("[0] PC#: | 5 | ST: | W | Loc: | MAIN | Type: | Tagged", list);
             app.Device.Run("select CountList 0");
             app.Device.Run("answer Tags");
-            DeviceHost.RunOnMain(() => PickingDevice.All(CurrentPage()).OfType<Brironix.LumberTrack.Common.UI.Controls.HHScanEntry>().Single().Text = "100234");
-            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            Assert.Contains("[0] 100234", app.Device.Run("type customEntry 100234"));
             app.Device.Run("back");
 
             var files = Export(app, "GetInfoForfiles", "W");
@@ -133,17 +131,15 @@ namespace LumberTrack.Picking.Tests
             using var app = new PickingDevice();
             Open(app, () => new BatchShipping());
             app.Device.Run("tap addIcon");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("ShipNumberValue")).Entry.Text = "4001");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("OrderValue")).Entry.Text = "9001");
-            app.Device.Run("tap saveIcon");
+            app.Device.Run("type ShipNumberValue 4001");
+            app.Device.Run("type OrderValue 9001");
             Assert.IsType<BatchShipping>(CurrentPage());
             app.Device.Run("tap addIcon");
             Assert.Contains("already exists for Order #:00009001.", app.Device.Run("type customEntry 0000400100009001"));
             Assert.DoesNotContain("[1]", app.Device.Run("back"));
             app.Device.Run("select ShippingList 0");
             app.Device.Run("answer Tags");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entryScanTag")).Entry.Text = "100234");
-            Assert.Contains("[0] 100234", app.Device.Run("tap Go"));
+            Assert.Contains("[0] 100234", app.Device.Run("type entryScanTag 100234"));
             app.Device.Run("back");
 
             var lines = File.ReadAllLines(Export(app, "GetInfoForfiles", "W").Single(f => Path.GetFileName(f).StartsWith("SHP_00004001_9001_")));

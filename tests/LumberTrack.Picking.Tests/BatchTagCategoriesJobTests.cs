@@ -31,8 +31,7 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
             app.Device.Run("type cboCat1 HT");
-            DeviceHost.RunOnMain(() => ((Brironix.LumberTrack.Common.UI.Controls.HHScanEntry)CurrentPage().FindByName("entrySearchValue")).Entry.Text = "100234");
-            Assert.Contains("1 item was saved", app.Device.Run("tap searchButton"));
+            Assert.Contains("1 item was saved", app.Device.Run("type entrySearchValue 100234"));
             Assert.Contains("[0] Tag#: | 100234 | ST: | W | Type: | LUM | Cat1: | HT", app.Device.Run("back"));
 
             Assert.Contains("Send this Tag Categories?", app.Device.Run("tap [fa-send] Send"));

@@ -20,17 +20,11 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Run("type customEntry " + shpnum);
         }
 
-        // The search dialog's Enter, as the SearchBar renderer reports it (renderers do not run on this device).
+        // The search dialog's bar has the default visual, so its renderer's search key only runs the bar's (unbound) SearchCommand; the user taps Go.
         static string EnterInSearchDialog(PickingDevice app, string text)
         {
-            Android.DeviceHost.RunOnMain(() =>
-            {
-                var page = ((MasterDetailPage)Application.Current.MainPage).Detail.Navigation.NavigationStack.Last();
-                var bar = PickingDevice.All(page).OfType<CustomSearchBar>().Last();
-                bar.Text = text;
-                bar.IsComplete = true;
-            });
-            return app.Device.Run("");
+            app.Device.Run("type SearchEntry " + text);
+            return app.Device.Run("tap Go");
         }
 
         static string Tag(PickingDevice app, string tagnum)
