@@ -40,6 +40,9 @@ namespace VelroDex.Delivery.Tests
 
         static JObject Stop(DeliveryDevice app, int id) => (JObject)JArray.Parse(app.Server("store/journeys")).SelectToken($"$..RawStops[?(@.JourneyStopID == {id})]");
 
+        // Arrive or Depart: the journey button, then the time it asks to confirm; returns the page.
+        static string Clock(DeliveryDevice app, string time) { app.Device.Run("tap startJourneyButton"); return app.Device.Run("answer " + time); }
+
         [Fact]
         public void TodaysJourneysListsTheDriversJourneysAndOpensOne()
         {
@@ -93,8 +96,7 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = Start();
             StartJourney(app);
-            app.Device.Run("tap startJourneyButton");
-            app.Device.Run("answer 09:10");
+            Clock(app, "09:10");
             app.Device.Run("tap signatureButton");
             app.Device.Run("sign velroDexSignaturePad 10,10 40,30 80,12 / 20,40 70,45");
             app.Device.Run("type signeeNameEntry Ann Acme");
@@ -114,15 +116,12 @@ namespace VelroDex.Delivery.Tests
             StartJourney(app);
             foreach (var hour in new[] { 9, 10, 11 })
             {
-                app.Device.Run("tap startJourneyButton");
-                app.Device.Run($"answer {hour}:00");
+                Clock(app, $"{hour}:00");
                 app.Device.Run("tap OK");
                 if (app.Device.Run("answer Yes").Contains("is a cash sale that is not fully paid")) app.Device.Run("answer Yes");
-                app.Device.Run("tap startJourneyButton");
-                app.Device.Run($"answer {hour}:30");
+                Clock(app, $"{hour}:30");
             }
-            app.Device.Run("tap startJourneyButton");
-            Assert.Contains("startJourneyButton [Start Journey]", app.Device.Run("answer 12:00"));
+            Assert.Contains("startJourneyButton [Start Journey]", Clock(app, "12:00"));
             Assert.Equal(2, (int)JArray.Parse(app.Server("store/journeys"))[0]["Status"]);
             app.Device.Run("tap startJourneyButton");
             app.Device.Run("type barcodeEntry 3002");
@@ -163,12 +162,10 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = Start();
             StartJourney(app);
-            app.Device.Run("tap startJourneyButton");
-            app.Device.Run("answer 09:10");
+            Clock(app, "09:10");
             app.Device.Run("tap OK");
             app.Device.Run("answer Yes");
-            app.Device.Run("tap startJourneyButton");
-            app.Device.Run("answer 09:40");
+            Clock(app, "09:40");
             app.Device.Run("tap journeyDetailsButton");
             app.Device.Run("tap reorderButton");
             app.Device.Run("drag pendingStopsList 1 0");
@@ -177,8 +174,7 @@ namespace VelroDex.Delivery.Tests
             Assert.Equal(2, (int)Stop(app, 103)["StopNumber"]);
             Assert.Contains("[0] 2 | Cole Cash & Carry", app.Device.Run("tap journeyDetailsButton"));
             app.Device.Run("back");
-            app.Device.Run("tap startJourneyButton");
-            Assert.Contains("Cole Cash & Carry", app.Device.Run("answer 10:00"));
+            Assert.Contains("Cole Cash & Carry", Clock(app, "10:00"));
         }
 
         [Fact]
@@ -202,12 +198,10 @@ namespace VelroDex.Delivery.Tests
         {
             using var app = Start();
             StartJourney(app);
-            app.Device.Run("tap startJourneyButton");
-            app.Device.Run("answer 09:10");
+            Clock(app, "09:10");
             app.Device.Run("tap OK");
             app.Device.Run("answer Yes");
-            app.Device.Run("tap startJourneyButton");
-            Assert.Contains("Your departure time must be later than your arrival time", app.Device.Run("answer 08:30"));
+            Assert.Contains("Your departure time must be later than your arrival time", Clock(app, "08:30"));
             Assert.Null(Stop(app, 101)["ActualDepartureTime"]);
         }
     }

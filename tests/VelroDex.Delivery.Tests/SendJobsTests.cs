@@ -17,6 +17,20 @@ namespace VelroDex.Delivery.Tests
 
         static JObject Single(DeliveryDevice app, string store) => (JObject)JArray.Parse(app.Server("store/" + store)).Single();
 
+        // Marks one order delivered on the Status page (Send then offers the queue) and photographs another; returns the page OK leads to.
+        static string StatusAndPhoto(DeliveryDevice app, string statusOrder, string imageOrder)
+        {
+            app.Device.Run("tap statusButton");
+            app.Device.Run("type orderNumberStatus " + statusOrder);
+            app.Device.Run("tap delivered");
+            Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
+            app.Device.Run("tap imageButton");
+            app.Device.Run("type orderNumberImage " + imageOrder);
+            app.Device.Run("tap cameraButton");
+            app.Device.Run("photo " + DocumentJobsTests.Photo());
+            return app.Device.Run("tap okButton");
+        }
+
         [Fact]
         public void Job14NoteAddedOnTheStatusPageReachesTheServer()
         {
@@ -62,15 +76,7 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("type userName driver");
             Assert.Contains("Do you want to work offline?", app.Device.Run("type password drive1"));
             app.Device.Run("answer Yes");
-            app.Device.Run("tap statusButton");
-            app.Device.Run("type orderNumberStatus 5001");
-            app.Device.Run("tap delivered");
-            Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
-            app.Device.Run("tap imageButton");
-            app.Device.Run("type orderNumberImage 5003");
-            app.Device.Run("tap cameraButton");
-            app.Device.Run("photo " + DocumentJobsTests.Photo());
-            app.Device.Run("tap okButton");
+            StatusAndPhoto(app, "5001", "5003");
             app.Menu("Set Location");
             app.Device.Run("location 51.5 -0.12");
             app.Device.Run("type OrderNumberStatus 5002");
@@ -103,15 +109,7 @@ namespace VelroDex.Delivery.Tests
             using var app = new DeliveryDevice();
             app.SignIn();
             app.Device.Run("network off");
-            app.Device.Run("tap statusButton");
-            app.Device.Run("type orderNumberStatus 5002");
-            app.Device.Run("tap delivered");
-            Assert.Contains("sendButton [Send]\n", app.Device.Run("tap setStatusButton") + "\n");
-            app.Device.Run("tap imageButton");
-            app.Device.Run("type orderNumberImage 5001");
-            app.Device.Run("tap cameraButton");
-            app.Device.Run("photo " + DocumentJobsTests.Photo());
-            Assert.Contains("(MainMenuPage)", app.Device.Run("tap okButton"));
+            Assert.Contains("(MainMenuPage)", StatusAndPhoto(app, "5002", "5001"));
             app.Menu("Unsent Items");
             app.Device.Run("tap pickerFilter");
             Assert.Contains("[1] 5002 |", app.Device.Run("answer Status Updates"));
