@@ -207,6 +207,8 @@ namespace AndroidDevice
                 () => { DeviceHost.Close(tp); Send("SendCancellation"); });
         }
         static string Name(Element e) => e.StyleId ?? e.AutomationId;
+        // A disabled layout takes no touches for its children, as on a phone.
+        static bool Disabled(Element e) => e is VisualElement v && !v.IsEnabled || e?.Parent != null && Disabled(e.Parent);
         static bool Is(string a, string b) => a != null && b != null && string.Equals(a.Trim(), b.Trim(), StringComparison.OrdinalIgnoreCase);
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
 
@@ -333,7 +335,7 @@ namespace AndroidDevice
                 case MenuItem mi:
                     if (!mi.IsEnabled) return $"'{what}' is disabled";
                     ((IMenuItemController)mi).Activate(); return null;
-                case VisualElement ve when !ve.IsEnabled: return $"'{what}' is disabled";
+                case VisualElement ve when Disabled(ve): return $"'{what}' is disabled";
                 case IButtonController b: b.SendPressed(); b.SendReleased(); b.SendClicked(); return null;
                 case Xamarin.Forms.Switch sw: sw.IsToggled = !sw.IsToggled; return null;
                 case CheckBox cb: cb.IsChecked = !cb.IsChecked; return null;
@@ -423,7 +425,7 @@ namespace AndroidDevice
             switch (target)
             {
                 case null: return $"no field named '{name}'";
-                case VisualElement ve when !ve.IsEnabled: return $"'{name}' is disabled";
+                case VisualElement ve when Disabled(ve): return $"'{name}' is disabled";
                 case Entry en: Focus(en); en.Text = text; ((IEntryController)en).SendCompleted(); return null;
                 case Editor ed: Focus(ed); ed.Text = text; ((IEditorController)ed).SendCompleted(); return null;
                 case SearchBar sb: Focus(sb); sb.Text = text; ((ISearchBarController)sb).OnSearchButtonPressed(); return null;

@@ -14,10 +14,10 @@ namespace LumberTrack.Picking.Tests
     public class ShipmentMoreJobsTests
     {
         // The shipping page as MainScreenInventory's shipping button builds it, then shipment 7001 opened by its number.
-        static string OpenShipment(PickingDevice app)
+        static string OpenShipment(PickingDevice app, int shpnum = 7001)
         {
             app.SignIn(() => new CarrierMobileOrders(new CarrierMobileOrdersViewModel()));
-            return app.Device.Run("type customEntry 7001");
+            return app.Device.Run("type customEntry " + shpnum);
         }
 
         // Weight and inspection act on a tapped line: tap the first, then close its process menu.
@@ -58,12 +58,26 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
+        public void EditHeaderKeepsTheCarrierOfAnOutboundShipment()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, 7002);
+            app.Device.Run("tap Change Status");
+            app.Device.Run("type internalPicker Outbound");
+            Assert.Contains("Shipment 7002 status changed to O.", app.Device.Run("tap Save"));
+            app.Device.Run("back");
+            Assert.Contains("Shipment # 7002 Edit", app.Device.Run("tap Edit Header"));
+            Assert.StartsWith("! 'internalPicker' is disabled", app.Device.Run("type internalPicker FASTFRT"));
+        }
+
+        [Fact]
         public void Job21_WeightIsSavedForTheShipment()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
             TapFirstLine(app);
-            Assert.Contains("Entry weightUnit: \"LBS\"", app.Device.Run("tap Weight"));
+            Assert.Contains("Label weightUnit: LBS", app.Device.Run("tap Weight"));
+            Assert.Contains("takes no text", app.Device.Run("type weightUnit KGS"));
             app.Device.Run("type weightOut 18250");
             Assert.Contains("Weight successfully saved.", app.Device.Run("tap Save"));
             Assert.Equal(18250, (double)Shipment(app, 7001)["actualLdWeight"]);

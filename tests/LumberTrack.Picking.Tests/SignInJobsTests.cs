@@ -99,7 +99,7 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("type url " + app.Url);
             app.Device.Run("type urlAlternative " + app.MobileServiceUrl);
             var screen = app.Device.Run("tap Save");
-            Assert.Contains("Please, enter a valid URL for offline web services", screen);
+            Assert.Contains("-- dialog: LumberTrack Picking\n  Please, enter a valid URL for offline web services", screen.Replace("\r", ""));
             Assert.False(App.IsDeviceLicensed);
             Assert.Equal("", App.UrlAlternative);
             app.Device.Run("answer OK");

@@ -31,7 +31,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                 string AppTitle = string.Empty;
 
                 // Any settings type other than picking or tally gets the fibre-tracking title.
-                if (vm.SettingsType == Common.Enums.ApplicationType.LumberTrack)
+                if (vm.SettingsType == Common.Enums.ApplicationType.Picking)
                     AppTitle = "LumberTrack Picking";
                 else if (vm.SettingsType == Common.Enums.ApplicationType.Tally)
                     AppTitle = "LumberTrack Tally";
