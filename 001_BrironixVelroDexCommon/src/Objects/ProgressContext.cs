@@ -192,6 +192,7 @@ namespace Brironix.VelroDex.Common.Objects
 					val = value;
 					OnPropertyChanged( nameof ( Value ) );
 					OnPropertyChanged( nameof ( Progress ) );
+					ProgressChanged?.Invoke( this, Progress );
 					// This fires only when Value changes to equal Maximum. Raising or lowering
 					// Maximum to meet Value does not fire it.
 					if ( value == Maximum )
