@@ -147,6 +147,7 @@ namespace Brironix.VelroDex.Common.Objects
 			SupplierID = supplierId;
 			Quantity = quantity;
 			Price = price;
+			TallyString = tallyString;
 			Tally = new SimpleTally( tallyString, false );
 			Exported = exported;
 		}
