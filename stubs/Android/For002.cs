@@ -97,6 +97,7 @@ namespace Android.Hardware
             public string FocusMode { get; set; }
             public string FlashMode { get; set; }
             public System.Collections.Generic.IList<string> SupportedFlashModes { get; } = null;
+            public System.Collections.Generic.IList<string> SupportedFocusModes { get; } = null;
             public System.Collections.Generic.IList<Size> SupportedPreviewSizes { get; } = new System.Collections.Generic.List<Size>();
             public Size PreviewSize { get; private set; }
             public void SetPreviewSize(int w, int h) => PreviewSize = new Size { Width = w, Height = h };

@@ -39,10 +39,12 @@ namespace Brironix.VelroDex.Common.Android.Controls
             this.Preview = global::Android.Hardware.Camera.Open(0);
 
             var parameters = this.Preview.GetParameters();
-            // Continuous autofocus for stills; setting it may throw on cameras that do not support
-            // this mode.
-            parameters.FocusMode = "continuous-picture";
-            this.Preview.SetParameters(parameters);
+            // Continuous autofocus for stills, applied only on cameras that support this mode.
+            if (parameters.SupportedFocusModes != null && parameters.SupportedFocusModes.Contains("continuous-picture"))
+            {
+                parameters.FocusMode = "continuous-picture";
+                this.Preview.SetParameters(parameters);
+            }
         }
 
         /// <summary>
@@ -74,7 +76,9 @@ namespace Brironix.VelroDex.Common.Android.Controls
 
         public override void Release()
         {
-            this.Preview.Release();
+            // A second Release, as from Dispose after an element change, finds no camera.
+            this.Preview?.Release();
+            this.Preview = null;
         }
 
         public override bool HasFlash()
