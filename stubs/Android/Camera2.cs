@@ -16,6 +16,7 @@ namespace Android.Hardware.Camera2
     public enum ControlAFTrigger { Idle = 0, Start = 1, Cancel = 2 }
     public enum ControlAEPrecaptureTrigger { Idle = 0, Start = 1, Cancel = 2 }
     public enum ControlAFState { Inactive = 0, FocusedLocked = 4, NotFocusedLocked = 5 }
+    public enum ControlAEMode { Off = 0, On = 1, OnAutoFlash = 2, OnAlwaysFlash = 3 }
     public enum ControlAEState { Inactive = 0, Converged = 2, FlashRequired = 4, Precapture = 5 }
 
     public class CameraAccessException : Java.Lang.Exception { }
@@ -53,6 +54,7 @@ namespace Android.Hardware.Camera2
         public abstract int Capture(CaptureRequest request, CaptureCallback listener, Handler handler);
         public abstract int SetRepeatingRequest(CaptureRequest request, CaptureCallback listener, Handler handler);
         public abstract void StopRepeating();
+        public abstract void Close();
         public abstract class StateCallback : Java.Lang.Object
         {
             public abstract void OnConfigured(CameraCaptureSession session);
@@ -115,6 +117,7 @@ namespace Android.Media
         public Surface Surface { get; } = new Surface();
         public void SetOnImageAvailableListener(IOnImageAvailableListener listener, Handler handler) { }
         public Image AcquireLatestImage() => null;
+        public void Close() { }
     }
     public abstract class Image : Java.Lang.Object
     {

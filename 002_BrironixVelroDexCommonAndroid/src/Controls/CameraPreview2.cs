@@ -69,7 +69,7 @@ namespace Brironix.VelroDex.Common.Android.Controls
         }
 
         /// <summary>
-        /// IsCameraOpening stops a second open while one is already in progress; nothing shown here
+        /// IsCameraOpening stops a second open while one is already in progress; surface teardown
         /// sets it back to false.
         /// </summary>
         private void OpenCamera(int width, int height)
@@ -293,6 +293,14 @@ namespace Brironix.VelroDex.Common.Android.Controls
 
         public bool OnSurfaceTextureDestroyed(global::Android.Graphics.SurfaceTexture surface)
         {
+            previewSession?.Close();
+            previewSession = null;
+            CameraDevice?.Close();
+            CameraDevice = null;
+            imageReader?.Close();
+            imageReader = null;
+            captureBuilder = null;
+            IsCameraOpening = false;
             StopBackgroundThread();
             // Returning true lets the TextureView release the SurfaceTexture itself.
             return true;
@@ -387,9 +395,10 @@ namespace Brironix.VelroDex.Common.Android.Controls
         {
             if (hasFlash)
             {
-                // Leaves the AE mode untouched when the camera reports no flash. isFlashOn becomes
-                // 1 or 0.
-                requestBuilder.Set(CaptureRequest.ControlAeMode, (int) Convert.ToInt32(isFlashOn));
+                // Leaves the AE mode untouched when the camera reports no flash. isFlashOn selects
+                // always-flash or plain auto-exposure.
+                requestBuilder.Set(CaptureRequest.ControlAeMode,
+                    (int) (isFlashOn ? ControlAEMode.OnAlwaysFlash : ControlAEMode.On));
             }
         }
 
