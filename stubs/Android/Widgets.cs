@@ -191,6 +191,7 @@ namespace Android.Widget
     public class ListView : AbsListView
     {
         public ListView(Context c) : base(c) { }
+        public ListView(Context c, Android.Util.IAttributeSet attrs, int defStyle) : base(c) { }
         public int DividerHeight { get; set; }
         public bool ItemsCanFocus { get; set; }
         public IListAdapter Adapter { get => adapter as IListAdapter; set => adapter = value; }

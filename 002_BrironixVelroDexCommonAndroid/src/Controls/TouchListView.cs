@@ -52,7 +52,7 @@ namespace Brironix.VelroDex.Common.Android.Controls
         public bool AllowGrabbedElements { get; set; } = true;
 
         public TouchListView(Context context, IAttributeSet attrs, int defStyle)
-            : base(context)
+            : base(context, attrs, defStyle)
         {
             touchSlop = ViewConfiguration.Get(context).ScaledTouchSlop;
         }
@@ -137,6 +137,7 @@ namespace Brironix.VelroDex.Common.Android.Controls
                                 lowerBound = Math.Max(y + touchSlop, height * 2 / 3);
                                 return false;
                             }
+                            Show(dragger, false);
                             dragView = null;
                         }
                     }
