@@ -197,8 +197,8 @@ namespace Brironix.VelroDex.Common.Android.Controls
         /// <param name="pickers"></param>
         private void InitializateVelrodexPickers(Context context, IEnumerable<View> pickers)
         {
-            // Any picker that is not the day picker is taken as the year picker here, so when the
-            // month picker is also found its values overwrite yearValues.
+            // Only the day and year pickers keep value lists; the month picker is matched by the
+            // month names instead.
             foreach (NumberPicker pickerNative in pickers)
             {
                 var btp = new VelroDexNumberPicker(context, pickerNative, !IsInTouchMode);
@@ -210,7 +210,7 @@ namespace Brironix.VelroDex.Common.Android.Controls
                     dayValues = GetValueListFromNumberPicker(pickerNative);
                     dayPicker = btp;
                 }
-                else
+                else if (pickerNative.Id == idYearNumberPicker)
                 {
                     yearValues = GetValueListFromNumberPicker(pickerNative);
                 }
