@@ -85,7 +85,15 @@ namespace Brironix.VelroDex.Common.Android.Controls
 
         private void OnNumberPickerTouch(object sender, View.TouchEventArgs e)
         {
-            NumberPickerTouch?.Invoke(this, e);
+            // With no NumberPickerTouch subscriber the touch is left to the native picker, so it
+            // still scrolls.
+            if (NumberPickerTouch == null)
+            {
+                e.Handled = false;
+                return;
+            }
+
+            NumberPickerTouch.Invoke(this, e);
         }
 
         private void OnValueChanged(object sender, NumberPicker.ValueChangeEventArgs e)
@@ -117,7 +125,9 @@ namespace Brironix.VelroDex.Common.Android.Controls
 
                 numberPicker.Focusable = true;
                 numberPicker.FocusChange += OnNumberPickerFocusChanged;
+                numberPicker.ValueChanged += OnValueChanged;
                 numberPicker.Scroll += OnNumberPickerScroll;
+                numberPicker.Touch += OnNumberPickerTouch;
 
                 // An empty fontColor means use the theme's picker text colour; any other string
                 // must be a colour ParseColor accepts.
