@@ -841,12 +841,19 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
         }
 
 
-        protected override void OnDetachedFromWindow()
+        protected override void Dispose(bool disposing)
         {
-            // RemoveAll runs on a copy made by ToList, so the shared visualMapping list itself
-            // keeps its entries for this page.
-            visualMapping.ToList().RemoveAll(w => w.Page?.Equals(Element) ?? false);
-            base.OnDetachedFromWindow();
+            // The entries for this page are removed from the shared visualMapping list when the
+            // renderer is disposed; a tab switch only detaches and re-adds the page's view, and
+            // the entries are built only when its views are added.
+            if (disposing && visualMapping != null && page != null)
+            {
+                foreach (var mapping in visualMapping.Where(w => w.Page?.Equals(page) ?? false).ToList())
+                {
+                    visualMapping.Remove(mapping);
+                }
+            }
+            base.Dispose(disposing);
         }
 
         private async void PageDisappearing(object sender, EventArgs e)
