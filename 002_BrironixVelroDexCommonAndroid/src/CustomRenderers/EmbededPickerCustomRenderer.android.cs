@@ -67,9 +67,9 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                     picker.LayoutParameters = new LinearLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.MatchParent);
                     picker.SetOnKeyListener(new NumberPickerKeyListener(() =>
                     {
-                        // Key navigation moves focus to the next view below; a null result from
-                        // the search would throw.
-                        picker.FocusSearch(global::Android.Views.FocusSearchDirection.Down).RequestFocus();
+                        // Key navigation moves focus to the next view below; if the search finds
+                        // none, focus stays on the picker.
+                        picker.FocusSearch(global::Android.Views.FocusSearchDirection.Down)?.RequestFocus();
                     }, false, null));
                     SetNativeControl(layout);
                     // Pushes the element's current selection into the picker, replacing the
