@@ -134,8 +134,8 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
         {
             if (Element.SelectedItem == null)
             {
-                // First() throws on an empty source; a null source leaves SelectedItem null.
-                Element.SelectedItem = Element.ItemsSource?.Cast<object>().First();
+                // An empty or null source leaves SelectedItem null.
+                Element.SelectedItem = Element.ItemsSource?.Cast<object>().FirstOrDefault();
             }
 
             // Take focus out of touch mode first, or SetSelection shows no highlight.
