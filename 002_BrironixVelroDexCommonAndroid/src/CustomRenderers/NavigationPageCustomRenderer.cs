@@ -182,7 +182,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                 // This is a workaround for FormsToolbar : https://bugzilla.xamarin.com/show_bug.cgi?id=47567
                 this.SetExplicitFocusable(false);
 
-                FormsApplicationActivity activity = (FormsApplicationActivity)Forms.Context;
+                FormsApplicationActivity activity = Forms.Context as FormsApplicationActivity;
                 if (activity?.ActionBar != null)
                 {
                     // Replaces the action bar content with a custom layout holding a full-size
