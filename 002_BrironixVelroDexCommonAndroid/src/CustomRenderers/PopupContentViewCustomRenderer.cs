@@ -174,11 +174,11 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 					}
 				}
 
-				// Picks the first mapped entry that is not focused; this throws if the list holds
+				// Picks the first mapped entry that is not focused; null when the list holds
 				// only the focused entry or is empty.
 				var focusedElement = visualMapping.Where(x => x != CurrentFocusMap).FirstOrDefault();
 
-				if (focusedElement.NativeView is global::Android.Widget.EditText)
+				if (focusedElement?.NativeView is global::Android.Widget.EditText)
 				{
 					focusedElement.NativeView.RequestFocus();
 					return false;
