@@ -43,6 +43,13 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 			var lineColor = ((Xamarin.Forms.Color)Xamarin.Forms.Application.Current.Resources["CepicorBlack"]).ToAndroid();
 			var backgroundColor = ((Xamarin.Forms.Color)Xamarin.Forms.Application.Current.Resources["CSignaturePadBackground"]).ToAndroid();
 
+			if (e.OldElement != null)
+			{
+				// Runs before the fields are set for the new element, so they still hold the old ones.
+				((SignatureLayout)e.OldElement).SignatureAccepted -= OnSignatureAccepted;
+				if (nativeSignaturePadView != null)
+					nativeSignaturePadView.Cleared -= OnSignatureCleared;
+			}
 			if (e.NewElement != null)
 			{
 				signatureLayout = (SignatureLayout)Element;
@@ -67,12 +74,6 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 				{
 					nativeSignaturePadView.LoadStrokes(strokes);
 				}
-			}
-			if (e.OldElement != null)
-			{
-				// Uses the fields set for the new element, not e.OldElement.
-				signatureLayout.SignatureAccepted -= OnSignatureAccepted;
-				nativeSignaturePadView.Cleared -= OnSignatureCleared;
 			}
 		}
 
