@@ -37,8 +37,8 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
 			if (e.OldElement != null)
 			{
-				page.Appearing -= this.PageAppearing;
-				page.Disappearing -= this.PageDisappearing;
+				e.OldElement.Appearing -= this.PageAppearing;
+				e.OldElement.Disappearing -= this.PageDisappearing;
 			}
 
 			if (e.NewElement != null)
