@@ -218,10 +218,6 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                 e.OldElement.Appearing -= OnAppearing;
                 e.OldElement.Disappearing -= OnDisappearing;
                 ((VelroDexTabbedPage)e.OldElement).OrientationChanged -= OnOrientationChanged;
-                // The layout and touch mode handlers are attached in the constructor but only
-                // detached here, when the renderer moves off an old element.
-                ActionBarView.GetChildAt(0).LayoutChange -= OnLayoutChanged;
-                activity.TouchModeChanged -= OnTouchModeChanged;
 
                 foreach (var page in ((VelroDexTabbedPage)e.OldElement).Children)
                 {
@@ -229,6 +225,19 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                     ((VelroDexContentPage)page).DialogPoped -= OnDialogPopped;
                 }
             }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                // The layout and touch mode handlers are attached in the constructor and
+                // detached here, when the renderer is disposed.
+                ActionBarView.GetChildAt(0).LayoutChange -= OnLayoutChanged;
+                activity.TouchModeChanged -= OnTouchModeChanged;
+            }
+
+            base.Dispose(disposing);
         }
 
         /// <summary>
@@ -244,9 +253,9 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
             for (int i = 0; i < activity.ActionBar.TabCount; i++)
             {
                 ActionBar.Tab tab = activity.ActionBar.GetTabAt(i);
-                if (tab.Text == e)
+                if (tab.Text == e && activity.ActionBar.TabCount > 1)
                 {
-                    // Throws when the bar has only one tab, because index 1 does not exist.
+                    // Skipped when the bar has only one tab, because index 1 does not exist.
                     ActionBar.Tab intermediateTab = activity.ActionBar.GetTabAt(i == 0 ? 1 : i - 1);
                     activity.ActionBar.SelectTab(intermediateTab);
                     tab.Select();
@@ -346,7 +355,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
             // width is set.
             await Task.Delay(500);
             IEnumerable<Spinner> spinners = ActionBarContainerView.FindChildren<Spinner>();
-            if (spinners.Any())
+            if (spinners.Any() && activity.ActionBar.CustomView != null)
                 spinners.FirstOrDefault().SetMinimumWidth(activity.ActionBar.CustomView.Width / 2);
         }
 
@@ -378,6 +387,8 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
         private void OnOrientationChanged(object sender, OrientationChangedEventArgs e)
         {
+            HasPortraitStyle = false;
+            HasLandscapeStyle = false;
             if (Element.Children.Where(w => w == Common.UI.VelroDexApplication.CurrentPage).Any())
             {                
                 StyleTab();                
@@ -447,6 +458,14 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
                 foreach (Spinner spinner in spinners)
                 {
+                    // A spinner already wrapped before a rotation keeps its adapter, so it is
+                    // neither wrapped nor listed for disposal twice, but still counts as styled.
+                    if (spinner.Adapter is TabSpinnerAdapter)
+                    {
+                        HasLandscapeStyle = true;
+                        continue;
+                    }
+
                     // Wraps the spinner's existing adapter; the original is kept in OldAdapter so
                     // it can be put back.
                     spinner.Adapter = new TabSpinnerAdapter(a, spinner.Adapter, this);
