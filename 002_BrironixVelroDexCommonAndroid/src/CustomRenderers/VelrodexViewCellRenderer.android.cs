@@ -16,8 +16,8 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
     /// </summary>
     public class VelrodexViewCellRenderer : ViewCellRenderer
     {
-        private Color separatorColor;
-        private BaseActivity baseActivity;
+        private static Color separatorColor;
+        private static BaseActivity baseActivity;
 
 
         public VelrodexViewCellRenderer()
@@ -33,19 +33,23 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
             var view = convertView;
 
-            // Handlers are attached only when a new row view is built; a recycled convertView
-            // keeps the subscriptions made when it was first created.
+            // Handlers are attached to every cell bound here, whether its row view is new or a
+            // recycled convertView; they are static, so removing first keeps one subscription per
+            // cell even when the cell later gets another renderer.
             if (view == null)
             {
                 view = base.GetCellCore(item, convertView, parent, context);
-                item.Tapped += OnCellTapped;
-                item.Disappearing += OnDisappearing;
             }
+
+            item.Tapped -= OnCellTapped;
+            item.Tapped += OnCellTapped;
+            item.Disappearing -= OnDisappearing;
+            item.Disappearing += OnDisappearing;
 
             return view;
         }
 
-        private void OnDisappearing(object sender, EventArgs e)
+        private static void OnDisappearing(object sender, EventArgs e)
         {
             var currentCell = sender as VelroDexViewCell;
 
@@ -57,7 +61,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
             }
         }
 
-        private void OnCellTapped(object sender, EventArgs e)
+        private static void OnCellTapped(object sender, EventArgs e)
         {
             var cell = (VelroDexViewCell)sender;
             var parent = (VelroDexListView)cell.Parent;
@@ -73,8 +77,9 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                 parent.ExpandCell(cell.BindingContext);
             }
 
-            ((ViewGroup)((ViewGroup)((ViewGroup)Platform.GetRenderer((Xamarin.Forms.VisualElement)cell.View)).Parent).Parent)
-                .GetChildAt(1).SetBackgroundColor(separatorColor);
+            // A cell bound to a recycled row view may have no renderer of its own.
+            var rowView = Platform.GetRenderer((Xamarin.Forms.VisualElement)cell.View) as ViewGroup;
+            ((rowView?.Parent as ViewGroup)?.Parent as ViewGroup)?.GetChildAt(1)?.SetBackgroundColor(separatorColor);
 
 
         }
