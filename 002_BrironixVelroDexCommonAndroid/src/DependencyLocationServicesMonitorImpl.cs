@@ -92,7 +92,14 @@ namespace Brironix.VelroDex.Common.Android
         var asyncResult = Task.Factory.StartNew(s => this.PermissionsValidated(this, result), result);
         asyncResult.ContinueWith(async args =>
         {
-          this.HasLocationPermission = await (args.AsyncState as TaskCompletionSource<bool>).Task;
+          try
+          {
+            this.HasLocationPermission = await (args.AsyncState as TaskCompletionSource<bool>).Task;
+          }
+          catch (Exception)
+          {
+            this.HasLocationPermission = false;
+          }
 
           // Location manager calls and listener registration are moved to the main thread.
           Device.BeginInvokeOnMainThread(async () =>
