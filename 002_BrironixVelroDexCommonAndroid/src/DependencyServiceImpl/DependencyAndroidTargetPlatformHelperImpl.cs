@@ -67,10 +67,17 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await page.Navigation.PushAsync(pushedPage, animated);
-                    GetNavigationDependency().SetNavigationTitle(pushedPage.Title);
+                    try
+                    {
+                        await page.Navigation.PushAsync(pushedPage, animated);
+                        GetNavigationDependency().SetNavigationTitle(pushedPage.Title);
 
-                    completion.SetResult(true);
+                        completion.SetResult(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        completion.SetException(ex);
+                    }
                 });
 
                 return completion.Task;
