@@ -98,6 +98,8 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
 				val2.Compress(Bitmap.CompressFormat.Jpeg, quality, (Stream)memoryStream);
+				val2.Recycle();
+				val.Recycle();
 				return memoryStream.ToArray();
 			}
 		}
