@@ -26,8 +26,9 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 			}
 
 			// With the Latin-only option on, only printable ASCII from '!' (33) to '~' (126) is
-			// kept, so space and control keys are dropped here.
-			if (this.AllowLatinScriptOnly && (keyEvent.UnicodeChar < 33 || keyEvent.UnicodeChar > 126))
+			// kept for single keys, so space and control keys are dropped here.
+			if (this.AllowLatinScriptOnly && keyEvent.Action != KeyEventActions.Multiple
+			    && (keyEvent.UnicodeChar < 33 || keyEvent.UnicodeChar > 126))
 			{
 				return;
 			}
@@ -43,7 +44,10 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 				// ConvertFromUtf32 yields a surrogate pair for code points above U+FFFF, so those
 				// keys append two chars.
 				var chars = char.ConvertFromUtf32((int)keyEvent.UnicodeChar);
-				this.CacheText.Append(chars);
+				if (keyEvent.UnicodeChar != 0)
+				{
+					this.CacheText.Append(chars);
+				}
 			}
 		}
 	}
