@@ -501,26 +501,25 @@ namespace Brironix.VelroDex.Common.Android
                     {
                         // Search for focusable element from current control
                         case Keycode.DpadDown:
-                            candidateView = this.CurrentFocus.FocusSearch(FocusSearchDirection.Down);
+                            candidateView = this.CurrentFocus?.FocusSearch(FocusSearchDirection.Down);
                             break;
                         case Keycode.DpadUp:
-                            candidateView = this.CurrentFocus.FocusSearch(FocusSearchDirection.Up);
+                            candidateView = this.CurrentFocus?.FocusSearch(FocusSearchDirection.Up);
                             break;
                         case Keycode.DpadRight:
                         case Keycode.DpadUpRight:
                         case Keycode.DpadDownRight:
-                            candidateView = this.CurrentFocus.FocusSearch(FocusSearchDirection.Right);
+                            candidateView = this.CurrentFocus?.FocusSearch(FocusSearchDirection.Right);
                             break;
                         case Keycode.DpadLeft:
                         case Keycode.DpadUpLeft:
                         case Keycode.DpadDownLeft:
-                            candidateView = this.CurrentFocus.FocusSearch(FocusSearchDirection.Left);
+                            candidateView = this.CurrentFocus?.FocusSearch(FocusSearchDirection.Left);
                             break;
                     }
 
-                    // popupContentView is used here without a null check, even though the key-up
-                    // branch below does check it.
-                    if (!popupContentView.Exists(candidateView))
+                    // popupContentView is null-checked here, as in the key-up branch below.
+                    if (popupContentView != null && !popupContentView.Exists(candidateView))
                     {
                         return true;
                     }
