@@ -92,9 +92,9 @@ namespace Brironix.VelroDex.Common.Android
       var view = actionBar?.CustomView as RelativeLayout;
       var currentPage = VelroDexApplication.CurrentPage;
 
-      // The logon screen gets styled even when the title is empty; every other page needs both a
-      // custom view and a non-empty title.
-      if ((view != null && !string.IsNullOrEmpty(title)) || currentPage is LogonScreen)
+      // Every page needs a custom view; the logon screen gets styled even when the title is empty,
+      // every other page also needs a non-empty title.
+      if (view != null && (!string.IsNullOrEmpty(title) || currentPage is LogonScreen))
       {
         var navigationPage = (NavigationPage)Xamarin.Forms.Application.Current.MainPage;
 
