@@ -57,9 +57,9 @@ namespace Brironix.VelroDex.Common.Android
                 return await Task.Run(() =>
                 {
                     permissionsList = new List<string>();
-                    foreach (var attribute in attributes)
+                    foreach (var attribute in attributes.Where(w => w.GetType() == typeof(PermissionAttribute)))
                     {
-                        // Every custom attribute on the method is read this way, so each one needs
+                        // Each PermissionAttribute on the method is read this way, so it needs
                         // a readable "Type" property holding a PermissionsEnum, or this line
                         // throws.
                         ValidatePermission((PermissionsEnum) attribute.GetType().GetProperty("Type").GetValue(attribute));
@@ -117,10 +117,11 @@ namespace Brironix.VelroDex.Common.Android
             {
                 // The enum value serves as the request code, and OnResult uses it to tell which
                 // permission was answered.
+                var waitTask = WaitForUI();
                 ActivityCompat.RequestPermissions(activity, new string[] { permission }, (int)type);
                 // Blocks this worker thread until OnResult completes the task; nothing here times
                 // out.
-                WaitForUI().Wait();
+                waitTask.Wait();
 
             }
         }
