@@ -5,6 +5,7 @@ namespace Brironix.VelroDex.Common.Android
   using System.Collections.Generic;
   using System.Linq;
   using System.Runtime.CompilerServices;
+  using System.Threading;
   using System.Threading.Tasks;
   using global::Android;
   using global::Android.App;
@@ -25,6 +26,11 @@ namespace Brironix.VelroDex.Common.Android
     private PermissionRequestor permissionRequestor;
 
     /// <summary>
+    /// Lets only one permission request run at a time.
+    /// </summary>
+    private readonly SemaphoreSlim requestGate = new SemaphoreSlim(1, 1);
+
+    /// <summary>
     /// Occurs when on permission response event arguments.
     /// </summary>
     public event EventHandler<PermissionsEventArgs> OnPermissionResponse;
@@ -42,43 +48,51 @@ namespace Brironix.VelroDex.Common.Android
       return Task.Run(async() =>
       {
         var methodAttributes = type.GetMethod(caller).GetCustomAttributes(false);
-        // A new requestor per call replaces the old one, so only the most recent call receives
-        // results from OnResult.
-        this.permissionRequestor = new PermissionRequestor(delegate (object sender, PermissionsEventArgs e)
+        await this.requestGate.WaitAsync();
+        try
         {
-          var permissions = ((PermissionRequestor)sender).Permissions;
-          // An empty result array means the user dismissed the dialog, so it counts as denied too.
-          if (e.GrantResults.Length == 0 || e.GrantResults[0] == Permission.Denied)
+          // Calls run one after another, so a new requestor replaces the old one only after the
+          // old one has received its results from OnResult.
+          this.permissionRequestor = new PermissionRequestor(delegate (object sender, PermissionsEventArgs e)
           {
-            if (e.RequestCode == (int)PermissionsEnum.ContactPhoto)
-              permissions.Add(PermissionsEnum.ContactPhoto.ToString());
-            if (e.RequestCode == (int)PermissionsEnum.Camera)
-              permissions.Add(PermissionsEnum.Camera.ToString());
-            if (e.RequestCode == (int)PermissionsEnum.Microphone)
-              permissions.Add(PermissionsEnum.Microphone.ToString());
-            if (e.RequestCode == (int)PermissionsEnum.Phone)
-              permissions.Add(PermissionsEnum.Phone.ToString());
-            if (e.RequestCode == (int)PermissionsEnum.Location)
-              permissions.Add(PermissionsEnum.Location.ToString());
-            if (e.RequestCode == (int)PermissionsEnum.ExternalStorage)
-              permissions.Add(PermissionsEnum.ExternalStorage.ToString());
-          }
-        });
+            var permissions = ((PermissionRequestor)sender).Permissions;
+            // An empty result array means the user dismissed the dialog, so it counts as denied too.
+            if (e.GrantResults.Length == 0 || e.GrantResults[0] == Permission.Denied)
+            {
+              if (e.RequestCode == (int)PermissionsEnum.ContactPhoto)
+                permissions.Add(PermissionsEnum.ContactPhoto.ToString());
+              if (e.RequestCode == (int)PermissionsEnum.Camera)
+                permissions.Add(PermissionsEnum.Camera.ToString());
+              if (e.RequestCode == (int)PermissionsEnum.Microphone)
+                permissions.Add(PermissionsEnum.Microphone.ToString());
+              if (e.RequestCode == (int)PermissionsEnum.Phone)
+                permissions.Add(PermissionsEnum.Phone.ToString());
+              if (e.RequestCode == (int)PermissionsEnum.Location)
+                permissions.Add(PermissionsEnum.Location.ToString());
+              if (e.RequestCode == (int)PermissionsEnum.ExternalStorage)
+                permissions.Add(PermissionsEnum.ExternalStorage.ToString());
+            }
+          });
 
-        foreach (var attribute in methodAttributes.Where(a => a is Util.PermissionAttribute))
-        {
-          var permission = (PermissionsEnum)attribute.GetType().GetProperty("Type").GetValue(attribute);
-          // Permissions introduced after the device's SDK level are skipped because older versions
-          // grant them at install time.
-          if ((int)Build.VERSION.SdkInt >= permission.MinAndroidSDK())
+          foreach (var attribute in methodAttributes.Where(a => a is Util.PermissionAttribute))
           {
-            permissionsList.Add(permission);
+            var permission = (PermissionsEnum)attribute.GetType().GetProperty("Type").GetValue(attribute);
+            // Permissions introduced after the device's SDK level are skipped because older versions
+            // grant them at install time.
+            if ((int)Build.VERSION.SdkInt >= permission.MinAndroidSDK())
+            {
+              permissionsList.Add(permission);
+            }
           }
+
+          // The returned list holds only the names of denied permissions; an empty list means all
+          // were granted.
+          return await this.permissionRequestor.RequestPermissions(permissionsList);
         }
-
-        // The returned list holds only the names of denied permissions; an empty list means all
-        // were granted.
-        return await this.permissionRequestor.RequestPermissions(permissionsList);
+        finally
+        {
+          this.requestGate.Release();
+        }
       });
     }
 
@@ -91,8 +105,8 @@ namespace Brironix.VelroDex.Common.Android
     {
       if (this.permissionRequestor != null)
       {
-        // Results reach only the current requestor; any earlier pending request is never
-        // completed.
+        // Results reach the current requestor, which is the only one pending, because calls
+        // run one after another.
         this.permissionRequestor?.Response(requestCode, grantResults);
       }
     }
