@@ -261,7 +261,7 @@ namespace Brironix.VelroDex.Delivery.Data
                 localDB.ExecuteScalar<int>(database, "DELETE FROM MobileJourneyStopTransaction");
                 localDB.ExecuteScalar<int>(database, "DELETE FROM MobileJourneyLine");
 
-                return localDB.ExecuteScalar<int>(database, "DELETE FROM MobileJourneyHeader")>0;
+                return localDB.ExecuteSQL(database, "DELETE FROM MobileJourneyHeader")>0;
             });
         }
         /// <summary>
@@ -741,12 +741,16 @@ namespace Brironix.VelroDex.Delivery.Data
 
         internal ConfirmationImage UpdateConfirmationImageOrderNumber(string database, int newOrderNumber, int newDocumentType, int oldOrderNumber, int oldImageNumber, int oldDocumentType)
         {
-            ConfirmationImage confirmationImage = new ConfirmationImage(oldOrderNumber, oldImageNumber, oldDocumentType);
+            ConfirmationImage confirmationImage = GetConfirmationImage(database, oldOrderNumber, oldImageNumber, oldDocumentType) ?? new ConfirmationImage(oldOrderNumber, oldImageNumber, oldDocumentType);
             // The next number is read before the old row is deleted. AddConfirmationImage then
             // assigns its own next number, which overrides this value.
             int next = GetNextAvailableImageNumber(database, newOrderNumber, newDocumentType);
 
             DeleteImage(database, confirmationImage);
+            if (confirmationImage.DeliveryImageId > 0)
+            {
+                IndexImage(confirmationImage);
+            }
 
             confirmationImage.OrderNumber = newOrderNumber;
             confirmationImage.ImageNumber = next;
@@ -1256,7 +1260,10 @@ namespace Brironix.VelroDex.Delivery.Data
                 var sql = $"UPDATE {typeof(MobileJourneyStop).Name} SET StopNumber={stop.NewStopNumber}, DBStopNumber={stop.NewStopNumber} WHERE JourneyStopId={stop.JourneyStopID} AND {stop.NewStopNumber} <> -1";
 
                 await localDB.ExecuteQueryAsync<MobileJourneyStop>(database, sql);
-                stop.StopNumber = stop.NewStopNumber;
+                if (stop.NewStopNumber != -1)
+                {
+                    stop.StopNumber = stop.NewStopNumber;
+                }
                 // A value of -1 marks that no reorder is pending for the stop.
                 stop.NewStopNumber = -1;
             }
