@@ -743,7 +743,7 @@ namespace Brironix.VelroDex.Delivery
 
         /// <summary>
         /// Refreshes the local branch tables only when the journey service is available. Branch
-        /// rows are wiped only if the server returned a list, but addresses are always wiped. A
+        /// rows and addresses are wiped and reloaded only if the server returned a list. A
         /// journey already stored locally then gets any branches it refers to that are not yet
         /// known.
         /// </summary>
@@ -762,14 +762,17 @@ namespace Brironix.VelroDex.Delivery
                         localDB.ExecuteSQL(LOCAL_DATABASE_NAME, deleteStatement);
                     }
 
-                    if(localDB.TableExists<BranchAddress>(LocalDatabaseName, "BranchAddress"))
+                    if(localDB.TableExists<BranchAddress>(LocalDatabaseName, "BranchAddress") && branches != null)
                     {
                         string deleteStatement = "DELETE FROM BranchAddress";
                         localDB.ExecuteSQL(LOCAL_DATABASE_NAME, deleteStatement);
                     }
 
-                    // If the server returned null, AddBranches throws when it enumerates the list.
-                    AddBranches(branches);
+                    // If the server returned null, the stored branches are kept as they are.
+                    if (branches != null)
+                    {
+                        AddBranches(branches);
+                    }
 
                     
 
@@ -1153,9 +1156,8 @@ namespace Brironix.VelroDex.Delivery
                             }
                             else if (AllowDeliveryChangeOrderStatus == HandheldAllowDeliveryChangeOrderStatus.AllowDeliveryOfCashSalesNotFullyPaid)
                             {
-                                // In this mode, even with AllowDeliveryOfCashSalesNotFullyPaid
-                                // set, an unpaid cash sale is still refused.
-                                return PAYMENT_OUTSANDING_ERROR;
+                                // In this mode, with AllowDeliveryOfCashSalesNotFullyPaid set, an
+                                // unpaid cash sale falls through and its status is set.
                             }
                         }
                         else
