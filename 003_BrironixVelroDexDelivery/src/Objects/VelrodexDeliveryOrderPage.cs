@@ -182,6 +182,7 @@ namespace Brironix.VelroDex.Delivery.Objects
                     }
                     else
                     {
+                        errorIsAlreadyShown = true;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await SetProcessingAsync(false);
@@ -237,7 +238,7 @@ namespace Brironix.VelroDex.Delivery.Objects
 
                         var imagesSent = await SendImages(session, images, documentTypeId, dataManager, orderNumber);
 
-                        // A false result from SendImages means a WebException. The error is
+                        // A false result from SendImages means the images were not sent. The error is
                         // treated as handled, so the error alert and navigation below are skipped
                         // unless the page has switched to saving locally.
                         errorIsAlreadyShown = !imagesSent;
@@ -301,12 +302,12 @@ namespace Brironix.VelroDex.Delivery.Objects
             Tuple<string, bool> wsTupleError, bool isPaymentOutstandingError)
         {
             string res = string.Empty;
-            // wsTupleError is dereferenced without a null check, so the caller must pass a
-            // non-null tuple.
-            bool ommitChangeStatus = wsTupleError.Item1 == OMMIT_CHANGE_STATUS_RESULT;
+            // wsTupleError is null when the first status send returned nothing; the
+            // proof-of-delivery status is then not sent.
+            bool ommitChangeStatus = wsTupleError?.Item1 == OMMIT_CHANGE_STATUS_RESULT;
             // The proof-of-delivery status is sent only when the first status send had no network
             // error, no outstanding payment, and no "Ommit" reply.
-            if (imagesSent && !wsTupleError.Item2 && !isPaymentOutstandingError && !ommitChangeStatus)
+            if (imagesSent && wsTupleError != null && !wsTupleError.Item2 && !isPaymentOutstandingError && !ommitChangeStatus)
             {
                 wsTupleError = await SendOrderStatus(orderPOD, orderConfirmation, false, changeAlreadyAsked: true);
                 // Unlike the first send, only a network error message is returned here. A server
@@ -351,6 +352,10 @@ namespace Brironix.VelroDex.Delivery.Objects
             catch (AggregateException ex)
             {
                 await Alert.DisplayToastMessage(ex.Flatten().GetExceptionMessage());
+            }
+            catch (Exception ex)
+            {
+                await Alert.DisplayToastMessage(ex.Message);
             }
             return false;
         }
@@ -761,14 +766,14 @@ namespace Brironix.VelroDex.Delivery.Objects
                 }
                 catch (Exception ex)
                 {
-                    // Only a WebException gives false, which callers read as a send failure. Any
-                    // other exception also gives true.
+                    // A WebException gives false, which callers read as a send failure. Any
+                    // other exception also gives false.
                     if (ex is WebException)
                     {
                         return false;
                     }
                 }
-                return true;
+                return false;
 
             });
         }
