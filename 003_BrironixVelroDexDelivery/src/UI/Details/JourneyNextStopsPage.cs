@@ -157,7 +157,7 @@ namespace Brironix.VelroDex.Delivery.UI.Details
             }
             finally
             {
-                await SetProcessingAsync(true);
+                await SetProcessingAsync(false);
             }
         }
 
@@ -203,7 +203,9 @@ namespace Brironix.VelroDex.Delivery.UI.Details
                     // the page is popped.
                     if (await Alert.DisplayAlertPrompt("Unsaved Changes", "There are unsaved changes. Do you want to save them before exiting?", "Yes", "No"))
                     {
-                        OnSaveButtonClicked(this, new EventArgs());
+                        // Update status of the transaction and the order of the stops before leaving
+                        await DeliveryApp.Instance.JourneyAwareContext.UpdateTransactionStatus(TransactionsToUpdate());
+                        await DeliveryApp.Instance.JourneyAwareContext.UpdateStopsOrder(StopsToUpdate);
                     }
                 }
 
