@@ -233,9 +233,9 @@ namespace Brironix.VelroDex.Delivery.UI
                     ? new SalesOrderStatus(isVisible, Order.MarkAsDelivered.HasValue && Order.MarkAsDelivered.Value)
                     : new SalesOrderStatus();
 
-                // Image is read here without the null check used above, so a missing stored image
-                // fails at this line. The note is fetched by blocking on Result.
-                MobileNote = velroDexDeliveryLocalDB.GetNote(Image.MobileNoteID).Result;
+                // The note is fetched only when the stored image was found, by blocking on Result.
+                if (Image != null)
+                    MobileNote = velroDexDeliveryLocalDB.GetNote(Image.MobileNoteID).Result;
                 SetTextNotesButton(addNotes);
             }
             else
@@ -500,9 +500,8 @@ namespace Brironix.VelroDex.Delivery.UI
 
                 if (IsUpdate)
                 {
-                    // Text is trimmed before the emptiness test, so a name of only spaces counts
-                    // as missing; this assumes the entry text is never null.
-                    if (isSignature && app.IsSigneeNameMandatory && String.IsNullOrEmpty(signeeNameEntry.Text.Trim()))
+                    // A null name or a name of only spaces counts as missing.
+                    if (isSignature && app.IsSigneeNameMandatory && String.IsNullOrWhiteSpace(signeeNameEntry.Text))
                     {
                         Processing = false;
                         await Alert.DisplayCustomAlert(REQUIRED_SIGNEE_NAME, ENTER_SIGNEE_NAME, "OK");
