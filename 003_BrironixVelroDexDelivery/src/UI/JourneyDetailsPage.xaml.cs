@@ -64,12 +64,31 @@ namespace Brironix.VelroDex.Delivery.UI
             localDB = new VelroDexDeliveryLocalDB();           
 
             ValidateOnlineButtons();
+            RegisterPickerHandlers();
+        }
+
+        private void OnConnectivityChanged(object sender, ConnectivityChangedEventArgs e)
+        {
+            ValidateOnlineButtons();
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
             // The handler runs again whenever connectivity changes, so the buttons follow the
-            // network state for as long as the page is subscribed.
-            Connectivity.ConnectivityChanged += (s, e) =>
-            {
-                ValidateOnlineButtons();
-            };
+            // network state while the page is shown; a change made while it was hidden is read here.
+            ValidateOnlineButtons();
+            Connectivity.ConnectivityChanged += OnConnectivityChanged;
+        }
+
+        protected override void OnDisappearing()
+        {
+            Connectivity.ConnectivityChanged -= OnConnectivityChanged;
+            base.OnDisappearing();
+        }
+
+        private void RegisterPickerHandlers()
+        {
 
            
 
@@ -79,11 +98,11 @@ namespace Brironix.VelroDex.Delivery.UI
                 {
                     // The picker only completes a pending wait; if no wait was started, the null
                     // check makes the event a no-op.
-                    completionSource?.SetResult(false);
+                    completionSource?.TrySetResult(false);
                 }
                 catch (Exception ex)
                 {
-                    completionSource?.SetException(ex);
+                    completionSource?.TrySetException(ex);
                 }
             };
 
@@ -93,11 +112,11 @@ namespace Brironix.VelroDex.Delivery.UI
                 {
                     // A changed time completes the wait with true, while cancelling the picker
                     // completes it with false.
-                    completionSource?.SetResult(true);
+                    completionSource?.TrySetResult(true);
                 }
                 catch (Exception exc)
                 {
-                    completionSource?.SetException(exc);
+                    completionSource?.TrySetException(exc);
                 }
             };
         }
