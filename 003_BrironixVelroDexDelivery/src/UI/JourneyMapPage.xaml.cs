@@ -2,6 +2,7 @@ using Brironix.VelroDex.Common.Objects;
 using Brironix.VelroDex.Common.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
@@ -47,6 +48,8 @@ namespace Brironix.VelroDex.Delivery.UI
 							launchApp = false;
 						}
 
+						url = e.Url;
+
 						webView.Source = e.Url;						
 					}
 				};				
@@ -85,12 +88,13 @@ namespace Brironix.VelroDex.Delivery.UI
 			// Coordinates are used only when the option is on and the longitude is non-null and
 			// non-zero; otherwise the address is URL-encoded with line breaks flattened to spaces,
 			// e.g. "51.5,-0.12" or "1+High+St".
-			var locations = stops.Select(s => useCoordinates && s.Longitude != null && s.Longitude != 0 ? String.Format("{0},{1}", s.Latitude, s.Longitude) : WebUtility.UrlEncode(s.Address?.Replace(Environment.NewLine, " ").Trim()));
+			var locations = (stops ?? new List<MobileJourneyStop>()).Select(s => useCoordinates && s.Longitude != null && s.Longitude != 0 ? String.Format(CultureInfo.InvariantCulture, "{0},{1}", s.Latitude, s.Longitude) : WebUtility.UrlEncode(s.Address?.Replace(Environment.NewLine, " ").Trim()));
 			var destinations = string.Join("/", locations);
 			
-			// Builds current position then each stop as path segments, e.g. BASE_URL +
+			// Builds current position (empty when unknown) then each stop as path segments, e.g. BASE_URL +
 			// "51.5,-0.1/52.0,-1.2/1+High+St".
-			var result = $"{BASE_URL}{location.Latitude},{location.Longitude}/{destinations}";
+			var origin = location == null ? string.Empty : String.Format(CultureInfo.InvariantCulture, "{0},{1}", location.Latitude, location.Longitude);
+			var result = $"{BASE_URL}{origin}/{destinations}";
 
 			return result;
 		}
@@ -99,7 +103,7 @@ namespace Brironix.VelroDex.Delivery.UI
         {
 			bool useCoordinates = DeliveryApp.Instance.PassAddressCoordinatesForInternetMapping && stop.Longitude != null && stop.Longitude != 0;
 
-			return new Placemark { Thoroughfare = useCoordinates ? $"{stop.Latitude},{stop.Longitude}" : stop.Address };
+			return new Placemark { Thoroughfare = useCoordinates ? String.Format(CultureInfo.InvariantCulture, "{0},{1}", stop.Latitude, stop.Longitude) : stop.Address };
 		}
 
 		public static async Task<string> GetStopURL(MobileJourneyStop stop)
