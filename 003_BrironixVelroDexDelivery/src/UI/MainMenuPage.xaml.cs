@@ -173,6 +173,10 @@ namespace Brironix.VelroDex.Delivery.UI
                         await PushOnNavigation(new TodaysJourneysPage(journeysAssignedToDriver));
                     }
                 }
+                catch (Exception ex)
+                {
+                    Contract.Ensures(ex != null);
+                }
                 finally
                 {
                     // The flag is cleared even if the request fails, so the today's-journeys page
@@ -338,7 +342,7 @@ namespace Brironix.VelroDex.Delivery.UI
                     if (app.AllowJourneyAware && app.IsStandaloneJourneyPlannerFunctionality)
                     {
                         var driverJourneys = await journeyService.GetMobileJourneyByUserId(Session.UserID);
-                        journeysAssignedToDriver = (List<MobileJourneyHeader>)driverJourneys;
+                        journeysAssignedToDriver = ((List<MobileJourneyHeader>)driverJourneys).Where(j => !j.Deleted).ToList();
                         if (journeysAssignedToDriver.Any())
                         {
                             nextPage = new TodaysJourneysPage(journeysAssignedToDriver);
