@@ -105,9 +105,10 @@ namespace Brironix.VelroDex.Delivery.UI
             deliveryApp.AllowJourneyAware = journeyAwareSwitch.IsToggled;
             deliveryApp.UseVelrodexCamera = (cameraPicker.SelectedIndex == 1);
             deliveryApp.SavePhoto = savePhotosSwitch.IsToggled;
-            // Stores only the number, e.g. "6 MP" becomes "6". Assumes a size is selected;
-            // SelectedItem is null when nothing is.
-            deliveryApp.PhotoSizeInMP = RemoveMegaPixelsFormat(photoSizePicker.SelectedItem.ToString());
+            // Stores only the number, e.g. "6 MP" becomes "6". When no size is selected,
+            // SelectedItem is null and the stored value is kept.
+            if (photoSizePicker.SelectedItem != null)
+                deliveryApp.PhotoSizeInMP = RemoveMegaPixelsFormat(photoSizePicker.SelectedItem.ToString());
 
             // Runs after AllowJourneyAware has been written, so it reads the new value: a journey
             // in progress plus the option now off means the stored journey is removed. A null
