@@ -215,6 +215,12 @@ namespace Brironix.VelroDex.Delivery.UI
         OrderNumberStatus.SelectAllOnFocus(true);
       }
       // The monitor runs only while the page is visible and is stopped in OnDisappearing.
+      DetachMonitorHandlers();
+      locationServicesMonitor.LocationChanged += OnLocationChanged;
+      locationServicesMonitor.LocationServicesDisabled += OnLocationServicesDisabled;
+      locationServicesMonitor.GpsSignalLost += OnGpsSignalLost;
+      locationServicesMonitor.AuthorizationDenied += OnAuthorizationDenied;
+      locationServicesMonitor.GpsNotDetected += OnGpsNotDetected;
       locationServicesMonitor.Start();
 
       if (IsUpdate)
@@ -228,7 +234,17 @@ namespace Brironix.VelroDex.Delivery.UI
     protected override void OnDisappearing()
     {
       locationServicesMonitor.Stop();
+      DetachMonitorHandlers();
       base.OnDisappearing();
+    }
+
+    private void DetachMonitorHandlers()
+    {
+      locationServicesMonitor.LocationChanged -= OnLocationChanged;
+      locationServicesMonitor.LocationServicesDisabled -= OnLocationServicesDisabled;
+      locationServicesMonitor.GpsSignalLost -= OnGpsSignalLost;
+      locationServicesMonitor.AuthorizationDenied -= OnAuthorizationDenied;
+      locationServicesMonitor.GpsNotDetected -= OnGpsNotDetected;
     }
 
     private async void OnSetButtonClicked(object sender, System.EventArgs args)
@@ -307,7 +323,7 @@ namespace Brironix.VelroDex.Delivery.UI
               }
 
               // An empty reply throws no exception and clears nothing, but the page still closes.
-              if (responseString.Trim().ToUpper() == "OK")
+              if (responseString?.Trim().ToUpper() == "OK")
               {
                   //Set document type and number to blank
                   app.ExecuteIfClearTransactionIsAllowed(() => { app.DocumentType = -1; });
