@@ -252,9 +252,8 @@ namespace Brironix.VelroDex.WebServices
                 }).ContinueWith((previousTask) =>
                 {
                     // Every non-timeout exception, including NetworkConnectivityException when
-                    // offline, ends up here as a 503. Only its type survives: a new instance is
-                    // built with Activator, which needs a public parameterless constructor on that
-                    // type. The original message and stack are not carried over.
+                    // offline, ends up here as a 503. The original exception is carried as the
+                    // inner exception, under its type name.
                     if (previousTask.IsFaulted)
                     {
                         // A full collection is queued on the UI thread and not awaited, so the 503
@@ -266,7 +265,7 @@ namespace Brironix.VelroDex.WebServices
                             GC.Collect();
                         });
 
-                        return new ServiceResponse<TType>(HttpStatusCode.ServiceUnavailable, HttpStatusCode.ServiceUnavailable.ToString(), new VelroDexRemoteException(HttpStatusCode.ServiceUnavailable.ToString(), new VelroDexException(exceptionType.Name, Activator.CreateInstance(exceptionType) as Exception)));
+                        return new ServiceResponse<TType>(HttpStatusCode.ServiceUnavailable, HttpStatusCode.ServiceUnavailable.ToString(), new VelroDexRemoteException(HttpStatusCode.ServiceUnavailable.ToString(), new VelroDexException(exceptionType.Name, previousTask.Exception.GetBaseException())));
                     }
 
                     var result = previousTask.Result;
