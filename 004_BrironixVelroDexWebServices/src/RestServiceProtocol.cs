@@ -272,7 +272,10 @@ namespace Brironix.VelroDex.WebServices
                     var attributes = methodInfo.GetCustomAttributes<WebTrackVersionCompatAttribute>();
 
                     if (!attributes.Any())
+                    {
                         ret_tcs.SetException(new NotImplementedException($" {nameof(WebTrackVersionCompatAttribute)} not found in method {methodInfo}"));
+                        return ret_tcs.Task;
+                    }
 
                     // Each attribute is registered with the application, so a version mismatch is
                     // recorded instead of surfacing as an error.
