@@ -30,7 +30,7 @@ namespace Brironix.VelroDex.WebServices
             // The parameters are sent as Base64 JSON in one query value so that nested criteria
             // fit in a GET request.
             var data = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
-            var queryStringParameter = string.Format("?importParamsJsonBase64={0}", data);
+            var queryStringParameter = string.Format("?importParamsJsonBase64={0}", Uri.EscapeDataString(data));
 
             var response = await GetAsync<List<StockCountData>>(queryStringParameter, false, false);
             return response.Response;
