@@ -80,13 +80,19 @@ namespace Brironix.VelroDex.WebServices
                     bool onlyNullReferenceExceptions = aggEx.InnerExceptions.All(x => x is NullReferenceException);
 
                     // If every inner exception is a NullReferenceException, the failure is
-                    // swallowed and whatever was collected so far is returned, possibly an empty
-                    // collection.
+                    // swallowed and the first search that completed with a match is used, in the
+                    // same priority order as above.
                     if (!onlyNullReferenceExceptions)
                     {
                         // Rethrowing the caught variable resets its stack trace, but the inner
                         // exceptions keep their own traces.
                         throw aggEx;
+                    }
+
+                    var firstFound = queryTasks.FirstOrDefault(t => t.Status == TaskStatus.RanToCompletion && t.Result != null && t.Result.Count > 0);
+                    if (firstFound != null)
+                    {
+                        products = firstFound.Result.Count == 1 ? new ObservableCollection<Product>(firstFound.Result) : firstFound.Result;
                     }
                 }
 
