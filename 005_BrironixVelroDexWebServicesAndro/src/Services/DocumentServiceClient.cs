@@ -39,19 +39,22 @@ namespace Brironix.VelroDex.WebServices.Android.Services
         }
         /// <summary>
         /// Holds the result message of the latest upload. It is shared across calls on this
-        /// instance, so concurrent uploads can overwrite each other's message.
+        /// instance and is written and read while the proxy is locked.
         /// </summary>
         private string codeResult = string.Empty;
         private delegate T RemoteMethodBody<T>();
 
         private T ApplyMethod<T>(string clientID, string token, int userID, RemoteMethodBody<T> f)
         {
-            service.AuthenticationHeaderValue = new DocumentService.AuthenticationHeader();
-            service.AuthenticationHeaderValue.ClientId = clientID;
-            service.AuthenticationHeaderValue.Token = new DocumentService.AuthenticationToken();
-            service.AuthenticationHeaderValue.Token.Value = token;
-            service.AuthenticationHeaderValue.UserId = userID;
-            return f();
+            lock (service)
+            {
+                service.AuthenticationHeaderValue = new DocumentService.AuthenticationHeader();
+                service.AuthenticationHeaderValue.ClientId = clientID;
+                service.AuthenticationHeaderValue.Token = new DocumentService.AuthenticationToken();
+                service.AuthenticationHeaderValue.Token.Value = token;
+                service.AuthenticationHeaderValue.UserId = userID;
+                return f();
+            }
         }
         /// <summary>
         /// Maps OK to "Ok" and Error to the server message. Any other result code gives an empty
@@ -86,12 +89,11 @@ namespace Brironix.VelroDex.WebServices.Android.Services
 
                     codeResult = this.GetFailureMessage(result);
                 };
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<string>(clientID, token, userID, () =>
                 {
                     task();
-                    return null;
+                    return codeResult;
                 });
-                return codeResult;
             });
         }
     }
