@@ -24,10 +24,12 @@ namespace Brironix.VelroDex.WebServices.Android.Services
     {
         /// <summary>
         /// One proxy instance is shared by every call. ApplyMethod rewrites its authentication
-        /// header each time, so two calls running at once on the same client can overwrite each
-        /// other's header before the request is sent.
+        /// header each time and holds a lock until the call completes, so calls on the same
+        /// client run one at a time.
         /// </summary>
         PickingService.PickingService service;
+
+        private readonly object serviceLock = new object();
 
         public string DataSource
         {
@@ -67,14 +69,17 @@ namespace Brironix.VelroDex.WebServices.Android.Services
         {
             // A new header object is built on every call, so no client, token or user value is
             // carried over from an earlier call.
-            this.service.AuthenticationHeaderValue = new PickingService.AuthenticationHeader();
-            this.service.AuthenticationHeaderValue.ClientId = clientID;
-            this.service.AuthenticationHeaderValue.Token = new PickingService.AuthenticationToken();
-            this.service.AuthenticationHeaderValue.Token.Value = token;
-            this.service.AuthenticationHeaderValue.UserId = userID;
+            lock (serviceLock)
+            {
+                this.service.AuthenticationHeaderValue = new PickingService.AuthenticationHeader();
+                this.service.AuthenticationHeaderValue.ClientId = clientID;
+                this.service.AuthenticationHeaderValue.Token = new PickingService.AuthenticationToken();
+                this.service.AuthenticationHeaderValue.Token.Value = token;
+                this.service.AuthenticationHeaderValue.UserId = userID;
 
-            // apply the method
-            return f();
+                // apply the method
+                return f();
+            }
         }
 
         public Task<WebServiceCallResult<Dictionary<int, string>>> GetPickingZones(string clientID, string token, int userID, int branchID)
