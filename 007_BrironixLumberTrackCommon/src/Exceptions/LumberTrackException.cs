@@ -14,14 +14,14 @@ namespace Brironix.LumberTrack.Common.Exceptions
 		}
 
 		/// <summary>
-		/// Chains to the parameterless constructor, so the message and inner exception given here
-		/// are not kept.
+		/// Chains to the base constructor, so the message and inner exception given here
+		/// are kept.
 		/// </summary>
-		public LumberTrackException(string message) : this()
+		public LumberTrackException(string message) : base(message)
 		{
 		}
 
-		public LumberTrackException(string message, Exception innerException): this()
+		public LumberTrackException(string message, Exception innerException): base(message, innerException)
 		{
 		}
 
