@@ -103,22 +103,22 @@ namespace Brironix.LumberTrack.Common.ORM
 
         /// <summary>
         /// BF 120 with Deduct 20 and a method other than "0" gives Net 100. Values with a
-        /// fractional part fail int.TryParse and count as 0. So BF 120.5 gives 0, and Deduct 20.5
-        /// leaves Net at 120.
+        /// fractional part are truncated to whole numbers. So BF 120.5 gives 120, and Deduct 20.5
+        /// with BF 120 gives Net 100.
         /// </summary>
         public Int32 CalculateNet()
         {
             int bruto = 0;
-            bruto = ((int.TryParse(BF.ToString(), out bruto)) ? bruto : 0);
+            bruto = ((int.TryParse(decimal.Truncate(BF).ToString(), out bruto)) ? bruto : 0);
 
             try
             {
                 if (this.Deduct > 0m && DeductMethod != "0")
                 {
                     int deduct = 0;
-                    deduct = ((int.TryParse(this.Deduct.ToString(), out deduct)) ? deduct : 0);
+                    deduct = ((int.TryParse(decimal.Truncate(this.Deduct).ToString(), out deduct)) ? deduct : 0);
                     int brutoSG = 0;
-                    brutoSG = ((int.TryParse(BF.ToString(), out brutoSG)) ? brutoSG : 0);
+                    brutoSG = ((int.TryParse(decimal.Truncate(BF).ToString(), out brutoSG)) ? brutoSG : 0);
                     // A negative result is possible when Deduct is larger than BF.
                     return (brutoSG > 0.0m) ? (brutoSG - deduct) : bruto;
                 }
