@@ -6,7 +6,7 @@ namespace Brironix.LumberTrack.Common.ORM
     /// PropertyChanged fires only when a value changes. The names are literal strings, so a renamed
     /// property must update its string as well.
     /// </summary>
-    public class Shipments
+    public class Shipments : INotifyPropertyChanged
     {
         int shpnum;
         int ordnum;
