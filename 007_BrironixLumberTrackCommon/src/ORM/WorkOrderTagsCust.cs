@@ -6,7 +6,7 @@ namespace Brironix.LumberTrack.Common.ORM
     /// Row bound to the work-order list. Each property raises PropertyChanged only on a real
     /// change, using a literal name.
     /// </summary>
-    public class WorkOrderTagsCust
+    public class WorkOrderTagsCust : INotifyPropertyChanged
     {
         #region private fields
 
