@@ -379,8 +379,10 @@ namespace Brironix.LumberTrack.Common.Utils
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(Url));
                 request.Method = "GET";
-                var response = request.GetResponseAsync().Result as HttpWebResponse;
-                return (int)response.StatusCode == 200;
+                using (var response = request.GetResponseAsync().Result as HttpWebResponse)
+                {
+                    return (int)response.StatusCode == 200;
+                }
             });
         }
 
