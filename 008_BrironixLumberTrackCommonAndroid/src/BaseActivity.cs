@@ -347,14 +347,11 @@ namespace Brironix.LumberTrack.Common.Android
                             try
                             {
                                 visualElement.Element.TextColor = Xamarin.Forms.Color.FromHex(Application.Current.Resources["epiColor-orange1"].ToString());
+                                visualElement.Element.TextColor = textColor;
                             }
                             catch (InvalidOperationException)
                             {
                                 visualElement.Element.Scale = 1;
-                            }
-                            finally
-                            {
-                                visualElement.Element.TextColor = textColor;
                             }
                         });
                     }
