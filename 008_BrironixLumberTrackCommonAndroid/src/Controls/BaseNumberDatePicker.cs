@@ -1,4 +1,5 @@
 using Android.Content;
+using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Brironix.LumberTrack.Common.UI.Converters;
@@ -58,10 +59,10 @@ namespace Brironix.LumberTrack.Common.Android.Controls
                 var converter = new TextFontSizeScreenConverter();
                 // The size goes through a text round trip because the converter takes and returns
                 // objects; parsing depends on the current culture's number format.
-                textView.TextSize = float.Parse(converter.Convert(double.Parse(textView.TextSize.ToString()), 
+                textView.SetTextSize(ComplexUnitType.Px, float.Parse(converter.Convert(double.Parse(textView.TextSize.ToString()), 
                                                 typeof(double), 
                                                 true, 
-                                                null).ToString());
+                                                null).ToString()));
             }
         }
     }
