@@ -27,8 +27,9 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
             if (e.OldElement != null)
             {
-                hhDatePicker.OnPickerDialog -= DatePicker_OnPickerDialog;
-                hhDatePicker.PropertyChanged -= OnHHDatePickerPropertyChanged;
+                var oldPicker = e.OldElement as HHDatePicker;
+                oldPicker.OnPickerDialog -= DatePicker_OnPickerDialog;
+                oldPicker.PropertyChanged -= OnHHDatePickerPropertyChanged;
             }
 
             if (e.NewElement != null)
