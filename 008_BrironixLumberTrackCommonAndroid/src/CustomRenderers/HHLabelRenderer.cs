@@ -34,8 +34,8 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             base.OnElementChanged(e);
             if (e.OldElement != null)
             {
-                ((LView)Element).Focused -= OnFocused;
-                ((LView)Element).Unfocused -= OnFocused;
+                e.OldElement.Focused -= OnFocused;
+                e.OldElement.Unfocused -= OnFocused;
                 Control.Click -= OnClicked;
             }
 
