@@ -71,7 +71,10 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             // Builds a throwaway renderer only to reach the action bar views of the current
             // activity.
             var actionBarContainerView = new HHTabbedPageRenderer(Xamarin.Forms.Forms.Context);
-            return actionBarContainerView.ActionBarContainerView;
+            var containerView = actionBarContainerView.ActionBarContainerView;
+            actionBarContainerView.activity.TouchModeChanged -= actionBarContainerView.OnTouchModeChanged;
+            actionBarContainerView.ActionBarView.GetChildAt(0).LayoutChange -= actionBarContainerView.OnLayoutChanged;
+            return containerView;
         }
 
         public HHTabbedPageRenderer(Context context) : base(context)
