@@ -62,10 +62,10 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
                 newTextField = new HHTimePicker();
             }
             editListener = new EditOnClickTimePickerListener(PickerText);
-            // Picks from this listener reach TimePickedNative, but the listener installed on the
-            // next line is a separate instance with no subscriber.
+            // Picks from this listener reach TimePickedNative; it is the listener installed on the
+            // next line.
             editListener.TimePickedListener += EditListener_TimePickedListener;
-            this.PickerText.SetOnClickListener(new EditOnClickTimePickerListener(PickerText));
+            this.PickerText.SetOnClickListener(editListener);
         }
         
         private void EditListener_TimePickedListener(object sender, string e)
