@@ -112,15 +112,15 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             }
         }
         /// <summary>
-        /// With nothing selected, the first item is selected. First throws on an empty ItemsSource,
-        /// and a null ItemsSource leaves the selection null. Focus is then taken even in touch
+        /// With nothing selected, the first item is selected. An empty or null ItemsSource
+        /// leaves the selection null. Focus is then taken even in touch
         /// mode, and the list scrolls to the selected row.
         /// </summary>
         private void OnFocusRequested(object sender, EventArgs e)
         {
             if (Element.SelectedItem == null)
             {
-                Element.SelectedItem = Element.ItemsSource?.Cast<object>().First();
+                Element.SelectedItem = Element.ItemsSource?.Cast<object>().FirstOrDefault();
             }
             Control.RequestFocusFromTouch();
             var index = Element.GetSelectedItemIndex();
