@@ -20,6 +20,15 @@ namespace SignaturePad
         public float StrokeWidth { get; set; } = 2f;
         public bool IsBlank => strokes.Count == 0;
         public PointF[] Points => strokes.SelectMany(s => s).ToArray();
+        // As SignaturePad's LoadPoints: PointF.Empty separates the strokes; no points keeps the pad as it is.
+        public void LoadPoints(PointF[] points)
+        {
+            if (points == null || points.Length == 0) return;
+            strokes.Clear();
+            strokes.Add(new List<PointF>());
+            foreach (var p in points) if (p.IsEmpty) strokes.Add(new List<PointF>()); else strokes.Last().Add(p);
+            strokes.RemoveAll(s => s.Count == 0);
+        }
 
         // A finger down starts a stroke; moving and lifting it add points to that stroke.
         public override bool OnTouchEvent(MotionEvent e)

@@ -62,7 +62,9 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
         private void SignatureLayout_OnImageLoaded(object sender, string e)
         {
-            ByteArrayToObject(Convert.FromBase64String(e));
+            var points = ByteArrayToObject(Convert.FromBase64String(e)) as System.Drawing.PointF[];
+            if (points != null && signature != null)
+                signature.LoadPoints(points);
         }
 
         public static object ByteArrayToObject(byte[] arrBytes)
