@@ -41,9 +41,8 @@ namespace Brironix.LumberTrack.Common.Android.Data
 
         public void Logoff()
         {
-            // The password is set to empty rather than null, so LoggedIn will not reload it;
-            // CheckPassword reloads it only on the next logon attempt.
-            m_cachedPassword = String.Empty;
+            // The password is set to null, so LoggedIn or CheckPassword reloads it on next use.
+            m_cachedPassword = null;
             m_loggedOn = false;
         }
 
