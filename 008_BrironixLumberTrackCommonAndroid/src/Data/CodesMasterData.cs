@@ -61,13 +61,13 @@ namespace Brironix.LumberTrack.Common.Android.Data
 			cmdupd.Parameters.Add("@p2", DbType.String).SourceColumn = "Code";
 			cmdupd.Parameters.Add("@p3", DbType.String).SourceColumn = "Val";
 			cmdupd.Parameters.Add("@p4", DbType.String).SourceColumn = "Sequence";
-			cmdupd.Parameters.Add("@p5", DbType.String).SourceColumn = "Prefix";
-			cmdupd.Parameters.Add("@p6", DbType.String).SourceColumn = "Code";
+			cmdupd.Parameters.Add(new SqliteParameter("@p5", DbType.String) { SourceColumn = "Prefix", SourceVersion = DataRowVersion.Original });
+			cmdupd.Parameters.Add(new SqliteParameter("@p6", DbType.String) { SourceColumn = "Code", SourceVersion = DataRowVersion.Original });
 			// @p7 and @p9 are the "is null" flags that go with the Val and Sequence comparisons.
-			cmdupd.Parameters.Add("@p7", DbType.Int32).SourceColumn = "Val";
-			cmdupd.Parameters.Add("@p8", DbType.String).SourceColumn = "Val";
-			cmdupd.Parameters.Add("@p9", DbType.String).SourceColumn = "Sequence";
-			cmdupd.Parameters.Add("@p10", DbType.String).SourceColumn = "Sequence";
+			cmdupd.Parameters.Add(new SqliteParameter("@p7", DbType.Int32) { SourceColumn = "Val", SourceVersion = DataRowVersion.Original, SourceColumnNullMapping = true });
+			cmdupd.Parameters.Add(new SqliteParameter("@p8", DbType.String) { SourceColumn = "Val", SourceVersion = DataRowVersion.Original });
+			cmdupd.Parameters.Add(new SqliteParameter("@p9", DbType.Int32) { SourceColumn = "Sequence", SourceVersion = DataRowVersion.Original, SourceColumnNullMapping = true });
+			cmdupd.Parameters.Add(new SqliteParameter("@p10", DbType.String) { SourceColumn = "Sequence", SourceVersion = DataRowVersion.Original });
 			m_daDetails.UpdateCommand = cmdupd;
 			
 
