@@ -193,7 +193,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
             }
             catch (Exception ex)
             {
-                LocalData.RollbackTransaction();
+                if (m_objSqlCeTransaction != null) LocalData.RollbackTransaction();
 #pragma warning disable 4014
                 MessageBox.Show(ex.Message, "Error creating Database", MessageBoxButtons.OK,
                     Application.Current.MainPage);
@@ -204,7 +204,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
                 //On any failures make sure no database remains
                 if (blnCreated == false)
                 {
-                    Connection.Close();
+                    Connection?.Close();
                     File.Delete(m_Configuration.DBFullPath);
                 }
             }
@@ -227,37 +227,37 @@ namespace Brironix.LumberTrack.Common.Android.Data
 
         /// <summary>
         /// The whole upgrade runs in one transaction, so a partial schema change is rolled back.
-        /// Only SqlException is wrapped; other exceptions propagate with the transaction still
+        /// Only SqliteException is wrapped; other exceptions propagate with the transaction still
         /// open.
         /// </summary>
         public static void UpgradeDatabase(SchemaUpgrader upgrader)
         {
             try
             {
-                LocalData.BeginTransaction();
-
                 object currentVersion = LocalData.GetField("SELECT Version FROM Version WHERE IsCurrent = '1'");
+
+                LocalData.BeginTransaction();
 
                 upgrader.UpdateSchema(currentVersion.ToString(), Transaction);
 
                 LocalData.CommitTransaction();
             }
-            catch (System.Data.SqlClient.SqlException sqlError)
+            catch (SqliteException sqlError)
             {
-                LocalData.RollbackTransaction();
+                if (m_objSqlCeTransaction != null) LocalData.RollbackTransaction();
                 throw new Exception("Failed to update the database schema.", sqlError);
             }
         }
 
         public static string BackupAndDelete()
         {
-            string strDBpath = Global.AppPath + "\\" + m_Configuration.DBFile;
+            string strDBpath = Path.Combine(Global.AppPath, m_Configuration.DBFile);
             // The name is built from date parts without padding. For example, 2024-01-02 03:04:05
             // gives "202412345" followed by the file name, so different times can produce the same
             // name.
-            string strDBbackuppath = Global.AppPath + "\\" + DateTime.Now.Year + DateTime.Now.Month +
+            string strDBbackuppath = Path.Combine(Global.AppPath, DateTime.Now.Year.ToString() + DateTime.Now.Month +
                                      DateTime.Now.Day + DateTime.Now.Hour
-                                     + DateTime.Now.Minute + DateTime.Now.Second + m_Configuration.DBFile + ".BAK";
+                                     + DateTime.Now.Minute + DateTime.Now.Second + m_Configuration.DBFile + ".BAK");
             // This moves the file rather than copying it, so the database file no longer exists at
             // its original path afterward.
             File.Move(strDBpath, strDBbackuppath);
@@ -271,9 +271,8 @@ namespace Brironix.LumberTrack.Common.Android.Data
         public static string Backup()
         {
             string strDBpath = m_Configuration.DBFullPath;
-            string strDBbackuppath = m_Configuration.DBPath + "\\" + DateTime.Now.Year +
-                                     DateTime.Now.Month + DateTime.Now.Day + DateTime.Now.Hour
-                                     + DateTime.Now.Minute + DateTime.Now.Second + m_Configuration.DBFile + ".BAK";
+            string strDBbackuppath = Path.Combine(m_Configuration.DBPath,
+                                     DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture) + m_Configuration.DBFile + ".BAK");
             // File.Copy throws if a backup with the same name already exists, such as two backups
             // in the same second.
             File.Copy(strDBpath, strDBbackuppath);
