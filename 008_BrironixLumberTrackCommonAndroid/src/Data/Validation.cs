@@ -289,7 +289,7 @@ namespace Brironix.LumberTrack.Common.Android.Data
           // Validate differently depending on control type.
           if (Control is Entry)
           {
-            lstrValue=((Entry)Control).Text;
+            lstrValue=((Entry)Control).Text ?? String.Empty;
           }
 
                     bool lblnValid = lRuleMethod.Valid(lstrValue);
