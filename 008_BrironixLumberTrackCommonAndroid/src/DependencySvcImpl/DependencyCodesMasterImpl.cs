@@ -439,7 +439,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                     {
                         while (dr.Read())
                         {
-                            string strVal = (string)dr["Val"];
+                            string strVal = dr["Val"].ToString();
                             if (!string.IsNullOrEmpty((strVal).ToString()))
                                 strDefValue = strVal;
 
@@ -1020,7 +1020,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 if (!string.IsNullOrEmpty((sVal).ToString()))
                                     strDefValue = sVal;
 
@@ -1047,7 +1047,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 if (!string.IsNullOrEmpty((sVal).ToString()))
                                     strDefValue = sVal;
                             }
@@ -1075,7 +1075,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 if (!string.IsNullOrEmpty((sVal).ToString()))
                                     strDefValue = sVal;
                             }
@@ -1123,7 +1123,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 if (!string.IsNullOrEmpty((sVal).ToString()))
                                     strDefValue = sVal;
                             }
@@ -1151,7 +1151,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 if (!string.IsNullOrEmpty((sVal).ToString()))
                                     strDefValue = sVal;
                             }
@@ -1250,7 +1250,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 string code = (string)dr["Code"];
                                 truckers.Add(new KeyValuePair<string, string>(code, sVal));
                             }
@@ -1311,7 +1311,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 string code = (string)dr["Code"];
                                 locations.Add(new KeyValuePair<string, string>(code, sVal));
                             }
@@ -1340,7 +1340,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 string code = (string)dr["Code"];
                                 locations.Add(new KeyValuePair<string, string>(code, sVal));
                             }
@@ -1369,7 +1369,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                         {
                             while (dr.Read())
                             {
-                                string sVal = (string)dr["Val"];
+                                string sVal = dr["Val"].ToString();
                                 string code = (string)dr["Code"];
                                 locations.Add(new KeyValuePair<string, string>(code, sVal));
                             }
