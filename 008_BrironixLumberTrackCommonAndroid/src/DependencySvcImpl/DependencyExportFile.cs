@@ -313,7 +313,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                 foreach (BatchPhysicalCountTagsProducts t in TagsList)
                                 {
                                     // The Wi-Fi check is made per row. Rows are added only while
-                                    // connected, but the send below runs on every pass.
+                                    // connected, and the send below runs once after the loop.
                                     if (this.currentApp.Session.IsWifiConnected)
                                     {
                                         if (pcOption == "NonTag")
@@ -339,9 +339,12 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                         retVal = string.Empty;
                                     }
 
-                                    // This send runs once per row with the rows gathered so far,
-                                    // and blocks on Result. The value returned is the one from the
-                                    // last pass.
+                                }
+
+                                // This send runs once with all rows gathered, only while Wi-Fi is
+                                // connected, and blocks on Result.
+                                if (this.currentApp.Session.IsWifiConnected)
+                                {
                                     retVal = this.SendFileOfflineService(sb, "PICKING-PHC", fileName).Result;
                                 }
                             }
@@ -806,7 +809,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                                                             // "5/03/2021 10:00" gives "05/03/2021". Values with
                                                                             // any other shape keep just their first 10
                                                                             // characters.
-                                                                            var splited = dSegDef.FieldValue.Substring(0, 10).Split('/', StringSplitOptions.None);
+                                                                            var splited = dSegDef.FieldValue.Substring(0, Math.Min(10, dSegDef.FieldValue.Length)).Split('/', StringSplitOptions.None);
                                                                             if (splited.Length == 3)
                                                                             {
                                                                                 if (splited[0].Length == 1)
@@ -818,7 +821,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                                                             }
                                                                             else
                                                                             {
-                                                                                dSegDef.FieldValue = dSegDef.FieldValue.Substring(0, 10);
+                                                                                dSegDef.FieldValue = dSegDef.FieldValue.Substring(0, Math.Min(10, dSegDef.FieldValue.Length));
                                                                             }
                                                                         }
 
