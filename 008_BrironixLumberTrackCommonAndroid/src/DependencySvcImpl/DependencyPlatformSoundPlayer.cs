@@ -42,7 +42,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 
       public void PlayAudioFile(string fileName)
       {
-         using (var player = new MediaPlayer())
+         var player = new MediaPlayer();
          {
             var fd = global::Android.App.Application.Context.Assets.OpenFd(fileName);
             player.SetDataSource(fd.FileDescriptor, fd.StartOffset, fd.Length);
