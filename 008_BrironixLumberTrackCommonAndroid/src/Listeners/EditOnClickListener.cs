@@ -59,8 +59,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
 
         private void EditOnClickListener_Click(object sender, EventArgs e)
         {
-            // Formatting and re-parsing drops the time of day from the picker value.
-            dateVal = Convert.ToDateTime(pickerDialog.DatePicker.DateTime.ToString("MM/dd/yyyy"));
+            // Date drops the time of day from the picker value.
+            dateVal = pickerDialog.DatePicker.DateTime.Date;
             this.DatePickedListener?.Invoke(this, dateVal);
             pickerDialog.Dismiss();
         }
@@ -74,7 +74,7 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
         private void PickerDialog_KeyPress(object sender, DialogKeyEventArgs e)
         {
             View view = pickerDialog.CurrentFocus;
-            Color bufferColor = view.DrawingCacheBackgroundColor;
+            Color bufferColor = view?.DrawingCacheBackgroundColor ?? default(Color);
             if (view?.GetType() == typeof(global::Android.Widget.NumberPicker))
             {
                 if (e.KeyCode != Keycode.Back)
@@ -101,8 +101,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 if (view?.GetType() == typeof(Button))
                 {
                     Button b = (Button)view;
-                    // The Cancel button is recognised only by its label text.
-                    if (b.Text == "Cancel")
+                    // The Cancel button is recognised as the dialog's negative button.
+                    if (b.Equals(pickerDialog.GetButton((int)DialogButtonType.Negative)))
                     {
                         pickerDialog.DatePicker.DateTime = Convert.ToDateTime(editText.Text);
                         pickerDialog.Dismiss();
@@ -121,13 +121,13 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                     // Enter on a wheel restores its background and moves focus to the control
                     // below it.
                     view?.SetBackgroundColor(bufferColor);
-                    var pckr = (global::Android.Widget.NumberPicker)view;
+                    var pckr = view as global::Android.Widget.NumberPicker;
                     View nextView = view?.FocusSearch(FocusSearchDirection.Down);
                     nextView?.RequestFocus();
                 }
             }
             //DOWN
-            if (e.KeyCode == Keycode.DpadUp && e.Event.Action == KeyEventActions.Up)
+            if (e.KeyCode == Keycode.DpadUp && e.Event.Action == KeyEventActions.Up && picker != null)
             {
                 picker.Value = picker.Value - 1;
                 // The month wheel is zero-based (0..11), while DateTime months run 1..12, hence
@@ -138,7 +138,7 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 picker?.RequestFocus();
             }
             //UP
-            if (e.KeyCode == Keycode.DpadDown && e.Event.Action == KeyEventActions.Down)
+            if (e.KeyCode == Keycode.DpadDown && e.Event.Action == KeyEventActions.Down && picker != null)
             {
                 picker.Value = picker.Value + 1;
                 month = picker.Value;
@@ -212,6 +212,10 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 {
                     bufferToast.SetText(buffer);
                     bufferToast.Show();
+                }
+                if (picker == null)
+                {
+                    return;
                 }
                 ValuesList = new List<string>();
                 // The bounds are inclusive, so MaxValue itself is listed.
@@ -310,7 +314,7 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
             }
             if (picker.MaxValue == 2100)
             {
-                dateVal = new DateTime(picker.Value, dateVal.Month, dateVal.Day);
+                dateVal = new DateTime(picker.Value, dateVal.Month, System.Math.Min(dateVal.Day, DateTime.DaysInMonth(picker.Value, dateVal.Month)));
             }
         }
         public event EventHandler<DateTime> DatePickedListener;
