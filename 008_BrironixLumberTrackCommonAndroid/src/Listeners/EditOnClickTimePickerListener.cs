@@ -57,9 +57,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
         private void PickerDialog_KeyPress(object sender, DialogKeyEventArgs e)
         {
             View focusView = pickerDialog.CurrentFocus;
-            // focusView is dereferenced here before the null checks below, so those checks never
-            // guard this line.
-            global::Android.Graphics.Color bfcolor = focusView.DrawingCacheBackgroundColor;
+            // With no focused view the saved background color is the default value.
+            global::Android.Graphics.Color bfcolor = focusView != null ? focusView.DrawingCacheBackgroundColor : default(global::Android.Graphics.Color);
             // Only a focused NumberPicker refreshes picker and its range; any other focus keeps
             // the last spinner, so the Up, Down and typed-key branches need a spinner to have been
             // focused first.
@@ -102,20 +101,20 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 {
                     // Enter on a spinner moves focus to the right instead of confirming; only
                     // Enter on a button closes the dialog.
-                    View focus = focusView.FocusSearch(FocusSearchDirection.Right);
+                    View focus = focusView?.FocusSearch(FocusSearchDirection.Right);
                     focus?.RequestFocus();
                 }
 
             }
             // Up reacts on key release while Down reacts on key press, so each press steps once in
             // each direction.
-            if (e.KeyCode == Keycode.DpadUp && e.Event.Action == KeyEventActions.Up)
+            if (e.KeyCode == Keycode.DpadUp && e.Event.Action == KeyEventActions.Up && picker != null)
             {
                 picker.Value = picker.Value - 1;
                 SetDateValue();
                 picker?.RequestFocus();
             }
-            if (e.KeyCode == Keycode.DpadDown && e.Event.Action == KeyEventActions.Down)
+            if (e.KeyCode == Keycode.DpadDown && e.Event.Action == KeyEventActions.Down && picker != null)
             {
 
                 picker.Value = picker.Value + 1;
@@ -131,8 +130,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 }
                 else
                 {
-                    focusView.SetBackgroundColor(bfcolor);
-                    View focus = focusView.FocusSearch(FocusSearchDirection.Right);
+                    focusView?.SetBackgroundColor(bfcolor);
+                    View focus = focusView?.FocusSearch(FocusSearchDirection.Right);
                     focus?.SetBackgroundColor(global::Android.Graphics.Color.ParseColor(color));
                     focus?.RequestFocus();
                 }
@@ -146,8 +145,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 }
                 else
                 {
-                    focusView.SetBackgroundColor(bfcolor);
-                    View focus = focusView.FocusSearch(FocusSearchDirection.Left);
+                    focusView?.SetBackgroundColor(bfcolor);
+                    View focus = focusView?.FocusSearch(FocusSearchDirection.Left);
                     focus?.SetBackgroundColor(global::Android.Graphics.Color.ParseColor(color));
                     focus?.RequestFocus();
                 }
@@ -230,6 +229,7 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
         {
 
             DateTime now = new DateTime(1, 1, 1, e.HourOfDay, e.Minute, 0);
+            dayFormat = e.HourOfDay < 12 ? "AM" : "PM";
             this.editText.Text = now.ToString("hh:mm") + " " + dayFormat;
         }
 
