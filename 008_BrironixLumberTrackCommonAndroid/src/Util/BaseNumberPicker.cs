@@ -155,9 +155,9 @@ namespace Brironix.LumberTrack.Common.Android.Util
         /// </summary>
         private void OnValueChanted(object sender, ValueChangeEventArgs e)
         {
-            if (this.IsTruncatedValue() && this.TruncationEnabled)
+            if (this.DisplayValues != null && this.TruncationEnabled && this.IsTruncatedValue())
             {
-                MessageBox.Show(DisplayValues.ElementAt(e.NewVal), true, true);
+                MessageBox.Show(DisplayValues.ElementAt(e.NewVal - this.MinValue), true, true);
             }
         }
 
@@ -178,12 +178,12 @@ namespace Brironix.LumberTrack.Common.Android.Util
         }
 
         /// <summary>
-        /// Value is used directly as an index into DisplayValues, so the display values must
+        /// Value minus MinValue is used as an index into DisplayValues, so the display values must
         /// already be set.
         /// </summary>
         public bool IsTruncatedValue()
         {
-            return DisplayValues.ElementAt(this.Value).NeedTruncation(this.TruncatePosition);
+            return DisplayValues.ElementAt(this.Value - this.MinValue).NeedTruncation(this.TruncatePosition);
         }
 
         /// <summary>
