@@ -41,6 +41,11 @@ namespace Brironix.LumberTrack.Common.Android.Util
                     return;
                 }
 
+                if (intent == null || intent.Action != "android.net.conn.CONNECTIVITY_CHANGE")
+                {
+                    return;
+                }
+
                 ConnectivityManager connectivity =
                                 (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
                 NetworkInfo currentNetworkInfo = connectivity.ActiveNetworkInfo;
@@ -48,8 +53,15 @@ namespace Brironix.LumberTrack.Common.Android.Util
                 ISession session = ((ILumberTrackApp)Xamarin.Forms.Application.Current).Session;
 
                 firstTime = false;
-                // Starts a service with the same broadcast intent.
-                context.StartService(intent);
+                // Tries to start a service with the broadcast intent; a refusal is ignored, so the
+                // session update below still runs.
+                try
+                {
+                    context.StartService(intent);
+                }
+                catch (Exception)
+                {
+                }
 
                 if (currentNetworkInfo != null && currentNetworkInfo.IsConnected)
                 {
