@@ -101,14 +101,17 @@ namespace Brironix.LumberTrack.Common.Android.Util
                     case Keycode.DpadUp:
                         // On the top value, stepping back one first keeps a wrap check below from
                         // firing at once, but only when MaxValue is more than 2.
-                        if (numberPicker.Value == numberPicker.MaxValue && numberPicker.MaxValue > 2)
+                        if (e.Action == KeyEventActions.Down)
                         {
-                            numberPicker.Value--;
-                        }
+                            if (numberPicker.Value == numberPicker.MaxValue && numberPicker.MaxValue > 2)
+                            {
+                                numberPicker.Value--;
+                            }
 
-                        if (numberPicker.Value == numberPicker.MinValue)
-                        {
-                            numberPicker.Value = numberPicker.MaxValue;
+                            if (numberPicker.Value == numberPicker.MinValue)
+                            {
+                                numberPicker.Value = numberPicker.MaxValue;
+                            }
                         }
                         return true;
                     case Keycode.DpadDown:
