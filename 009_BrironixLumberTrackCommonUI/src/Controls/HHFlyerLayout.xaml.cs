@@ -68,10 +68,9 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             {
                 switch (Mode)
                 {
-                    // ReadOnly falls to this break and changes nothing, so the labels-only layout
-                    // in default never runs for it.
+                    // ReadOnly jumps to default, which applies the labels-only layout.
                     case ViewMode.ReadOnly:
-                        break;
+                        goto default;
                     case ViewMode.Edit:
                         entryCode.IsVisible = false;
                         labelCodeVal.IsVisible = true;
