@@ -65,6 +65,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             {
                 page.KeyPressedOnContent -= Sender_KeyPressedOnContent;
             }
+            parentPage = null;
 
             MessagingCenter.Unsubscribe<HHContentPage>(this, "OnAppearing_MessagingEvent");
         }
@@ -105,12 +106,20 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         public static BindableProperty IconSizeProperty = BindableProperty.Create("IconSize",
             typeof(double),
             typeof(HHIconButtonWithText),
-            default(double));
+            default(double), propertyChanged: (bindable, old, newValue) =>
+            {
+                if (bindable is HHIconButtonWithText control)
+                    control.button1Label.FontSize = (double)newValue;
+            });
 
         public static BindableProperty TextSizeProperty = BindableProperty.Create("TextSize",
             typeof(double),
             typeof(HHIconButtonWithText),
-            default(double));
+            default(double), propertyChanged: (bindable, old, newValue) =>
+            {
+                if (bindable is HHIconButtonWithText control)
+                    control.titleButton.FontSize = (double)newValue;
+            });
 
         public static BindableProperty ContentSpacingProperty = BindableProperty.Create("ContentSpacing",
             typeof(Thickness),
@@ -153,8 +162,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         }
 
         /// <summary>
-        /// Only this setter updates the icon's font size. A value set through SetValue or a binding
-        /// changes the stored property only.
+        /// Any change of this value, through the setter, SetValue or a binding, updates the icon's
+        /// font size.
         /// </summary>
         public double IconSize
         {
