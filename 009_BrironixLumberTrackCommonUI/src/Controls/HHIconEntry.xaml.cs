@@ -141,7 +141,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                 BindingMode.OneWay,
                 propertyChanged: (bindable, oldValue, newValue) =>
                 {
-                    ((HHIconEntry)bindable).FontSize = newValue.ToString();
+                    ((HHIconEntry)bindable).FontSize = newValue?.ToString();
                 });
 
         public string FontSize
@@ -207,7 +207,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             BindingMode.OneWay,
             propertyChanged: (bindable, oldValue, newValue) =>
             {
-                ((HHIconEntry)bindable).Entry.Placeholder = newValue.ToString();
+                ((HHIconEntry)bindable).Entry.Placeholder = newValue?.ToString();
             });
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
