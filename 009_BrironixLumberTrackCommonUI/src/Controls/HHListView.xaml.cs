@@ -75,12 +75,12 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                 // Events fire only on a real change; assigning the same cell again raises nothing.
                 if (ExpandedCell != value)
                 {
+                    var previousCell = expandedCell;
                     this.expandedCell = value;
 
-                    // expandedCell is already null in this branch, so the collapsed event carries
-                    // a null sender and a null context.
+                    // The collapsed event carries the cell that was expanded and its context.
                     if (value == null)
-                        OnCollapsedCell?.Invoke(expandedCell, expandedCell?.BindingContext);
+                        OnCollapsedCell?.Invoke(previousCell, previousCell?.BindingContext);
                     else
                         OnExpandedCell?.Invoke(value, value?.BindingContext);
 
@@ -366,6 +366,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
         protected override void OnBindingContextChanged()
         {
+            base.OnBindingContextChanged();
         }
 
         protected override void OnPropertyChanging([CallerMemberName] string propertyName = null)
@@ -373,21 +374,18 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         }
 
         /// <summary>
-        /// Nothing is forwarded while hidden, so bindings and observers miss every change made
-        /// during that time. Parent, size and template changes are never forwarded.
+        /// Changes are forwarded whether or not the list is visible. Parent, size and template
+        /// changes are never forwarded.
         /// </summary>
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
-            if (this.IsVisible)
+            if (propertyName != "Parent" &&
+                propertyName != View.HeightProperty.PropertyName &&
+                propertyName != View.WidthProperty.PropertyName &&
+                propertyName != ListView.ItemTemplateProperty.PropertyName
+                )
             {
-                if (propertyName != "Parent" &&
-                    propertyName != View.HeightProperty.PropertyName &&
-                    propertyName != View.WidthProperty.PropertyName &&
-                    propertyName != ListView.ItemTemplateProperty.PropertyName
-                    )
-                {
-					base.OnPropertyChanged(propertyName);
-                }
+				base.OnPropertyChanged(propertyName);
             }
         }
         #endregion
