@@ -175,6 +175,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                         textVal = await DependencyService.Get<IDependencyWebServicePortalData>().ScanCode();
                         taskCompletionSource.SetResult(true);
                     });
+                else
+                    taskCompletionSource.SetResult(false);
                 await taskCompletionSource.Task;
                 return textVal;
 
@@ -269,7 +271,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             }
         }
         public static BindableProperty TextProperty =
-            BindableProperty.Create("Text", typeof(string), typeof(HHScanEntry), String.Empty, BindingMode.OneWay);
+            BindableProperty.Create("Text", typeof(string), typeof(HHScanEntry), String.Empty, BindingMode.TwoWay);
 
         public String FontSize
         {
