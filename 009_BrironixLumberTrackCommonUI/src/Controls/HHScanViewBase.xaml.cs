@@ -40,9 +40,10 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                 return ;
             Scanned = true;
             await Validate(scanText);
-            // Clearing the text raises TextChanged, which resets Scanned so the next scan is
-            // accepted.
+            // Clearing the text and resetting Scanned lets the next scan be accepted, even when
+            // the text was already empty and TextChanged does not fire.
             scanEntry.Text = string.Empty;
+            Scanned = false;
             scanEntry.Entry.Focus();
         }
 
