@@ -39,6 +39,10 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 			{
 				dynamicLayout.Children.Add(DynamicContent);
 			}
+			if (BackgroundColorProperty.PropertyName.Equals(propertyName))
+			{
+				((this.View as Xamarin.Forms.Frame)?.Content as Xamarin.Forms.Grid).BackgroundColor = this.BackgroundColor;
+			}
 		}
 
 		public View StaticContent
@@ -115,7 +119,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
                 // The result is true for even zero-based positions, meaning the first, third and
                 // fifth rows.
-                return parent != null && (parent.ItemsSource as System.Collections.ObjectModel.ObservableCollection<object>).IndexOf(BindingContext) % 2 == 0;
+                return parent != null && ((System.Collections.IList)parent.ItemsSource).IndexOf(BindingContext) % 2 == 0;
             }
 	    }
 
@@ -142,16 +146,6 @@ namespace Brironix.LumberTrack.Common.UI.Controls
                 parent.ScrollTo(e, ScrollToPosition.Center, false);
 	        }
 	    }
-
-		protected override void OnPropertyChanging(string propertyName = null)
-		{
-			base.OnPropertyChanging(propertyName);
-
-			if (propertyName == BackgroundColorProperty.PropertyName)
-			{
-				((this.View as Xamarin.Forms.Frame)?.Content as Xamarin.Forms.Grid).BackgroundColor = this.BackgroundColor;
-			}
-		}
 
         private void HideButtons(bool hideButtons)
         {
@@ -275,7 +269,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 		{
 			set
 			{
-                var grid = (Xamarin.Forms.Grid)this.View;
+                var grid = (Xamarin.Forms.Grid)((this.View as Xamarin.Forms.Frame)?.Content ?? this.View);
                 this.parent = (HHListView)this.Parent;
                 if (value && parent.ExpandedCell.Equals(BindingContext))
                 {
