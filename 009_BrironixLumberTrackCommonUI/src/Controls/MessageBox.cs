@@ -23,8 +23,8 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // With no page given, a new blank Page is used to host the dialog.
-                    page = page ?? new Page();
+                    // With no page given, the application's main page hosts the dialog.
+                    page = page ?? Xamarin.Forms.Application.Current.MainPage;
                     // A single-button alert has no choice to report, so it always completes with
                     // false.
                     if (string.IsNullOrEmpty(buttonOption2))
@@ -88,7 +88,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
         public static Task<string> Show(string message, bool useCancel, bool useDestruction, params string[] options)
         {
-            return Show(new Page(), message, useCancel, useDestruction, options);
+            return Show(Xamarin.Forms.Application.Current.MainPage, message, useCancel, useDestruction, options);
         }
 
         /// <summary>
