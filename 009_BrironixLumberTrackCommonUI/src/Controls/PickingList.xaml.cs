@@ -84,11 +84,14 @@ namespace Brironix.LumberTrack.Common.UI.Controls
             try
             {
                 // Works with any IList source; an out-of-range index is ignored. A source that is
-                // not an IList throws NullReferenceException.
+                // not an IList is ignored too.
                 var bindingContext = ItemsSource as IList;
-                this.ExpandCell(bindingContext[index]);
+                if (bindingContext != null)
+                    this.ExpandCell(bindingContext[index]);
             }
             catch (System.ArgumentOutOfRangeException)
+            {}
+            catch (System.IndexOutOfRangeException)
             {}
         }
 
