@@ -47,26 +47,29 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         #region Methods
 
         /// <summary>
-        /// A fresh completion source is made on each call and completed at once, so GetImageAsync
-        /// sees only the latest image.
+        /// A pending completion source is completed with the image; otherwise a fresh one is made
+        /// and completed at once, so GetImageAsync sees only the latest image.
         /// </summary>
         public void SetImage(byte[] image)
         {
-            this.imageCompletion = new TaskCompletionSource<byte[]>();
+            if (this.imageCompletion == null || this.imageCompletion.Task.IsCompleted)
+                this.imageCompletion = new TaskCompletionSource<byte[]>();
             this.image = image;
-            this.imageCompletion?.SetResult(image);
+            this.imageCompletion.SetResult(image);
         }
 
         /// <summary>
-        /// Before SetImage has been called there is no completion source and this task faults;
-        /// afterwards it yields the stored image.
+        /// Yields an image already set and not yet handed out; otherwise waits for the next
+        /// call to SetImage.
         /// </summary>
         public Task<byte[]> GetImageAsync()
         {
-            return Task.Run(() =>
-            {
-                return this.imageCompletion.Task;	
-            });
+            if (this.imageCompletion == null)
+                this.imageCompletion = new TaskCompletionSource<byte[]>();
+            var task = this.imageCompletion.Task;
+            if (task.IsCompleted)
+                this.imageCompletion = null;
+            return task;
         }
 
         public byte[] GetImage()
