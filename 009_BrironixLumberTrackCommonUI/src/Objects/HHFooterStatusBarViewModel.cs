@@ -33,8 +33,8 @@ namespace Brironix.LumberTrack.Common.UI.Objects
 
         public string TextLeft
         {
-            // No null check here, so reading this throws when app is null.
-            get { return app.AppVersion;}
+            // Returns an empty string when app is null.
+            get { return app != null ? app.AppVersion : String.Empty;}
         }
 
         public string TextCenter
