@@ -76,13 +76,14 @@ namespace Brironix.LumberTrack.Common.UI.Objects
                 {
                     searchdesc = value;
                     OnPropertyChanged("SearchDescription");
+                    OnPropertyChanged("IsDescriptionVisible");
                 }
             }
         }
 
         /// <summary>
-        /// This property raises no change notice of its own, so bindings to it are not refreshed
-        /// when SearchDescription changes.
+        /// This property raises no change notice of its own; the SearchDescription setter raises
+        /// it when the description changes.
         /// </summary>
         public bool IsDescriptionVisible
         {
