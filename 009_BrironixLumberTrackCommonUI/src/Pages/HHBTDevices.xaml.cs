@@ -120,7 +120,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
                                                            // Devices are deduplicated by address, so a device
                                                            // reported twice appears once.
-                                                           if (!items.Any(x => x.DeviceAddress.Equals(device.DeviceAddress)))
+                                                           if (!items.Any(x => object.Equals(x.DeviceAddress, device.DeviceAddress)))
                                                                items.Add(device);
 
                                                            // The placeholder is removed and added again so it
