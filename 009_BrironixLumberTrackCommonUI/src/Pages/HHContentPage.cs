@@ -460,12 +460,9 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
                     Content = absoluteLayout;
 
-                    if (currentContent.GetType() != typeof(AbsoluteLayout))
-                    {
-                        AbsoluteLayout.SetLayoutBounds(currentContent, new Rectangle(0, 0, 1, 1));
-                        AbsoluteLayout.SetLayoutFlags(currentContent, AbsoluteLayoutFlags.All);
-                        ((AbsoluteLayout)absoluteLayout).Children.Insert(0, currentContent);
-                    }
+                    AbsoluteLayout.SetLayoutBounds(currentContent, new Rectangle(0, 0, 1, 1));
+                    AbsoluteLayout.SetLayoutFlags(currentContent, AbsoluteLayoutFlags.All);
+                    ((AbsoluteLayout)absoluteLayout).Children.Insert(0, currentContent);
                 }
             }
 
@@ -571,7 +568,11 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                 return false;
             }
             this.validation = validation;
-            validation?.Invoke();
+            if (validation != null && !validation())
+            {
+                IsValid = false;
+                return false;
+            }
             var completion = new TaskCompletionSource<bool>();
             var x = completion.Task;
             // Each handler must complete the source, or this await never returns. With no handlers
@@ -586,13 +587,14 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
         #region Dialog
         /// <summary>
-        /// A Header request while a dialog is open only swaps the header content, with no
-        /// animation. IsDialogOpen is set only after the show animation ends.
+        /// A Header request while a header dialog is open only swaps the header content, with no
+        /// animation; with another dialog open it is pushed as a new header. IsDialogOpen is set
+        /// only after the show animation ends.
         /// </summary>
         public async Task PushDialogAsync(View dialogView, System.Action appearing = null, DialogMode dialogMode = DialogMode.Alert)
         {
             var completion = new TaskCompletionSource<bool>();
-            if (IsDialogOpen && dialogMode == DialogMode.Header)
+            if (IsDialogOpen && dialogMode == DialogMode.Header && GetHeaderView() != null)
             {
                 UpdateHeaderView(dialogView);
                 return;
@@ -892,6 +894,8 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                     var perm = permission
                                 .Where(w => w.GetType() == typeof(TPermission) && !w.IsAllowed)
                                 .FirstOrDefault();
+                    if (perm == null)
+                        return permission.Any(w => w.GetType() == typeof(TPermission));
                     result = await dep.RequestPermission(perm.Permission.FirstOrDefault(), perm.Reason).Task;
                     if (!result && showMessageIfNotAllowed)
                         await MessageBox.Show("Unable to complete this process. " + perm.Name + " permission has not been enabled.", "ERROR!", MessageBoxButtons.OK, this);
