@@ -203,12 +203,13 @@ namespace Brironix.LumberTrack.Common.UI.Utils
         public static Task<bool> DoClickEffect(this Controls.HHIconLabel view)
         {
             // Reads size off the calling thread, then runs the animation on the main thread.
-            return Task.Run(() =>
+            return Task.Run(async () =>
             {
                 double heightRequest = view.Height;
                 double widthRequest = view.Width;
+                var tcs = new TaskCompletionSource<bool>();
 
-                return Util.InvokeOnMainThreadAndWait<bool>(() =>
+                await Util.InvokeOnMainThreadAndWait<bool>(() =>
                 {
 
                     Action<double> pushIn = input =>
@@ -220,13 +221,16 @@ namespace Brironix.LumberTrack.Common.UI.Utils
 
                     var fontSize = view.FontSize;
                     // Attach a couple of animations to this view
-                    view.Animate("clickStart", pushIn, fontSize, fontSize * 0.9, rate: 16, length: 250, easing: Easing.Linear);
-                    // Both animations start together rather than one after the other, and the task
-                    // ends once they are scheduled, not when they finish.
-                    view.Animate("clickEnd", pushIn, fontSize * 0.9, fontSize, rate: 16, length: 250, easing: Easing.Linear);
+                    // The grow animation starts once the shrink animation has finished, and the task
+                    // ends when the grow animation finishes.
+                    view.Animate("clickStart", pushIn, fontSize, fontSize * 0.9, rate: 16, length: 250, easing: Easing.Linear,
+                        finished: (f, a) => view.Animate("clickEnd", pushIn, fontSize * 0.9, fontSize, rate: 16, length: 250, easing: Easing.Linear,
+                            finished: (f2, a2) => tcs.TrySetResult(true)));
 
                     return true;
                 });
+
+                return await tcs.Task;
             });
         }
 
