@@ -86,7 +86,14 @@ namespace Brironix.LumberTrack.Common.UI.Utils
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    completion.SetResult(method.Invoke());
+                    try
+                    {
+                        completion.SetResult(method.Invoke());
+                    }
+                    catch (Exception ex)
+                    {
+                        completion.SetException(ex);
+                    }
                 });
 
                 return completion.Task;
@@ -106,8 +113,15 @@ namespace Brironix.LumberTrack.Common.UI.Utils
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    method?.Invoke();
-                    completion.SetResult(true);
+                    try
+                    {
+                        method?.Invoke();
+                        completion.SetResult(true);
+                    }
+                    catch (Exception ex)
+                    {
+                        completion.SetException(ex);
+                    }
                 });
 
                 return completion.Task;
