@@ -20,12 +20,17 @@ namespace Brironix.LumberTrack.Picking.Model
             }
             catch (AggregateException)
             {
+                await MessageBox.Show("Session has timed out.", false, true);
             }
             catch (Exception ex)
             {
                 if (ex is PickingRemoteException || ex is AggregateException)
                 {
                     await MessageBox.Show("Session has timed out.", false, true);
+                }
+                else
+                {
+                    await MessageBox.Show(ex.Message, false, true);
                 }
             }
         }
