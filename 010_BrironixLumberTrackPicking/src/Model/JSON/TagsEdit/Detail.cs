@@ -2,10 +2,10 @@ using System.ComponentModel;
 namespace Brironix.LumberTrack.Picking.Model.JSON.TagsEdit
 {
     /// <summary>
-    /// Editable detail row; it raises PropertyChanged but does not declare INotifyPropertyChanged,
-    /// so bindings that look for the interface get no updates.
+    /// Editable detail row; it raises PropertyChanged and declares INotifyPropertyChanged,
+    /// so bindings that look for the interface get updates.
     /// </summary>
-    public class Detail
+    public class Detail : INotifyPropertyChanged
     {
         private string tagnum;
         public string tagNum
