@@ -678,6 +678,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     // follow the nine placeholders in column order.
                     LocalDB.ExecuteSQL("LumberTrackPicking.db", str, new object[] { PCNumber, Location ?? string.Empty, SubLoc ?? string.Empty, PT ?? string.Empty, Product ?? string.Empty, InventoryAttributes ?? string.Empty, Count, CountBy ?? string.Empty, prodId });
 
+                    GetProducts();
                     result = true;
                     MessageInsertProduct = "Product successfully added.";
                     // The form is cleared only after a successful insert. On an exception the
