@@ -149,8 +149,10 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             return Task.Run(() => {
                 try
                 {
-                    // This checks the ShipmentNumber and OrderNumber properties, not the Ship,
-                    // NewOrder or OldOrder arguments.
+                    // The check reads the ShipmentNumber and OrderNumber properties, so they are
+                    // set to the target Ship and NewOrder pair first.
+                    ShipmentNumber = Ship;
+                    OrderNumber = NewOrder;
                     if (ValidateRow())
                     {
                         string str = "Update Shipments Set OrderNumber = ? Where ShipmentNumber = ? and OrderNumber = ?";
