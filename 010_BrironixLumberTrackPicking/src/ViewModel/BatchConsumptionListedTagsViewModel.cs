@@ -217,7 +217,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         }
 
         /// <summary>
-        /// Returns true when no tag row matches WONumber, Location (trimmed and case-insensitive)
+        /// Returns true when no tag row matches WorkOrder, Location (trimmed and case-insensitive)
         /// and TagNumber (case-insensitive); every Tags row is loaded to run the check.
         /// </summary>
         public bool ValidateRow()
@@ -231,9 +231,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
 
             Tags = LocalDB.ExecuteQuery<Tags>("LumberTrackPicking.db", filter);
 
-            // This compares against WONumber, which the constructor never assigns, and not against
-            // WorkOrder.
-            var isEqual = Tags.Any(x => x.WONumber == WONumber && x.Location.Trim().ToUpper() == Location.Trim().ToUpper() && String.Equals(x.TagNumber, TagNumber, StringComparison.CurrentCultureIgnoreCase));
+            // This compares against WorkOrder, which the constructor assigns.
+            var isEqual = Tags.Any(x => x.WONumber == WorkOrder && x.Location.Trim().ToUpper() == Location.Trim().ToUpper() && String.Equals(x.TagNumber, TagNumber, StringComparison.CurrentCultureIgnoreCase));
             if (isEqual)
             {
                 result = false;
