@@ -241,8 +241,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     var deleted = Orders.Where(x => x.Status == "S");
                     foreach (Shipments item in deleted)
                     {
-                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from Shipments where ShipmentNumber = ?", item.ShipmentNumber);
-                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from ShipmentTags where ShipmentNumber = ?", item.ShipmentNumber);
+                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from Shipments where ShipmentNumber = ? and OrderNumber = ?", item.ShipmentNumber, item.OrderNumber);
+                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from ShipmentTags where ShipmentNumber = ? and OrderNumber = ?", item.ShipmentNumber, item.OrderNumber);
                     }
 
                     result = true;
