@@ -146,6 +146,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     await carrierModel.GetRootForListView();
                     if (carrierModel.RootShipmentOrder.errors.Count == 0)
                     {
+                        selectedOrder = null;
                         SuccessProcess();
                     }
                     else
