@@ -55,8 +55,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 {
                     // The first API message is itself a JSON string, which is deserialized into
                     // RootMessage.
-                    var msg = RootAutoTag.ApiMessages.Messages?.FirstOrDefault().ToString();
-                    rootMessage = JsonConvert.DeserializeObject<RootMessage>(msg);
+                    var msg = RootAutoTag.ApiMessages?.Messages?.FirstOrDefault()?.ToString();
+                    if (msg != null)
+                        rootMessage = JsonConvert.DeserializeObject<RootMessage>(msg);
                 }
 
                 // An error message takes priority. Otherwise the message text from the API reply
