@@ -749,6 +749,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         public async System.Threading.Tasks.Task GetWorOrderInfo()
         {
             var root = new RootWorkOrder();
+            resultOK = false;
+            Completed = false;
+            ErrorMessage = null;
             try
             {
                 using (var request = new HttpRequest(Uri, null))
@@ -758,7 +761,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                         root = await request.GetAsync<RootWorkOrder>();
                         // Requires no server errors and a first header whose status is not "C". A
                         // completed order therefore falls through to the clearing branch.
-                        if (root?.errors.Count == 0  && root?.WorkOrders.OrderHeader?[0].rwoStatus != "C")
+                        if (root?.errors.Count == 0  && root.WorkOrders?.OrderHeader?.Any() == true && root.WorkOrders.OrderHeader[0].rwoStatus != "C")
                         {
                             // The list returned by the server replaces the current one. Its first
                             // entry becomes the shown header, and WOnum is synced to that entry's
@@ -775,11 +778,11 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                             ClearValues();
                             // Status "C" marks the order as completed. The caller can then tell a
                             // finished order apart from a lookup error.
-                            if (root.WorkOrders.OrderHeader?[0].rwoStatus == "C")
+                            if (root?.WorkOrders?.OrderHeader?.FirstOrDefault()?.rwoStatus == "C")
                                 Completed = true;
                             // Only the first error message is shown when the server reports
                             // several.
-                            if(root.errors.Count > 0)
+                            if(root?.errors?.Count > 0)
                                 ErrorMessage = root.errors[0]._errorMsg;
                         }
                     }
