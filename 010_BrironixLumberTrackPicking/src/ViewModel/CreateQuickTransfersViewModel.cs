@@ -58,15 +58,15 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 using (var request = new HttpRequest(Uri, null))
                 {
                     // shpnum 0 together with quickTransfer "yes" asks for a new quick-transfer
-                    // shipment. The two locations are inserted into the JSON text exactly as they
-                    // stand.
+                    // shipment. The two locations are escaped as JSON string values before they
+                    // are inserted.
                     var postData =
                         "{" +
                         "\"Shipments\": { \"Shipment\": [{ " +
                         $"\"shpnum\": 0, " +
                         "\"quickTransfer\": \"yes\", " +
-                        $"\"loc\": \"{Location}\"" +
-                        ",\"destloc\": \"" + DestLocation + "\" " + 
+                        $"\"loc\": \"{JsonEscape(Location)}\"" +
+                        ",\"destloc\": \"" + JsonEscape(DestLocation) + "\" " + 
                         "}]}}";
 
                     // The request is disposed once the response is read. Any failure surfaces
@@ -76,6 +76,19 @@ namespace Brironix.LumberTrack.Picking.ViewModel
 
                 return result;
             });
+        }
+
+        private static string JsonEscape(string value)
+        {
+            if (value == null) return string.Empty;
+            var sb = new System.Text.StringBuilder(value.Length);
+            foreach (var c in value)
+            {
+                if (c == '"' || c == '\\') sb.Append('\\').Append(c);
+                else if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                else sb.Append(c);
+            }
+            return sb.ToString();
         }
         
     }
