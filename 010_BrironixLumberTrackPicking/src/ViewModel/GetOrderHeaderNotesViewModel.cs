@@ -34,16 +34,14 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             // so no UI context is needed to complete it.
             RootHeaderNotes = GetHeaderNotes().Result;
 
-            // The null-conditional only guards the error check; a null result still reaches the
-            // Notes access below.
-            if (RootHeaderNotes?.errors.Count > 0)
+            // The null-conditionals cover a null result or a response without errors or Notes.
+            if (RootHeaderNotes?.errors?.Count > 0)
             {
                 ErrorMessage = RootHeaderNotes.errors[0]._errorMsg;
             }
 
-            // Reads Notes even when an error message was set, so the response must carry a Notes
-            // object either way.
-            HeaderNotes = RootHeaderNotes.Notes.Note;
+            // Reads Notes even when an error message was set; a missing Notes object yields an empty list.
+            HeaderNotes = RootHeaderNotes?.Notes?.Note ?? new List<Note>();
             Title = "Order Notes";
         }
 
