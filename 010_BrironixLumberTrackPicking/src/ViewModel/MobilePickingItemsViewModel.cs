@@ -302,9 +302,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                             IsFullyShipped = false;
                         }
 
-                        // This split runs before the empty check below, so a null quantity throws
-                        // here, while an empty string is skipped.
-                        var data = item.quantity.Split('/');
+                        // This split runs before the empty check below; a null quantity gives null
+                        // data, and both null and empty strings are skipped.
+                        var data = item.quantity?.Split('/');
 
 
                         if (!string.IsNullOrEmpty(item.quantity))
@@ -369,7 +369,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 Order = "Order:";
                 OrdPick = "Ord/Pick:";
                 ShipInfo = "Length/Product/Total:";
-                foreach (result1 item in RootMobilePickingItems?.MobilePickingItems?.result1)
+                foreach (result1 item in RootMobilePickingItems?.MobilePickingItems?.result1 ?? Enumerable.Empty<result1>())
                 {
                     string[] itm = item.orderNumber.Split('-');
                     item.orderNumber = itm[0];
