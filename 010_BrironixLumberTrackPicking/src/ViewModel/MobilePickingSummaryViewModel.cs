@@ -34,7 +34,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             RootPickingSummary = GetItems().Result;
 
             // Only the first server error is surfaced; any further errors are ignored.
-            if (RootPickingSummary.errors.Count > 0)
+            if (RootPickingSummary.errors != null && RootPickingSummary.errors.Count > 0)
             {
                 ResultMessage = RootPickingSummary.errors[0]._errorMsg;
             }
@@ -50,7 +50,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
 
 				using var Api = new HttpRequest(Uri);
 
-                    pickingSummary = await Api.GetAsync<RootPickingSummary>();
+                    pickingSummary = await Api.GetAsync<RootPickingSummary>() ?? pickingSummary;
                 
 				return pickingSummary;
 			});
