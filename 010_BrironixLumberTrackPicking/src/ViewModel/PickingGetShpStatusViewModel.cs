@@ -30,9 +30,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             Fields = "shpNum,shpStatus,shipDate,pickedDate,readyDate,arrDate";
             // Waits on the request inside the constructor, so the object is complete only after
             // the call returns.
-            RootStatus = GetStatusInfo().Result;
-            // Assumes errors is never null, since only Count is checked here.
-            if (RootStatus.errors.Count > 0)
+            RootStatus = GetStatusInfo().Result ?? RootStatus;
+            // The errors list may be missing, so it is checked for null before Count.
+            if (RootStatus.errors != null && RootStatus.errors.Count > 0)
             {
                 statusMessage = RootStatus.errors[0]._errorMsg;
             }
