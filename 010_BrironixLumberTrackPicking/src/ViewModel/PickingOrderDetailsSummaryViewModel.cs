@@ -164,14 +164,15 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                                                            select new Grouping<string, Result1>(itemsGroup.Key, itemsGroup);
 
                                         ItemsGrouped = new ObservableCollection<Grouping<string, Result1>>(itemsGrouped);
+                                        IsFullyStaged = true;
                                         foreach (var md in ItemsGrouped)
                                         {
                                             foreach (var ol in md)
                                             {
                                                 // One unstaged line marks the whole order as not
-                                                // fully staged. The flag starts true in the
-                                                // constructor and is never set back to true here, so
-                                                // a later reload cannot clear it.
+                                                // fully staged. The flag is set back to true before
+                                                // each reload's lines are checked, so a later reload
+                                                // can clear it.
                                                 if (!ol.fullyStaged) { IsFullyStaged = false; }
                                                 // The quantity is split on '/'. With fewer than
                                                 // three parts the first value counts toward both min
@@ -206,6 +207,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                                     }
                                 }
                                 SuccessOnHttpRequest = true;
+                                HasNetworkIssues = false;
+                                ServerResponseErrorMessage = "An error occurred with the server response. Please verify your Network connection.";
                             }
                         }
                         else
