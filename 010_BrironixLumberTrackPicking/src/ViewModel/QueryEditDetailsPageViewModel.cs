@@ -240,16 +240,21 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         /// </summary>
         public void SaveValues(int SelectedIndex)
         {
+            double qty;
+            if (!double.TryParse(FinalQty, out qty))
+            {
+                return;
+            }
             this.TagsDetailList[SelectedIndex].FinalQty = FinalQty;
             this.TagsDetailList[SelectedIndex].pcsLength = Length;
             this.TagsDetailList[SelectedIndex].grade = Grade;
             if (TypeVal == "HWVOLUME")
             {
-                this.TagsDetailList[SelectedIndex].volume = Convert.ToDouble(FinalQty);
+                this.TagsDetailList[SelectedIndex].volume = qty;
             }
             else
             {
-                this.TagsDetailList[SelectedIndex].pieces = Convert.ToDouble(FinalQty);
+                this.TagsDetailList[SelectedIndex].pieces = qty;
                 // Width is only written in pieces mode; in volume mode the line's size is left
                 // unchanged.
                 this.TagsDetailList[SelectedIndex].pcsSize = Width;
