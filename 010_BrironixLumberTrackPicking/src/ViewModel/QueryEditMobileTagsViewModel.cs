@@ -224,7 +224,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                }
 
                return data;
-           });
+           }).ConfigureAwait(false);
         }
 
         #region PropertyChanged
