@@ -428,9 +428,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     // Only entries whose fieldName is exactly "attribute01" become choices. The
                     // match is case-sensitive and uses a two-digit, zero-padded number, so
                     // "Attribute01" or "attribute1" are not picked up.
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                               where x.fieldName == "attribute01"
-                               select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute01");
                     if (valList != null)
                     {
                         foreach(var val in valList)
@@ -465,9 +463,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute02Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA2 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute02"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute02");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -495,9 +491,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute03Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA3 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute03"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute03");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -525,9 +519,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute04Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA4 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute04"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute04");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -555,9 +547,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute05Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA5 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute05"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute05");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -585,9 +575,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute06Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA6 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute06"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute06");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -615,9 +603,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute07Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA7 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute07"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute07");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -645,9 +631,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute08Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA8 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute08"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute08");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -675,9 +659,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute09Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA9 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute09"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute09");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -709,9 +691,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     VisiblePickerA10 = true;
                     // As in the other rows, the choices come from entries whose fieldName is
                     // exactly "attribute10".
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute10"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute10");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -739,9 +719,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute11Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA11 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute11"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute11");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -769,9 +747,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute12Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA12 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute12"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute12");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -799,9 +775,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute13Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA13 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute13"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute13");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -829,9 +803,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute14Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA14 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute14"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute14");
                     if (valList != null)
                     {
                         foreach (var val in valList)
@@ -859,9 +831,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 if (MainModelEdit.Attribute15Type.ToUpper() == "LIST")
                 {
                     VisiblePickerA15 = true;
-                    var valList = from x in mainModel.RootEditTag?.Tags?.List
-                                  where x.fieldName == "attribute15"
-                                  select x;
+                    var valList = mainModel.RootEditTag?.Tags?.List?.Where(x => x.fieldName == "attribute15");
                     if (valList != null)
                     {
                         foreach (var val in valList)
