@@ -322,7 +322,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     Details = new ObservableCollection<TagDetail>(splitDetailsModel.RootTagSplitWithDetails.TagSplit.TagDetail);
                 }
             }
-            foreach (var item in Details)
+            foreach (var item in Details ?? Enumerable.Empty<TagDetail>())
             {
                 // The label depends only on the product type: "HW" shows width, and every other
                 // type shows size. The label is written into each detail item.
