@@ -155,10 +155,10 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             {
                 RootMessage = RootTagInfo.errors[0]._errorMsg;
             }
-            else
+            else if (RootTagInfo.TagsInfo.Tag.Any())
             {
-                // Every field reads the first tag only; an empty Tag list makes FirstOrDefault
-                // return null and these lines throw.
+                // Every field reads the first tag only; an empty Tag list leaves every display
+                // field and visibility flag at its default.
                 Product = RootTagInfo.TagsInfo.Tag.FirstOrDefault().Product;
                 Loc = RootTagInfo.TagsInfo.Tag.FirstOrDefault().loc;
                 // With both parts null the interpolation yields a single space, which the trim
