@@ -211,6 +211,10 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 this.SelectedReceipt = this.receivingModel.PurchaseOrderReceipt?.Receipts?.ReceiptHeader
                     .FirstOrDefault();
             }
+            else
+            {
+                this.SelectedReceipt = null;
+            }
         }
         #endregion
 
