@@ -93,9 +93,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             }
 
             ResultOK = false;
-            // Reached when errors is null or empty with no TrnRef too, in which case indexing
-            // errors throws.
-            ResultMessage = RootSaveOrder.errors[0]._errorMsg;
+            // Reached when errors is null or empty with no TrnRef too, in which case a general
+            // message is shown.
+            ResultMessage = (RootSaveOrder.errors == null || RootSaveOrder.errors.Count == 0) ? "Work Order could not be saved." : RootSaveOrder.errors[0]._errorMsg;
            
         }
 
