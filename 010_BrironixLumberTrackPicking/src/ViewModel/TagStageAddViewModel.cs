@@ -81,7 +81,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     result = await request.PostAsync<RootPostResultAddTag>(postData);
                 }
                 return result;
-            });
+            }).ConfigureAwait(false);
 
         }
         //Delete TagStage
@@ -95,7 +95,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     result = await request.DeleteWithParamAsync<RootDeleteTagResult>(postData);
                 }
                 return result;
-            });
+            }).ConfigureAwait(false);
 
         }
     }
