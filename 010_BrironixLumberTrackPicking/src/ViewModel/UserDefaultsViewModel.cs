@@ -41,7 +41,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 }
 
                 return result;
-            });
+            }).ConfigureAwait(false);
 
         }
 
