@@ -75,9 +75,10 @@ namespace Brironix.LumberTrack.Picking.Views
             // emptiness test.
             if (!string.IsNullOrEmpty(this.ConsModel.WONumber?.ToString()) && !string.IsNullOrEmpty(this.ConsModel.Location))
             {
-                // The picker selection is taken as the location at save time, overriding whatever
-                // the view model held.
-                this.ConsModel.Location = this.cboLoc.Items[this.cboLoc.SelectedIndex];
+                // When a picker item is selected, it is taken as the location at save time,
+                // overriding whatever the view model held.
+                if (this.cboLoc.SelectedIndex >= 0)
+                    this.ConsModel.Location = this.cboLoc.Items[this.cboLoc.SelectedIndex];
 
                 if (!Updated)
                 {
