@@ -92,16 +92,22 @@ namespace Brironix.LumberTrack.Picking.Views
 
         private async void SaveIcon_Clicked(object sender, EventArgs e)
         {
+            if (cboLoc.SelectedIndex < 0 && string.IsNullOrEmpty(model.Loc))
+            {
+                await MessageBox.Show("Please, select a location.", false, true);
+                return;
+            }
             await SetProcessingAsync(true);
             // Reads the picker's current selection, which can differ from model.Loc if the user
-            // changed it.
-            model.Loc = cboLoc.Items[cboLoc.SelectedIndex];
+            // changed it; with no selection the count keeps model.Loc.
+            if (cboLoc.SelectedIndex >= 0)
+                model.Loc = cboLoc.Items[cboLoc.SelectedIndex];
             model.PCNumber = entryCountValue.Text;
             if (Updated)
             {
                 // OldLocation is the location the count had when the page opened, passed together
                 // with the possibly changed selection so both are available to UpdatePC.
-                if (await model.UpdatePC(cboLoc.Items[cboLoc.SelectedIndex], OldLocation, model.Status, model.SubLoc, model.PCNumber, Updated))
+                if (await model.UpdatePC(model.Loc, OldLocation, model.Status, model.SubLoc, model.PCNumber, Updated))
                 {
                     await MessageBox.Show(model.MessageUpdate, false, true);
                     await GoBack();
