@@ -125,9 +125,9 @@ namespace Brironix.LumberTrack.Picking.Views
             var isConnected = ((LumberTrackApplication)Application.Current).Session.IsConnected;
             if (characterValidator.ValidateTag(entryScanTag.Text!.ToString()!) && !isConnected)
             {
-                // The TaskCompletionSource is completed only by the success callback on the main
-                // thread. This method then waits on it, so the wait lasts until that UI work has
-                // finished.
+                // The TaskCompletionSource is completed by the success callback on the main thread,
+                // or after the failure message is shown. This method then waits on it, so the wait
+                // lasts until that UI work has finished.
                 var tcs = new TaskCompletionSource<bool>();
                 try
                 {
@@ -164,13 +164,22 @@ namespace Brironix.LumberTrack.Picking.Views
                                     });
                                 }
                                 else
+                                {
                                     await MessageBox.Alert("An error occurred. Please verify the Tag Number.", false, false, true, false);
+                                    tcs.TrySetResult(false);
+                                }
                             }
                             else
+                            {
                                 await MessageBox.Alert("Duplicated tag. Please verify.", false, false, true, false);
+                                tcs.TrySetResult(false);
+                            }
                         }
                         else
+                        {
                             await MessageBox.Alert("Please enter a valid Tag Number.", false, false, true, false);
+                            tcs.TrySetResult(false);
+                        }
                     });
                     // Rebuilds the view model after the background work, so values such as the
                     // work order and location shown in the header are reloaded.
