@@ -20,10 +20,10 @@ namespace Brironix.LumberTrack.Picking.Views
 
 		public BatchListConsumption ()
 		{
-			// The constructor needs BindingContext to already be a BatchListConsumptionViewModel
-			// at this point; otherwise the "as" cast yields null and this call throws.
+			// The refresh runs only if BindingContext is already a BatchListConsumptionViewModel
+			// at this point; otherwise the "as" cast yields null and this call is skipped.
 			InitializeComponent ();
-            (this.BindingContext as BatchListConsumptionViewModel).RefreshWorkOrderList();
+            (this.BindingContext as BatchListConsumptionViewModel)?.RefreshWorkOrderList();
 		}
 
         /// <summary>
