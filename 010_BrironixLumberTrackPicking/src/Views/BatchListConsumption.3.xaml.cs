@@ -99,9 +99,9 @@ namespace Brironix.LumberTrack.Picking.Views
 
                     if ((await consViewModel.GetTags()).Count > 0)
                     {
-                        // If storage permission is refused, path keeps its value from an earlier
-                        // work order, so that order's file path can cause this one to be marked as
-                        // sent.
+                        // path is cleared for each work order, so a refused storage permission
+                        // leaves it empty and this order is not marked as sent.
+                        path = null;
                         if (await IsAllowToUse<Common.UI.Interfaces.StoragePermission>(true))
                         {
                             path = await DependencyService.Get<Common.Interfaces.IDependencyExportFile>()
