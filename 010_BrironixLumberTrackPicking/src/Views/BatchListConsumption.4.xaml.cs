@@ -103,6 +103,13 @@ namespace Brironix.LumberTrack.Picking.Views
                             else
                                 await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show("An error occurred trying to save the Work Order Files.", false);
                         }
+                        catch (Exception ex)
+                        {
+                            if (ex is PickingRemoteException)
+                                ((ILumberTrackApp)App.Current).Reset();
+                            else
+                                await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show("An error occurred trying to save the Work Order Files.", false);
+                        }
                         break;
                     case "Resend All Sent Transactions":
                         try
@@ -150,6 +157,13 @@ namespace Brironix.LumberTrack.Picking.Views
                         catch (AggregateException ex)
                         {
                             if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
+                                ((ILumberTrackApp)App.Current).Reset();
+                            else
+                                await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show("An error occurred trying to save the Work Order Files.", false);
+                        }
+                        catch (Exception ex)
+                        {
+                            if (ex is PickingRemoteException)
                                 ((ILumberTrackApp)App.Current).Reset();
                             else
                                 await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show("An error occurred trying to save the Work Order Files.", false);
@@ -205,6 +219,10 @@ namespace Brironix.LumberTrack.Picking.Views
                         if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                             ((ILumberTrackApp)App.Current).Reset();
                     }
+                    catch (Exception ex) when (ex is PickingRemoteException)
+                    {
+                        ((ILumberTrackApp)App.Current).Reset();
+                    }
 
                     break;
                 case "Edit Work Order":
@@ -218,6 +236,10 @@ namespace Brironix.LumberTrack.Picking.Views
                     {
                         if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                             ((ILumberTrackApp)App.Current).Reset();
+                    }
+                    catch (Exception ex) when (ex is PickingRemoteException)
+                    {
+                        ((ILumberTrackApp)App.Current).Reset();
                     }
 
                     break;
@@ -243,6 +265,10 @@ namespace Brironix.LumberTrack.Picking.Views
                     {
                         if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                             ((ILumberTrackApp)App.Current).Reset();
+                    }
+                    catch (Exception ex) when (ex is PickingRemoteException)
+                    {
+                        ((ILumberTrackApp)App.Current).Reset();
                     }
                     break;
             }
