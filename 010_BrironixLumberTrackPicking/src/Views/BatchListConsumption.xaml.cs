@@ -53,8 +53,9 @@ namespace Brironix.LumberTrack.Picking.Views
 
             this.BindingContext = consViewModel;
 
-            // Captures whatever is selected while the page is being built. After that, tapping a
-            // row replaces woTag, and Send and Purge act on woTag.Tag.
+            // Captures whatever is selected while the page is being built. After that, OnAppearing
+            // sets woTag to the preselected first row and tapping a row replaces it; Send and
+            // Purge act on woTag.Tag.
             woTag = (WorkOrderTagsCust)TagList.SelectedItem;
             TagList.ItemTapped += TagList_ItemTapped;
 
@@ -73,6 +74,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
 
             TagList.SelectedItem = consViewModel.WorkOrderList.FirstOrDefault();
+            woTag = (WorkOrderTagsCust)TagList.SelectedItem;
         }
 
         /// <summary>
@@ -197,6 +199,7 @@ namespace Brironix.LumberTrack.Picking.Views
                                     session.ErrorData.AppLevelErrorInfo = this.currentApp.SErrorInAppl;
                                     var newpage = new ErrorPages();
                                     await this.Navigation.PushModalAsync(newpage, true);
+                                    return;
                                 }
 
                                 break;
@@ -309,8 +312,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             SentDate = DateTime.Now
                         };
 
-                        // The history entry is written even when WIL file creation failed, since
-                        // that failure is only displayed.
+                        // The history entry is written only when WIL file creation did not fail.
                         LocalDB.Insert(histories);
 
                         // Leaves the page after a successful send. It is not reached when the
