@@ -420,7 +420,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     }
                     else
                     {
-                        wasWrittenAFile = false;
+                        wasWrittenAFile |= false;
                     }
 
                     productList = null;
@@ -464,7 +464,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             // they show alerts and reopen the search popup.
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                if (this.model.InsertTag(searchText, this.PCitem.SubLoc).Result)
+                                if (await this.model.InsertTag(searchText, this.PCitem.SubLoc))
                                 {
                                     // The tag counts as added only if both the insert and the
                                     // count-status update succeed. A failed insert is reported as
@@ -672,19 +672,37 @@ namespace Brironix.LumberTrack.Picking.Views
                 option = BatchPhysicalCountOptions.PhysicalCountOptions.NonTag;
             }
 
-            // The view model's current count keys are set before GetTags, because GetTags reads
-            // PCNumber, Location and SubLoc from the model.
-            this.model.PCNumber = this.PCitem.PCNumber.ToString();
-            this.model.Location = this.PCitem.Loc;
-            this.model.SubLoc = this.PCitem.SubLoc;
-            var productList = await this.model.GetTags();
+            try
+            {
+                // The view model's current count keys are set before GetTags, because GetTags reads
+                // PCNumber, Location and SubLoc from the model.
+                this.model.PCNumber = this.PCitem.PCNumber.ToString();
+                this.model.Location = this.PCitem.Loc;
+                this.model.SubLoc = this.PCitem.SubLoc;
+                var productList = await this.model.GetTags();
 
-            await Navigation.PushAsync(new BatchPhysicalCountListedTags(this.PCitem.PCNumber, 
-                                                                        this.PCitem.Loc,
-                                                                        option, 
-                                                                        this.model,
-                                                                        this.PCitem, this.subLoc, 
-                                                                        productList));
+                await Navigation.PushAsync(new BatchPhysicalCountListedTags(this.PCitem.PCNumber, 
+                                                                            this.PCitem.Loc,
+                                                                            option, 
+                                                                            this.model,
+                                                                            this.PCitem, this.subLoc, 
+                                                                            productList));
+            }
+            catch (AggregateException ex)
+            {
+                if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
+                {
+                    ((ILumberTrackApp)Xamarin.Forms.Application.Current).Reset();
+                }
+            }
+            catch (Exception ex)
+            {
+                // An awaited failure arrives unwrapped, not as an AggregateException.
+                if (ex is PickingRemoteException)
+                {
+                    ((ILumberTrackApp)Xamarin.Forms.Application.Current).Reset();
+                }
+            }
 
         }
 
