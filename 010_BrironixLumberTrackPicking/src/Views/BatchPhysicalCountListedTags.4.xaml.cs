@@ -20,7 +20,7 @@ namespace Brironix.LumberTrack.Picking.Views
             bool isOperline = ((LumberTrackApplication)Xamarin.Forms.Application.Current).Session.IsConnected;
             // A connected session also takes the else branch, so it gets the same error sound and
             // "Invalid Format" alert as a bad tag.
-            if (tagCharacterValidator.ValidateTag(entryScanTag.Text.ToString()) && isOperline == false)
+            if (tagCharacterValidator.ValidateTag(entryScanTag.Text ?? string.Empty) && isOperline == false)
             {
                 TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
 
@@ -53,8 +53,8 @@ namespace Brironix.LumberTrack.Picking.Views
                                     }
                                     catch (Exception ef)
                                     {
-
-
+                                        SoundPlayer.PlayError();
+                                        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("LumberTrack Picking", "Unable to save scan: " + ef.Message, "OK");
                                     }
 
                                 });
