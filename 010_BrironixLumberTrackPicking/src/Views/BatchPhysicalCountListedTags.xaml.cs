@@ -257,7 +257,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             addedRecord = new List<BatchPhysicalCountTagsProducts>();
                             addedRecord.Add(new BatchPhysicalCountTagsProducts()
                             {
-                                TagNumber = item.IsPrimaryTag == false ? item.TagNumber.ToString() : Loc.ToString(),
+                                TagNumber = item.IsPrimaryTag == false ? item.TagNumber.ToString() : string.IsNullOrEmpty(Loc) ? listItem : Loc.ToString(),
                                 Loc = locName.ToString(),
                                 SubLoc = item.SublocationID == null ? item.PrimaryTag.TagStatusID == TagStatus.Approved ? item.PrimaryTagID.ToString() : "" : item.TagNumber.ToString(),
                                 IsPrimaryTag = item.IsPrimaryTag
