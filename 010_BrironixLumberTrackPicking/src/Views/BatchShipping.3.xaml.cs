@@ -83,9 +83,11 @@ namespace Brironix.LumberTrack.Picking.Views
                                     DisplaySearchBox(page);
                                     await ShowSearchBar();
                                 }
-
-                                var newContent = new BatchShippingViewModel();
-                                page.BindingContext = newContent;
+                                else
+                                {
+                                    var newContent = new BatchShippingViewModel();
+                                    page.BindingContext = newContent;
+                                }
                             }
 
                             await page.SetProcessingAsync(false);
@@ -281,6 +283,8 @@ namespace Brironix.LumberTrack.Picking.Views
 
         private void HandleScan(object sender, EventArgs e)
         {
+            ShpNum = model.ShipmentNumber;
+            OrdNum = model.OrderNumber;
             DisplaySearchBox(this);
             model.ImplementSearchBar(model.ShipmentNumber.ToString(), model.OrderNumber.ToString(), btnClicked: true);
         }
