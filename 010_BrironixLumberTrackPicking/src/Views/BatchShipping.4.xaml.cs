@@ -48,11 +48,12 @@ namespace Brironix.LumberTrack.Picking.Views
                     await model.GetTags();
                     if (model.Tags.Count > 0)
                     {
+                        location = string.Empty;
                         if (await IsAllowToUse<StoragePermission>(true))
                             location = DependencyService.Get<IDependencyExportFile>().CreateShippingFile(filename, model.Tags);
 
                         // The status is updated only when a file location came back; if permission
-                        // is refused, location is still empty (or holds the previous item's path),
+                        // is refused, location is empty,
                         // and that decides whether this item is marked.
                         if (!string.IsNullOrEmpty(location))
                         {
@@ -104,9 +105,11 @@ namespace Brironix.LumberTrack.Picking.Views
                                 if (!exportCompleted)
                                 {
                                     // pop up old export
-                                    var popupExport = new ShippingFileExport(false);
-
-                                    await Navigation.PushAsync(popupExport);
+                                    Device.BeginInvokeOnMainThread(async () =>
+                                    {
+                                        var popupExport = new ShippingFileExport(false);
+                                        await Navigation.PushAsync(popupExport);
+                                    });
                                     valid = false;
                                 }
                             }
