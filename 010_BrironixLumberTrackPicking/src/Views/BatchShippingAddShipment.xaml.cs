@@ -139,8 +139,9 @@ namespace Brironix.LumberTrack.Picking.Views
 					{
 						await MessageBox.Show(model.MessageUpdate);
 
-						// Both numbers must parse as int here; int.Parse throws otherwise.
-						await ShipModel.UpdateStBack(int.Parse(model.OrderNumber), int.Parse(model.ShipmentNumber));
+						// The status is set back to W only when both numbers parse as int.
+						if (int.TryParse(model.OrderNumber, out var orderNo) && int.TryParse(model.ShipmentNumber, out var shipNo))
+							await ShipModel.UpdateStBack(orderNo, shipNo);
 						await GoBack();
 					}
 					else
