@@ -98,7 +98,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			var online = ((LumberTrackApplication) Application.Current).Session.IsConnected;
 			// A tag is processed only when its format is valid and the session is not connected.
 			// Every other case plays the error sound and shows "Invalid Format".
-			if (validator.ValidateTag(entryScanTag.Text.ToString()) && !online)
+			if (validator.ValidateTag(entryScanTag.Text ?? string.Empty) && !online)
 			{
 				var tcs = new TaskCompletionSource<bool>();
 
@@ -106,7 +106,7 @@ namespace Brironix.LumberTrack.Picking.Views
 				{
 					// The text is read here, before Task.Run, so the background work never touches
 					// the entry control.
-					var tag = entryScanTag.Text.ToString();
+					var tag = entryScanTag.Text ?? string.Empty;
 					await Task.Run(async () =>
 					{
 						model.ShipmentNumber = ShipmentNumber;
