@@ -64,8 +64,8 @@ namespace Brironix.LumberTrack.Picking.Views
                                 UpdateItemsSource(this.CarrierModelBack.ShipmentOrders);
                                 await MessageBox.Show("Data successfully updated.");
                             }
-                            else if (!string.IsNullOrEmpty(this.filterModel.RootMessage))
-                                await MessageBox.Show(this.filterModel.RootMessage);
+                            else if (!string.IsNullOrEmpty(this.CarrierModelBack.RootMessage))
+                                await MessageBox.Show(this.CarrierModelBack.RootMessage);
                         }
                         else
                         {
