@@ -84,8 +84,8 @@ namespace Brironix.LumberTrack.Picking.Views
             // This copies the on-screen choices back to the caller's filter model, so the next
             // time the page opens it starts from the last search. If nothing was chosen, the
             // placeholder text is what gets stored.
-            FilterModel.Status = cboStatus.Items[cboStatus.SelectedIndex].ToString();
-            FilterModel.Carrier = cboCarriers.Items[cboCarriers.SelectedIndex].ToString();
+            FilterModel.Status = cboStatus.SelectedIndex >= 0 ? cboStatus.Items[cboStatus.SelectedIndex].ToString() : defaultStatus;
+            FilterModel.Carrier = cboCarriers.SelectedIndex >= 0 ? cboCarriers.Items[cboCarriers.SelectedIndex].ToString() : defaultValue;
             FilterModel.ShipmentNum = carrierModel.ShipmentNum;
             FilterModel.OrderNum = carrierModel.OrderNum;
             FilterModel.CustomerPO = carrierModel.CustomerPO;
@@ -125,10 +125,10 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             // A shipment or order number of "0" counts as no filter, so it is sent as empty.
             this.carrierModel.ShipmentNum = this.carrierModel.ShipmentNum == "0" ? string.Empty : this.carrierModel.ShipmentNum;
-            // A placeholder selection is sent as an empty carrier or status, which means no
-            // filter.
-            this.carrierModel.Carrier = this.cboCarriers.Items[this.cboCarriers.SelectedIndex] == this.defaultValue ? string.Empty : this.cboCarriers.Items[this.cboCarriers.SelectedIndex];
-            this.carrierModel.Status = this.cboStatus.Items[this.cboStatus.SelectedIndex] == this.defaultStatus ? string.Empty : this.cboStatus.Items[this.cboStatus.SelectedIndex];
+            // A placeholder selection, or none, is sent as an empty carrier or status, which means
+            // no filter.
+            this.carrierModel.Carrier = this.cboCarriers.SelectedIndex < 0 || this.cboCarriers.Items[this.cboCarriers.SelectedIndex] == this.defaultValue ? string.Empty : this.cboCarriers.Items[this.cboCarriers.SelectedIndex];
+            this.carrierModel.Status = this.cboStatus.SelectedIndex < 0 || this.cboStatus.Items[this.cboStatus.SelectedIndex] == this.defaultStatus ? string.Empty : this.cboStatus.Items[this.cboStatus.SelectedIndex];
             this.carrierModel.OrderNum = this.carrierModel.OrderNum == "0" ? string.Empty : this.carrierModel.OrderNum;
 
             // The search takes one-letter status codes. For example, "Picked" is sent as "P". An
