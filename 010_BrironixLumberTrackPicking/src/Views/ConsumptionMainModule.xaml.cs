@@ -76,9 +76,8 @@ namespace Brironix.LumberTrack.Picking.Views
         public ConsumptionMainModule(ConsumptionMainModuleViewModule ConsModule)
         {      
             InitializeComponent();
-            // This flag is set once here and is not changed by later searches. A work order loaded
-            // through the search bar is still treated as new or existing based on how the page was
-            // first opened.
+            // This flag is set here and updated by later searches. A work order loaded through the
+            // search bar is treated as existing, and a new order started there is treated as new.
             if (ConsModule.WOnum == 0)
             {
                 isNewWorkOrd = true;
@@ -249,6 +248,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     wo = double.TryParse(searchText, out wo) ? wo : 0;
                     if (wo != 0)
                     {
+                        isNewWorkOrd = false;
                         cmmTmp.WOnum = wo;
                         await cmmTmp.GetWorOrderInfo();
                         // On a lookup error the page is bound to a cleared model and the Complete
@@ -261,7 +261,10 @@ namespace Brironix.LumberTrack.Picking.Views
                             mainViewModel.ShippingSearchViewModel.SearchText = string.Empty;
                             cmmTmp.ClearValues();
                             DissableButtons();
+                            cmmTmp.ValidateListOrderHeader();
                             this.BindingContext = cmmTmp;
+                            OrderInfo = cmmTmp.WorkOrder;
+                            model = cmmTmp;
                         }
                         else if (cmmTmp.Completed) 
                         {
@@ -278,6 +281,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     else
                     {
                         //New work order
+                        isNewWorkOrd = true;
                         cmmTmp.ValidateListOrderHeader();
                         StartProcess(cmmTmp);
                     }
@@ -753,6 +757,10 @@ namespace Brironix.LumberTrack.Picking.Views
                     // Reloads the order first so that a completed or changed order is caught
                     // before the status-change screen opens.
                     await GetWO();
+                    if (model.Completed)
+                    {
+                        return;
+                    }
                     if (model.RwoNum == 0)
                     {
                         await MessageBox.Alert("Please enter a valid Work Order Number.", false, false, false);
