@@ -281,7 +281,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 // state.
                 await SetProcessingAsync(false);
             }
-            catch (AggregateException ae)
+            catch (AggregateException ae) when (ae.InnerExceptions.Where(c => c is PickingRemoteException).Any())
             {
                 // Only a remote picking failure resets here; the general catch below resets the
                 // app for any other exception too.
