@@ -51,20 +51,19 @@ namespace Brironix.LumberTrack.Picking.Views
             if (getStatusModel.RootStatus.errors.Count == 0)
             {
                 // Only the first shipment in the status response is read; an empty Shipment array
-                // throws here, and a status code missing from StatusList makes FirstOrDefault
-                // return null, so reading Description throws.
+                // throws here, and a status code missing from StatusList leaves strDesc empty.
                 var t = model.StatusList.Where(x => x.Option == getStatusModel.RootStatus.Shipments.Shipment[0].shpStatus);
-                strDesc = t.FirstOrDefault().Description;
+                strDesc = t.FirstOrDefault()?.Description ?? string.Empty;
 
                 PickedDate = getStatusModel.RootStatus.Shipments.Shipment[0].pickedDate;
                 ReadyDate = getStatusModel.RootStatus.Shipments.Shipment[0].readyDate;
                 ShipDate = getStatusModel.RootStatus.Shipments.Shipment[0].shipDate;
                 ArrivaldDate = getStatusModel.RootStatus.Shipments.Shipment[0].arrDate;
 
-                // IndexOf returns -1 when strDesc is not among the picker items, and the
-                // StatusList lookup on the next line then throws. Items were filled from
+                // IndexOf returns -1 when strDesc is not among the picker items, and the first
+                // option is selected then. Items were filled from
                 // StatusList in the same order, so an index here also indexes StatusList.
-                cboStatus.SelectedIndex = cboStatus.Items.IndexOf(strDesc);
+                cboStatus.SelectedIndex = Math.Max(cboStatus.Items.IndexOf(strDesc), 0);
 
                 statusValue = model.StatusList[cboStatus.SelectedIndex].Option;
 
