@@ -434,7 +434,7 @@ namespace Brironix.LumberTrack.Picking.Views
                             double result;
                             value = Double.TryParse(entry.Text, out result) ? result : 0.0;
                         }
-                        else if (propName.ToUpper() == "INT")
+                        else if (propName.ToUpper() == "INT32")
                         {
                             int result;
                             value = Int32.TryParse(entry.Text, out result) ? result : 0;
@@ -446,7 +446,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     }
                     else
                     {
-                        if (propName.ToUpper() == "DOUBLE" || propName.ToUpper() == "INT")
+                        if (propName.ToUpper() == "DOUBLE" || propName.ToUpper() == "INT32")
                         {
                             value = 0;
                         }
