@@ -46,10 +46,14 @@ namespace Brironix.LumberTrack.Picking.Views
             catch (AggregateException ex)
             {
                 // Only a PickingRemoteException inside the aggregate resets the app; any other
-                // aggregate failure is swallowed and the page stays open with no binding context.
+                // aggregate failure is shown to the user.
                 if (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                 {
                     ((ILumberTrackApp)Application.Current).Reset();
+                }
+                else
+                {
+                    MessageBox.Show(ex.GetBaseException().Message, false, true);
                 }
             }
         }
