@@ -128,19 +128,32 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             await this.SetProcessingAsync(true);
 
-            if (await this.ValidateConnectivity())
+            try
             {
-                // The routine runs on a worker thread, so the screen stays responsive during the
-                // status change and any bill of lading print.
-                string result = await Task.Run(async () => await this.ExecuteQuickCompleteRoutine());
+                if (await this.ValidateConnectivity())
+                {
+                    // The routine runs on a worker thread, so the screen stays responsive during the
+                    // status change and any bill of lading print.
+                    string result = await Task.Run(async () => await this.ExecuteQuickCompleteRoutine());
 
-                // The busy indicator is cleared before the result is shown, so the message is not
-                // hidden behind it. The second clear below also covers the path where connectivity
-                // fails.
+                    // The busy indicator is cleared before the result is shown, so the message is not
+                    // hidden behind it. The second clear below also covers the path where connectivity
+                    // fails.
+                    await this.SetProcessingAsync(false);
+                    await MessageBox.Show(result);
+
+                    result = null;
+                }
+            }
+            catch (AggregateException ex) when (ex.Flatten().InnerExceptions.Where(w => w is PickingRemoteException).Any())
+            {
                 await this.SetProcessingAsync(false);
-                await MessageBox.Show(result);
-
-                result = null;
+                await MessageBox.Alert("Please, verify your Network Connection.");
+            }
+            catch (Exception ex)
+            {
+                await this.SetProcessingAsync(false);
+                await MessageBox.Show(ex.Message);
             }
 
             await this.SetProcessingAsync(false);
@@ -398,10 +411,12 @@ namespace Brironix.LumberTrack.Picking.Views
 
                         if (string.IsNullOrEmpty(this.result1.SkipError))
                         {
-                            // This only normalises the row's own value. In this branch
-                            // shippingPostData.skipError is not updated from the row.
+                            // This normalises the row's own value before it is copied into
+                            // shippingPostData.skipError below.
                             this.result1.SkipError = "";
                         }
+
+                        this.shippingPostData.skipError = this.result1.SkipError;
                     }
                     else
                     {
@@ -1012,6 +1027,8 @@ namespace Brironix.LumberTrack.Picking.Views
             }
             catch (AggregateException ex) when (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
             {
+                this.IsProcessing = false;
+
                 await MessageBox.Alert("Please, verify your Network Connection.");
             }
         }
@@ -1125,15 +1142,17 @@ namespace Brironix.LumberTrack.Picking.Views
                         foreach (var element in current)
                         {
                             // Matches each displayed row to the refreshed model by group Key, then
-                            // by itemDesc. Both must exist in the new data, because FirstOrDefault
-                            // yields null on a miss and the next member access then throws.
-                            // Duplicate itemDesc values in a group all take the quantity of the
-                            // first match.
-                            var matched = model.ItemsGrouped.Where((Grouping<string, CustomizedResult1> g) => g.Key.Equals(current.Key)).FirstOrDefault().Where((CustomizedResult1 w) => w.itemDesc.Equals(element.itemDesc)).FirstOrDefault();
+                            // by itemDesc. A row whose group or itemDesc is missing from the new
+                            // data is skipped. Duplicate itemDesc values in a group all take the
+                            // quantity of the first match.
+                            var matched = model.ItemsGrouped.Where((Grouping<string, CustomizedResult1> g) => g.Key.Equals(current.Key)).FirstOrDefault()?.Where((CustomizedResult1 w) => w.itemDesc.Equals(element.itemDesc)).FirstOrDefault();
 
                             // Copies only the quantity into the existing row object, so bound
                             // cells update in place before the source is swapped below.
-                            element.quantity = matched.quantity;
+                            if (matched != null)
+                            {
+                                element.quantity = matched.quantity;
+                            }
                         }
                     }
                 }
@@ -1150,14 +1169,18 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     foreach (var element in (ObservableCollection<CustomizedResult1>)this.ShipInfoList.ItemsSource)
                     {
-                        // Rows are matched by itemDesc alone. The refreshed Result1 must contain
-                        // every displayed itemDesc, or matched is null. With duplicates, the first
-                        // match wins.
+                        // Rows are matched by itemDesc alone. A displayed row missing from the
+                        // refreshed Result1 is skipped. With duplicates, the first match wins.
                         var matched = model.Result1.Where(r => r.itemDesc.Equals(element.itemDesc)).FirstOrDefault();
 
-                        element.quantity = matched.quantity;
+                        if (matched != null)
+                        {
+                            element.quantity = matched.quantity;
+                        }
                     }
                 }
+
+                this.ShipInfoList.ItemsSource = model.Result1;
             }
 
             // The context is cleared before the visibility flag is set and the model is
@@ -1271,6 +1294,8 @@ namespace Brironix.LumberTrack.Picking.Views
 
                                     await this.searchForTagsViewModel.IdentifyFunctionality(mobilePickingItemPckViewModel);
 
+                                    this.shippingPostData.skipError = "";
+
                                     if (this.searchForTagsViewModel.Errors)
                                     {
                                         this.viewModelSingle.Title = "Shipping";
@@ -1303,9 +1328,17 @@ namespace Brironix.LumberTrack.Picking.Views
                         // scanning until they cancel.
                         await this.ShowSearchBar();
                     }
-                    catch (AggregateException ex) when (ex.InnerExceptions.Where(w => w is PickingRemoteException).Any())
+                    catch (Exception ex) when (ex is PickingRemoteException || ex is AggregateException ae && ae.InnerExceptions.Where(w => w is PickingRemoteException).Any())
                     {
+                        // The awaited post rethrows a remote failure unwrapped, not as an
+                        // AggregateException.
                         await MessageBox.Alert("Please, verify your Network Connection.");
+
+                        this.shippingPostData.skipError = "";
+
+                        await this.SetProcessingAsync(false);
+
+                        await this.ShowSearchBar();
                     }
                 }
                 else
