@@ -19,7 +19,7 @@ namespace Brironix.LumberTrack.Picking.Views
             this.BindingContext = tagsModel;
             // A null order or tag set turns the comparison false, so no row is selected and the
             // list opens without a highlighted tag.
-            if (tagsModel.RootSaleOrderTags?.Tags?.TagHeader.Count > 0)
+            if (tagsModel.RootSaleOrderTags?.Tags?.TagHeader?.Count > 0)
                 TagsInfoList.SelectedItem = tagsModel.RootSaleOrderTags?.Tags?.TagHeader?.FirstOrDefault();
         }
 	}
