@@ -39,8 +39,9 @@ namespace Brironix.LumberTrack.Picking.Views
 			double OrderNum = 0.0;
 			double ShpNum = 0.0;
 
-			// A 16-character entry holds two 8-character numeric halves that are split here; any
-			// other length falls back to the numbers stored by a list tap or manual entry.
+			// A 16-character entry holds two 8-character numeric halves, shipment first and order
+			// second, that are split here; any other length falls back to the numbers stored by a
+			// list tap or manual entry.
 			if (orderAndShip.Length == 16)
 			{
 				ordnum = orderAndShip.Substring(0, 8);
@@ -67,8 +68,8 @@ namespace Brironix.LumberTrack.Picking.Views
 				SumViewMod = new PickingOrderDetailsSummaryViewModel(OrderNum, ShpNum);
 				SumViewMod.OrdNum = OrderNum;
 				SumViewMod.ShpNum = ShpNum;
-				// Result blocks the calling thread until the server request completes.
-				var ItemsGroupedSum = SumViewMod.GetOrdDetailsSum().Result;
+				// The server request is awaited without blocking the calling thread.
+				var ItemsGroupedSum = await SumViewMod.GetOrdDetailsSum();
 				if (ItemsGroupedSum?.Count > 0)
 				{
 					// The first line of the first group supplies the shipment number, so a
@@ -85,8 +86,8 @@ namespace Brironix.LumberTrack.Picking.Views
 					SumViewMod.OrdNum = OrderNum;
 					SumViewMod.ShpNum = ShpNum;
 				}
-				if (SumViewMod.GetOrdDetailsSum().Result != null)
-					SumViewMod.ItemsGrouped = SumViewMod.GetOrdDetailsSum().Result;
+				if ((await SumViewMod.GetOrdDetailsSum()) != null)
+					SumViewMod.ItemsGrouped = await SumViewMod.GetOrdDetailsSum();
 			}
 			else
 			{
@@ -97,7 +98,7 @@ namespace Brironix.LumberTrack.Picking.Views
 			}
 			if (!IsSummaryView)
 			{
-				OrdDetailsModel.RootItem = OrdDetailsModel.GetOrdDetails().Result;
+				OrdDetailsModel.RootItem = await OrdDetailsModel.GetOrdDetails();
 				if (OrdDetailsModel.HasNetworkIssues)
 				{
 					await MessageBox.Alert(OrdDetailsModel.ServerResponseErrorMessage);
