@@ -115,7 +115,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 gradeLabel.Text = detailItem.weightUnit;
 
             piecesLabel.Text = detailItem.FinalQty.ToString();
-            widthLabel.Text = detailItem.WidthQty.ToString();
+            widthLabel.Text = detailItem.WidthQty?.ToString();
 
             // The volume labels are filled only for a single width. A blank WidthQty or "MIX"
             // leaves them as they were.
@@ -211,8 +211,8 @@ namespace Brironix.LumberTrack.Picking.Views
                 if (TagType == "HWVOLUME")
                 {
                     entryData[5] = editDetailModel.TagThick;
-                    entryData[8] = editDetailModel.Tagfinalpcs;
-                    entryData[9] = editDetailModel.Tagfinalunit;
+                    entryData[7] = editDetailModel.Tagfinalpcs;
+                    entryData[8] = editDetailModel.Tagfinalunit;
                     updateDetMessage = "Updated Tag and Volume Detail";
                 }
                 else
@@ -245,12 +245,15 @@ namespace Brironix.LumberTrack.Picking.Views
                     await DisplayAlert("Error", "Unable to save, please try again", "OK");
                     // On any other failure, the fields are put back from the last tapped line. The
                     // page stays open so the user can retry.
-                    editDetailModel.TagLength = detailItem.decLength;
-                    editDetailModel.TagWidth = detailItem.grade;
-                    editDetailModel.TagThick = detailItem.pieces.ToString();
-                    editDetailModel.TagGrade = detailItem.WidthQty;
-                    editDetailModel.Tagfinalpcs = detailItem.FinalQty.ToString();
-                    editDetailModel.Tagfinalunit = detailItem.TotalPcs.ToString();
+                    if (detailItem != null)
+                    {
+                        editDetailModel.TagLength = detailItem.decLength;
+                        editDetailModel.TagWidth = detailItem.grade;
+                        editDetailModel.TagThick = detailItem.pieces.ToString();
+                        editDetailModel.TagGrade = detailItem.WidthQty;
+                        editDetailModel.Tagfinalpcs = detailItem.FinalQty.ToString();
+                        editDetailModel.Tagfinalunit = detailItem.TotalPcs.ToString();
+                    }
                     return;
                 }
             }
@@ -275,7 +278,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 var status = await DataService.CheckNetConnectivity();
                 if (status == ResponseStatus.Timeout)
                 {
-                    await DisplayAlert("Connectivity Issue", "NO NETWORK CONNECTIVITY", "OK");
+                    await Device.InvokeOnMainThreadAsync(() => DisplayAlert("Connectivity Issue", "NO NETWORK CONNECTIVITY", "OK"));
                     return false;
                 }
                 return true;
