@@ -306,6 +306,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     {
                         mainModel.Splitting = false;
                         await GetHHResponse(HHRespCases.RespGenericError);
+                        return;
                     }
                 }
 
