@@ -113,6 +113,7 @@ namespace Brironix.LumberTrack.Picking.Views
                         pcsLength = this.editTagDetailModel.Length,
                         updateQty = this.editTagDetailModel.Count,
                         origQty = this.editTagDetailModel.Max,
+                        MaxValue = this.editTagDetailModel.Max,
                         LabelName = label
                     });
                 else
