@@ -272,25 +272,32 @@ namespace Brironix.LumberTrack.Picking.Views
 
 			// The new quantity is written back to the current detail line, so it travels with the
 			// posted TagSplit data.
-			MainModel.CurrentDetail.updateQty = MainModel.SplitValue;
-
-			MainModel.UpdateButtonEnabledState();
+			if (MainModel.CurrentDetail != null)
+			{
+				MainModel.CurrentDetail.updateQty = MainModel.SplitValue;
+				MainModel.UpdateButtonEnabledState();
+			}
 			MainModel.GetTotal();
 		}
 
 		private void IncreaseButton_Clicked(object sender, System.EventArgs e)
 		{
 			decimal newValue = decimal.Parse(MainModel.SplitValue);
-			// The upper bound is the current detail line's original quantity. This requires
-			// CurrentDetail to be set, which only happens in the Detailed path.
-			decimal origQty = decimal.Parse(MainModel.CurrentDetail.origQty);
+			// The upper bound is the current detail line's original quantity, or the tag's
+			// original quantity when no detail line is set (NonDetail path).
+			decimal origQty = MainModel.CurrentDetail != null
+				? decimal.Parse(MainModel.CurrentDetail.origQty)
+				: System.Convert.ToDecimal(MainModel.TagSplitNoDetailsModel.RootTagSplitNoDetail.TagSplit.Tag.FirstOrDefault().origQty);
 			newValue = newValue + 1;
 			if (newValue > origQty) newValue = origQty;
 
 			MainModel.SplitValue = newValue.ToString();
 
-			MainModel.CurrentDetail.updateQty = MainModel.SplitValue;
-			MainModel.UpdateButtonEnabledState();
+			if (MainModel.CurrentDetail != null)
+			{
+				MainModel.CurrentDetail.updateQty = MainModel.SplitValue;
+				MainModel.UpdateButtonEnabledState();
+			}
 			MainModel.GetTotal();
 		}
 
