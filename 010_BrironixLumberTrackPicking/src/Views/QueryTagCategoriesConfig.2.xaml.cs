@@ -26,11 +26,11 @@ namespace Brironix.LumberTrack.Picking.Views
                 // The product type comes from the first tag of the record being edited; a null tag
                 // list gives a null proType. This replaces the proType argument for the rest of
                 // this branch.
-                this.proType = editModel.RootEditTag.Tags.Tag?.FirstOrDefault().proType;
+                this.proType = editModel.RootEditTag.Tags.Tag?.FirstOrDefault()?.proType;
 
                 // This is built from the this.proType field set just above, not from the proType
                 // argument.
-                categModel = new QueryTagCategoriesConfigViewModel(proType, this.categOption, this.editModel);
+                categModel = new QueryTagCategoriesConfigViewModel(this.proType, this.categOption, this.editModel);
                 if (categModel.cboCat1items.Count > 0)
                 {
                     categModel.IsVisibleCboCat1 = true;
@@ -47,7 +47,7 @@ namespace Brironix.LumberTrack.Picking.Views
                         cboCat1.SelectedIndex = cboCat1.Items.IndexOf(editModel.Cat1Value.ToUpper());
                         // The view model takes the text as it appears in the picker, so it stays
                         // uppercase and matches the list entries.
-                        categModel.Cat1Value = cboCat1.Items[cboCat1.SelectedIndex];
+                        categModel.Cat1Value = cboCat1.SelectedIndex >= 0 ? cboCat1.Items[cboCat1.SelectedIndex] : editModel.Cat1Value;
                     }
                     else
                     {
@@ -75,7 +75,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     if (!string.IsNullOrEmpty(editModel.Cat2Value))
                     {
                         cboCat2.SelectedIndex = cboCat2.Items.IndexOf(editModel.Cat2Value.ToUpper());
-                        categModel.Cat2Value = cboCat2.Items[cboCat2.SelectedIndex];
+                        categModel.Cat2Value = cboCat2.SelectedIndex >= 0 ? cboCat2.Items[cboCat2.SelectedIndex] : editModel.Cat2Value;
                     }
                     else
                     {
@@ -99,7 +99,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     if (!string.IsNullOrEmpty(editModel.Cat3Value))
                     {
                         cboCat3.SelectedIndex = cboCat3.Items.IndexOf(editModel.Cat3Value.ToUpper());
-                        categModel.Cat3Value = cboCat3.Items[cboCat3.SelectedIndex];
+                        categModel.Cat3Value = cboCat3.SelectedIndex >= 0 ? cboCat3.Items[cboCat3.SelectedIndex] : editModel.Cat3Value;
                     }
                     else
                     {
@@ -123,7 +123,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     if (!string.IsNullOrEmpty(editModel.Cat4Value))
                     {
                         cboCat4.SelectedIndex = cboCat4.Items.IndexOf(editModel.Cat4Value.ToUpper());
-                        categModel.Cat4Value = cboCat4.Items[cboCat4.SelectedIndex];
+                        categModel.Cat4Value = cboCat4.SelectedIndex >= 0 ? cboCat4.Items[cboCat4.SelectedIndex] : editModel.Cat4Value;
                     }
                     else
                     {
@@ -147,7 +147,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     if (!string.IsNullOrEmpty(editModel.Cat5Value))
                     {
                         cboCat5.SelectedIndex = cboCat5.Items.IndexOf(editModel.Cat5Value.ToUpper());
-                        categModel.Cat5Value = cboCat5.Items[cboCat5.SelectedIndex];
+                        categModel.Cat5Value = cboCat5.SelectedIndex >= 0 ? cboCat5.Items[cboCat5.SelectedIndex] : editModel.Cat5Value;
                     }
                     else
                     {
@@ -171,7 +171,7 @@ namespace Brironix.LumberTrack.Picking.Views
                     if (!string.IsNullOrEmpty(editModel.Cat6Value))
                     {
                         cboCat6.SelectedIndex = cboCat6.Items.IndexOf(editModel.Cat6Value.ToUpper());
-                        categModel.Cat6Value = cboCat6.Items[cboCat6.SelectedIndex];
+                        categModel.Cat6Value = cboCat6.SelectedIndex >= 0 ? cboCat6.Items[cboCat6.SelectedIndex] : editModel.Cat6Value;
                     }
                     else
                     {
