@@ -179,8 +179,17 @@ namespace Brironix.LumberTrack.Picking.Views
                     (Application.Current as ILumberTrackApp).Reset();
                 }
             }
+            catch (Exception ex)
+            {
+                SoundPlayer.PlayError();
 
-            // This runs after the normal path and after a caught AggregateException, so processing
+                if (ex is PickingRemoteException)
+                {
+                    (Application.Current as ILumberTrackApp).Reset();
+                }
+            }
+
+            // This runs after the normal path and after a caught exception, so processing
             // is cleared in both cases. The early returns clear it themselves.
             await SetProcessingAsync(false);
         }
