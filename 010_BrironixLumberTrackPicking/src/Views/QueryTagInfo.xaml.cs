@@ -155,7 +155,7 @@ namespace Brironix.LumberTrack.Picking.Views
 					if (session.SavedInfo.Value<bool>("UseOldPrinter"))
 					{
 						model.Loc = session.DefaultLocation; //3.3.3.2
-						StartPrint(printerID);
+						await Print(printerID);
 
 						return;
 					}
@@ -171,7 +171,7 @@ namespace Brironix.LumberTrack.Picking.Views
 					// nothing is printed.
 					if (!string.IsNullOrEmpty(response))
 					{
-						StartPrint(response);
+						await Print(response);
 					}
 
 					await SetProcessingAsync(false);
@@ -179,6 +179,8 @@ namespace Brironix.LumberTrack.Picking.Views
 			}
 			catch (AggregateException exs)
 			{
+				await SetProcessingAsync(false);
+
 				var picking = exs.InnerExceptions.Where(w => w is PickingRemoteException);
 
 				if (picking.Any())
