@@ -144,6 +144,7 @@ namespace Brironix.LumberTrack.Picking.Views
 
             await receivingItemsModel.GetReceiptsItemAsync(this.receivingItemsModel.RcvNumber, this.receivingItemsModel.PONumber);
             ReceivingItemList.BindingContext = receivingItemsModel;
+            this.receivingItemsModel = receivingItemsModel;
 
             await SetProcessingAsync(false);
             receivingItemsModel = null;
