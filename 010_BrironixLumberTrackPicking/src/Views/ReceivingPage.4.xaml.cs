@@ -94,9 +94,9 @@ namespace Brironix.LumberTrack.Picking.Views
 									}
 									else
 									{
-										// With several matches, the list stays narrowed, the input
-										// is not cleared and the processing indicator is not
-										// turned off here.
+										// With several matches, the list stays narrowed and the input
+										// is not cleared; the processing indicator is turned off.
+										await SetProcessingAsync(false);
 										return;
 									}
 								}
