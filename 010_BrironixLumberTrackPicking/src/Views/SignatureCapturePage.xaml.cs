@@ -64,8 +64,8 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     this.image = signatureModel.Signature.RootGetSignature.image; // image here is the signature to show in Reprinting mode
 
-                    // A malformed string throws FormatException, which the AggregateException
-                    // handler below does not catch.
+                    // A malformed string throws FormatException, which is handled below by
+                    // showing the pad.
                     byte[] imageBase64Data = Convert.FromBase64String(image);
 
                     // Set before ValidateSignatureBox so it hides the pad and shows the stored
@@ -77,6 +77,11 @@ namespace Brironix.LumberTrack.Picking.Views
                     ImageFromDB.Source = ImageSource.FromStream(() => new MemoryStream(
                         imageBase64Data));
 
+                    ValidateSignatureBox();
+                }
+                catch (FormatException)
+                {
+                    hasProfile = false;
                     ValidateSignatureBox();
                 }
                 catch (AggregateException ex)
