@@ -46,6 +46,8 @@ namespace Brironix.LumberTrack.Picking.Android
                 XLabs.Ioc.Resolver.SetResolver(baseContainer.GetResolver());
             }
 
+            string newBakName = null;
+            bool databaseUpgraded = false;
             if (Brironix.LumberTrack.Common.Android.Data.LocalData.Connect(config))
             {
                 if (!Brironix.LumberTrack.Common.Android.Data.LocalData.CheckDBVersion(ApplicationStrings.SchemaVersion))
@@ -55,13 +57,10 @@ namespace Brironix.LumberTrack.Picking.Android
                     Brironix.LumberTrack.Common.Android.Data.LocalData.Disconnect();
                     Brironix.LumberTrack.Common.Android.Data.LocalData.CompactDB();
                     // The returned backup name is only shown to the user in the upgrade message.
-                    string newBakName = Brironix.LumberTrack.Common.Android.Data.LocalData.Backup();
+                    newBakName = Brironix.LumberTrack.Common.Android.Data.LocalData.Backup();
                     Brironix.LumberTrack.Common.Android.Data.LocalData.Connect(config);
                     Brironix.LumberTrack.Common.Android.Data.LocalData.UpgradeDatabase(new SchemaUpgrader());
-
-                    // Wait blocks startup until the message box completes.
-                    Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show(string.Format("The current handheld database has been upgraded to the new application version.\nA backup has been saved as {0}", newBakName), "EndTally Startup",
-                        MessageBoxButtons.OK, Xamarin.Forms.Application.Current.MainPage).Wait();
+                    databaseUpgraded = true;
                 }
                 Brironix.LumberTrack.Common.Android.Data.Global.GetUIScheme();
             }
@@ -75,6 +74,16 @@ namespace Brironix.LumberTrack.Picking.Android
             application.MessageShowed += OnMessageShowed;
             application.PromptDisplayed += OnPromptDisplayed;
             LoadApplication(application);
+
+            if (databaseUpgraded)
+            {
+                // The upgrade message is shown once the application and its main page exist.
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show(string.Format("The current handheld database has been upgraded to the new application version.\nA backup has been saved as {0}", newBakName), "EndTally Startup",
+                        MessageBoxButtons.OK, Xamarin.Forms.Application.Current.MainPage);
+                });
+            }
         }
         static bool IsFlagSet(string flagName) => Device.Flags != null && Device.Flags.Contains(flagName);
 
