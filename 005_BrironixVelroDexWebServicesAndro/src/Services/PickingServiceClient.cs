@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using System.Threading.Tasks;
 using Brironix.VelroDex.Common.Interfaces;
 using Brironix.VelroDex.Common.Objects;
@@ -464,7 +466,7 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                                     var lines = new List<OrderLine>();
 
                                     // A null Value or null TallyLengths on an Ok response makes
-                                    // string.Join or the loop throw, and the error lands in
+                                    // the join or the loop throw, and the error lands in
                                     // result.Error.
                                     foreach (var line in wsResult.Value)
                                     {
@@ -480,7 +482,7 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                                             PickingZone = line.PickingZone,
                                             Quantity = line.Quantity,
                                             QuantityTally = line.QuantityTally,
-                                            TallyLengths = string.Join(",", line.TallyLengths),
+                                            TallyLengths = string.Join(",", line.TallyLengths.Select(l => l.ToString(CultureInfo.InvariantCulture))),
                                             InputPerID = line.InputPerId,
                                             InputPerCode = line.InputPerCode,
                                             StockPerCode = line.StockPerCode,
@@ -742,7 +744,7 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                                         orderLine.QuantityTally = wsResult.Value.QuantityTally;
                                         // Tally lengths are flattened into a comma-separated
                                         // string. For example, [2.4, 3.6] becomes "2.4,3.6".
-                                        orderLine.TallyLengths = string.Join(",", wsResult.Value.TallyLengths);
+                                        orderLine.TallyLengths = string.Join(",", wsResult.Value.TallyLengths.Select(l => l.ToString(CultureInfo.InvariantCulture)));
                                         orderLine.InputPerID = wsResult.Value.InputPerId;
                                         orderLine.InputPerCode = wsResult.Value.InputPerCode;
                                         orderLine.StockPerCode = wsResult.Value.StockPerCode;
