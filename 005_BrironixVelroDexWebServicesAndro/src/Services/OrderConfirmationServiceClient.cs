@@ -41,8 +41,8 @@ namespace Brironix.VelroDex.WebServices.Android.Services
         }
 
         /// <summary>
-        /// Holds the message from the latest call. It is shared by every method on this instance,
-        /// so overlapping calls can return each other's result.
+        /// Holds the message from the latest call. It is shared by every method on this instance
+        /// and is written and read while the proxy is locked.
         /// </summary>
         private string codeResult = "";
 
@@ -64,22 +64,24 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                     // a warning that the image will still be added.
                     codeResult = this.GetFailureMessage(result, status);
                 };
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<string>(clientID, token, userID, () =>
                 {
                     task();
                     return codeResult;
                 });
-                return codeResult;
             });
         }
         private T ApplyMethod<T>(string clientID, string token, int userID, RemoteMethodBody<T> f)
         {
-            service.AuthenticationHeaderValue = new OrderConfirmationService.AuthenticationHeader();
-            service.AuthenticationHeaderValue.ClientId = clientID;
-            service.AuthenticationHeaderValue.Token = new OrderConfirmationService.AuthenticationToken();
-            service.AuthenticationHeaderValue.Token.Value = token;
-            service.AuthenticationHeaderValue.UserId = userID;
-            return f();
+            lock (service)
+            {
+                service.AuthenticationHeaderValue = new OrderConfirmationService.AuthenticationHeader();
+                service.AuthenticationHeaderValue.ClientId = clientID;
+                service.AuthenticationHeaderValue.Token = new OrderConfirmationService.AuthenticationToken();
+                service.AuthenticationHeaderValue.Token.Value = token;
+                service.AuthenticationHeaderValue.UserId = userID;
+                return f();
+            }
         }
         /// <summary>
         /// Maps a server result to a user-facing message. Known error prefixes are cut down to
@@ -149,12 +151,11 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                     // image-still-added wording.
                     codeResult = this.GetFailureMessage(result, false);
                 };
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<string>(clientID, token, userID, () =>
                 {
                     task();
-                    return null;
+                    return codeResult;
                 });
-                return codeResult;
             });
         }
 
@@ -170,12 +171,11 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                     OrderConfirmationService.WebServiceCallResult result = service.SetOrderLocation(location.OrderNumber, location.Latitude, location.Longitude, userID);
                     codeResult = this.GetFailureMessage(result, false);
                 };
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<string>(clientID, token, userID, () =>
                 {
                     task();
-                    return null;
+                    return codeResult;
                 });
-                return codeResult;
             });
         }
 
@@ -192,12 +192,11 @@ namespace Brironix.VelroDex.WebServices.Android.Services
 
                     codeResult = result.Value;
                 };
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<string>(clientID, token, userID, () =>
                 {
                     task();
-                    return null;
+                    return codeResult;
                 });
-                return codeResult;
             });
         }
     }
