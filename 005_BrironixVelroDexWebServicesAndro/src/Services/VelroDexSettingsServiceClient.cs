@@ -21,14 +21,14 @@ namespace Brironix.VelroDex.WebServices.Android.Services
     public class VelroDexSettingsServiceClient : Java.Lang.Object, IVelroDexSettingsSOAP
     {
         /// <summary>
-        /// Written inside the Task.Run body and read back after it, so two overlapping calls on one
-        /// instance can each return the list the other built.
+        /// Written and read back while the proxy is locked, so each call returns the list it
+        /// built.
         /// </summary>
         private List<ScanTrackDocumentType> scanTrackDocumentTypeList = null;
 
         /// <summary>
         /// One generated proxy serves every call, so its authentication header is replaced on each
-        /// request and shared between concurrent calls.
+        /// request while the proxy is locked.
         /// </summary>
         private VelroDexSettingsService.VelroDexSettingsService service;
 
@@ -63,16 +63,19 @@ namespace Brironix.VelroDex.WebServices.Android.Services
         /// </summary>
         private T ApplyMethod<T>(string clientID, string token, string userID, RemoteMethodBody<T> f)
         {
-            service.AuthenticationHeaderValue = new VelroDexSettingsService.AuthenticationHeader();
-            service.AuthenticationHeaderValue.ClientId = clientID;
-            service.AuthenticationHeaderValue.Token = new VelroDexSettingsService.AuthenticationToken();
-            service.AuthenticationHeaderValue.Token.Value = token;
-            // userID arrives as a string here and is parsed with Int32.Parse, which throws
-            // FormatException on non-numeric text and ArgumentNullException on null, before any
-            // request is sent.
-            service.AuthenticationHeaderValue.UserId = Int32.Parse(userID);
+            lock (service)
+            {
+                service.AuthenticationHeaderValue = new VelroDexSettingsService.AuthenticationHeader();
+                service.AuthenticationHeaderValue.ClientId = clientID;
+                service.AuthenticationHeaderValue.Token = new VelroDexSettingsService.AuthenticationToken();
+                service.AuthenticationHeaderValue.Token.Value = token;
+                // userID arrives as a string here and is parsed with Int32.Parse, which throws
+                // FormatException on non-numeric text and ArgumentNullException on null, before any
+                // request is sent.
+                service.AuthenticationHeaderValue.UserId = Int32.Parse(userID);
 
-            return f();
+                return f();
+            }
         }
 
         public Task<List<ScanTrackDocumentType>> GetScanTrackDocumentTypes(string userID, string clientID, string token)
@@ -106,13 +109,11 @@ namespace Brironix.VelroDex.WebServices.Android.Services
                 });
                 // The header must be set before task() runs, because the request inside task()
                 // reads it.
-                ApplyMethod<object>(clientID, token, userID, () =>
+                return ApplyMethod<List<ScanTrackDocumentType>>(clientID, token, userID, () =>
                 {
                     task();
-                    return null;
+                    return scanTrackDocumentTypeList;
                 });
-
-                return scanTrackDocumentTypeList;
             });
         }
 
