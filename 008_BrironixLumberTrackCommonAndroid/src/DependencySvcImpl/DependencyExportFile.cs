@@ -914,7 +914,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                 // method, or it is "0", the gross BF is sent unchanged; otherwise
                                 // the deduct is subtracted. For example, BF 120 with Deduct 15 and
                                 // method "1" sends 105.
-                                var resultNet = string.IsNullOrEmpty(item.DeductMethod) || (item.DeductMethod == "0") ? item.BF.ToString() : this.CalculateNet(item.BF.ToString(), item.Deduct.ToString());
+                                var resultNet = string.IsNullOrEmpty(item.DeductMethod) || (item.DeductMethod == "0") ? item.BF.ToString() : this.CalculateNet(decimal.Truncate(item.BF).ToString(), decimal.Truncate(item.Deduct).ToString());
 
                                 dynlogSb.Clear();
                                 var dynalogItm = logDynamicList.Where(w => w.TagNum == item.TagNum && w.ScaleSlipNum == item.TransID);
