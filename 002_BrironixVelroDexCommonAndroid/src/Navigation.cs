@@ -87,7 +87,7 @@ namespace Brironix.VelroDex.Common.Android
       var application = (VelroDexApplication)Xamarin.Forms.Application.Current;
 
       var formsApp = Xamarin.Forms.Forms.Context as Xamarin.Forms.Platform.Android.FormsApplicationActivity;
-      var actionBar = formsApp.ActionBar;
+      var actionBar = formsApp?.ActionBar;
 
       var view = actionBar?.CustomView as RelativeLayout;
       var currentPage = VelroDexApplication.CurrentPage;
