@@ -261,7 +261,7 @@ namespace Brironix.VelroDex.Delivery.UI
                     if (await Launcher.CanOpenAsync(@"comgooglemaps://"))
                     {
                         await Launcher.OpenAsync(
-                            $"comgooglemaps://?q={location.Latitude},{location.Longitude}{placemark.Thoroughfare.Trim()}&directionsmode=driving");
+                            FormattableString.Invariant($"comgooglemaps://?q={location.Latitude},{location.Longitude}{placemark.Thoroughfare.Trim()}&directionsmode=driving"));
                     }
                     else
                     {
