@@ -81,7 +81,8 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
             {
                 if (focusView?.GetType() == typeof(global::Android.Widget.Button))
                 {
-                    if ((focusView as global::Android.Widget.Button).Text == "Cancel")
+                    // The Cancel button is recognised as the dialog's negative button.
+                    if (focusView.Equals(pickerDialog.GetButton((int)DialogButtonType.Negative)))
                     {
                         pickerDialog.Dismiss();
                         var defaultTime = new DateTime(1, 1, 1, 12, 0, 0);
@@ -178,6 +179,10 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
                 {
                     bufferToast.SetText(buffer);
                     bufferToast.Show();
+                }
+                if (picker == null)
+                {
+                    return;
                 }
                 ValuesList = new List<string>();
                 // The upper bound is MaxValue + 1, so MaxValue itself is included, e.g. 1..12 for
