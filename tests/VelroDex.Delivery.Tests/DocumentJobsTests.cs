@@ -106,5 +106,17 @@ namespace VelroDex.Delivery.Tests
             app.Device.Run("answer Yes");
             Assert.Equal(5003, (int)JArray.Parse(app.Server("store/statusChanges")).Single()["OrderNumber"]);
         }
+
+        [Fact]
+        public void UnpaidCashSaleIsDeliveredWhenAllCashSalesAreAllowed()
+        {
+            using var app = new DeliveryDevice();
+            Setting(app, "HandheldAllowDeliveryChangeOrderStatus", 3);
+            app.SignIn();
+            Assert.Contains("MainMenuPage", SetStatus(app, "5003"));
+            var change = (JObject)JArray.Parse(app.Server("store/statusChanges")).Single();
+            Assert.Equal(5003, (int)change["OrderNumber"]);
+            Assert.True((bool)change["MarkAsDelivered"]);
+        }
     }
 }
