@@ -284,7 +284,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         public static BindableProperty FontSizeProperty =
             BindableProperty.Create("FontSize", typeof(string), typeof(HHScanEntry), String.Empty, BindingMode.OneWay, propertyChanged: (bindable, oldValue, newValue) =>
             {
-                ((HHScanEntry)bindable).FontSize = newValue.ToString();
+                ((HHScanEntry)bindable).FontSize = newValue?.ToString();
             });
 
         // A message about the value entered, shown to the user when set.
@@ -340,7 +340,7 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         public static readonly BindableProperty PlaceholderProperty =
             BindableProperty.Create("Placeholder", typeof(string), typeof(HHScanEntry), String.Empty, BindingMode.OneWay, propertyChanged: (bindable, oldValue, newValue) =>
             {
-                ((HHScanEntry)bindable).Entry.Placeholder = newValue.ToString();
+                ((HHScanEntry)bindable).Entry.Placeholder = newValue?.ToString();
             });
         public string Placeholder
         {
