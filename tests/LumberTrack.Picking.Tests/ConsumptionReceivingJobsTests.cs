@@ -166,5 +166,15 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("(ReceivingPage)", screen);
             Assert.Contains("toast: " + Xamarin.Forms.Application.Current.Resources["RcvCompleted"], screen);
         }
+
+        // Confirming the receipt field while it is empty, with no camera scan set, asks for a receipt number.
+        [Fact]
+        public void AnEmptyReceiptNumberIsAskedFor()
+        {
+            using var app = new PickingDevice();
+            app.SignIn(ReceiptsPage);
+            var screen = app.Device.Run("type customEntry");
+            Assert.Contains("toast: " + Xamarin.Forms.Application.Current.Resources["PleaseEnterRcvOrder"], screen);
+        }
     }
 }

@@ -211,5 +211,18 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("(CodesMasterForm)", app.Device.Run("tap CodesMaster"));
             CloseDialogs(app);
         }
+
+        // Cancel on a new code leaves the form's labels only: its entries and OK/Cancel buttons are hidden again.
+        [Fact]
+        public void CodesMasterCancelHidesTheCodeForm()
+        {
+            using var app = Start();
+            OpenCodesMaster(app);
+            Assert.Contains("okButton", app.Device.Run("tap Add"));
+            var screen = app.Device.Run("tap cancelButton");
+            Assert.DoesNotContain("okButton", screen);
+            Assert.DoesNotContain("entryCode", screen);
+            CloseDialogs(app);
+        }
     }
 }
