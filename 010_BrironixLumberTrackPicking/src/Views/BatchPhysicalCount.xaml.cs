@@ -402,7 +402,9 @@ namespace Brironix.LumberTrack.Picking.Views
                         var PCOptions = _PCnt.Tagged == 1 ? BatchPhysicalCountOptions.PhysicalCountOptions.Tagged.ToString() : BatchPhysicalCountOptions.PhysicalCountOptions.NonTag.ToString();
                         PCType = PCOptions;
                         // The storage permission is requested before each write, and the file is
-                        // created only when it is granted.
+                        // created only when it is granted; filepath is cleared first, so a refused
+                        // permission does not reuse an earlier count's path.
+                        filepath = string.Empty;
                         if (await IsAllowToUse<StoragePermission>(true))
                         {
                             filepath = DependencyService.Get<IDependencyExportFile>().CreatePCFile(fileNamePC, productList, PCType);
