@@ -123,7 +123,7 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             var characterValidator = new TagCharacterValidator();
             var isConnected = ((LumberTrackApplication)Application.Current).Session.IsConnected;
-            if (characterValidator.ValidateTag(entryScanTag.Text!.ToString()!) && !isConnected)
+            if (characterValidator.ValidateTag(entryScanTag.Text ?? string.Empty) && !isConnected)
             {
                 // The TaskCompletionSource is completed by the success callback on the main thread,
                 // or after the failure message is shown. This method then waits on it, so the wait
@@ -131,7 +131,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 var tcs = new TaskCompletionSource<bool>();
                 try
                 {
-                    var searchText = entryScanTag.Text!.ToString();
+                    var searchText = entryScanTag.Text ?? string.Empty;
                     await Task.Run(async () => {
                         if (!String.IsNullOrEmpty(searchText))
                         {
