@@ -178,5 +178,30 @@ namespace LumberTrack.Picking.Tests
             DeviceHost.RunOnMain(async () => await (System.Threading.Tasks.Task)page.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, args));
             return Directory.Exists(Downloads(app)) ? Directory.GetFiles(Downloads(app)) : new string[0];
         }
+
+        // The first listed count has a tag and the second has none; the export still reports the file written for the first.
+        [Fact]
+        public void Job42_ExportReportsTheWrittenCountWhenALaterCountHasNoTags()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
+            Open(app, () => new BatchPhysicalCount());
+            app.Device.Run("tap Add");
+            Type(app, "entryCountValue", "5");
+            app.Device.Run("tap Save");
+            app.Device.Run("tap Add");
+            Type(app, "entryCountValue", "6");
+            Assert.Contains("[1] PC#:", app.Device.Run("tap Save"));
+            app.Device.Run("select CountList 0");
+            app.Device.Run("answer Tags");
+            Assert.Contains("[0] 100234", app.Device.Run("type customEntry 100234"));
+            app.Device.Run("back");
+
+            var page = CurrentPage();
+            var written = false;
+            DeviceHost.RunOnMain(async () => written = await (System.Threading.Tasks.Task<bool>)page.GetType().GetMethod("GetInfoForfiles", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { "W" }));
+            Assert.Single(Directory.GetFiles(Downloads(app)), f => Path.GetFileName(f).StartsWith("PC_"));
+            Assert.True(written);
+        }
     }
 }
