@@ -126,6 +126,7 @@ namespace Brironix.LumberTrack.Picking.Views
                 await model.GetTags();
                 if (model.Tags.Count > 0)
                 {
+                    location = string.Empty;
                     if (await IsAllowToUse<StoragePermission>(true))
                         location = DependencyService.Get<IDependencyExportFile>().CreateShippingFile(filename, model.Tags);
                     if (!string.IsNullOrEmpty(location))
