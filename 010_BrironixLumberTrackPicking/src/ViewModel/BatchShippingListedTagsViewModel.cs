@@ -237,10 +237,10 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                     var deleted = Orders.Where(x => x.Status == "S");
                     foreach (Shipments item in deleted)
                     {
-                        // Deletion is by ShipmentNumber alone, so every order of that shipment is
-                        // removed, even one whose status is not 'S'.
-                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from Shipments where ShipmentNumber = ?", item.ShipmentNumber);
-                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from ShipmentTags where ShipmentNumber = ?", item.ShipmentNumber);
+                        // Deletion is by shipment and order, so another order of that shipment
+                        // whose status is not 'S' stays.
+                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from Shipments where ShipmentNumber = ? and OrderNumber = ?", item.ShipmentNumber, item.OrderNumber);
+                        DependencyService.Get<ILocalBase>(DependencyFetchTarget.GlobalInstance).ExecuteSQL(LocalDBFileName, "Delete from ShipmentTags where ShipmentNumber = ? and OrderNumber = ?", item.ShipmentNumber, item.OrderNumber);
                     }
 
                     result = true;
