@@ -174,16 +174,16 @@ namespace Brironix.LumberTrack.Picking.ViewModel
 
                 CustResult1 = new ObservableCollection<CustomizedResult1>();
                 MobilePickingSummaryViewModel csm = new MobilePickingSummaryViewModel(this.ShipmentNumber,this.OrdnumParam);
-                // This reads errors before the null-conditional checks, so a null
-                // RootPickingSummary throws here rather than being skipped.
-                if (csm.RootPickingSummary.errors.Count == 0)
+                // A missing errors list counts as no errors, and a missing summary list as an
+                // empty one.
+                if (csm.RootPickingSummary.errors == null || csm.RootPickingSummary.errors.Count == 0)
                 {
 
                     // An empty summary means nothing is shipped, so this hides the complete button
                     // even though IsFullyShipped starts out true.
-                    if (csm.RootPickingSummary?.MobilePickingSummary?.result1.Count == 0)
+                    if ((csm.RootPickingSummary?.MobilePickingSummary?.result1?.Count ?? 0) == 0)
                         IsFullyShipped = false;
-                    foreach (Brironix.LumberTrack.Picking.Model.JSON.MobilePickingSummary.Result1 item in csm.RootPickingSummary?.MobilePickingSummary?.result1)
+                    foreach (Brironix.LumberTrack.Picking.Model.JSON.MobilePickingSummary.Result1 item in csm.RootPickingSummary?.MobilePickingSummary?.result1 ?? Enumerable.Empty<Brironix.LumberTrack.Picking.Model.JSON.MobilePickingSummary.Result1>())
                     {
                         string[] itm = item.orderNumber.Split('-');
                         item.orderNumber = itm[0];
