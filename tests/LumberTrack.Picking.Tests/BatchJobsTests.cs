@@ -171,6 +171,28 @@ namespace LumberTrack.Picking.Tests
             Assert.False(Directory.Exists(Downloads(app)) && Directory.GetFiles(Downloads(app)).Any());
         }
 
+        [Fact]
+        public void Job41_PurgeKeepsTheWaitingOrderOfAShippedShipment()
+        {
+            using var app = new PickingDevice();
+            Open(app, () => new BatchShipping());
+            app.Device.Run("tap addIcon");
+            app.Device.Run("type ShipNumberValue 4002");
+            app.Device.Run("type OrderValue 9001");
+            app.Device.Run("tap addIcon");
+            app.Device.Run("type ShipNumberValue 4002");
+            app.Device.Run("type OrderValue 9002");
+            // Order 9001 has been sent (status S); order 9002 of the same shipment still waits.
+            DependencyService.Get<ILocalBase>().ExecuteSQL("LumberTrackPicking.db", "Update Shipments Set Status = 'S' Where ShipmentNumber = ? and OrderNumber = ?", 4002, 9001);
+
+            app.Device.Run("back");
+            Open(app, () => new BatchShipping());
+            app.Device.Run("tap purge");
+            Assert.Contains("Purge successfully done.", app.Device.Run("answer Yes"));
+            var left = DependencyService.Get<ILocalBase>().GetAllRows<Shipments>("LumberTrackPicking.db");
+            Assert.Equal(9002, Assert.Single(left).OrderNumber);
+        }
+
         // The module's own export step, run behind the licence check (the stored flag stays unset); returns the files in Downloads.
         static string[] Export(PickingDevice app, string method, params object[] args)
         {
