@@ -236,6 +236,7 @@ namespace Brironix.LumberTrack.Common.Android.Listeners
             DateTime now = new DateTime(1, 1, 1, e.HourOfDay, e.Minute, 0);
             dayFormat = e.HourOfDay < 12 ? "AM" : "PM";
             this.editText.Text = now.ToString("hh:mm") + " " + dayFormat;
+            TimePickedListener?.Invoke(this, this.editText.Text);
         }
 
         internal void ShowPicker()
