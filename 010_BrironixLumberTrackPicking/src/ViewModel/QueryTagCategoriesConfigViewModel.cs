@@ -416,7 +416,7 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 // Labels are looked up by the product type of the first tag in the edit model, not
                 // by the proType argument. The first tag's product type is what decides which
                 // dropdown values exist.
-                this.Labels = (ObservableCollection<LabelValues>)DependencyService.Get<IDependencyCodesMasterActions>().GetLabelsForProType(editModel.RootEditTag.Tags.Tag?[0].proType).Result;
+                this.Labels = (ObservableCollection<LabelValues>)DependencyService.Get<IDependencyCodesMasterActions>().GetLabelsForProType(editModel.RootEditTag.Tags.Tag?.FirstOrDefault()?.proType).Result;
                 // With no labels, the Query slots still show their names and values from
                 // editModel. Only the dropdowns stay empty, and no error message is set here.
                 if(this.Labels.Count > 0)
