@@ -32,7 +32,7 @@ namespace LumberTrack.Picking.Tests
             Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, global::Android.OS.Environment.DirectoryDownloads);
 
         [Fact]
-        public void Job43_NonTagCountIsStoredAndExportedToDownloads()
+        public void NonTagCountIsStoredAndExportedToDownloads()
         {
             using var app = new PickingDevice();
             Open(app, () => new BatchAddPhysicalCountNonTag(7, "MAIN", new BatchPhysicalCountViewModel(), "JD", true, null));
@@ -54,7 +54,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job42_TaggedCountListsItsTagsAndExportsThemToDownloads()
+        public void TaggedCountListsItsTagsAndExportsThemToDownloads()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("LOC", "MAIN", "Main yard");
@@ -83,7 +83,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job42_ADeletedCountLeavesTheList()
+        public void ADeletedCountLeavesTheList()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("LOC", "MAIN", "Main yard");
@@ -98,7 +98,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job40_ConsumedTagsAreStoredAndExportedToDownloads()
+        public void ConsumedTagsAreStoredAndExportedToDownloads()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("LOC", "MAIN", "Main yard");
@@ -126,7 +126,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job41_ShipmentTagsAreStoredAndExportedToDownloads()
+        public void ShipmentTagsAreStoredAndExportedToDownloads()
         {
             using var app = new PickingDevice();
             Open(app, () => new BatchShipping());
@@ -172,7 +172,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job41_PurgeKeepsTheWaitingOrderOfAShippedShipment()
+        public void PurgeKeepsTheWaitingOrderOfAShippedShipment()
         {
             using var app = new PickingDevice();
             Open(app, () => new BatchShipping());
@@ -203,7 +203,7 @@ namespace LumberTrack.Picking.Tests
 
         // The first listed count has a tag and the second has none; the export still reports the file written for the first.
         [Fact]
-        public void Job42_ExportReportsTheWrittenCountWhenALaterCountHasNoTags()
+        public void ExportReportsTheWrittenCountWhenALaterCountHasNoTags()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("LOC", "MAIN", "Main yard");

@@ -16,9 +16,9 @@ namespace LumberTrack.Picking.Tests
 
         static Page CurrentPage() => BatchJobsTests.CurrentPage();
 
-        // Job 44: a tag's categories entered on the offline form are listed, Send writes them to an XML file in Downloads, Purge drops them.
+        // A tag's categories entered on the offline form are listed, Send writes them to an XML file in Downloads, Purge drops them.
         [Fact]
-        public void Job44_TagCategoryIsStoredAndExportedAsXml()
+        public void TagCategoryIsStoredAndExportedAsXml()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "NO");
@@ -30,6 +30,7 @@ namespace LumberTrack.Picking.Tests
             OpenOfflineMenu(app);
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
+            app.Device.Run("type codeMaster LUM");
             app.Device.Run("type cboCat1 HT");
             Assert.Contains("1 item was saved", app.Device.Run("type entrySearchValue 100234"));
             Assert.Contains("[0] Tag#: | 100234 | ST: | W | Type: | LUM | Cat1: | HT", app.Device.Run("back"));
@@ -48,7 +49,7 @@ namespace LumberTrack.Picking.Tests
 
         // A category the new product type shows as text is saved with that text, not with the previous type's choice.
         [Fact]
-        public void Job44_AfterSwitchingTheTypeAHiddenChoiceIsNotSaved()
+        public void AfterSwitchingTheTypeAHiddenChoiceIsNotSaved()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
@@ -86,7 +87,7 @@ namespace LumberTrack.Picking.Tests
             Assert.False(PickingDevice.All(CurrentPage()).OfType<ListView>().Single().IsEnabled);
         }
 
-        // Job 2: each button of the offline menu opens its batch module.
+        // Each button of the offline menu opens its batch module.
         [Fact]
         public void OfflineMenuOpensEachBatchModule()
         {

@@ -31,7 +31,7 @@ namespace LumberTrack.Picking.Tests
             JArray.Parse(app.Server("store/" + store)).OfType<JObject>().Single(o => (string)o[key] == value.ToString());
 
         [Fact]
-        public void Job34_AWorkOrderOpensAndANewOneIsCreated()
+        public void AWorkOrderOpensAndANewOneIsCreated()
         {
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(0));
@@ -52,7 +52,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job35_AConsumedTagCountsOnTheWorkOrderAndLeavesTheInventory()
+        public void AConsumedTagCountsOnTheWorkOrderAndLeavesTheInventory()
         {
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(9001));
@@ -66,7 +66,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job36_AutoTagReuseIsSwitchedOnForTheWorkOrder()
+        public void AutoTagReuseIsSwitchedOnForTheWorkOrder()
         {
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(9001));
@@ -75,7 +75,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job37_AWorkOrderIsCompletedOnTheDateChosen()
+        public void AWorkOrderIsCompletedOnTheDateChosen()
         {
             using var app = new PickingDevice();
             app.SignIn(() => WorkOrderPage(9001));
@@ -92,7 +92,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job38_OpenReceiptsAreListedFoundByNumberAndFiltered()
+        public void OpenReceiptsAreListedFoundByNumberAndFiltered()
         {
             using var app = new PickingDevice();
             var list = app.SignIn(ReceiptsPage);
@@ -113,7 +113,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job39_AReceivedQuantityIsStoredAndReadBack()
+        public void AReceivedQuantityIsStoredAndReadBack()
         {
             using var app = new PickingDevice();
             app.SignIn(ReceiptsPage);

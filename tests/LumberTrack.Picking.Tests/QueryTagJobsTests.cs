@@ -28,7 +28,7 @@ namespace LumberTrack.Picking.Tests
             return app.Device.Run("tap searchButton");
         }
 
-        // Job 30: the printer list page as QueryTagInfo.CheckTagPrint opens it when a location has several printers.
+        // The printer list page as QueryTagInfo.CheckTagPrint opens it when a location has several printers.
         [Fact]
         public void PrintATagOnTheChosenPrinter()
         {
@@ -43,7 +43,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal("ZB02", (string)print["printerid"]);
         }
 
-        // Job 30 from the tag's info page without CONFIG/SHOWTAGPRINT=YES: no printer is chosen, so the tag's location prints it.
+        // From the tag's info page without CONFIG/SHOWTAGPRINT=YES: no printer is chosen, so the tag's location prints it.
         [Fact]
         public void PrintFromTheTagsInfoOnItsLocationsPrinter()
         {
@@ -53,7 +53,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal("ZB01", (string)JArray.Parse(app.Server("store/prints")).Single()["printerid"]);
         }
 
-        // Job 31 (no details): Split on the tag's info page; the new tag takes the split pieces and the tag type chosen.
+        // No details: Split on the tag's info page; the new tag takes the split pieces and the tag type chosen.
         [Fact]
         public void SplitATagWithoutDetails()
         {
@@ -69,7 +69,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal("HWVOLUME", (string)Tag(app, "100403")["tagType"]);
         }
 
-        // Job 31 (details): the calculation page totals the tag's details (80 pieces, 0.8 MBF, 800 lineal feet).
+        // Details: the calculation page totals the tag's details (80 pieces, 0.8 MBF, 800 lineal feet).
         [Fact]
         public void SplitCalculationTotalsTheTagsDetails()
         {
@@ -84,7 +84,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("feetOrigValue: 800.000", totals);
         }
 
-        // Job 29: a tag number typed in the main menu's query bar, then Search, opens the tag's info.
+        // A tag number typed in the main menu's query bar, then Search, opens the tag's info.
         [Fact]
         public void QueryATagFromTheMainMenu()
         {
@@ -124,7 +124,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(120, (double)Tag(app, "100103")["inventInt"]);
         }
 
-        // Job 32: the edit page as QueryTagInfo.OnEditClicked opens it; a detail's pieces edited, then the tag saved.
+        // The edit page as QueryTagInfo.OnEditClicked opens it; a detail's pieces edited, then the tag saved.
         [Fact]
         public void EditATagsDetail()
         {
@@ -140,7 +140,7 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(77, (double)Tag(app, "100101")["details"][0]["pieces"]);
         }
 
-        // Job 33: the categories page as MainScreenInventory's categories handler opens it for product type LUM; category 1 picked, free-text category 3 typed, free-text category 2 left as Same, and saved.
+        // The categories page as MainScreenInventory's categories handler opens it for product type LUM; category 1 picked, free-text category 3 typed, free-text category 2 left as Same, and saved.
         [Fact]
         public void ChangeATagsCategoryByProductType()
         {

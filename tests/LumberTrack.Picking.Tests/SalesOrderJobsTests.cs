@@ -39,7 +39,7 @@ namespace LumberTrack.Picking.Tests
         static JObject Tag(PickingDevice app, string tag) => JArray.Parse(app.Server("store/tags")).OfType<JObject>().Single(t => (string)t["tagNum"] == tag);
 
         [Fact]
-        public void Job11_BrowseSalesOrders()
+        public void BrowseSalesOrders()
         {
             using var app = new PickingDevice();
             var screen = app.SignIn(SalesOrdersPage);
@@ -53,7 +53,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job12_SalesOrderDetailsAndSummary()
+        public void SalesOrderDetailsAndSummary()
         {
             using var app = new PickingDevice();
             var screen = OrderDetails(app);
@@ -65,7 +65,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job13_StageThenUnstageATag()
+        public void StageThenUnstageATag()
         {
             using var app = new PickingDevice();
             OrderDetails(app);

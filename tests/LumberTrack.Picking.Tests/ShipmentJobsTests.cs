@@ -35,7 +35,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job14_ListsTheOpenShipmentsAndOpensOneByItsNumber()
+        public void ListsTheOpenShipmentsAndOpensOneByItsNumber()
         {
             using var app = new PickingDevice();
             var list = OpenShipping(app);
@@ -49,7 +49,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job15_APickedTagIsStoredOnTheShipmentAndCountedOnItsLine()
+        public void APickedTagIsStoredOnTheShipmentAndCountedOnItsLine()
         {
             using var app = new PickingDevice();
             OpenShipment(app, "7001");
@@ -60,7 +60,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job16_SubstituteReplacesThePickedTag()
+        public void SubstituteReplacesThePickedTag()
         {
             using var app = new PickingDevice();
             OpenShipment(app, "7001");
@@ -76,7 +76,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job17_UnpickFromTheLineFreesTheTag()
+        public void UnpickFromTheLineFreesTheTag()
         {
             using var app = new PickingDevice();
             OpenShipment(app, "7001");
@@ -92,7 +92,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job18_QuickCompleteMovesTheShipmentOutboundAndPrintsItsBillOfLading()
+        public void QuickCompleteMovesTheShipmentOutboundAndPrintsItsBillOfLading()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("CONFIG", "QUICK COMPLETE SHIP", "OUTBOUND PRINT", "0");
@@ -112,7 +112,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job25_PrintBolAsksTheServerToPrintIt()
+        public void PrintBolAsksTheServerToPrintIt()
         {
             using var app = new PickingDevice();
             OpenShipment(app, "7001");
@@ -121,7 +121,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job24_ViewTagsListsThePickedTags()
+        public void ViewTagsListsThePickedTags()
         {
             using var app = new PickingDevice();
             OpenShipment(app, "7001");

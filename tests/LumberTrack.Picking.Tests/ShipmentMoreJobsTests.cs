@@ -30,7 +30,7 @@ namespace LumberTrack.Picking.Tests
         static JObject Shipment(PickingDevice app, int shpnum) => JArray.Parse(app.Server("store/shipments")).OfType<JObject>().First(s => (int)s["shpNum"] == shpnum);
 
         [Fact]
-        public void Job19_ChangeStatusStoresTheChosenStatusAndItsDate()
+        public void ChangeStatusStoresTheChosenStatusAndItsDate()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -43,7 +43,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job20_EditHeaderSavesCarrierAndUnitAndShowsTheUserDefinedFields()
+        public void EditHeaderSavesCarrierAndUnitAndShowsTheUserDefinedFields()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -71,7 +71,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job21_WeightIsSavedForTheShipment()
+        public void WeightIsSavedForTheShipment()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -84,7 +84,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job22_TruckInspectionIsSaved()
+        public void TruckInspectionIsSaved()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -98,7 +98,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job23_OrderHeaderAndItemNotesShowAndSave()
+        public void OrderHeaderAndItemNotesShowAndSave()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -114,7 +114,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job26_PickListPdfIsWrittenToATempFileAndShown()
+        public void PickListPdfIsWrittenToATempFileAndShown()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -127,7 +127,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job27_DriverSignatureIsStoredForTheShipment()
+        public void DriverSignatureIsStoredForTheShipment()
         {
             using var app = new PickingDevice();
             OpenShipment(app);
@@ -140,7 +140,7 @@ namespace LumberTrack.Picking.Tests
         }
 
         [Fact]
-        public void Job28_QuickTransferCreatesAShipmentBetweenTheConfiguredLocations()
+        public void QuickTransferCreatesAShipmentBetweenTheConfiguredLocations()
         {
             using var app = new PickingDevice();
             foreach (var (prefix, code, val) in new[] { ("LOC", "MAIN", "Main Yard"), ("LOC", "WEST", "West Yard"), ("DEFAULTS", "LOC", "WEST") })

@@ -34,7 +34,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job11PhotoFromTheCameraIsStoredAgainstTheOrder()
+        public void PhotoFromTheCameraIsStoredAgainstTheOrder()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -49,7 +49,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job12StatusDeliveredReachesTheServer()
+        public void StatusDeliveredReachesTheServer()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -60,7 +60,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job17DocketStatusImageAndSignatureReachTheServer()
+        public void DocketStatusImageAndSignatureReachTheServer()
         {
             using var app = new DeliveryDevice();
             Setting(app, "HandheldEnableStandaloneJourneyPlannerFunctionality", true);

@@ -32,7 +32,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job14NoteAddedOnTheStatusPageReachesTheServer()
+        public void NoteAddedOnTheStatusPageReachesTheServer()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -50,7 +50,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job13DeliveryLocationFromTheDeviceIsStoredAgainstTheOrder()
+        public void DeliveryLocationFromTheDeviceIsStoredAgainstTheOrder()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -66,7 +66,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job15ItemsQueuedOfflineAreListedDeletedAndSentOnceBackOnline()
+        public void ItemsQueuedOfflineAreListedDeletedAndSentOnceBackOnline()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -104,7 +104,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job15StatusAndPhotoTakenWithTheNetworkOffAreQueuedAndSent()
+        public void StatusAndPhotoTakenWithTheNetworkOffAreQueuedAndSent()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
@@ -121,7 +121,7 @@ namespace VelroDex.Delivery.Tests
         }
 
         [Fact]
-        public void Job10SignatureDrawnOnThePadIsStoredWithTheSigneeName()
+        public void SignatureDrawnOnThePadIsStoredWithTheSigneeName()
         {
             using var app = new DeliveryDevice();
             app.SignIn();
