@@ -85,21 +85,21 @@ namespace Brironix.VelroDex.Common.Android.DependencyServiceImpl
 		/// </summary>
 		public byte[] ResizeImage(byte[] imageData, float width, float height, int quality)
 		{
-			Bitmap val = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
-			float num = (float)val.Width;
-			float num2 = (float)val.Height;
+			Bitmap original = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
+			float originalWidth = original.Width;
+			float originalHeight = original.Height;
 			// For example, a 4000x3000 photo with width 1024 gives a scale of 0.256 and a 1024x768
 			// result.
-			float num3 = (num > num2) ? (width / num) : (height / num2);
-			float num4 = num2 * num3;
-			float num5 = num * num3;
+			float scale = (originalWidth > originalHeight) ? (width / originalWidth) : (height / originalHeight);
+			float scaledHeight = originalHeight * scale;
+			float scaledWidth = originalWidth * scale;
 			// Casting to int truncates, so the output may be a pixel short of the target.
-			Bitmap val2 = Bitmap.CreateScaledBitmap(val, (int)num5, (int)num4, false);
+			Bitmap scaled = Bitmap.CreateScaledBitmap(original, (int)scaledWidth, (int)scaledHeight, false);
 			using (MemoryStream memoryStream = new MemoryStream())
 			{
-				val2.Compress(Bitmap.CompressFormat.Jpeg, quality, (Stream)memoryStream);
-				val2.Recycle();
-				val.Recycle();
+				scaled.Compress(Bitmap.CompressFormat.Jpeg, quality, memoryStream);
+				scaled.Recycle();
+				original.Recycle();
 				return memoryStream.ToArray();
 			}
 		}
