@@ -48,8 +48,6 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
                     };
 
                     signatureLayout.OnImageLoaded += SignatureLayout_OnImageLoaded;
-
-                    var tets =  signature.Points;
                 }
                 else
                     signature = (SignaturePadView)signatureLayout.Signature;
@@ -69,7 +67,6 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
         public static object ByteArrayToObject(byte[] arrBytes)
         {
-            MemoryStream memStream = new MemoryStream(arrBytes);
             BinaryFormatter binForm = new BinaryFormatter();
             binForm.Binder = new CustomSerializationBinder();
             using (MemoryStream memStream2 = new MemoryStream())
@@ -78,8 +75,7 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
                 memStream2.Position = 0;
                 try
                 {
-                    object obj = binForm.Deserialize(memStream2);
-                    return obj;
+                    return binForm.Deserialize(memStream2);
                 }
                 catch (SerializationException)
                 {
