@@ -43,11 +43,11 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             return await Task.Run(async () =>
             {
                 RootGetShipmentStatus root = new RootGetShipmentStatus();
-                string alma = Uri.ToString();
+                string url = Uri.ToString();
                 
                 // The address is URL-decoded first so the commas in the fields list are sent as
                 // plain commas instead of escaped ones.
-                using (HttpRequest request = new HttpRequest(WebUtility.UrlDecode(alma)))
+                using (HttpRequest request = new HttpRequest(WebUtility.UrlDecode(url)))
                 {
                     root = await request.GetAsync<RootGetShipmentStatus>();
                 }
