@@ -78,9 +78,9 @@ namespace Brironix.VelroDex.Delivery.Data
         }
         private IEnumerable<object> GetLambda<TType, TStruct>(IEnumerable<TType> collection, Expression propertyExpression, ParameterExpression parameterExpression)
         {
-            var wollo = collection?
+            var values = collection?
                 .Select(Expression.Lambda<Func<TType, TStruct>>(propertyExpression, parameterExpression).Compile());
-             return wollo?.Cast<object>();
+             return values?.Cast<object>();
         }
 
         internal Task<bool> SaveJourney(MobileJourneyHeader journey)
