@@ -120,10 +120,10 @@ namespace Brironix.LumberTrack.Picking.Views
                                 // "S" selects transactions already sent, so they can be exported
                                 // again.
                                 location = "S";
-                                BatchListConsumptionViewModel prueba = new BatchListConsumptionViewModel();
+                                BatchListConsumptionViewModel freshViewModel = new BatchListConsumptionViewModel();
                                 // The list is rebound to a fresh view model before exporting,
                                 // unlike the "W" branch, which reloads afterwards.
-                                BindingContext = prueba;
+                                BindingContext = freshViewModel;
                                 if (await GetInfoForfiles(location))
                                 {
                                     if (string.IsNullOrEmpty(((ILumberTrackApp)App.Current).UrlAlternative) || this.sendConfig == "NO")
@@ -256,8 +256,8 @@ namespace Brironix.LumberTrack.Picking.Views
                             await Brironix.LumberTrack.Common.UI.Controls.MessageBox.Show(consViewModel.MessageDelete, false);
                             if (deleted)
                             {
-                                BatchListConsumptionViewModel prueba = new BatchListConsumptionViewModel();
-                                BindingContext = prueba;
+                                BatchListConsumptionViewModel freshViewModel = new BatchListConsumptionViewModel();
+                                BindingContext = freshViewModel;
                             }
                         }
                     }
