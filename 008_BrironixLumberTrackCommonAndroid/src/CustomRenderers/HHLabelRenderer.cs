@@ -1,7 +1,7 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using LView = Xamarin.Forms.Label;
+using FormsLabel = Xamarin.Forms.Label;
 using UXFView = Xamarin.Forms.View;
 using Xamarin.Forms.Internals;
 using Android.Graphics.Drawables;
@@ -29,7 +29,7 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
         /// <summary>
         /// Focused and Unfocused both go to OnFocused, which tells them apart by IsFocused.
         /// </summary>
-        protected override void OnElementChanged(ElementChangedEventArgs<LView> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<FormsLabel> e)
         {
             base.OnElementChanged(e);
             if (e.OldElement != null)
@@ -41,8 +41,8 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
             if (e.NewElement != null)
             {
-                ((LView)Element).Focused += OnFocused;
-                ((LView)Element).Unfocused += OnFocused;
+                ((FormsLabel)Element).Focused += OnFocused;
+                ((FormsLabel)Element).Unfocused += OnFocused;
                 Control.Click += OnClicked;
             }
         }
@@ -65,12 +65,12 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             if (e.IsFocused)
             {
                 
-                CurrentColorFrame = ((LView)Element).BackgroundColor;
-                ((LView)Element).BackgroundColor = Xamarin.Forms.Color.FromHex("#c4c6c7");
+                CurrentColorFrame = ((FormsLabel)Element).BackgroundColor;
+                ((FormsLabel)Element).BackgroundColor = Xamarin.Forms.Color.FromHex("#c4c6c7");
             }
             else
             {
-                ((LView)Element).BackgroundColor = CurrentColorFrame;
+                ((FormsLabel)Element).BackgroundColor = CurrentColorFrame;
             } 
         }
     }
