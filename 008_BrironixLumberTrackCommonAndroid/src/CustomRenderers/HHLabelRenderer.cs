@@ -41,8 +41,8 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
             if (e.NewElement != null)
             {
-                ((FormsLabel)Element).Focused += OnFocused;
-                ((FormsLabel)Element).Unfocused += OnFocused;
+                Element.Focused += OnFocused;
+                Element.Unfocused += OnFocused;
                 Control.Click += OnClicked;
             }
         }
@@ -65,12 +65,12 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             if (e.IsFocused)
             {
                 
-                CurrentColorFrame = ((FormsLabel)Element).BackgroundColor;
-                ((FormsLabel)Element).BackgroundColor = Xamarin.Forms.Color.FromHex("#c4c6c7");
+                CurrentColorFrame = Element.BackgroundColor;
+                Element.BackgroundColor = Xamarin.Forms.Color.FromHex("#c4c6c7");
             }
             else
             {
-                ((FormsLabel)Element).BackgroundColor = CurrentColorFrame;
+                Element.BackgroundColor = CurrentColorFrame;
             } 
         }
     }
