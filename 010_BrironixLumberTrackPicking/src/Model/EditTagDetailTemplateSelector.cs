@@ -23,11 +23,11 @@ namespace Brironix.LumberTrack.Picking.Model
         /// </summary>
         protected override DataTemplate OnSelectTemplate(object item, BindableObject container)
         {
-            JSON.TagsEdit.Detail item1 = (JSON.TagsEdit.Detail)item;
+            JSON.TagsEdit.Detail detail = (JSON.TagsEdit.Detail)item;
 
             // A Detail with no width is shown with the volume template. AttributeType is never
             // returned.
-            if (string.IsNullOrEmpty(item1.WidthQty))
+            if (string.IsNullOrEmpty(detail.WidthQty))
             {
                 return VolumeType;
             }
