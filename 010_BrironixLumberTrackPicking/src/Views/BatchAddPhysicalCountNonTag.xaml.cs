@@ -49,22 +49,22 @@ namespace Brironix.LumberTrack.Picking.Views
                 // Editing needs at least fifteen comma-separated values in InventoryAttributes.
                 // Fewer make the indexing below throw, and values past the fifteenth are dropped.
                 // Tag must not be null when IsNewAdd is false.
-                string[] Lista = Tag.InventoryAttributes.Split(',');
-                model.Attribute1 = Lista[0];
-                model.Attribute2 = Lista[1];
-                model.Attribute3 = Lista[2];
-                model.Attribute4 = Lista[3];
-                model.Attribute5 = Lista[4];
-                model.Attribute6 = Lista[5];
-                model.Attribute7 = Lista[6];
-                model.Attribute8 = Lista[7];
-                model.Attribute9 = Lista[8];
-                model.Attribute10 = Lista[9];
-                model.Attribute11 = Lista[10];
-                model.Attribute12 = Lista[11];
-                model.Attribute13 = Lista[12];
-                model.Attribute14 = Lista[13];
-                model.Attribute15 = Lista[14];
+                string[] attributes = Tag.InventoryAttributes.Split(',');
+                model.Attribute1 = attributes[0];
+                model.Attribute2 = attributes[1];
+                model.Attribute3 = attributes[2];
+                model.Attribute4 = attributes[3];
+                model.Attribute5 = attributes[4];
+                model.Attribute6 = attributes[5];
+                model.Attribute7 = attributes[6];
+                model.Attribute8 = attributes[7];
+                model.Attribute9 = attributes[8];
+                model.Attribute10 = attributes[9];
+                model.Attribute11 = attributes[10];
+                model.Attribute12 = attributes[11];
+                model.Attribute13 = attributes[12];
+                model.Attribute14 = attributes[13];
+                model.Attribute15 = attributes[14];
                 model.PT = Tag.PT;
                 model.Product = Tag.Product;
                 model.Count = Tag.Count;
