@@ -75,11 +75,11 @@ namespace Brironix.VelroDex.Common.Android.Controls
 
             // Hour and Minute exist only from API 23; older versions use CurrentHour and
             // CurrentMinute. The values are kept so Cancel can restore them.
-            oldHour = (int)global::Android.OS.Build.VERSION.SdkInt < 23
+            oldHour = global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M
                 ? (int)timePicker.CurrentHour
                 : timePicker.Hour;
 
-            oldMinute = (int)global::Android.OS.Build.VERSION.SdkInt < 23
+            oldMinute = global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M
                 ? (int)timePicker.CurrentMinute
                 : timePicker.Minute;
 
@@ -107,11 +107,11 @@ namespace Brironix.VelroDex.Common.Android.Controls
                 // dialog stays open when it is out of range.
                 okButton.Click += (s, e) =>
                 {
-                    var hourOfDay = (int)global::Android.OS.Build.VERSION.SdkInt < 23
+                    var hourOfDay = global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M
                         ? (int)timePicker.CurrentHour
                         : timePicker.Hour;
 
-                    var minute = (int)global::Android.OS.Build.VERSION.SdkInt < 23
+                    var minute = global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M
                         ? (int)timePicker.CurrentMinute
                         : timePicker.Minute;
 
@@ -152,7 +152,7 @@ namespace Brironix.VelroDex.Common.Android.Controls
                 cancelButton.Click += (s, e) =>
                 {
                     // The wheels are put back to the time they showed on attach before cancelling.
-                    if ((int)global::Android.OS.Build.VERSION.SdkInt < 23)
+                    if (global::Android.OS.Build.VERSION.SdkInt < global::Android.OS.BuildVersionCodes.M)
                     {
                         timePicker.CurrentHour = new Integer(oldHour);
                         timePicker.CurrentMinute = new Integer(oldMinute);

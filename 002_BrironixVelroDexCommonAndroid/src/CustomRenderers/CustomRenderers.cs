@@ -731,7 +731,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
             {
                 // Above API 22, turning off overlapping rendering lets alpha fades draw without an
                 // offscreen layer.
-                if((int)global::Android.OS.Build.VERSION.SdkInt > 22)
+                if(global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.M)
                 {
                     return false;
                 }
@@ -741,7 +741,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
 
         protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.StackLayout> e)
         {
-            if((int)global::Android.OS.Build.VERSION.SdkInt > 20)
+            if(global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.Lollipop)
             {
                 // On API 21 and later, the layout is animated as one unit during transitions.
                 this.TransitionGroup = true;

@@ -59,7 +59,7 @@ namespace Brironix.VelroDex.Common.Android.CustomRenderers
                     // picker.
                     picker.FocusableInTouchMode = true; 
                     // The default focus highlight is turned off only on API level 30 and above.
-                    if ((int)global::Android.OS.Build.VERSION.SdkInt >= 30)
+                    if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.R)
                     {
                         picker.DefaultFocusHighlightEnabled = false;
                     }

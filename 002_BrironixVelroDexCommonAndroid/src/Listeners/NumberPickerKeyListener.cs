@@ -100,7 +100,7 @@ namespace Brironix.VelroDex.Common.Android.Listeners
                         return true;
 
                     // The android version is Android 11 (API level 30), the value element must be decremented manually
-                    if ((int)Build.VERSION.SdkInt >= 30)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.R)
                     {
                         // After the manual decrement the method still returns false, so the key
                         // also reaches the picker.
