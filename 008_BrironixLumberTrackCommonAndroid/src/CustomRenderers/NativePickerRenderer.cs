@@ -68,7 +68,7 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
             var picker    = Element;
             var focusable = new NumberPicker(Context);
 
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 focusable.DefaultFocusHighlightEnabled = false;
 
             focusable.DescendantFocusability = DescendantFocusability.BlockDescendants;

@@ -95,7 +95,7 @@ namespace Brironix.LumberTrack.Common.Android.Util
         {
             view.Focusable = isFocusable;
 
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.O)
             {
                 view.SetFocusable(isFocusable ? ViewFocusability.Focusable : ViewFocusability.NotFocusable);
             }
@@ -105,7 +105,7 @@ namespace Brironix.LumberTrack.Common.Android.Util
         {
             viewGroup.Focusable = isFocusable;
 
-            if ((int)global::Android.OS.Build.VERSION.SdkInt >= 26)
+            if (global::Android.OS.Build.VERSION.SdkInt >= global::Android.OS.BuildVersionCodes.O)
             {
                 viewGroup.SetFocusable(isFocusable ? ViewFocusability.Focusable : ViewFocusability.NotFocusable);
             }

@@ -266,7 +266,7 @@ namespace Brironix.LumberTrack.Common.Android.Util
                                 {
                                     // Key down on API 30 and above: the key name, such as A, is
                                     // used as a prefix over values sorted in order.
-                                    if ((int)Build.VERSION.SdkInt >= 30)
+                                    if (Build.VERSION.SdkInt >= BuildVersionCodes.R)
                                     {
                                         if (e.Action == KeyEventActions.Down)
                                         {
