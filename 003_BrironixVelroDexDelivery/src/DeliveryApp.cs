@@ -856,7 +856,7 @@ namespace Brironix.VelroDex.Delivery
         protected override Task CreateMobileCustomizationsFromWebTrack(VelroDexMobileCustomConditions mobileCustom)
         {
             mobileCustom.Add(new VelroDexMobileCustomCondition(
-                "{76C5AC33-834C-4FA7-942E-244F29AED8D2}",
+                WebTrackCompatibilityVersions.MobileNotes,
                 (session) =>
                 {
                     return session.GetService<IUserService>().CanUserAddNotes(session.UserID).Result;

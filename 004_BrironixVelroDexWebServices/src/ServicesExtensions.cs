@@ -22,7 +22,7 @@ namespace Brironix.VelroDex.WebServices
             var app = (IApplication)Xamarin.Forms.Application.Current;
 
             // A satisfied compatibility condition blocks adding notes, so the result is negated.
-            return !app.CheckWebTrackCompatibilityCondition("{76C5AC33-834C-4FA7-942E-244F29AED8D2}");
+            return !app.CheckWebTrackCompatibilityCondition(WebTrackCompatibilityVersions.MobileNotes);
         }
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Brironix.VelroDex.WebServices.Services.Rest_Services
         /// return  a list with all different product barcodes for a
         /// single StockCountProduct list.
         /// </summary>
-        [WebTrackVersionCompat("{8E025FC3-9E73-429E-A0ED-703560F57D58}")]
+        [WebTrackVersionCompat(WebTrackCompatibilityVersions.ProductBarcodeByStockCountID)]
         public async Task<ServiceResponse<IEnumerable<StockCountProductBarCode>>> GetProductBarcodeByStockCountID(int stockCountID)
         {
             // Runs inside the compatibility wrapper that is keyed by the attribute above and by
@@ -78,7 +78,7 @@ namespace Brironix.VelroDex.WebServices.Services.Rest_Services
             return await GetAsync< IEnumerable<OrderLineBarCode>>(new[] { "Orders", orderID.ToString() }, false);
         }
 
-        [WebTrackVersionCompat("{8A41E903-D002-4E38-A4B8-25B422A56C75}")]
+        [WebTrackVersionCompat(WebTrackCompatibilityVersions.PerByProductBarcode)]
         public async Task<ServiceResponse<Per>> GetPerByProductBarcode(string productBarcode)
         {
             // The barcode goes into the route path; a null barcode throws here before any call is
