@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI;
 using AndroidX.Core.Content;
+using Brironix.LumberTrack.Common.Enums;
 
 [assembly: Xamarin.Forms.Dependency(typeof(Brironix.LumberTrack.Common.Android.DependencySvcImpl.DependencyExportFile))]
 namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
@@ -142,7 +143,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                     // local write returns the Downloads folder path. Callers can
                                     // only tell success from failure by checking for an empty
                                     // string.
-                                    retVal = await this.SendFileOfflineService(sb, "PICKING-RWO", fileName);
+                                    retVal = await this.SendFileOfflineService(sb, AppAreas.PICKING_RWO, fileName);
                                 }
                                 else
                                 {
@@ -345,7 +346,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                                 // connected, and blocks on Result.
                                 if (this.currentApp.Session.IsWifiConnected)
                                 {
-                                    retVal = this.SendFileOfflineService(sb, "PICKING-PHC", fileName).Result;
+                                    retVal = this.SendFileOfflineService(sb, AppAreas.PICKING_PHC, fileName).Result;
                                 }
                             }
                         }
@@ -457,7 +458,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
 
                                     // Blocks on the upload task. An exception raised there is
                                     // caught below and returned as an empty string.
-                                    retVal = this.SendFileOfflineService(sb, "PICKING-SHP", fileName).Result;
+                                    retVal = this.SendFileOfflineService(sb, AppAreas.PICKING_SHP, fileName).Result;
                                 }
                                 else
                                 {
@@ -1083,7 +1084,7 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                             // not sent, and the result stays empty.
                             if (!string.IsNullOrEmpty(fileName))
                             {
-                                retVal = this.SendFileOfflineService(sb, "FIBERTRACK-SCSP", fileName).Result;
+                                retVal = this.SendFileOfflineService(sb, AppAreas.FIBERTRACK_SCSP, fileName).Result;
                             }
                         }
                         catch (Exception ex)

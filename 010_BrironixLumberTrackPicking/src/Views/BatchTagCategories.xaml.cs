@@ -12,6 +12,7 @@ using Brironix.LumberTrack.Common.UI.CrossServices;
 using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.LocalServices;
 using Brironix.LumberTrack.Common.UI.Objects;
+using Brironix.LumberTrack.Common.Enums;
 using Brironix.LumberTrack.Picking.ViewModel;
 
 using Xamarin.Forms;
@@ -259,11 +260,11 @@ namespace Brironix.LumberTrack.Picking.Views
                 {
                     // .Result blocks until the save finishes. A failure surfaces here as an
                     // exception, which the catch below turns into a false result.
-                    pathStorage = dependencyExportFile.SendFileLocal(sbXML, "PICKING-TCT", strFullName).Result;
+                    pathStorage = dependencyExportFile.SendFileLocal(sbXML, AppAreas.PICKING_TCT, strFullName).Result;
                 }
                 else
                 {
-                    pathStorage = dependencyExportFile.SendFileOfflineService(sbXML, "PICKING-TCT", strFullName).Result;
+                    pathStorage = dependencyExportFile.SendFileOfflineService(sbXML, AppAreas.PICKING_TCT, strFullName).Result;
                 }
             }
             catch (Exception ex)
