@@ -218,7 +218,7 @@ namespace Brironix.VelroDex.Delivery.Objects
 
                     // This text has to match the server wording; the match ignores case. If it
                     // drifts, the prompt below is never shown.
-                    bool isPaymentOutstandingError = errorMessage.EqualsNoCase("A cash sale cannot be marked delivered/collected if there is a payment outstanding.");
+                    bool isPaymentOutstandingError = errorMessage.EqualsNoCase(DeliveryApp.PAYMENT_OUTSANDING_ERROR);
                     bool ommitChangeStatus = errorMessage == OMMIT_CHANGE_STATUS_RESULT;
 
                     // If the driver says Yes to sending images despite the outstanding payment, or
