@@ -44,8 +44,7 @@ namespace Brironix.LumberTrack.Picking.Views
             {
                 // Date and time are joined into one string like "2024-03-05 14:30", using the
                 // picker's TimeValue text for the time part.
-                DateTime aux = completeDate.Date;
-                String dt = aux.ToString("yyyy-MM-dd");
+                String dt = completeDate.Date.ToString("yyyy-MM-dd");
 
 
                 dt = dt + " " + timePicker.TimeValue;
