@@ -193,11 +193,15 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(9002, Assert.Single(left).OrderNumber);
         }
 
+        // A page's own (possibly private) async step, called as its handlers call it.
+        static System.Threading.Tasks.Task Call(Page page, string method, params object[] args) =>
+            (System.Threading.Tasks.Task)page.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, args);
+
         // The module's own export step, run behind the licence check (the stored flag stays unset); returns the files in Downloads.
         static string[] Export(PickingDevice app, string method, params object[] args)
         {
             var page = CurrentPage();
-            DeviceHost.RunOnMain(async () => await (System.Threading.Tasks.Task)page.GetType().GetMethod(method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, args));
+            DeviceHost.RunOnMain(async () => await Call(page, method, args));
             return Directory.Exists(Downloads(app)) ? Directory.GetFiles(Downloads(app)) : new string[0];
         }
 
@@ -221,7 +225,7 @@ namespace LumberTrack.Picking.Tests
 
             var page = CurrentPage();
             var written = false;
-            DeviceHost.RunOnMain(async () => written = await (System.Threading.Tasks.Task<bool>)page.GetType().GetMethod("GetInfoForfiles", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(page, new object[] { "W" }));
+            DeviceHost.RunOnMain(async () => written = await (System.Threading.Tasks.Task<bool>)Call(page, "GetInfoForfiles", "W"));
             Assert.Single(Directory.GetFiles(Downloads(app)), f => Path.GetFileName(f).StartsWith("PC_"));
             Assert.True(written);
         }
