@@ -313,11 +313,8 @@ namespace Brironix.VelroDex.Common.Android
         {
             var textData = textView.Text;
             System.Func<char, SpannableStringBuilder> func = x => new SpannableStringBuilder(x.ToString());
-            // The addition below wraps the signed ARGB colour into an unsigned hex string; for
-            // opaque black, 0xFF000000 is -16777216, plus 0xFFFFFF plus 1 gives -0x1000000... only
-            // the low digits survive when it is parsed as a colour.
-            int value_t = int.Parse("FFFFFF", NumberStyles.AllowHexSpecifier);
-            var colorInTextView = Java.Lang.Integer.ToString((textView.CurrentTextColor + value_t) + 1, 16);
+            // The signed ARGB colour is written as eight hex digits (#AARRGGBB), so alpha is kept.
+            var colorInTextView = ((int)textView.CurrentTextColor).ToString("X8");
             var htmlColor = $"#{ colorInTextView }";
             var textColor = Color.ParseColor(htmlColor);
             // SetCustomSpan always returns true, so Where keeps every character and is used only
