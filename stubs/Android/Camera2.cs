@@ -148,6 +148,7 @@ namespace Android.Views
         public TextureView(Context context) : base(context) { }
         public bool IsAvailable => SurfaceTexture != null;
         public SurfaceTexture SurfaceTexture { get; private set; }
+        public ISurfaceTextureListener SurfaceTextureListener { get; set; }
         public interface ISurfaceTextureListener
         {
             void OnSurfaceTextureAvailable(SurfaceTexture surface, int width, int height);

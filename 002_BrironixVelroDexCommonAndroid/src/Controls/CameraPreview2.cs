@@ -59,6 +59,10 @@ namespace Brironix.VelroDex.Common.Android.Controls
         public CameraPreview2(Context context) : base(context)
         {
             LocalContext = context;
+            cameraTexture = new TextureView(context) { SurfaceTextureListener = this };
+            AddView(cameraTexture);
+            cameraStateListener = new CameraStateListener { Camera = this };
+            cameraCaptureListener = new CameraCaptureListener(this);
         }
 
         public CameraState State { get; set; }
