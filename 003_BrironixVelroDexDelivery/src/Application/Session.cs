@@ -88,14 +88,11 @@ namespace Brironix.VelroDex.Delivery.Application
             get
             {
                 // Double-checked creation: a second thread that passes the outer null check but
-                // finds the instance already set inside the lock gets an exception instead of the
-                // existing session.
+                // finds the instance already set inside the lock gets the existing session.
                 if (instance == null)
                     lock (memoryLock)
                         if (instance == null)
                             instance = new Session();
-                        else
-                            throw new Exception("An object Session has been already created.");
                 return instance;
             }
         }
