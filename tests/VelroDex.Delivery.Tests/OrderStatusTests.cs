@@ -13,5 +13,15 @@ namespace VelroDex.Delivery.Tests
                 Assert.Equal(status, status.Name().ToOrderStatus());
             Assert.Throws<NotSupportedException>(() => "Open".ToOrderStatus());
         }
+
+        [Fact]
+        public void EverySaleTypeHasANameAndReadsBackFromItsMemberName()
+        {
+            foreach (SaleType saleType in Enum.GetValues(typeof(SaleType)))
+            {
+                Assert.NotEmpty(saleType.Name());
+                Assert.Equal(saleType, saleType.ToString().ToSaleType());
+            }
+        }
     }
 }

@@ -34,6 +34,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
                 case SaleType.Mixed:
                     return "Mixed";
 
+                case SaleType.UPS:
+                    return "UPS";
+
                 default:
                     throw new NotSupportedException();
             }
@@ -64,6 +67,9 @@ namespace Brironix.VelroDex.Common.Objects.Enumerations
 
                 case "Mixed":
                     return SaleType.Mixed;
+
+                case "UPS":
+                    return SaleType.UPS;
 
                 default:
                     throw new NotSupportedException();
