@@ -47,6 +47,22 @@ namespace LumberTrack.Picking.Tests
             Assert.DoesNotContain("100234", app.Device.Run("answer Yes"));
         }
 
+        // A category value holding an ampersand is exported as XML the receiver can read back.
+        [Fact]
+        public void ACategoryWithAnAmpersandIsExportedAsReadableXml()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "NO");
+            OpenOfflineMenu(app);
+            DependencyService.Get<Brironix.LumberTrack.Common.Interfaces.ILocalBase>().ExecuteSQL(Brironix.LumberTrack.Picking.App.LOCAL_DATABASE_NAME,
+                "INSERT INTO TagCategories(TagNum, ProType, TagCat1, Status) VALUES('100401', 'LUM', 'S&B', 'W')");
+            app.Device.Run("tap TagCategories");
+            app.Device.Run("tap [fa-send] Send");
+            Assert.Contains("Export file(s) successfully created in", app.Device.Run("answer Yes"));
+            var file = Directory.GetFiles(Path.Combine(BatchJobsTests.Downloads(app), "DropBox"), "*.xml").Single();
+            Assert.Equal("S&B", System.Xml.Linq.XDocument.Load(file).Descendants("TagCat1").Single().Value);
+        }
+
         // A category the new product type shows as text is saved with that text, not with the previous type's choice.
         [Fact]
         public void AfterSwitchingTheTypeAHiddenChoiceIsNotSaved()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Threading.Tasks;
 using Brironix.LumberTrack.Common;
@@ -238,18 +239,17 @@ namespace Brironix.LumberTrack.Picking.Views
                 sbXML.Append(string.Join(",", "<MacAddress>") + "\r\n");
                 sbXML.Append(string.Join(",", "  <MacAddress>" + this.macAddressVal + "</MacAddress>") + "\r\n");
                 sbXML.Append(string.Join(",", "</MacAddress>") + "\r\n");
-                // Values are inserted as they are, with no escaping, so the text of each field
-                // goes straight into the XML.
+                // Each value is XML-escaped, so a character such as & or < keeps the file readable.
                 foreach (TagCategoriesList row in arrRowsToSend)
                 {
                     sbXML.Append(string.Join(",", "<TagCategoriesList>") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagNum>" + row.TagNum + "</TagNum>") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat1>" + row.TagCat1 + "</TagCat1>") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat2>" + row.TagCat2 + "</TagCat2> ") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat3>" + row.TagCat3 + "</TagCat3> ") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat4>" + row.TagCat4 + "</TagCat4> ") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat5>" + row.TagCat5 + "</TagCat5> ") + "\r\n");
-                    sbXML.Append(string.Join(",", "  <TagCat6>" + row.TagCat6 + "</TagCat6> ") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagNum>" + SecurityElement.Escape(row.TagNum) + "</TagNum>") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat1>" + SecurityElement.Escape(row.TagCat1) + "</TagCat1>") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat2>" + SecurityElement.Escape(row.TagCat2) + "</TagCat2> ") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat3>" + SecurityElement.Escape(row.TagCat3) + "</TagCat3> ") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat4>" + SecurityElement.Escape(row.TagCat4) + "</TagCat4> ") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat5>" + SecurityElement.Escape(row.TagCat5) + "</TagCat5> ") + "\r\n");
+                    sbXML.Append(string.Join(",", "  <TagCat6>" + SecurityElement.Escape(row.TagCat6) + "</TagCat6> ") + "\r\n");
                     sbXML.Append(string.Join(",", "</TagCategoriesList>") + "\r\n");
                 }
                 sbXML.Append(string.Join(",", "</DTTagCategories>") + "\r\n");
