@@ -153,6 +153,29 @@ namespace LumberTrack.Picking.Tests
             Assert.Empty(DependencyService.Get<ILocalBase>().GetAllRows<Shipments>("LumberTrackPicking.db"));
         }
 
+        // A session still signed in (the app process outlived its last sign-in) does not turn a valid tag into "Invalid Format".
+        [Fact]
+        public void WhileSignedInValidTagsAreStillListed()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("LOC", "MAIN", "Main yard");
+            app.SignIn(() => new BatchShipping());
+            app.Device.Run("tap addIcon");
+            app.Device.Run("type ShipNumberValue 4003");
+            app.Device.Run("type OrderValue 9003");
+            app.Device.Run("select ShippingList 0");
+            app.Device.Run("answer Tags");
+            Assert.Contains("[0] 100235", app.Device.Run("type entryScanTag 100235"));
+
+            Open(app, () => new BatchListConsumption());
+            app.Device.Run("tap Add");
+            app.Device.Run("scan 3002");
+            app.Device.Run("tap Save");
+            app.Device.Run("select TagList 0");
+            app.Device.Run("answer Tags");
+            Assert.Contains("[0] 100236", app.Device.Run("scan 100236"));
+        }
+
         [Fact]
         public void SendWithSendFileWebIsRefusedByTheLicenceCheckAndExportsNothing()
         {

@@ -116,14 +116,13 @@ namespace Brironix.LumberTrack.Picking.Views
 
         /// <summary>
         /// Runs from both the Go button and the scanner's Completed event. The insert path only
-        /// runs when the tag passes character validation and the session reports not connected;
+        /// runs when the tag passes character validation, whether or not the session is connected;
         /// anything else plays the error sound and shows "Invalid Format".
         /// </summary>
         private async Task TagsOperation()
         {
             var characterValidator = new TagCharacterValidator();
-            var isConnected = ((LumberTrackApplication)Application.Current).Session.IsConnected;
-            if (characterValidator.ValidateTag(entryScanTag.Text ?? string.Empty) && !isConnected)
+            if (characterValidator.ValidateTag(entryScanTag.Text ?? string.Empty))
             {
                 // The TaskCompletionSource is completed by the success callback on the main thread,
                 // or after the failure message is shown. This method then waits on it, so the wait

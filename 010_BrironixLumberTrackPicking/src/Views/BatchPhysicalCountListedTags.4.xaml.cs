@@ -17,10 +17,9 @@ namespace Brironix.LumberTrack.Picking.Views
         private async Task OnNext()
         {
             TagCharacterValidator tagCharacterValidator = new TagCharacterValidator();
-            bool isOperline = ((LumberTrackApplication)Xamarin.Forms.Application.Current).Session.IsConnected;
-            // A connected session also takes the else branch, so it gets the same error sound and
-            // "Invalid Format" alert as a bad tag.
-            if (tagCharacterValidator.ValidateTag(entryScanTag.Text ?? string.Empty) && isOperline == false)
+            // A valid tag goes on whether or not the session is connected; only a bad tag gets the
+            // error sound and "Invalid Format" alert.
+            if (tagCharacterValidator.ValidateTag(entryScanTag.Text ?? string.Empty))
             {
                 TaskCompletionSource<bool> tcs = new TaskCompletionSource<bool>();
 

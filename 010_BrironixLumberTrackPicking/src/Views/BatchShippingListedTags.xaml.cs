@@ -95,10 +95,9 @@ namespace Brironix.LumberTrack.Picking.Views
 		private async Task TagsOperation()
 		{
 			TagCharacterValidator validator = new TagCharacterValidator();
-			var online = ((LumberTrackApplication) Application.Current).Session.IsConnected;
-			// A tag is processed only when its format is valid and the session is not connected.
-			// Every other case plays the error sound and shows "Invalid Format".
-			if (validator.ValidateTag(entryScanTag.Text ?? string.Empty) && !online)
+			// A tag is processed only when its format is valid, whether or not the session is
+			// connected. Every other case plays the error sound and shows "Invalid Format".
+			if (validator.ValidateTag(entryScanTag.Text ?? string.Empty))
 			{
 				var tcs = new TaskCompletionSource<bool>();
 
