@@ -1,3 +1,4 @@
+using Brironix.LumberTrack.Picking.Model.JSON;
 using Brironix.LumberTrack.Picking.ViewModel;
 using Brironix.LumberTrack.Picking.Views;
 using System.Collections.Generic;
@@ -89,6 +90,25 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("Tag 100101 has been unpicked.", EnterInSearchDialog(app, "100101"));
             Assert.Equal("A/0", Tag(app, "100101"));
             Assert.Contains("SPF2X4-8 SPF 2x4 #2 8ft | 0/240", app.Device.Run("back"));
+        }
+
+        // Nothing opens the tag function page yet: it is pushed over the shipment with the shipment's post data, as its constructor takes them.
+        static string OpenTagFunction(PickingDevice app, FunctionOptions option, string tagnum) =>
+            BatchJobsTests.Open(app, () => new SearchTagForFunctions(new SearchTagForFunctionsViewModel(7001, tagnum, new RootShippingPostData { shpNum = 7001 }, option, "5001")));
+
+        [Fact]
+        public void TheTagFunctionPageSubstitutesAndUnpicksWithoutPickingTheTagFirst()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app, "7001");
+            app.Device.Run("type customEntry 100101");
+            OpenTagFunction(app, FunctionOptions.Substitution, "100102");
+            Assert.Contains("Tag 100102 has been substituted.", app.Device.Run("tap btnOk"));
+            Assert.Equal("P/7001 A/0", Tag(app, "100102") + " " + Tag(app, "100101"));
+            app.Device.Run("answer OK");
+            OpenTagFunction(app, FunctionOptions.Unpicking, "100102");
+            Assert.Contains("Tag 100102 has been unpicked.", app.Device.Run("tap btnOk"));
+            Assert.Equal("A/0", Tag(app, "100102"));
         }
 
         [Fact]

@@ -57,10 +57,10 @@ namespace Brironix.LumberTrack.Picking.ViewModel
         }
 
         /// <summary>
-        /// The pick request is always built from postData, even when the option selects
-        /// substitution or unpicking.
+        /// The pick request is posted only for the picking option; substitution and unpicking
+        /// start from an empty pick result.
         /// </summary>
-        public MobilePickingItemPckViewModel(string postData, FunctionOptions option,string shpnum,string tagnum) : this(new MobilePickingItemPickingViewModel(postData))
+        public MobilePickingItemPckViewModel(string postData, FunctionOptions option,string shpnum,string tagnum) : this(option == FunctionOptions.Picking ? new MobilePickingItemPickingViewModel(postData) : new MobilePickingItemPickingViewModel(new Model.JSON.RootMobilePickingItem()))
         {
             App app = (App)Xamarin.Forms.Application.Current;
             session = app.Session;
@@ -74,8 +74,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 case FunctionOptions.Substitution:
                     Title = "Enter the tag to be substituted";
                     sub = new MobilePickingItemSubstitutionViewModel(postData);
-                    // On success Errors keeps its value from the chained constructor, and
-                    // shpNumber is replaced by the substitution's shipment number.
+                    // On success Errors stays false from the chained constructor, and
+                    // shpNumber is the substitution's shipment number.
                     if (sub.RootMobilePickingItemSubst.errors.Count > 0)
                     {
                         Errors = true;
@@ -91,7 +91,8 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                 default:
                     Title = "Enter the tag to be unpicked";
                     del = new MobilePickingItemDeleteViewModel(shpnum,tagnum);
-                    // A successful unpick leaves shpNumber and Errors as the pick step set them.
+                    // A successful unpick leaves Errors false and shpNumber empty, as the chained
+                    // constructor set them.
                     if (del.RootMobilePickingItem.errors.Count > 0)
                     {
                         Errors = true;
