@@ -106,7 +106,11 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("Tag 100102 has been substituted.", app.Device.Run("tap btnOk"));
             Assert.Equal("P/7001 A/0", Tag(app, "100102") + " " + Tag(app, "100101"));
             app.Device.Run("answer OK");
-            OpenTagFunction(app, FunctionOptions.Unpicking, "100102");
+            OpenTagFunction(app, FunctionOptions.Unpicking, "999999");
+            Assert.Contains("Tag 999999 does not exist.", app.Device.Run("tap btnOk"));
+            app.Device.Run("answer OK");
+            app.Device.Run("back");
+            app.Device.Run("type TagEntry 100102");
             Assert.Contains("Tag 100102 has been unpicked.", app.Device.Run("tap btnOk"));
             Assert.Equal("A/0", Tag(app, "100102"));
         }

@@ -177,12 +177,17 @@ namespace Brironix.LumberTrack.Picking.ViewModel
                         Message = "Tag " + TagNum + " has been unpicked.";
                     }
 
-                    // Unlike the overload above, a success does not clear Errors or ErrorMessage
-                    // left from an earlier call.
+                    // As in the overload above, a success clears Errors and ErrorMessage left
+                    // from an earlier call.
                     if (mobilePickingItemPckViewModel.Errors)
                     {
                         ErrorMessage = mobilePickingItemPckViewModel.ErrorMessage;
                         Errors = true;
+                    }
+                    else
+                    {
+                        ErrorMessage = "";
+                        Errors = false;
                     }
                 }
             });
