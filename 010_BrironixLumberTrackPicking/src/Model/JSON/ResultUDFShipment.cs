@@ -3,8 +3,8 @@ using System.Xml.Serialization;
 namespace Brironix.LumberTrack.Picking.Model.JSON
 {
     /// <summary>
-    /// Custom field values for a shipment. Unlike OrderHeader, decimals, integers and logicals are
-    /// typed int here.
+    /// Custom field values for a shipment. Unlike OrderHeader, integers and logicals are typed int
+    /// here.
     /// </summary>
     public class ResultUDFShipment
     {
@@ -21,15 +21,11 @@ namespace Brironix.LumberTrack.Picking.Model.JSON
         public string udfCharacter08 { get; set; }
         public string udfCharacter09 { get; set; }
         public string udfCharacter10 { get; set; }
-        /// <summary>
-        /// Decimal fields are int here, so a fractional JSON value fails to convert instead of
-        /// being rounded.
-        /// </summary>
-        public int udfDecimal01 { get; set; }
-        public int udfDecimal02 { get; set; }
-        public int udfDecimal03 { get; set; }
-        public int udfDecimal04 { get; set; }
-        public int udfDecimal05 { get; set; }
+        public double udfDecimal01 { get; set; }
+        public double udfDecimal02 { get; set; }
+        public double udfDecimal03 { get; set; }
+        public double udfDecimal04 { get; set; }
+        public double udfDecimal05 { get; set; }
         public int udfInteger01 { get; set; }
         public int udfInteger02 { get; set; }
         public int udfInteger03 { get; set; }
@@ -48,11 +44,11 @@ namespace Brironix.LumberTrack.Picking.Model.JSON
         public object udfDate03 { get; set; }
         public object udfDate04 { get; set; }
         public object udfDate05 { get; set; }
-        public int udfDecimal06 { get; set; }
-        public int udfDecimal07 { get; set; }
-        public int udfDecimal08 { get; set; }
-        public int udfDecimal09 { get; set; }
-        public int udfDecimal10 { get; set; }
+        public double udfDecimal06 { get; set; }
+        public double udfDecimal07 { get; set; }
+        public double udfDecimal08 { get; set; }
+        public double udfDecimal09 { get; set; }
+        public double udfDecimal10 { get; set; }
         public object udfDate06 { get; set; }
         public object udfDate07 { get; set; }
         public object udfDate08 { get; set; }
