@@ -120,9 +120,10 @@ namespace Brironix.LumberTrack.Picking.Views
                                     // navigation happens.
                                     if (Items.Count() > 1)
                                     {
-                                        // This return skips the SetProcessingAsync(false) call
-                                        // further down; the finally block still resets the reentry
+                                        // Processing is turned off here, as the return skips the
+                                        // call further down; the finally block resets the reentry
                                         // flag.
+                                        await SetProcessingAsync(false);
                                         return;
                                     }
 
