@@ -68,17 +68,17 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
                 newTextField = new HHDatePicker();
             }
 
+            // editListener is still the old element's listener, before a new one replaces it.
+            if (e.OldElement != null)
+            {
+                editListener.DatePickedListener -= EditListener_DatePicked;
+            }
+
             if (e.NewElement != null)
             {
                 editListener = new EditOnClickListener(PickerEditText);
                 editListener.DatePickedListener += EditListener_DatePicked;
                 PickerEditText.SetOnClickListener(editListener);
-            }
-
-            // editListener is the instance created above when NewElement is set in this same call.
-            if (e.OldElement != null)
-            {
-                editListener.DatePickedListener -= EditListener_DatePicked;
             }
         }
 
