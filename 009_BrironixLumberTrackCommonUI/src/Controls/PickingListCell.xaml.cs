@@ -59,12 +59,11 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         }
 
         /// <summary>
-        /// This runs before the new value is stored, so the grid receives the colour the cell had
-        /// before the change.
+        /// This runs after the new value is stored, so the grid receives the cell's new colour.
         /// </summary>
-        protected override void OnPropertyChanging(string propertyName = null)
+        protected override void OnPropertyChanged(string propertyName = null)
         {
-            base.OnPropertyChanging(propertyName);
+            base.OnPropertyChanged(propertyName);
 
             if (propertyName == BackgroundColorProperty.PropertyName)
             {
