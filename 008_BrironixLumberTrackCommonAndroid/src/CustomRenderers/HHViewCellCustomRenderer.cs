@@ -24,8 +24,8 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
     public class HHViewCellCustomRenderer : ViewCellRenderer
     {
 	    /// <summary>
-	    /// Builds a row view once; recycled views come back through convertView and are made
-	    /// focusable again.
+	    /// Binds the row view to the cell; recycled views come back through convertView, are
+	    /// rebound by the base renderer and are made focusable again.
 	    /// </summary>
 	    protected override global::Android.Views.View GetCellCore(Cell item, global::Android.Views.View convertView,
 		    ViewGroup parent, global::Android.Content.Context context)
@@ -34,14 +34,11 @@ namespace Brironix.LumberTrack.Common.Android.CustomRenderers
 
 		    HHViewCell cell = (HHViewCell) item;
 
-		    if (view == null)
-		    {
-			    view = base.GetCellCore(item, convertView, parent, context);
-			    // Removing before adding keeps one Cell_Tapped subscription even if the same cell
-			    // builds a view twice.
-			    cell.Tapped -= Cell_Tapped;
-			    cell.Tapped += Cell_Tapped;
-		    }
+		    view = base.GetCellCore(item, convertView, parent, context);
+		    // Removing before adding keeps one Cell_Tapped subscription even if the same cell
+		    // builds a view twice.
+		    cell.Tapped -= Cell_Tapped;
+		    cell.Tapped += Cell_Tapped;
 		    view.Focusable = true;
 
 			return view;
