@@ -272,9 +272,9 @@ namespace Brironix.LumberTrack.Common.UI.Controls
         /// <param name="index"></param>
         public void CollapseCellAt(int index)
         {
-            // Only an ObservableCollection<object> source is handled; any other source makes this
+            // Any IList source is handled, typed collections included; any other source makes this
             // a silent no-op.
-            var collection = ItemsSource as System.Collections.ObjectModel.ObservableCollection<object>;
+            var collection = ItemsSource as IList;
             if (collection != null)
             {
                 var bindingContext = collection[index];

@@ -97,9 +97,9 @@ namespace Brironix.LumberTrack.Common.UI.Controls
 
         public void CollapseCellAt(int index)
         {
-            // Only an ObservableCollection<object> is handled; other source types, including typed
-            // collections, make this do nothing.
-            var bindingContext = ItemsSource as ObservableCollection<object>;
+            // Works with any IList source, typed collections included; a source that is not an
+            // IList makes this do nothing.
+            var bindingContext = ItemsSource as IList;
             if (bindingContext != null)
             {
                 try
