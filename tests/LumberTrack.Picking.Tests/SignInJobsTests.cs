@@ -3,6 +3,7 @@ using System.Linq;
 using Android;
 using Brironix.LumberTrack.Common.Android.Data;
 using Brironix.LumberTrack.Common.UI.Controls;
+using Brironix.LumberTrack.Common.UI.Interfaces;
 using Brironix.LumberTrack.Common.UI.Objects;
 using Brironix.LumberTrack.Common.UI.Pages;
 using Brironix.LumberTrack.Picking;
@@ -209,6 +210,21 @@ namespace LumberTrack.Picking.Tests
             app.Device.Run("answer OK");
             app.Device.Run("type passText " + Code("CONFIG", "PASSWORD").ToLowerInvariant());
             Assert.Contains("(CodesMasterForm)", app.Device.Run("tap CodesMaster"));
+            CloseDialogs(app);
+        }
+
+        // With no saved default prefix the form opens with no prefix chosen; saving a new code then
+        // fails on the missing prefix, not on the picker's empty selection.
+        [Fact]
+        public void CodesMasterWithNoPrefixChosenRefusesANewCode()
+        {
+            using var app = Start();
+            OpenCodesMaster(app);
+            app.Device.Run("tap Add");
+            app.Device.Run("type entryCode MAIN");
+            app.Device.Run("tap okButton");
+            Assert.Contains("Column 'Prefix' does not allow nulls.", app.Device.Run("answer Yes"));
+            Assert.Null(LocalData.GetField("SELECT Prefix FROM Code WHERE Code = 'MAIN'"));
             CloseDialogs(app);
         }
 

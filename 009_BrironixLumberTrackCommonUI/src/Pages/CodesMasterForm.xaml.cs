@@ -371,10 +371,9 @@ namespace Brironix.LumberTrack.Common.UI.Pages
         {
             get
             {
-                // Reads the picker's text at the current index, so the picker must hold a
-                // selection; when the saved default prefix is not among the loaded headers,
-                // IndexOf returns -1 and this indexer is reached with -1.
-                return cboHeaders.Items[cboHeaders.SelectedIndex];
+                // Reads the picker's text at the current index; with no selection (the saved
+                // default prefix is not among the loaded headers) there is no header.
+                return cboHeaders.SelectedIndex < 0 ? null : cboHeaders.Items[cboHeaders.SelectedIndex];
             }
         }
     }
