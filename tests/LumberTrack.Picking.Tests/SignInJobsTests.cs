@@ -228,6 +228,18 @@ namespace LumberTrack.Picking.Tests
             CloseDialogs(app);
         }
 
+        // A price row saved through the codes service reads back with its override flag.
+        [Fact]
+        public void PriceTableRowsReadBackWithTheirOverrideFlag()
+        {
+            using var app = Start();
+            var codes = DependencyService.Get<IDependencyCodesMasterActions>();
+            Assert.True(codes.InsertPriceTableValue("PT1", "SPF", "#2", 450.5, true));
+            var row = (Brironix.LumberTrack.Common.ORM.PriceTable)Assert.Single(codes.GetInfoByPriceTableId("PT1").Result);
+            Assert.True(row.CanOverride);
+            Assert.Equal(450.5, row.Price);
+        }
+
         // Cancel on a new code leaves the form's labels only: its entries and OK/Cancel buttons are hidden again.
         [Fact]
         public void CodesMasterCancelHidesTheCodeForm()

@@ -867,11 +867,10 @@ namespace Brironix.LumberTrack.Common.Android.DependencySvcImpl
                             {
                                 String specie = dr["Species"]?.ToString();
                                 String grade = dr["Grade"]?.ToString();
-                                // Price is parsed from text, and CanOverride is parsed with
-                                // bool.Parse. The stored flag must therefore read back as a form
-                                // bool.Parse accepts.
+                                // Price is parsed from text; CanOverride is stored as 1 or 0
+                                // (see InsertPriceTableValue), so it is converted, not parsed.
                                 double price = double.Parse(dr["Price"].ToString());
-                                bool canOver = bool.Parse(dr["CanOverride"]?.ToString());
+                                bool canOver = Convert.ToBoolean(dr["CanOverride"]);
 
                                 PriceTable p = new PriceTable();
                                 p.Species = specie;
