@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using Android.App;
 using Android.Graphics;
