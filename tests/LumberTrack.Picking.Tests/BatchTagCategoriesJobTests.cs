@@ -84,6 +84,32 @@ namespace LumberTrack.Picking.Tests
             Assert.Contains("[0] Tag#: | 100235 | ST: | W | Type: | TIM | Cat1: | Same |", app.Device.Run("back"));
         }
 
+        // A stored tag whose choice has since left the codes loads with no choice for that category, instead of failing.
+        [Fact]
+        public void ATagWhoseChoiceWasRemovedFromTheCodesStillLoads()
+        {
+            using var app = new PickingDevice();
+            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
+            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
+            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
+            PickingDevice.SetCode("GRADESTAMP", "HT", "", "");
+            PickingDevice.SetCode("GRADESTAMP", "KD-OLD", "", "");
+            OpenOfflineMenu(app);
+            app.Device.Run("tap TagCategories");
+            app.Device.Run("tap [fa-add] Add");
+            app.Device.Run("type cboCat1 KD-OLD");
+            Assert.Contains("1 item was saved", app.Device.Run("type entrySearchValue 100236"));
+            app.Device.Run("back");
+            using (var cmd = Brironix.LumberTrack.Common.Android.Data.LocalData.Connection.CreateCommand())
+            {
+                cmd.CommandText = "DELETE FROM Code WHERE Prefix = 'GRADESTAMP' AND Code = 'KD-OLD'";
+                cmd.ExecuteNonQuery();
+            }
+            app.Device.Run("tap [fa-add] Add");
+            var page = app.Device.Run("type entrySearchValue 100236");
+            Assert.DoesNotContain("error:", page);
+        }
+
         // A row's "Send All" exports every stored tag's categories without asking, and locks the list.
         [Fact]
         public void SendAllFromARowExportsEveryTag()

@@ -44,7 +44,7 @@ namespace Brironix.LumberTrack.Picking.Views
         private async void Button_Clicked(object sender, EventArgs e)
         {
             BatchTagCategoriesViewModel model = new BatchTagCategoriesViewModel();
-            var proType = codeMaster.Picker.Items[codeMaster.Picker.SelectedIndex].ToString();
+            var proType = codeMaster.Picker.Items.ElementAtOrDefault(codeMaster.Picker.SelectedIndex);
 
             // A tag number that is already in the list is only refused when it differs from the
             // tag being edited. That lets a tag keep its own number. Both sides are compared in

@@ -326,33 +326,34 @@ namespace Brironix.LumberTrack.Picking.Views
 
         private void OnCboCat6SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Each picker writes its selected text into the matching value on categModel.
-            categModel.Cat6Value = cboCat6.Items[cboCat6.SelectedIndex];
+            // Each picker writes its selected text into the matching value on categModel, or null
+            // when its selection is cleared.
+            categModel.Cat6Value = cboCat6.Items.ElementAtOrDefault(cboCat6.SelectedIndex);
         }
 
         private void OnCboCat5SelectedIndexChanged(object sender, EventArgs e)
         {
-            categModel.Cat5Value = cboCat5.Items[cboCat5.SelectedIndex];
+            categModel.Cat5Value = cboCat5.Items.ElementAtOrDefault(cboCat5.SelectedIndex);
         }
 
         private void OnCboCat4SelectedIndexChanged(object sender, EventArgs e)
         {
-            categModel.Cat4Value = cboCat4.Items[cboCat4.SelectedIndex];
+            categModel.Cat4Value = cboCat4.Items.ElementAtOrDefault(cboCat4.SelectedIndex);
         }
 
         private void OnCboCat3SelectedIndexChanged(object sender, EventArgs e)
         {
-            categModel.Cat3Value = cboCat3.Items[cboCat3.SelectedIndex];
+            categModel.Cat3Value = cboCat3.Items.ElementAtOrDefault(cboCat3.SelectedIndex);
         }
 
         private void OnCboCat2SelectedIndexChanged(object sender, EventArgs e)
         {
-            categModel.Cat2Value = cboCat2.Items[cboCat2.SelectedIndex];
+            categModel.Cat2Value = cboCat2.Items.ElementAtOrDefault(cboCat2.SelectedIndex);
         }
 
         private void OnCboCat1SelectedIndexChanged(object sender, EventArgs e)
         {
-            categModel.Cat1Value = cboCat1.Items[cboCat1.SelectedIndex];
+            categModel.Cat1Value = cboCat1.Items.ElementAtOrDefault(cboCat1.SelectedIndex);
         }
         #endregion
 
