@@ -62,10 +62,19 @@ namespace AndroidDevice
             foreach (var dll in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
                 try { if (!AppDomain.CurrentDomain.GetAssemblies().Any(a => !a.IsDynamic && a.GetName().Name == Path.GetFileNameWithoutExtension(dll))) Assembly.LoadFrom(dll); }
                 catch (BadImageFormatException) { }
-            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
-                .FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t) && !t.IsAbstract &&
+            return AppTypes().FirstOrDefault(t => typeof(Android.App.Activity).IsAssignableFrom(t) && !t.IsAbstract &&
                     (t.FullName == name || t.GetCustomAttribute<Android.App.ActivityAttribute>()?.Name == name ||
                      string.Equals(t.Namespace?.ToLowerInvariant() + "." + t.Name, name, StringComparison.OrdinalIgnoreCase)));
+        }
+
+        static IEnumerable<Type> AppTypes() => AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } });
+
+        /// <summary>Delivers a system broadcast to each receiver the app declares for its action, as Android does for the receivers in its manifest.</summary>
+        void Broadcast(Android.Content.Intent intent)
+        {
+            foreach (var t in AppTypes().Where(t => typeof(Android.Content.BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract
+                && t.GetCustomAttributes<Android.App.IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))))
+                ((Android.Content.BroadcastReceiver)Activator.CreateInstance(t)).OnReceive(Activity, intent);
         }
 
         /// <summary>Runs one command on the device's main thread, waits until the app is idle, and returns the screen.</summary>
@@ -143,6 +152,7 @@ namespace AndroidDevice
                     if (rest != "on" && rest != "off") return "network on|off";
                     DeviceHost.Online = rest == "on";
                     Xamarin.Essentials.Connectivity.OnConnectivityChanged();
+                    Broadcast(new Android.Content.Intent("android.net.conn.CONNECTIVITY_CHANGE"));
                     return null;
                 case "help": return Help;
                 default: return "unknown command; " + Help;

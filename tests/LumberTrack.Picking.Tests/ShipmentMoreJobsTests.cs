@@ -83,6 +83,20 @@ namespace LumberTrack.Picking.Tests
             Assert.Equal(18250, (double)Shipment(app, 7001)["actualLdWeight"]);
         }
 
+        // A line tapped while Wi-Fi is down is not taken, so weight and inspection stay off until a line is.
+        [Fact]
+        public void ALineTappedWithoutWiFiLeavesWeightAndInspectionOff()
+        {
+            using var app = new PickingDevice();
+            OpenShipment(app);
+            app.Device.Run("network off");
+            Assert.Contains("Please, verify your Network Connection.", app.Device.Run("select ShipInfoList 0"));
+            app.Device.Run("answer OK");
+            app.Device.Run("network on");
+            Assert.Contains("disabled", app.Device.Run("tap Weight"));
+            Assert.Contains("disabled", app.Device.Run("tap Inspection"));
+        }
+
         [Fact]
         public void TruckInspectionIsSaved()
         {

@@ -712,11 +712,6 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             try
             {
-                // Icons are enabled before the connectivity check, so they stay enabled even if
-                // the check fails.
-                this.WeightIcon.IsEnabled = true;
-                this.inspectionIcon.IsEnabled = true;
-
                 if (await ValidateConnectivity())
                 {
                     // This short yield lets the list finish handling the tap before the option
@@ -737,6 +732,10 @@ namespace Brironix.LumberTrack.Picking.Views
                         this.itemParam = this.custResult1.shpItem;
                         this.selectedValue = this.custResult1;
                     }
+
+                    // Weight and inspection read selectedValue, so they are enabled once it is set.
+                    this.WeightIcon.IsEnabled = true;
+                    this.inspectionIcon.IsEnabled = true;
 
                     // The menu labels double as switch keys below, so any change must be made in
                     // both places.
