@@ -105,7 +105,7 @@ namespace LumberTrack.Picking.Tests
             OpenTagFunction(app, FunctionOptions.Substitution, "100102");
             Assert.Contains("Tag 100102 has been substituted.", app.Device.Run("tap btnOk"));
             Assert.Equal("P/7001 A/0", Tag(app, "100102") + " " + Tag(app, "100101"));
-            app.Device.Run("answer OK");
+            Assert.Contains("Shp#: 7001", app.Device.Run("answer OK"));
             OpenTagFunction(app, FunctionOptions.Unpicking, "999999");
             Assert.Contains("Tag 999999 does not exist.", app.Device.Run("tap btnOk"));
             app.Device.Run("answer OK");

@@ -23,6 +23,7 @@ namespace Brironix.LumberTrack.Picking.Views
         {
             InitializeComponent();
             this.viewModel = viewModel;
+            int.TryParse(viewModel.ShipmentNum, out shpNumber);
             this.BindingContext = viewModel;
             this.btnOk.Clicked += BtnOk_Clicked;
         }
