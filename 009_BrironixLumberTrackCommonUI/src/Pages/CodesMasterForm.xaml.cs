@@ -140,15 +140,18 @@ namespace Brironix.LumberTrack.Common.UI.Pages
             UpdateFooterAsync(null);
 
             // The data source is loaded off the calling thread so the page can appear before the
-            // query returns.
+            // query returns; the list itself is only changed on the main thread.
             Task.Run(async () =>
             {
 				// Set the datasource for the list view.
-				((ItemsView<Cell>)this.FindByName<HHListView>("grdGrid")).ItemsSource
-				            = DependencyService.Get<IDependencyCodesMasterActions>().DataRefresh(
+				var source = DependencyService.Get<IDependencyCodesMasterActions>().DataRefresh(
 					this.GetCodesMaster<object>(), CurrentHeaderID);
 
-				this.FindByName<HHListView>("grdGrid").UIRefresh();
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					((ItemsView<Cell>)this.FindByName<HHListView>("grdGrid")).ItemsSource = source;
+					this.FindByName<HHListView>("grdGrid").UIRefresh();
+				});
 			});
         }
 
@@ -270,7 +273,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
 
         private Task<bool> UpdateFooterAsync(object bindingContext)
         {
-            return Task.Run( () => UpdateFooter( bindingContext ) );
+            return Device.InvokeOnMainThreadAsync( () => UpdateFooter( bindingContext ) );
         }
 
         private Task<bool> UpdateFooterAsync()
@@ -298,8 +301,8 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                 var flyer = flyerRef.Target as HHFlyerLayout;
 
                 bounds = flyer.Bounds;
-                // A flyer in Edit or ReadOnly mode is nudged sideways and moved back to draw the
-                // eye. A flyer in New mode is instead slid upward by its own height plus its
+                // A flyer in New or Edit mode is nudged sideways and moved back to draw the
+                // eye. A flyer in ReadOnly mode is instead slid upward by its own height plus its
                 // buttons.
                 shouldShake = flyer.Mode != HHFlyerLayout.ViewMode.ReadOnly;
                 Device.BeginInvokeOnMainThread( () =>
@@ -313,7 +316,7 @@ namespace Brironix.LumberTrack.Common.UI.Pages
                             {
                                 await Task.Delay(100);
 
-                                await flyer.TranslateTo(bounds.X, bounds.Y, 50);
+                                await flyer.TranslateTo(0, 0, 50);
                             });
                     } // Hide it forcing the user to see it
                     else
