@@ -32,6 +32,9 @@ namespace Brironix.LumberTrack.Picking.ViewModel
 
         public MobileLTDataViewModel()
         {
+            // Set before the request, so its query string carries these picking filters.
+            this.Prototype = "LU,PL"; //For Picking
+            this.Loc = "*"; //For Picking
             // Blocks on .Result until the request finishes, and is inside a Task.Run so the awaits
             // do not need the calling thread.
             settings = GetSettingsInfo().Result;
@@ -39,10 +42,6 @@ namespace Brironix.LumberTrack.Picking.ViewModel
             {
                 RootMessage = settings.errors[0]._errorMsg;
             }
-            // These are set after the request has run, so that request does not carry these values
-            // in its query string.
-            this.Prototype = "LU,PL"; //For Picking
-            this.Loc = "*"; //For Picking
         }
 
         protected Task<RootSettings> GetSettingsInfo()
