@@ -305,9 +305,8 @@ namespace Brironix.LumberTrack.Picking.Views
         private async void HandlePurgeIconClicked(object sender, EventArgs e)
         {
             await model.MessagePurge.Show(false, true);
-            // A fresh view model replaces the binding, but the model field still holds the
-            // previous one.
-            BindingContext = new BatchShippingViewModel();
+            // A fresh view model replaces both the binding and the model field.
+            BindingContext = model = new BatchShippingViewModel();
         }
 
         private void CancelIconClicked(object sender, EventArgs e)
