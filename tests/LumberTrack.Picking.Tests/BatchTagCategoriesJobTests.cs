@@ -16,17 +16,22 @@ namespace LumberTrack.Picking.Tests
 
         static Page CurrentPage() => BatchJobsTests.CurrentPage();
 
+        // Product type LUM, the default, whose first category (Grade Stamp) offers these choices.
+        static void LumberGradeStamps(params string[] choices)
+        {
+            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
+            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
+            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
+            foreach (var choice in choices) PickingDevice.SetCode("GRADESTAMP", choice, "", "");
+        }
+
         // A tag's categories entered on the offline form are listed, Send writes them to an XML file in Downloads, Purge drops them.
         [Fact]
         public void TagCategoryIsStoredAndExportedAsXml()
         {
             using var app = new PickingDevice();
             PickingDevice.SetCode("CONFIG", "SENDFILEWEB", "NO");
-            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
-            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
-            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
-            PickingDevice.SetCode("GRADESTAMP", "KD-HT", "", "");
-            PickingDevice.SetCode("GRADESTAMP", "HT", "", "");
+            LumberGradeStamps("KD-HT", "HT");
             OpenOfflineMenu(app);
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
@@ -68,12 +73,9 @@ namespace LumberTrack.Picking.Tests
         public void AfterSwitchingTheTypeAHiddenChoiceIsNotSaved()
         {
             using var app = new PickingDevice();
-            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
+            LumberGradeStamps("KD-HT");
             PickingDevice.SetCode("PRO-TYPE", "TIM", "Timber");
-            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
-            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
             PickingDevice.SetCode("TIM", "LABEL1", "Grade Stamp", "TIMSTAMP");
-            PickingDevice.SetCode("GRADESTAMP", "KD-HT", "", "");
             OpenOfflineMenu(app);
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
@@ -89,11 +91,7 @@ namespace LumberTrack.Picking.Tests
         public void ATagWhoseChoiceWasRemovedFromTheCodesStillLoads()
         {
             using var app = new PickingDevice();
-            PickingDevice.SetCode("PRO-TYPE", "LUM", "Lumber");
-            PickingDevice.SetCode("DEFAULTS", "PROTYPE", "LUM");
-            PickingDevice.SetCode("LUM", "LABEL1", "Grade Stamp", "GRADESTAMP");
-            PickingDevice.SetCode("GRADESTAMP", "HT", "", "");
-            PickingDevice.SetCode("GRADESTAMP", "KD-OLD", "", "");
+            LumberGradeStamps("HT", "KD-OLD");
             OpenOfflineMenu(app);
             app.Device.Run("tap TagCategories");
             app.Device.Run("tap [fa-add] Add");
